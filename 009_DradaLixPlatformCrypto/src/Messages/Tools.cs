@@ -1,0 +1,7 @@
+using System.Runtime.CompilerServices;
+using DradaLix.Platform.Crypto.Enums;
+using DradaLix.Framework.Messages;
+
+namespace DradaLix.Platform.Crypto.Messages
+{
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace DradaLix.Update.Common
+{
+    class StopUpdateExecutionException : Exception
+    {
+        public StopUpdateExecutionException() : base() {}
+    }
+}

@@ -1,0 +1,11 @@
+using DevExpress.Xpf.Docking;
+
+namespace Platform.Wpf.Shared.Layout
+{
+	/// <summary>
+	/// Distinct type so saved layouts record and restore crypto panels separately.
+	/// </summary>
+	public class CryptoLayoutPanel : LayoutPanel
+	{
+	}
+}
