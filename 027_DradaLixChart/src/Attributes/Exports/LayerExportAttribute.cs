@@ -1,0 +1,19 @@
+// Stands in for the chart engine (DradaLix.Chart): registers a class as one of the chart's layers.
+namespace DradaLix.Chart.Attributes.Exports
+{
+    #region using directives
+    using System;
+    using DradaLix.Chart.Enums;
+    #endregion
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class LayerExportAttribute : Attribute
+    {
+        public LayerExportAttribute(LayerType layerType)
+        {
+            LayerType = layerType;
+        }
+
+        public LayerType LayerType { get; }
+    }
+}

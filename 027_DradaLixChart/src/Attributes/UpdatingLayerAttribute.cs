@@ -1,0 +1,19 @@
+// Stands in for the chart engine (DradaLix.Chart): the update events a layer is redrawn on.
+namespace DradaLix.Chart.Attributes
+{
+    #region using directives
+    using System;
+    using DradaLix.Chart.Enums;
+    #endregion
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class UpdatingLayerAttribute : Attribute
+    {
+        public UpdatingLayerAttribute(params UpdatingLayerType[] updatingLayerTypes)
+        {
+            UpdatingLayerTypes = updatingLayerTypes;
+        }
+
+        public UpdatingLayerType[] UpdatingLayerTypes { get; }
+    }
+}

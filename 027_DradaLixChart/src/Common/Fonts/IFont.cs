@@ -1,0 +1,8 @@
+// Stands in for the chart engine (DradaLix.Chart): a font named by its key in the font table.
+namespace DradaLix.Chart.Common.Fonts
+{
+    public interface IFont
+    {
+        string Key { get; }
+    }
+}

@@ -1,0 +1,18 @@
+// Stands in for the chart engine (DradaLix.Chart): the images of one kind of alert mark.
+namespace DradaLix.Chart.Contents.Textures.Alerts.Interfaces
+{
+    #region using directives
+    using DradaLix.Chart.Graphics.Interfaces;
+    #endregion
+
+    public interface IAlertTexture
+    {
+        ITexture Background { get; }
+
+        ITexture Icon { get; }
+
+        ITexture RemovingBackground { get; }
+
+        ITexture RemovingIcon { get; }
+    }
+}

@@ -1,0 +1,21 @@
+// Stands in for the chart engine (DradaLix.Chart): every texture set a chart draws with.
+namespace DradaLix.Chart.Contents.Textures.Interfaces
+{
+    #region using directives
+    using DradaLix.Chart.Contents.Textures.Alerts.Interfaces;
+    using DradaLix.Chart.Graphics.Interfaces;
+    #endregion
+
+    public interface ICommonTextures
+    {
+        IRulerFlagTexture RulerFlags { get; }
+
+        IAlertTextures Alerts { get; }
+
+        IDrawingToolPointTexture DrawingToolPoints { get; }
+
+        IIndicatorTexture Indicator { get; }
+
+        ITexture Logo { get; }
+    }
+}

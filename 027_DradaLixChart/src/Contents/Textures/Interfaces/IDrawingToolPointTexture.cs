@@ -1,0 +1,16 @@
+// Stands in for the chart engine (DradaLix.Chart): the handle images of a drawing tool.
+namespace DradaLix.Chart.Contents.Textures.Interfaces
+{
+    #region using directives
+    using DradaLix.Chart.Graphics.Interfaces;
+    #endregion
+
+    public interface IDrawingToolPointTexture
+    {
+        ITexture Default { get; }
+
+        ITexture Hovering { get; }
+
+        ITexture Resizing { get; }
+    }
+}

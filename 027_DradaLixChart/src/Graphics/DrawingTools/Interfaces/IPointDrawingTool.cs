@@ -1,0 +1,15 @@
+// Stands in for the chart engine (DradaLix.Chart): the marker-dot painter.
+namespace DradaLix.Chart.Graphics.DrawingTools.Interfaces
+{
+    #region using directives
+    using Color = DradaLix.Chart.Common.Color;
+    using ImageRectangle = DradaLix.Chart.Models.Rectangle;
+    #endregion
+
+    public interface IPointDrawingTool
+    {
+        void Draw(Point point, int diameter, Color color);
+
+        void Draw(Point point, int diameter, Color color, ImageRectangle croppingScreen);
+    }
+}

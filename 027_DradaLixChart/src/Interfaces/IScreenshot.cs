@@ -1,0 +1,18 @@
+// Stands in for the chart engine (DradaLix.Chart): a host's screenshot of the chart surface.
+namespace DradaLix.Chart.Interfaces
+{
+    #region using directives
+    using System;
+    using System.IO;
+    using DradaLix.Chart.Common.Arguments;
+    #endregion
+
+    public interface IScreenshot
+    {
+        IObservable<EmptyArgs> Creating { get; }
+
+        IObservable<FileStream> Created { get; }
+
+        void Create(string fileName);
+    }
+}

@@ -1,0 +1,24 @@
+// Stands in for the chart engine (DradaLix.Chart): the result of checking a theme setting.
+namespace DradaLix.Chart.Themes
+{
+    #region using directives
+    using System;
+    using System.Collections.Generic;
+    #endregion
+
+    public class SettingValidationObject
+    {
+        private readonly IReadOnlyList<string> _missingSettings;
+
+        public SettingValidationObject(IReadOnlyList<string> missingSettings)
+        {
+            _missingSettings = missingSettings;
+        }
+
+        /// <summary>True when a required setting has no value.</summary>
+        public bool IsRequired => _missingSettings.Count > 0;
+
+        public Exception CreateSettingException()
+            => new InvalidOperationException("Chart setting required: " + string.Join(", ", _missingSettings));
+    }
+}
