@@ -154,7 +154,7 @@ namespace DradaLix.Update.Installer
                         RestoreBackup(settingsFilePath, installerSettings);
                     }
                     break;
-                case UpdatesInstallationType.Install:
+                case UpdatesInstallationType.InstallUpdates:
                     {
                         InstallUpdates(settingsFilePath, installerSettings);
                     }

@@ -29,7 +29,7 @@ namespace DradaLix.Framework.Messages
 
             // HasFlag treats the update type as a bit set, so a single update can carry both
             // statistics and risk info.
-            if (accountInfoUpdateType.HasFlag(CryptoAccountInfoUpdateType.Statistics))
+            if (accountInfoUpdateType.HasFlag(CryptoAccountInfoUpdateType.TradingStatistic))
             {
                 tradingStatistics = accountInfo.TradingStatistic?.ShallowCopy() as CryptoTradingStatistic;
             }

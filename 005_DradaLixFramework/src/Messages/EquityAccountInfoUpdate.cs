@@ -33,10 +33,10 @@ namespace DradaLix.Framework.Messages
             EquityRiskInfo equityRiskInfo = null;
             EquityTradingStatistic equityTradingStatistic = null;
 
-            if (accountInfoUpdateType.HasFlag(EquityAccountInfoUpdateType.TradingStatistic))
+            if (accountInfoUpdateType.HasFlag(EquityAccountInfoUpdateType.TradingStatisticUpdate))
                 equityTradingStatistic = equityAccountInfo.TradingStatistic?.ShallowCopy() as EquityTradingStatistic;
 
-            if (accountInfoUpdateType.HasFlag(EquityAccountInfoUpdateType.RiskInfo))
+            if (accountInfoUpdateType.HasFlag(EquityAccountInfoUpdateType.RiskInfoUpdate))
                 equityRiskInfo = equityAccountInfo.RiskInfo?.ShallowCopy() as EquityRiskInfo;
 
             // The sub-objects are set on the copy, not on equityAccountInfo.

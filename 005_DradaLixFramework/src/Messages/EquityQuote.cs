@@ -7,11 +7,11 @@ namespace DradaLix.Framework.Messages
     public class EquityQuote : EquityMarketData
     {
         public string Exchange { get; set; }
-        public Shared.EquityQuoteUpdateReason UpdateReason { get; set; }
+        public DradaLix.Shared.EquityQuoteUpdateReason UpdateReason { get; set; }
         public double Price { get; set; }
         public int Shares { get; set; }
 
-        public EquityQuote() : base(Shared.EquityMarketDataType.Quote)
+        public EquityQuote() : base(DradaLix.Shared.EquityMarketDataType.Quote)
         {
         }
     

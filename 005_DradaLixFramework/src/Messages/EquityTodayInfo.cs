@@ -13,7 +13,7 @@ namespace DradaLix.Framework.Messages
     public long Volume { get; set; }
 
     public EquityTodayInfo()
-      : base(Shared.EquityMarketDataType.TodaySummary)
+      : base(DradaLix.Shared.EquityMarketDataType.TodaySummary)
     {
     }
 

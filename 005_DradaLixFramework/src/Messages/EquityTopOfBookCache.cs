@@ -13,12 +13,12 @@ namespace DradaLix.Framework.Messages
     public EquityLevelData BestBid { get; set; }
     public EquityLevelData BestAsk { get; set; }
 
-    public EquityTopOfBookCache() : base(Shared.EquityMarketDataType.TopOfBook)
+    public EquityTopOfBookCache() : base(DradaLix.Shared.EquityMarketDataType.TopOfBook)
     {
     }
 
     public EquityTopOfBookCache(string symbol)
-        : base(Shared.EquityMarketDataType.TopOfBook)
+        : base(DradaLix.Shared.EquityMarketDataType.TopOfBook)
     {
       Symbol = symbol;
     }
@@ -75,7 +75,7 @@ namespace DradaLix.Framework.Messages
       }
 
       // The incoming object is changed too, so the caller sees it flagged as top of book.
-      equityLevelData.Level |= EquityLevel.Top;
+      equityLevelData.Level |= EquityLevel.TopOfBook;
 
       if (BestBid == null)
       {
@@ -96,7 +96,7 @@ namespace DradaLix.Framework.Messages
         return;
       }
 
-      equityLevelData.Level |= EquityLevel.Top;
+      equityLevelData.Level |= EquityLevel.TopOfBook;
 
       if (BestAsk == null)
       {

@@ -196,12 +196,12 @@ namespace DradaLix.Framework.Messages
         }
 
         /// <summary>
-        /// The status is FullyCanceled even when CanceledShares is less than RemainShares, so
+        /// The status is CANCELED even when CanceledShares is less than RemainShares, so
         /// callers compare the share counts to spot partial fills.
         /// </summary>
         public FuturesOrderStatusInfo(FuturesCanceled canceled)
         {
-            this.OrderStatus = CryptoOrderStatus.FullyCanceled;
+            this.OrderStatus = CryptoOrderStatus.CANCELED;
 
             SetUserExecutionFields(canceled);
             SetExecutionCancelMessageFields(canceled);
@@ -227,7 +227,7 @@ namespace DradaLix.Framework.Messages
         /// </summary>
         public FuturesOrderStatusInfo(FuturesCancelling cancelling, FuturesSending sending)
         {
-            this.OrderStatus = CryptoOrderStatus.InProcess;
+            this.OrderStatus = CryptoOrderStatus.CANCEL_SENT;
             SetSendingFields(sending);
             SetExecutionCancelMessageFields(cancelling);
             this.ClientOrderId = cancelling.ClientOrderId;
@@ -240,7 +240,7 @@ namespace DradaLix.Framework.Messages
         /// </summary>
         public FuturesOrderStatusInfo(CancelFuturesOrder cancelOrder, FuturesSending sending)
         {
-            this.OrderStatus = CryptoOrderStatus.CancelSent;
+            this.OrderStatus = CryptoOrderStatus.CANCEL_SENDING;
             SetSendingFields(sending);
             SetBaseOrderFields(cancelOrder);
             this.CancelTicketNo = cancelOrder.CancelTicketNo;
@@ -249,7 +249,7 @@ namespace DradaLix.Framework.Messages
 
         public FuturesOrderStatusInfo(FuturesCancelReject cancelReject)
         {
-            this.OrderStatus = CryptoOrderStatus.CancelRejected;
+            this.OrderStatus = CryptoOrderStatus.CANCEL_REJECTED;
             SetUserExecutionFields(cancelReject);
             SetExecutionCancelMessageFields(cancelReject);
             this.ClientOrderId = cancelReject.ClientOrderId;
@@ -270,7 +270,7 @@ namespace DradaLix.Framework.Messages
         /// </summary>
         public FuturesOrderStatusInfo(FuturesPending pending)
         {
-            this.OrderStatus = CryptoOrderStatus.Pending;
+            this.OrderStatus = CryptoOrderStatus.PENDING;
             SetUserExecutionFields(pending);
             this.ClientOrderId = pending.ClientOrderId;
             this.Symbol = pending.Symbol;
@@ -290,7 +290,7 @@ namespace DradaLix.Framework.Messages
         /// </summary>
         public FuturesOrderStatusInfo(FuturesReject reject, FuturesSending sending)
         {
-            this.OrderStatus = CryptoOrderStatus.Rejected;
+            this.OrderStatus = CryptoOrderStatus.REJECTED;
             SetUserExecutionFields(reject);
             this.ClientOrderId = reject.ClientOrderId;
             this.RejectNo = reject.RejectNo;
@@ -311,7 +311,7 @@ namespace DradaLix.Framework.Messages
 
         public FuturesOrderStatusInfo(FuturesSending sending)
         {
-            this.OrderStatus = CryptoOrderStatus.New;
+            this.OrderStatus = CryptoOrderStatus.SENDING;
             SetSendingFields(sending);
         }
 
@@ -321,7 +321,7 @@ namespace DradaLix.Framework.Messages
         /// </summary>
         public FuturesOrderStatusInfo(FuturesTrade trade)
         {
-            this.OrderStatus = CryptoOrderStatus.Filled;
+            this.OrderStatus = CryptoOrderStatus.EXECUTED;
             SetBaseTradeFields(trade);
             this.ClientOrderId = trade.ClientOrderId;
             this.MatchNo = trade.MatchNo;

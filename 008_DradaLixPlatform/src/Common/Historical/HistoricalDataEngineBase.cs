@@ -4,6 +4,7 @@ namespace DradaLix.Platform.Common.Historical
 {
     using DradaLix.Framework;
     using DradaLix.Platform.Services;
+    using DradaLix.Platform.Shared;
     using DradaLix.Platform.Shared.Services;
     using DradaLix.Shared;
 

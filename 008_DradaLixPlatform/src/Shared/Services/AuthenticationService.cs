@@ -17,6 +17,7 @@ namespace DradaLix.Platform.Shared.Services
     /// Single shared service; login results arrive through server callbacks that complete the
     /// pending TaskCompletionSource.
     /// </summary>
+    [Export(typeof(IAuthenticationService))]
     [Export(typeof(AuthenticationService))]
     [PartCreationPolicy(CreationPolicy.Shared)]
     public class AuthenticationService : IAuthenticationService

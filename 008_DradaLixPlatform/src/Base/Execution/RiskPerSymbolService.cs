@@ -1,0 +1,45 @@
+namespace DradaLix.Platform.Base.Execution
+{
+    using System.Collections.Generic;
+    using DynamicData;
+    using DynamicData.Kernel;
+    using DradaLix.Platform.Models.ExecutionData;
+
+    /// <summary>
+    /// The risk rows of one market: one per account and symbol.
+    /// </summary>
+    public abstract class RiskPerSymbolService<TRecord, TPosition>
+        where TRecord : RiskPerSymbolRecordModel
+    {
+        #region Fields
+
+        protected readonly SourceCache<TRecord, string> records =
+            new SourceCache<TRecord, string>(risk => RecordKey.Of(risk.AccountName, risk.Symbol));
+
+        #endregion
+
+        #region Properties
+
+        public IObservableCache<TRecord, string> Records => records;
+
+        #endregion
+
+        #region Methods
+
+        public abstract void ProcessHistory(List<TPosition> positionHistory);
+
+        public abstract void ProcessNewLinkedAccountsHistory(List<TPosition> positionHistory);
+
+        public abstract void ProcessRiskPerSymbol(TPosition position);
+
+        /// <summary>
+        /// The row of this account and symbol, or null.
+        /// </summary>
+        protected TRecord GetRiskPerSymbolRecordModel(string accountName, string symbol)
+        {
+            return records.Lookup(RecordKey.Of(accountName, symbol)).ValueOrDefault();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,15 @@
+namespace DradaLix.Platform.Models
+{
+    using System;
+    using ReactiveUI;
+    using ReactiveUI.Fody.Helpers;
+
+    /// <summary>
+    /// The market clock the views show; MarketTimeService moves it every second.
+    /// </summary>
+    public class PlatformTime : ReactiveObject
+    {
+        [Reactive]
+        public DateTime CurrentMarketTime { get; set; }
+    }
+}

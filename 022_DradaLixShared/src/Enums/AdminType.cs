@@ -1,0 +1,13 @@
+namespace DradaLix.Shared
+{
+    /// <summary>
+    /// Admin rights of a user.
+    /// </summary>
+    public enum AdminType
+    {
+        None,
+        NotAdmin,
+        ReadOnly,
+        BSTrader
+    }
+}

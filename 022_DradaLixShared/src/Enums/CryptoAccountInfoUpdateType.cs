@@ -1,0 +1,16 @@
+namespace DradaLix.Shared
+{
+    using System;
+
+    /// <summary>
+    /// Which parts of a crypto account an update carries.
+    /// </summary>
+    [Flags]
+    public enum CryptoAccountInfoUpdateType
+    {
+        None = 0,
+        BaseInfo = 1,
+        RiskInfo = 2,
+        TradingStatistic = 4
+    }
+}

@@ -1,0 +1,12 @@
+namespace DradaLix.Shared
+{
+    /// <summary>
+    /// Where an order book belongs.
+    /// </summary>
+    public enum CryptoDataDestination
+    {
+        Inline,
+        Internalization,
+        CombinedCryptoQuote
+    }
+}

@@ -1,0 +1,13 @@
+namespace DradaLix.Shared
+{
+    /// <summary>
+    /// Side of a crypto or futures order.
+    /// </summary>
+    public enum CryptoOrderSide
+    {
+        Undefined,
+        Buy,
+        Sell,
+        Short
+    }
+}

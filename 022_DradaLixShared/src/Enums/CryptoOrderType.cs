@@ -1,0 +1,16 @@
+namespace DradaLix.Shared
+{
+    /// <summary>
+    /// Type of a crypto or futures order.
+    /// </summary>
+    public enum CryptoOrderType
+    {
+        Market,
+        Limit,
+        Stop,
+        StopLimit,
+        Ioc,
+        Quick,
+        TrailingStop
+    }
+}

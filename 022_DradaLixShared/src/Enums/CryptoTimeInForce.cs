@@ -1,0 +1,11 @@
+namespace DradaLix.Shared
+{
+    /// <summary>
+    /// Time in force of a crypto or futures order.
+    /// </summary>
+    public enum CryptoTimeInForce
+    {
+        Day,
+        Gtc
+    }
+}

@@ -1,0 +1,9 @@
+namespace DradaLix.Shared
+{
+    /// <summary>
+    /// Kind of device the session runs on.
+    /// </summary>
+    public enum DeviceType
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace DradaLix.Shared
+{
+    /// <summary>
+    /// How an equity commission rate applies.
+    /// </summary>
+    public enum EquityCommissionType
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace DradaLix.Shared
+{
+    /// <summary>
+    /// Bar period of an equity historical data request.
+    /// </summary>
+    public enum EquityHistoryRequestType
+    {
+        Intraday,
+        Daily,
+        Weekly,
+        Monthly
+    }
+}

@@ -1,0 +1,14 @@
+namespace DradaLix.Shared
+{
+    using System;
+
+    /// <summary>
+    /// Book levels an equity level belongs to.
+    /// </summary>
+    [Flags]
+    public enum EquityLevel
+    {
+        Level0 = 0,
+        TopOfBook = 1
+    }
+}

@@ -1,0 +1,9 @@
+namespace DradaLix.Shared
+{
+    /// <summary>
+    /// Why an equity market data request was refused.
+    /// </summary>
+    public enum EquityMarketDataRejectReason
+    {
+    }
+}

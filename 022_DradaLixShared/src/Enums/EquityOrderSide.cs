@@ -1,0 +1,14 @@
+namespace DradaLix.Shared
+{
+    /// <summary>
+    /// Side of an equity order.
+    /// </summary>
+    public enum EquityOrderSide
+    {
+        None,
+        Buy,
+        Sell,
+        SellShort,
+        SellPlus
+    }
+}

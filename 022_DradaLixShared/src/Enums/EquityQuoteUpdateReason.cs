@@ -1,0 +1,11 @@
+namespace DradaLix.Shared
+{
+    /// <summary>
+    /// Which side of the best bid and offer a quote updates.
+    /// </summary>
+    public enum EquityQuoteUpdateReason
+    {
+        BboBid,
+        BboAsk
+    }
+}

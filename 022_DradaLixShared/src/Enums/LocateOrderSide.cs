@@ -1,0 +1,9 @@
+namespace DradaLix.Shared
+{
+    /// <summary>
+    /// Side of a locate order.
+    /// </summary>
+    public enum LocateOrderSide
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace DradaLix.Shared
+{
+    /// <summary>
+    /// Type of a locate order.
+    /// </summary>
+    public enum LocateOrderType
+    {
+        Immediate
+    }
+}

@@ -1,0 +1,20 @@
+namespace DradaLix.Shared
+{
+    /// <summary>
+    /// State of a locate request.
+    /// </summary>
+    public enum LocateStatus
+    {
+        QuoteSent,
+        QuoteReceived,
+        QuoteAccepted,
+        QuoteRejected,
+        OfferReceived,
+        OrderSent,
+        OrderAccepted,
+        OrderExecuted,
+        OrderFilled,
+        OrderRejected,
+        OrderErrorCancelled
+    }
+}

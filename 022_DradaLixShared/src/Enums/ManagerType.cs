@@ -1,0 +1,11 @@
+namespace DradaLix.Shared
+{
+    /// <summary>
+    /// Manager rights of a user.
+    /// </summary>
+    public enum ManagerType
+    {
+        None,
+        PowerUser
+    }
+}

@@ -1,0 +1,11 @@
+namespace DradaLix.Framework.Messages
+{
+    using DradaLix.Interfaces;
+
+    /// <summary>
+    /// Base of the account-side data (account info, risk info, open updates).
+    /// </summary>
+    public abstract class ClientData : BaseMessage
+    {
+    }
+}

@@ -1,0 +1,15 @@
+namespace DradaLix.Framework
+{
+    using DradaLix.Interfaces;
+
+    /// <summary>
+    /// A part that receives the messages a server sends on a channel.
+    /// </summary>
+    public interface IServerListener
+    {
+        /// <summary>
+        /// Returns false when the listener has no action for the message's runtime type.
+        /// </summary>
+        bool ProcessMessage(BaseMessage message);
+    }
+}

@@ -1,0 +1,23 @@
+namespace DradaLix.Framework.Messages
+{
+    using System;
+    using System.Composition;
+    using DradaLix.Shared.Attributes;
+
+    /// <summary>
+    /// A commodity transfer between two accounts, executed as a trade.
+    /// </summary>
+    [DradaLixPacket, Export]
+    public sealed class CommodityTrade : BaseEquityTrade
+    {
+        #region Properties
+
+        public long ReferenceTicketNo { get; set; }
+
+        public string ReferenceAccountName { get; set; }
+
+        public Guid TransactionNo { get; set; }
+
+        #endregion
+    }
+}

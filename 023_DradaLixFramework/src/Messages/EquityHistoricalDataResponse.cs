@@ -1,0 +1,24 @@
+namespace DradaLix.Framework.Messages
+{
+    using System.Collections.Generic;
+    using System.Composition;
+    using DradaLix.Shared;
+    using DradaLix.Shared.Attributes;
+
+    /// <summary>
+    /// The bars of an equity historical data request.
+    /// </summary>
+    [DradaLixPacket, Export]
+    public sealed class EquityHistoricalDataResponse : EquityHistoricalData
+    {
+        #region Properties
+
+        public List<EquityBar> BarList { get; set; }
+
+        public string Message { get; set; }
+
+        public EquityHistoricalResponseCode ResponseCode { get; set; }
+
+        #endregion
+    }
+}

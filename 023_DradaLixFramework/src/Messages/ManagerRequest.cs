@@ -1,0 +1,18 @@
+namespace DradaLix.Framework.Messages
+{
+    using System.Composition;
+    using DradaLix.Shared.Attributes;
+
+    /// <summary>
+    /// Asks for a manager list: 1 all users, 2 all account names, 3 all account links.
+    /// </summary>
+    [DradaLixPacket, Export]
+    public sealed class ManagerRequest : MessageWithId
+    {
+        #region Properties
+
+        public byte InfoType { get; set; }
+
+        #endregion
+    }
+}

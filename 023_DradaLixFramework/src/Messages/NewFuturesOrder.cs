@@ -1,0 +1,37 @@
+namespace DradaLix.Framework.Messages
+{
+    using System.Composition;
+    using DradaLix.Shared;
+    using DradaLix.Shared.Attributes;
+
+    /// <summary>
+    /// A futures order the user places; answered by FuturesSending, then FuturesPending or a reject.
+    /// </summary>
+    [DradaLixPacket, Export]
+    public sealed class NewFuturesOrder : BaseFuturesOrder
+    {
+        #region Properties
+
+        public string Symbol { get; set; }
+
+        public CryptoOrderSide Side { get; set; }
+
+        public CryptoOrderType OrderType { get; set; }
+
+        public CryptoTimeInForce TimeInForce { get; set; }
+
+        public decimal Price { get; set; }
+
+        public decimal StopPrice { get; set; }
+
+        public decimal Shares { get; set; }
+
+        public string Exchange { get; set; }
+
+        public string Method { get; set; }
+
+        public bool IsHidden { get; set; }
+
+        #endregion
+    }
+}

@@ -1,0 +1,21 @@
+namespace DradaLix.Framework.Messages
+{
+    using System.Composition;
+    using DradaLix.Shared;
+    using DradaLix.Shared.Attributes;
+
+    /// <summary>
+    /// The outcome of a request that has no reply of its own.
+    /// </summary>
+    [DradaLixPacket, Export]
+    public sealed class RequestResult : MessageWithId
+    {
+        #region Properties
+
+        public RequestResultType RequestResultType { get; set; }
+
+        public string Message { get; set; }
+
+        #endregion
+    }
+}

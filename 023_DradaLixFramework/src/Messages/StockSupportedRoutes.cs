@@ -1,0 +1,10 @@
+namespace DradaLix.Framework.Messages
+{
+    /// <summary>
+    /// The routes one symbol supports.
+    /// </summary>
+    public sealed class StockSupportedRoutes
+    {
+
+    }
+}

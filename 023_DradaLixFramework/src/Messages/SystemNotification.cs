@@ -1,0 +1,23 @@
+namespace DradaLix.Framework.Messages
+{
+    using System.Composition;
+    using DradaLix.Interfaces;
+    using DradaLix.Shared.Attributes;
+
+    /// <summary>
+    /// A notice from the server to the user.
+    /// </summary>
+    [DradaLixPacket, Export]
+    public sealed class SystemNotification : BaseMessage
+    {
+        #region Properties
+
+        public byte Channel { get; set; }
+
+        public int NotificationCode { get; set; }
+
+        public string Text { get; set; }
+
+        #endregion
+    }
+}

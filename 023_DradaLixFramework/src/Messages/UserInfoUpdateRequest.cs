@@ -1,0 +1,18 @@
+namespace DradaLix.Framework.Messages
+{
+    using System.Composition;
+    using DradaLix.Shared.Attributes;
+
+    /// <summary>
+    /// Changes a user; answered by RequestResult.
+    /// </summary>
+    [DradaLixPacket, Export]
+    public sealed class UserInfoUpdateRequest : MessageWithId
+    {
+        #region Properties
+
+        public UserInfo UserInfo { get; set; }
+
+        #endregion
+    }
+}

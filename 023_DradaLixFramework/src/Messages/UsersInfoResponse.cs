@@ -1,0 +1,19 @@
+namespace DradaLix.Framework.Messages
+{
+    using System.Collections.Generic;
+    using System.Composition;
+    using DradaLix.Shared.Attributes;
+
+    /// <summary>
+    /// Every user the manager may see.
+    /// </summary>
+    [DradaLixPacket, Export]
+    public sealed class UsersInfoResponse : MessageWithId
+    {
+        #region Properties
+
+        public List<UserInfo> UsersInfo { get; set; }
+
+        #endregion
+    }
+}

@@ -1,0 +1,32 @@
+namespace Platform.Shared.Colors
+{
+    using System.Runtime.Serialization;
+    using Platform.Shared.Models;
+
+    /// <summary>
+    /// A colour setting (widget borders, record colours).
+    /// </summary>
+    [DataContract]
+    public class ColorModel
+    {
+        #region Constructors
+
+        public ColorModel()
+        {
+        }
+
+        public ColorModel(RgbColor rgbColor)
+        {
+            RgbColor = rgbColor;
+        }
+
+        #endregion
+
+        #region Properties
+
+        [DataMember]
+        public RgbColor RgbColor { get; set; }
+
+        #endregion
+    }
+}

@@ -1,0 +1,56 @@
+namespace Platform.Shared.Managers
+{
+    using DradaLix.Framework.Shared.Enums;
+    using DradaLix.Platform;
+    using DradaLix.Platform.Equity.Execution;
+    using DradaLix.Platform.Equity.Historical;
+    using DradaLix.Platform.Equity.Management;
+    using DradaLix.Platform.Equity.Market;
+    using DradaLix.Platform.Shared.Interfaces;
+    using DradaLix.Platform.Shared.Services;
+    using DradaLix.Shared.Enums;
+
+    /// <summary>
+    /// The trading side of the program's start, created by PlatformApplication. StartSession runs
+    /// once the container is built and before anyone logs in: it initializes the SessionManager,
+    /// then takes each market's engines from the container and starts them, so that each one is
+    /// waiting for its channel's server state when the login connects the session.
+    /// </summary>
+    public class PlatformTradingSession
+    {
+        #region Methods
+
+        public void StartSession()
+        {
+            // Parts that touch SessionManager.Session in their constructors (the authentication
+            // service, the request services) are made below, so the session must exist first.
+            CompositionContainerManager.Instance.GetExportedValue<SessionManager>()
+                                       .Initialize(default(DeviceType), default(FrameworkInitializationStrategy));
+
+            // One line per engine; a market adds its engines here.
+            StartEngine<AccountManagementDataEngine>();
+            StartEngine<ExecutionDataEngine>();
+            StartEngine<MarketDataEngine>();
+            StartEngine<EquityHistoricalDataEngine>();
+        }
+
+        public void StopSession()
+        {
+            CompositionContainerManager.Instance.GetExportedValue<IAuthenticationService>().Logout();
+        }
+
+        /// <summary>
+        /// Takes the engine from the container, which makes it and the services it fills. An
+        /// engine built on BaseTradingDataEngine starts listening in Initialize; one that starts in
+        /// its constructor is started by being made.
+        /// </summary>
+        private static void StartEngine<TEngine>()
+        {
+            var engine = CompositionContainerManager.Instance.GetExportedValue<TEngine>();
+
+            (engine as IInitializable)?.Initialize();
+        }
+
+        #endregion
+    }
+}

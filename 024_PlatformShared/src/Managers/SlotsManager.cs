@@ -1,0 +1,23 @@
+namespace Platform.Shared.Managers
+{
+    using Platform.Shared.Models;
+
+    /// <summary>
+    /// The link slots widgets can share.
+    /// </summary>
+    public static class SlotsManager
+    {
+        /// <summary>
+        /// The slot of a widget that is linked to no other: id 0, which the views read as "not
+        /// linked".
+        /// </summary>
+        public static SlotModel EmptySlot { get; } = new SlotModel
+        {
+            Id = 0,
+            Text = "Empty",
+            ColorName = string.Empty,
+            RgbColor = new RgbColor(),
+            IsDefault = true
+        };
+    }
+}

@@ -1,0 +1,21 @@
+namespace Platform.Shared.Models
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// A saved grid total (summary) item: the column, its display format and the summary kind by
+    /// name.
+    /// </summary>
+    [DataContract]
+    public class GridSummaryItemModel
+    {
+        [DataMember]
+        public string FieldName { get; set; }
+
+        [DataMember]
+        public string DisplayFormat { get; set; }
+
+        [DataMember]
+        public string SummaryType { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Platform.Shared.Models
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// One entry of the Level2 market-maker (MMID) colour list. The settings view only removes
+    /// entries, so it carries no members yet.
+    /// </summary>
+    [DataContract]
+    public class MmidColorModel
+    {
+    }
+}

@@ -1,0 +1,21 @@
+namespace Platform.Shared.Models
+{
+    using System.Runtime.Serialization;
+    using Platform.Shared.Colors;
+
+    /// <summary>
+    /// The background and foreground colour of grid rows of one record type.
+    /// </summary>
+    [DataContract]
+    public class RecordColorModel
+    {
+        [DataMember]
+        public string Type { get; set; }
+
+        [DataMember]
+        public ColorModel BackColor { get; set; }
+
+        [DataMember]
+        public ColorModel ForeColor { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+namespace Platform.Shared.Models
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// A route (destination) and whether a hotkey cycles through it.
+    /// </summary>
+    [DataContract]
+    public class RouteToIterate
+    {
+        [DataMember]
+        public string Route { get; set; }
+
+        [DataMember]
+        public bool IsSelected { get; set; }
+    }
+}

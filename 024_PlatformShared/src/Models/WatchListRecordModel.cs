@@ -1,0 +1,10 @@
+namespace Platform.Shared.Models
+{
+    /// <summary>
+    /// One row of the watch list.
+    /// </summary>
+    public class WatchListRecordModel
+    {
+        public string Symbol { get; set; }
+    }
+}

@@ -1,0 +1,28 @@
+namespace Platform.Shared.Settings.CryptoMarket
+{
+    using System.Runtime.Serialization;
+    using Platform.Shared.Models.Grid;
+
+    /// <summary>
+    /// The settings of a crypto order book widget: the columns of both sides and the order-entry
+    /// strip.
+    /// </summary>
+    [DataContract]
+    public class CryptoOrderBookSettingsModel
+    {
+        public CryptoOrderBookSettingsModel()
+        {
+            AskGridSettings = new GridSettingsModel();
+            BidGridSettings = new GridSettingsModel();
+        }
+
+        [DataMember]
+        public GridSettingsModel AskGridSettings { get; set; }
+
+        [DataMember]
+        public GridSettingsModel BidGridSettings { get; set; }
+
+        [DataMember]
+        public bool IsBuySellSwapped { get; set; }
+    }
+}

@@ -1,0 +1,29 @@
+namespace Platform.Shared.Settings.Global
+{
+    using System.Runtime.Serialization;
+    using Platform.Shared.Colors;
+
+    /// <summary>
+    /// The view preferences: the active widget's border and how the symbol pop-up reads keys.
+    /// </summary>
+    [DataContract]
+    public class ViewSettingsModel
+    {
+        /// <summary>
+        /// The active widget's border colour; null together with a null thickness means the
+        /// default border.
+        /// </summary>
+        [DataMember]
+        public ColorModel WidgetBorderColor { get; set; }
+
+        [DataMember]
+        public double? WidgetBorderThickness { get; set; }
+
+        /// <summary>
+        /// Build typed symbols from the keys pressed rather than from the keyboard layout's
+        /// characters.
+        /// </summary>
+        [DataMember]
+        public bool IgnoreKeyboardLayoutForSymbolInput { get; set; }
+    }
+}
