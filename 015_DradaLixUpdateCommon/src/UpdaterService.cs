@@ -11,7 +11,7 @@ namespace DradaLix.Update.Common
 
     using Newtonsoft.Json.Linq;
 
-    using Platform.Shared.Services;
+    using global::Platform.Shared.Services;
 
     /// <summary>
     /// Runs the <see cref="Updater"/> at the program's start with the update settings file shipped

@@ -230,7 +230,7 @@ namespace TradingServer
 
         /// <summary>
         /// The certificate for localhost and 127.0.0.1 (a subject of its own, so that no other trusted
-        /// localhost root hides it when the chain is built), made on first use and kept beside the
+        /// localhost root, nor one made before, hides it when the chain is built), made on first use and kept beside the
         /// program (TradingServer.pfx, and TradingServer.crt in PEM to add to the trusted roots).
         /// </summary>
         private static X509Certificate2 LoadOrCreateCertificate()
@@ -241,7 +241,7 @@ namespace TradingServer
             }
 
             using var key = RSA.Create(2048);
-            var request = new CertificateRequest("CN=localhost, O=Trading server stand-in", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            var request = new CertificateRequest($"CN=localhost, O=Trading server stand-in, OU={Guid.NewGuid():N}", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
             var names = new SubjectAlternativeNameBuilder();
             names.AddDnsName("localhost");
             names.AddIpAddress(IPAddress.Loopback);
