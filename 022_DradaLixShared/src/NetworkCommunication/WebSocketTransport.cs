@@ -2,31 +2,35 @@ namespace DradaLix.NetworkCommunication
 {
     using System;
     using System.IO;
-    using System.Net.Security;
-    using System.Security.Authentication;
-    using System.Threading.Tasks;
+    using System.Net.WebSockets;
     using System.Reactive.Linq;
     using System.Reactive.Subjects;
+    using System.Text;
+    using System.Threading;
+    using System.Threading.Tasks;
     using DradaLix.Interfaces;
     using DradaLix.NetworkCommunication.Interfaces;
     using DradaLix.NetworkCommunication.Messages;
     using DradaLix.Shared.Enums;
     using DradaLix.Shared.Logger;
-    using WebSocketSharp;
 
     /// <summary>
-    /// A WebSocket connection that carries the JSON packets of every channel as text frames. The
-    /// scheme follows the connection protocol: WebSocketSsl connects with wss (the server's
-    /// certificate is checked), every other protocol with ws.
+    /// A WebSocket connection that carries the JSON packets of every channel as text messages.
+    /// The scheme follows the connection protocol: WebSocketSsl connects with wss (the server's
+    /// certificate is checked against the machine's trust store), every other protocol with ws.
     /// </summary>
     public sealed class WebSocketTransport : ITransport
     {
         #region Constants
 
         /// <summary>
-        /// The path the server's WebSocket service listens on.
+        /// The path the server's WebSocket endpoint listens on.
         /// </summary>
         public const string ServicePath = "/";
+
+        private static readonly TimeSpan ConnectTimeout = TimeSpan.FromSeconds(15);
+
+        private static readonly TimeSpan CloseTimeout = TimeSpan.FromSeconds(5);
 
         #endregion
 
@@ -34,9 +38,9 @@ namespace DradaLix.NetworkCommunication
 
         private readonly object _sync = new object();
 
-        private WebSocket _webSocket;
+        private readonly object _sendSync = new object();
 
-        private string _lastError;
+        private ClientWebSocket _webSocket;
 
         #endregion
 
@@ -56,14 +60,7 @@ namespace DradaLix.NetworkCommunication
 
         public PacketCodec Codec { get; }
 
-        public bool IsConnected
-        {
-            get
-            {
-                var webSocket = _webSocket;
-                return webSocket != null && webSocket.ReadyState == WebSocketState.Open;
-            }
-        }
+        public bool IsConnected => _webSocket?.State == WebSocketState.Open;
 
         private Subject<Packet> OnPacketReceivedSubject { get; } = new Subject<Packet>();
 
@@ -88,37 +85,30 @@ namespace DradaLix.NetworkCommunication
 
         public void Connect(string host, int port)
         {
+            var url = $"{GetScheme(Protocol)}://{host}:{port}{ServicePath}";
+            var webSocket = new ClientWebSocket();
             lock (_sync)
             {
                 CloseSocket();
 
-                var url = $"{GetScheme(Protocol)}://{host}:{port}{ServicePath}";
-                var webSocket = new WebSocket(url);
-                if (Protocol == ConnectionProtocol.WebSocketSsl)
+                try
                 {
-                    // websocket-sharp accepts any certificate and asks for SSL 3 unless told
-                    // otherwise; None lets the system pick the TLS version.
-                    webSocket.SslConfiguration.EnabledSslProtocols = SslProtocols.None;
-                    webSocket.SslConfiguration.ServerCertificateValidationCallback =
-                        (sender, certificate, chain, errors) => errors == SslPolicyErrors.None;
+                    using (var timeout = new CancellationTokenSource(ConnectTimeout))
+                    {
+                        webSocket.ConnectAsync(new Uri(url), timeout.Token).GetAwaiter().GetResult();
+                    }
+                }
+                catch (Exception exception) when (exception is WebSocketException || exception is OperationCanceledException)
+                {
+                    webSocket.Dispose();
+                    throw new IOException($"Cannot connect to {url}: {exception.GetBaseException().Message}", exception);
                 }
 
-                webSocket.OnMessage += (sender, e) => ProcessFrame(e);
-                webSocket.OnError += (sender, e) => _lastError = e.Message;
-                webSocket.OnClose += (sender, e) => ProcessClose(webSocket);
-
-                _lastError = null;
                 _webSocket = webSocket;
-                webSocket.Connect();
-
-                if (webSocket.ReadyState != WebSocketState.Open)
-                {
-                    _webSocket = null;
-                    throw new IOException($"Cannot connect to {url}: {_lastError ?? "the connection was refused"}.");
-                }
             }
 
             OnConnectionChangedSubject.OnNext(true);
+            Task.Run(() => ReceiveLoop(webSocket));
         }
 
         public void Disconnect()
@@ -132,12 +122,19 @@ namespace DradaLix.NetworkCommunication
         public void Send(byte channel, BaseMessage message)
         {
             var webSocket = _webSocket;
-            if (webSocket == null || webSocket.ReadyState != WebSocketState.Open)
+            if (webSocket == null || webSocket.State != WebSocketState.Open)
             {
                 throw new InvalidOperationException("The transport is not connected.");
             }
 
-            webSocket.Send(Codec.Encode(channel, message));
+            var bytes = Encoding.UTF8.GetBytes(Codec.Encode(channel, message));
+
+            // A WebSocket takes one send at a time.
+            lock (_sendSync)
+            {
+                webSocket.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Text, true, CancellationToken.None)
+                    .GetAwaiter().GetResult();
+            }
         }
 
         public void Dispose()
@@ -145,33 +142,79 @@ namespace DradaLix.NetworkCommunication
             Disconnect();
         }
 
+        /// <summary>
+        /// Starts the close handshake without waiting for it, since a caller on the receiving
+        /// thread (a handler of a packet) would wait for itself; the socket is dropped if the
+        /// server does not answer in time.
+        /// </summary>
         private void CloseSocket()
         {
             var webSocket = _webSocket;
             _webSocket = null;
-            if (webSocket != null && webSocket.ReadyState == WebSocketState.Open)
-            {
-                // Closing waits for the server's answer, which a caller on the receiving thread
-                // (a handler of a packet) would block; websocket-sharp's CloseAsync relies on
-                // delegate BeginInvoke, which .NET does not support.
-                Task.Run(() => webSocket.Close());
-            }
-        }
-
-        /// <summary>
-        /// A frame that does not decode is dropped and reported; the connection stays open.
-        /// </summary>
-        private void ProcessFrame(MessageEventArgs e)
-        {
-            if (!e.IsText)
+            if (webSocket == null)
             {
                 return;
             }
 
+            if (webSocket.State == WebSocketState.Open)
+            {
+                webSocket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, string.Empty, CancellationToken.None)
+                    .ContinueWith(_ => Task.Delay(CloseTimeout).ContinueWith(__ => webSocket.Abort()));
+            }
+            else
+            {
+                webSocket.Abort();
+            }
+        }
+
+        private async Task ReceiveLoop(ClientWebSocket webSocket)
+        {
+            var buffer = new byte[8192];
+            var text = new MemoryStream();
+            try
+            {
+                while (true)
+                {
+                    var result = await webSocket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None).ConfigureAwait(false);
+                    if (result.MessageType == WebSocketMessageType.Close)
+                    {
+                        break;
+                    }
+
+                    text.Write(buffer, 0, result.Count);
+                    if (!result.EndOfMessage)
+                    {
+                        continue;
+                    }
+
+                    if (result.MessageType == WebSocketMessageType.Text)
+                    {
+                        ProcessText(Encoding.UTF8.GetString(text.GetBuffer(), 0, (int)text.Length));
+                    }
+
+                    text.SetLength(0);
+                }
+            }
+            catch (Exception exception) when (exception is WebSocketException || exception is ObjectDisposedException || exception is OperationCanceledException)
+            {
+                // The connection dropped or was aborted; reported as a close below.
+            }
+            finally
+            {
+                webSocket.Dispose();
+                ProcessClose(webSocket);
+            }
+        }
+
+        /// <summary>
+        /// A message that does not decode is dropped and reported; the connection stays open.
+        /// </summary>
+        private void ProcessText(string text)
+        {
             Packet packet;
             try
             {
-                packet = Codec.Decode(e.Data);
+                packet = Codec.Decode(text);
             }
             catch (InvalidDataException exception)
             {
@@ -184,15 +227,25 @@ namespace DradaLix.NetworkCommunication
         }
 
         /// <summary>
-        /// Reports the close of the connection that is current, or of the one Disconnect just
-        /// closed; a socket that never opened reports nothing.
+        /// Reports the close of the current connection, or of the one Disconnect just closed; the
+        /// close of a connection replaced by a newer one is not reported.
         /// </summary>
-        private void ProcessClose(WebSocket webSocket)
+        private void ProcessClose(ClientWebSocket webSocket)
         {
-            if (_webSocket == null || _webSocket == webSocket)
+            lock (_sync)
             {
-                OnConnectionChangedSubject.OnNext(false);
+                if (_webSocket != null && _webSocket != webSocket)
+                {
+                    return;
+                }
+
+                if (_webSocket == webSocket)
+                {
+                    _webSocket = null;
+                }
             }
+
+            OnConnectionChangedSubject.OnNext(false);
         }
 
         #endregion

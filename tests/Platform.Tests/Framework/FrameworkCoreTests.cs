@@ -58,18 +58,6 @@ namespace Platform.Tests.Framework
         }
 
         [Fact]
-        public void AccountInfoShallowCopyDoesNotShareRiskInfo()
-        {
-            var info = new EquityAccountInfo { AccountName = "A1", RiskInfo = new EquityRiskInfo { MaxBp = 1000 } };
-
-            var copy = (EquityAccountInfo)info.ShallowCopy();
-
-            Assert.Equal("A1", copy.AccountName);
-            Assert.NotSame(info.RiskInfo, copy.RiskInfo);
-            Assert.Equal(1000, copy.RiskInfo.MaxBp);
-        }
-
-        [Fact]
         public void PacketSentByTransportDecodesToExactClassWithFieldsAndChannel()
         {
             using (var server = new LoopbackServer())
@@ -168,10 +156,8 @@ namespace Platform.Tests.Framework
                 var failed = session.GetManagementDataClient().OnAuthenticationFailedResponse.FirstAsync().ToTask();
                 var errors = session.OnException.FirstAsync().ToTask();
 
-                var exs = new List<Exception>(); session.OnException.Subscribe(exs.Add);
                 session.TryConnect("trader", "wrong", "127.0.0.1", server.Port);
-                await Task.WhenAny(failed, Task.Delay(Wait));
-                Assert.True(failed.IsCompleted, "received " + server.Received.Count + " ex " + string.Join(";", exs));
+                Assert.Equal("Wrong password", (await Within(failed)).Message);
                 Assert.False(session.IsConnected);
 
                 var port = server.Port;

@@ -2,27 +2,30 @@ namespace Platform.Tests.Framework
 {
     using System;
     using System.Collections.Concurrent;
+    using System.IO;
     using System.Net;
     using System.Net.Sockets;
+    using System.Net.WebSockets;
+    using System.Text;
+    using System.Threading;
+    using System.Threading.Tasks;
     using DradaLix.Framework;
     using DradaLix.Interfaces;
     using DradaLix.NetworkCommunication;
     using DradaLix.NetworkCommunication.Messages;
     using DradaLix.Utilities.PackageRegistration;
-    using WebSocketSharp;
-    using WebSocketSharp.Server;
 
     /// <summary>
-    /// A WebSocket server on a free loopback port that decodes every packet it receives with the
-    /// framework's codec and lets the test answer on any channel.
+    /// A WebSocket server on a free loopback port for one client: it decodes every packet it
+    /// receives with the framework's codec and lets the test answer on any channel.
     /// </summary>
     internal sealed class LoopbackServer : IDisposable
     {
         #region Fields
 
-        private readonly WebSocketServer _server;
+        private readonly HttpListener _listener = new HttpListener();
 
-        private Behavior _connection;
+        private readonly TaskCompletionSource<WebSocket> _connection = new TaskCompletionSource<WebSocket>();
 
         #endregion
 
@@ -32,9 +35,9 @@ namespace Platform.Tests.Framework
         {
             OnPacket = onPacket;
             Port = GetFreePort();
-            _server = new WebSocketServer(IPAddress.Loopback, Port, false);
-            _server.AddWebSocketService<Behavior>("/", behavior => behavior.Owner = this);
-            _server.Start();
+            _listener.Prefixes.Add($"http://127.0.0.1:{Port}/");
+            _listener.Start();
+            Task.Run(Serve);
         }
 
         #endregion
@@ -55,13 +58,22 @@ namespace Platform.Tests.Framework
 
         public void Send(byte channel, BaseMessage message)
         {
-            System.IO.File.AppendAllText("/tmp/fw/diag.txt", DateTime.Now.ToString("HH:mm:ss.fff") + " server send " + message.GetType().Name + "\n");
-            _connection.SendText(Codec.Encode(channel, message));
+            var bytes = Encoding.UTF8.GetBytes(Codec.Encode(channel, message));
+            lock (_connection)
+            {
+                _connection.Task.Result.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Text, true, CancellationToken.None)
+                    .GetAwaiter().GetResult();
+            }
         }
 
         public void Dispose()
         {
-            _server.Stop();
+            if (_connection.Task.IsCompleted)
+            {
+                _connection.Task.Result.Abort();
+            }
+
+            _listener.Close();
         }
 
         private static int GetFreePort()
@@ -73,40 +85,41 @@ namespace Platform.Tests.Framework
             return port;
         }
 
-        #endregion
-
-        private sealed class Behavior : WebSocketBehavior
+        private async Task Serve()
         {
-            public LoopbackServer Owner { get; set; }
-
-            public void SendText(string text)
+            try
             {
-                Send(text);
+                var context = await _listener.GetContextAsync();
+                var webSocket = (await context.AcceptWebSocketAsync(null)).WebSocket;
+                _connection.SetResult(webSocket);
+
+                var buffer = new byte[65536];
+                var text = new MemoryStream();
+                while (true)
+                {
+                    var result = await webSocket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+                    if (result.MessageType == WebSocketMessageType.Close)
+                    {
+                        await webSocket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, string.Empty, CancellationToken.None);
+                        return;
+                    }
+
+                    text.Write(buffer, 0, result.Count);
+                    if (result.EndOfMessage)
+                    {
+                        var packet = Codec.Decode(Encoding.UTF8.GetString(text.ToArray()));
+                        text.SetLength(0);
+                        Received.Add(packet);
+                        OnPacket?.Invoke(this, packet);
+                    }
+                }
             }
-
-            protected override void OnClose(CloseEventArgs e)
+            catch (Exception exception) when (exception is HttpListenerException || exception is WebSocketException || exception is ObjectDisposedException)
             {
-                System.IO.File.AppendAllText("/tmp/fw/diag.txt", DateTime.Now.ToString("HH:mm:ss.fff") + " server close " + e.Code + "\n");
-            }
-
-            protected override void OnError(WebSocketSharp.ErrorEventArgs e)
-            {
-                System.IO.File.AppendAllText("/tmp/fw/diag.txt", DateTime.Now.ToString("HH:mm:ss.fff") + " server error " + e.Message + e.Exception + "\n");
-            }
-
-            protected override void OnOpen()
-            {
-                System.IO.File.AppendAllText("/tmp/fw/diag.txt", DateTime.Now.ToString("HH:mm:ss.fff") + " server open\n");
-                Owner._connection = this;
-            }
-
-            protected override void OnMessage(MessageEventArgs e)
-            {
-                System.IO.File.AppendAllText("/tmp/fw/diag.txt", DateTime.Now.ToString("HH:mm:ss.fff") + " server got " + e.Data.Substring(0, 60) + "\n");
-                var packet = Codec.Decode(e.Data);
-                Owner.Received.Add(packet);
-                Owner.OnPacket?.Invoke(Owner, packet);
+                // The test closed the server.
             }
         }
+
+        #endregion
     }
 }
