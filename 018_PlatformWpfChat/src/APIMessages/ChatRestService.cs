@@ -32,7 +32,7 @@ namespace Platform.Wpf.Chat.APIMessages
                             formData.Add(new StringContent(token), "token");
 
                             var response = await httpClient.PostAsync(
-                                "https://files.example:4545/api/service/upload", formData);
+                                Properties.Settings.Default.ChatUploadUrl, formData);
 
                             if (!response.IsSuccessStatusCode)
                             {

@@ -31,6 +31,18 @@ namespace Platform.Wpf.Chat.Models
         [Reactive] public RoomModel SelectedRoom { get; set; }
 
         /// <summary>
+        /// The chat server's address comes from the ChatConnectionString setting.
+        /// </summary>
+        [ImportingConstructor]
+        public ChatManagementModel(ChatService chatService)
+        {
+            _chatService = chatService;
+            connectionString = Properties.Settings.Default.ChatConnectionString;
+            Rooms = new ObservableCollection<RoomModel>();
+            Subscriptions();
+        }
+
+        /// <summary>
         /// Wires service events to the model; the service raises them from the socket thread, so UI
         /// collections are touched only through the dispatcher.
         /// </summary>

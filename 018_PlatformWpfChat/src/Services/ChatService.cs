@@ -52,13 +52,15 @@ namespace Platform.Wpf.Chat.Services
         private string _token;
 
         /// <summary>
-        /// Creates a new socket and REST helper each time. On failure it shows the notice, returns
-        /// false and does not subscribe or connect.
+        /// Creates a new socket and REST helper each time and connects. When the socket is not alive
+        /// after that, it shows the notice and returns false.
         /// </summary>
         public bool Initialize(string connectionString)
         {
             _webSocket = new WebSocket(connectionString);
             _chatRestService = new ChatRestService();
+
+            Subscribe();
 
             if (!_webSocket.IsAlive)
             {
@@ -71,8 +73,6 @@ namespace Platform.Wpf.Chat.Services
                 return false;
             }
 
-            Subscribe();
-
             return true;
         }
 
@@ -82,10 +82,13 @@ namespace Platform.Wpf.Chat.Services
             _webSocket.OnOpen += (sender, args) => { ConnectionCompletionSource?.TrySetResult(true); };
             _webSocket.OnMessage += WebSocketOnOnMessage;
             _webSocket.OnError += WebSocketOnOnError;
-            _webSocket.OnClose += WebSocketOnOnClose;
 
             // Handlers are attached before Connect, so no early event is missed.
             _webSocket.Connect();
+
+            // Attached once connected: a failed connect also raises OnClose, which would start the
+            // next reconnect at once.
+            _webSocket.OnClose += WebSocketOnOnClose;
         }
 
         /// <summary>

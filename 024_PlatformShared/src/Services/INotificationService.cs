@@ -1,14 +1,16 @@
 namespace Platform.Shared.Services
 {
+    using System.Threading.Tasks;
+
+    using DradaLix.Platform.Models;
+
     /// <summary>
     /// Shows notifications (toasts) to the user.
     /// </summary>
-    /// <remarks>
-    /// Its members, ShowNotification(Notification) and Task ShowNotificationAsync(Notification),
-    /// take DradaLix.Platform.Models.Notification, which is not built yet; they join this
-    /// interface with it.
-    /// </remarks>
     public interface INotificationService
     {
+        void ShowNotification(Notification notification);
+
+        Task ShowNotificationAsync(Notification notification);
     }
 }
