@@ -130,9 +130,9 @@ namespace DradaLix.Platform.Equity.QuoteMedia
                 await _dataProvider.Initialize(new QuoteMediaConfig
                 {
                     Password = password,
-                    Username = "YOUR_WMID-" + login,
-                    Wmid     = "YOUR_WMID",
-                    ServiceUri = "https://app.quotemedia.com"
+                    Username = "1001-" + login,
+                    Wmid     = "1001",
+                    ServiceUri = _cfg.AuthUrl
                 });
 
             }

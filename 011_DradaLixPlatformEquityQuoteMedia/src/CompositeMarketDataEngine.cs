@@ -183,7 +183,7 @@ namespace DradaLix.Platform.Equity.QuoteMedia
                 Symbol = fullOrderBookCache.Symbol,
                 Level2Side = data.Side == EquityOrderSide.Buy
                     ? EquityLevelDataSide.Bid
-                    : EquityLevelDataSide.Offer,
+                    : EquityLevelDataSide.Ask,
                 PendingSide = data.Side,
                 ClientOrderId = data.ClientOrderId,
                 AccountName = data.AccountName,

@@ -21,6 +21,11 @@ namespace DradaLix.Platform.Models
 
         #region Properties
 
+        /// <summary>
+        /// No symbol: the stock of a widget before one is chosen.
+        /// </summary>
+        public static StockInfo Empty { get; } = new StockInfo(string.Empty, string.Empty);
+
         public string Symbol { get; }
 
         public string Exchange { get; }

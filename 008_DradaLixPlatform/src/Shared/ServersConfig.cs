@@ -28,6 +28,11 @@ namespace DradaLix.Platform.Shared
 
         public string EventsFeedUrl { get; set; }
 
+        /// <summary>
+        /// The crypto coin list (JSON, one CryptoCoin per coin) the tickers widget shows.
+        /// </summary>
+        public string TickersFeedUrl { get; set; }
+
         public int FeedRefreshIntervalMinutes { get; set; }
 
         /// <summary>
@@ -42,6 +47,7 @@ namespace DradaLix.Platform.Shared
                 DxFeedB2CAuthUrl = string.Empty, DxFeedB2CSignUpUrl = string.Empty,
                 NewsFeedUrl = string.Empty,
                 EventsFeedUrl = string.Empty,
+                TickersFeedUrl = string.Empty,
                 FeedRefreshIntervalMinutes = 5,
             };
     }

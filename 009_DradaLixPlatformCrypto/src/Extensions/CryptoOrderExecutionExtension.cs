@@ -130,7 +130,7 @@ namespace DradaLix.Platform.Crypto.Extensions
                 AccountName = position.AccountName,
                 Symbol = position.Symbol,
                 OrderType = needToCancelPendings ? CryptoOrderType.Market : CryptoOrderType.Ioc,
-                Tif = CryptoTimeInForce.DAY,
+                Tif = CryptoTimeInForce.Day,
                 Shares = position.Shares,
                 OrderSide = position.Side.OppositeCryptoOrderSide(),
                 Exchange = "SMART"

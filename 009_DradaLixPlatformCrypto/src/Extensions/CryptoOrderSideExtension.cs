@@ -18,7 +18,7 @@ namespace DradaLix.Platform.Crypto.Extensions
         {
             // Only Pending and Suspended count; every other status is treated as not eligible for
             // a cancel request.
-            return order.Status == Enums.OrderStatus.Pending || order.Status == Enums.OrderStatus.Suspended;
+            return order.Status == Platform.Enums.OrderStatus.Pending || order.Status == Platform.Enums.OrderStatus.Suspended;
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using DradaLix.Platform.Adapters.Historical;
 using DradaLix.Platform.Crypto.Adapters;
 using DradaLix.Platform.Common.Historical;
 using DradaLix.Platform.Shared.Services;
+using DradaLix.Platform.Shared;
 
 namespace DradaLix.Platform.Crypto.Historical
 {

@@ -7,7 +7,7 @@ using System;
 using System.Reactive.Disposables;
 using System.Reactive.Subjects;
 using DradaLix.Shared;
-using ILog = DradaLix.Framework.Logging.ILog;
+using ILog = DradaLix.Shared.Logger.Log;
 
 namespace DradaLix.Platform.Crypto.Market
 {

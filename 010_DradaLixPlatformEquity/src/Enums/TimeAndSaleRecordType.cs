@@ -11,6 +11,7 @@ namespace DradaLix.Platform.Equity.Enums
         None = 0,
         Trade = 1,
         BboBid = 2,
-        BboAsk = 4
+        BboAsk = 4,
+        Quote = BboBid | BboAsk
     }
 }

@@ -319,7 +319,7 @@ namespace DradaLix.Platform.Equity.Execution
                 return false;
             }
 
-            if ((order.OrderType == EquityOrderType.Limit || order.OrderType == EquityOrderType.STPLMT) && order.OrderType != EquityOrderType.PeggedToMid && order.Price <= 0)
+            if ((order.OrderType == EquityOrderType.Limit || order.OrderType == EquityOrderType.StopLimit) && order.OrderType != EquityOrderType.MidpointPeg && order.Price <= 0)
             {
                 NewOrderErrorSubject.OnNext(order.CreateOrderError("Invalid Limit Price."));
 
@@ -328,7 +328,7 @@ namespace DradaLix.Platform.Equity.Execution
 
             // Stop and STPLMT need a stop price above zero; Stop's limit price was already zeroed
             // in CreateNewOrder.
-            if ((order.OrderType == EquityOrderType.STPLMT || order.OrderType == EquityOrderType.Stop) && order.StopPrice <= 0)
+            if ((order.OrderType == EquityOrderType.StopLimit || order.OrderType == EquityOrderType.Stop) && order.StopPrice <= 0)
             {
                 NewOrderErrorSubject.OnNext(order.CreateOrderError("Invalid Stop Price."));
 

@@ -15,7 +15,7 @@ namespace DradaLix.Platform.Equity.Execution
     /// linked account history and live position updates merge into it.
     /// </summary>
     [Export(typeof(EquityRiskPerSymbolService))]
-    [PartCreationPolicy(CreationPolicy.NonShared)]
+    [PartCreationPolicy(CreationPolicy.Shared)]
     public sealed class EquityRiskPerSymbolService : RiskPerSymbolService<EquityRiskPerSymbolRecordModel, EquityPosition>
     {
         public override void ProcessHistory(List<EquityPosition> positionHistory)

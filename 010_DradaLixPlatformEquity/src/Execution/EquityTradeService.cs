@@ -15,7 +15,7 @@ namespace DradaLix.Platform.Equity.Execution
     /// is listed twice.
     /// </summary>
     [Export(typeof(EquityTradeService))]
-    [PartCreationPolicy(CreationPolicy.NonShared)]
+    [PartCreationPolicy(CreationPolicy.Shared)]
     public sealed class EquityTradeService : TradeService<EquityTradeRecordModel, EquityTrade>
     {
         public override void ProcessHistory(List<EquityTrade> tradeHistory)

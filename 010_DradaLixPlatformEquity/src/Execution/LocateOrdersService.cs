@@ -76,7 +76,7 @@ namespace DradaLix.Platform.Equity.Execution
 
             // Filled is reported on every message with that status, so a repeated fill message
             // raises the event again.
-            if (locateOrder.LocateStatus == LocateStatus.Filled)
+            if (locateOrder.LocateStatus == LocateStatus.OrderFilled)
                 OnLocateOrderFilled?.Invoke(this, locateOrder.Symbol);
         }
 
@@ -99,9 +99,9 @@ namespace DradaLix.Platform.Equity.Execution
                 Symbol = order.Symbol,
                 TransactionNo = order.TransactionNo,
                 OrderedShares = order.OrderRequestedShares,
-                OrderType = Shared.LocateOrderType.Immediate,
+                OrderType = global::DradaLix.Shared.LocateOrderType.Immediate,
                 Price = order.OfferPrice,
-                TimeInForce = Shared.LocateTimeInForce.Day,
+                TimeInForce = global::DradaLix.Shared.LocateTimeInForce.Day,
                 UserName = _accountService.CurrentUser.UserName,
                 AccountName = _accountService.CurrentAccount.AccountName,
             };
@@ -128,7 +128,7 @@ namespace DradaLix.Platform.Equity.Execution
                 pendingOrders.Add(new LocateOrderModel(locateOrder));
                 // Filled events fire while the list is still being built, before the cache holds
                 // these orders.
-                if (locateOrder.LocateStatus == LocateStatus.Filled)
+                if (locateOrder.LocateStatus == LocateStatus.OrderFilled)
                     OnLocateOrderFilled?.Invoke(this, locateOrder.Symbol);
             }
             locateOrdersUpdater.AddOrUpdate(pendingOrders);

@@ -28,8 +28,8 @@ namespace DradaLix.Platform.Equity.Extensions
             switch (side)
             {
                 case EquityOrderSide.None: return EquityOrderSide.None;
-                case EquityOrderSide.Short: return EquityOrderSide.Buy;
-                case EquityOrderSide.Buy: return EquityOrderSide.Short;
+                case EquityOrderSide.SellShort: return EquityOrderSide.Buy;
+                case EquityOrderSide.Buy: return EquityOrderSide.SellShort;
                 case EquityOrderSide.SellPlus: return EquityOrderSide.Buy;
             }
 

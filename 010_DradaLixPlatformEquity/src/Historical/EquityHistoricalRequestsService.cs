@@ -5,6 +5,7 @@ using DradaLix.Platform.Common.Historical;
 
 namespace DradaLix.Platform.Equity.Historical
 {
+    [Export(typeof(IEquityHistoricalRequestsService))]
     [Export(typeof(EquityHistoricalRequestsService))]
     [PartCreationPolicy(CreationPolicy.Shared)]
     public sealed class EquityHistoricalRequestsService : HistoricalRequestsServiceBase<EquityHistoricalDataRequest>, IEquityHistoricalRequestsService

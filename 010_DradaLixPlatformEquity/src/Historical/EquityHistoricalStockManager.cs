@@ -2,6 +2,7 @@ using System.ComponentModel.Composition;
 using DradaLix.Framework.Messages;
 using DradaLix.Platform.Adapters.Historical;
 using DradaLix.Platform.Equity.Adapters;
+using DradaLix.Platform.Shared;
 using DradaLix.Platform.Shared.Services;
 
 namespace DradaLix.Platform.Equity.Historical

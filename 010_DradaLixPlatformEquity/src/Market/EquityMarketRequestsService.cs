@@ -7,11 +7,7 @@ using DradaLix.Shared;
 
 namespace DradaLix.Platform.Equity.Market
 {
-    public interface IEquityMarketRequestsService : IMarketRequestsService<EquitySubscriptionDataType>
-    {
-        void SendMarketTimeRequest();
-    }
-
+    [Export(typeof(IEquityMarketRequestsService))]
     [Export(typeof(EquityMarketRequestsService))]
     [PartCreationPolicy(CreationPolicy.Shared)]
     public sealed class EquityMarketRequestsService : MarketRequestsService<EquitySubscriptionDataType>, IEquityMarketRequestsService

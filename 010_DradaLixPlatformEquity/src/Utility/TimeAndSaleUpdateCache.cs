@@ -28,7 +28,7 @@ namespace DradaLix.Platform.Equity.Utility
         public void Update(EquityQuote quote)
         {
             // Any reason other than Ask is taken as a bid update.
-            if (quote.UpdateReason == EquityQuoteUpdateReason.Ask)
+            if (quote.UpdateReason == EquityQuoteUpdateReason.BboAsk)
             {
                 BboAskSize = quote.Shares;
                 BboAskPrice = quote.Price;

@@ -11,6 +11,7 @@ namespace DradaLix.Platform.Futures.Execution
     /// One shared instance is exported through MEF, so every importer sees the same activity log.
     /// </summary>
     [Export(typeof(FuturesActivityService))]
+    [Export(typeof(IFuturesActivityService))]
     [PartCreationPolicy(CreationPolicy.Shared)]
     public sealed class FuturesActivityService : ActivityService<FuturesExecutionData>, IFuturesActivityService
     {

@@ -10,7 +10,7 @@ using DradaLix.Utility;
 
 namespace DradaLix.Platform.Futures.Execution
 {
-    [PartCreationPolicy(CreationPolicy.NonShared)]
+    [PartCreationPolicy(CreationPolicy.Shared)]
     [Export(typeof(FuturesExposureService))]
     public sealed class FuturesExposureService : ExposureService<ExposureRecordModel, FuturesPosition>
     {

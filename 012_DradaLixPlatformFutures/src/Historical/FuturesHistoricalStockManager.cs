@@ -3,6 +3,7 @@ using DradaLix.Framework.Messages;
 using DradaLix.Platform.Adapters.Historical;
 using DradaLix.Platform.Futures.Adapters;
 using DradaLix.Platform.Shared.Services;
+using DradaLix.Platform.Shared;
 
 namespace DradaLix.Platform.Futures.Historical
 {

@@ -73,9 +73,9 @@ namespace DradaLix.Platform.Futures.Management
             // Connected or Online.
             _futuresAccountManagementDataProvider.SendLinkedAccountsRequest();
 
-            // Power users stop after the linked-accounts request. Other users also load all
-            // account names, all user info and all account links.
-            if (_futuresAccountService.CurrentUser.ManagerType == ManagerType.PowerUser)
+            // Users with no manager type stop after the linked-accounts request. Managers also
+            // load all account names, all user info and all account links.
+            if (_futuresAccountService.CurrentUser.ManagerType == ManagerType.None)
                 return;
 
             _futuresAccountsManagementService.SendAllAccountNamesRequest();

@@ -65,7 +65,7 @@ namespace DradaLix.Platform.Futures.Management
 
             _currentUserChangedSubject.OnNext(CurrentUser);
             // Any ManagerType other than None counts as manager rights for routing.
-            _routesManager.UpdateUserAdminPermissions(CurrentUser.AdminType, CurrentUser.ManagerType != UserManagerType.None);
+            _routesManager.UpdateUserAdminPermissions(CurrentUser.AdminType, CurrentUser.ManagerType != ManagerType.None);
         }
 
         #endregion

@@ -28,7 +28,7 @@ namespace DradaLix.Platform.Futures.Market
                 return;
 
             CryptoMarketDataRequest createdMarketDataRequest = CreateMarketDataRequest(stockInfo, CryptoSubscriptionAction.Subscribe, subscriptionDataType);
-            _sessionManager.Session.GetCryptoMarketDataClient().SendMarketDataRequest(createdMarketDataRequest);
+            _sessionManager.Session.GetFuturesMarketDataClient().SendMarketDataRequest(createdMarketDataRequest);
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace DradaLix.Platform.Futures.Market
                 return;
 
             CryptoMarketDataRequest createdMarketDataRequest = CreateMarketDataRequest(stockInfo, CryptoSubscriptionAction.Unsubscribe, subscriptionDataType);
-            _sessionManager.Session.GetCryptoMarketDataClient().SendMarketDataRequest(createdMarketDataRequest);
+            _sessionManager.Session.GetFuturesMarketDataClient().SendMarketDataRequest(createdMarketDataRequest);
         }
 
         /// <summary>

@@ -55,14 +55,14 @@ namespace DradaLix.QuoteMedia.UniversalDataProvider.Level1
         /// </summary>
         public void ProcessQuote(Quote quote)
         {
-            var bidQuote = quote.ToDradaLixQuote(quote.Symbol, EquityQuoteUpdateReason.Bid);
+            var bidQuote = quote.ToDradaLixQuote(quote.Symbol, EquityQuoteUpdateReason.BboBid);
             if (LastBidQuote is null || !bidQuote.IsEqualTo(LastBidQuote))
             {
                 LastBidQuote = bidQuote;
                 DoOnQuote(bidQuote);
             }
             
-            var askQuote = quote.ToDradaLixQuote(quote.Symbol, EquityQuoteUpdateReason.Ask);
+            var askQuote = quote.ToDradaLixQuote(quote.Symbol, EquityQuoteUpdateReason.BboAsk);
             if(LastAskQuote is not null && askQuote.IsEqualTo(LastAskQuote))
                 return;
             LastAskQuote = askQuote;

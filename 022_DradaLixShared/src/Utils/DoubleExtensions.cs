@@ -18,6 +18,16 @@ namespace DradaLix.Shared.Utils
             return Math.Abs(value - other) < Tolerance;
         }
 
+        public static bool Less(this double value, double other)
+        {
+            return value < other && !value.Equal(other);
+        }
+
+        public static bool Greater(this double value, double other)
+        {
+            return value > other && !value.Equal(other);
+        }
+
         public static bool LessEqual(this double value, double other)
         {
             return value < other || value.Equal(other);

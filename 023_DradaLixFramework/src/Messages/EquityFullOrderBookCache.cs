@@ -22,6 +22,11 @@ namespace DradaLix.Framework.Messages
         /// <summary>
         /// The lists are kept, not copied.
         /// </summary>
+        public EquityFullOrderBookCache(string symbol)
+        {
+            Symbol = symbol;
+        }
+
         public EquityFullOrderBookCache(string symbol, List<EquityLevelData> bidBox, List<EquityLevelData> askBox)
         {
             Symbol = symbol;

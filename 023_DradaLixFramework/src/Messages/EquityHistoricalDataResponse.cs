@@ -11,6 +11,19 @@ namespace DradaLix.Framework.Messages
     [DradaLixPacket, Export]
     public sealed class EquityHistoricalDataResponse : EquityHistoricalData
     {
+        #region Constructors
+
+        public EquityHistoricalDataResponse()
+        {
+        }
+
+        public EquityHistoricalDataResponse(int requestId)
+        {
+            RequestId = requestId;
+        }
+
+        #endregion
+
         #region Properties
 
         public List<EquityBar> BarList { get; set; }

@@ -70,6 +70,11 @@ namespace Platform.Shared.Constants
         VenuesState,
         VenuesStatistics,
         WatchList,
-        WatchListAdvanced
+        WatchListAdvanced,
+
+        /// <summary>
+        /// The equity risk per symbol grid, opened from the shell's equity menu bar.
+        /// </summary>
+        RiskPerSymbol
     }
 }

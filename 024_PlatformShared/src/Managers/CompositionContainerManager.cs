@@ -34,7 +34,7 @@ namespace Platform.Shared.Managers
         /// </summary>
         public static void Initialize()
         {
-            var catalog = new AggregateCatalog(GetProgramAssemblies().Select(assembly => new AssemblyCatalog(assembly)));
+            var catalog = new AggregateCatalog(GetProgramAssemblies().Select(assembly => new TypeCatalog(GetLoadableTypes(assembly))));
 
             Instance = new CompositionContainer(catalog, CompositionOptions.IsThreadSafe);
         }
@@ -55,6 +55,22 @@ namespace Platform.Shared.Managers
             }
 
             return assemblies;
+        }
+
+        /// <summary>
+        /// The assembly's types that load here: where a dependency of some types is missing (the
+        /// WPF runtime on a machine without it), the others still take part.
+        /// </summary>
+        private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException exception)
+            {
+                return exception.Types.Where(type => type != null);
+            }
         }
 
         private static bool IsProgramAssembly(string name)

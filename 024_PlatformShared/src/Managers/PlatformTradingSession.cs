@@ -2,13 +2,21 @@ namespace Platform.Shared.Managers
 {
     using DradaLix.Framework.Shared.Enums;
     using DradaLix.Platform;
+    using DradaLix.Platform.Crypto.Execution;
+    using DradaLix.Platform.Crypto.Historical;
+    using DradaLix.Platform.Crypto.Management;
+    using DradaLix.Platform.Crypto.Market;
     using DradaLix.Platform.Equity.Execution;
     using DradaLix.Platform.Equity.Historical;
     using DradaLix.Platform.Equity.Management;
     using DradaLix.Platform.Equity.Market;
+    using DradaLix.Platform.Futures.Execution;
+    using DradaLix.Platform.Futures.Historical;
+    using DradaLix.Platform.Futures.Management;
+    using DradaLix.Platform.Futures.Market;
     using DradaLix.Platform.Shared.Interfaces;
     using DradaLix.Platform.Shared.Services;
-    using DradaLix.Shared.Enums;
+    using DradaLix.Shared;
 
     /// <summary>
     /// The trading side of the program's start, created by PlatformApplication. StartSession runs
@@ -32,6 +40,14 @@ namespace Platform.Shared.Managers
             StartEngine<ExecutionDataEngine>();
             StartEngine<MarketDataEngine>();
             StartEngine<EquityHistoricalDataEngine>();
+            StartEngine<CryptoAccountManagementDataEngine>();
+            StartEngine<CryptoExecutionDataEngine>();
+            StartEngine<CryptoMarketDataEngine>();
+            StartEngine<CryptoHistoricalDataEngine>();
+            StartEngine<FuturesAccountManagementDataEngine>();
+            StartEngine<FuturesExecutionDataEngine>();
+            StartEngine<FuturesMarketDataEngine>();
+            StartEngine<FuturesHistoricalDataEngine>();
         }
 
         public void StopSession()

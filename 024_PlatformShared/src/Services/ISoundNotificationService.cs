@@ -1,14 +1,19 @@
 namespace Platform.Shared.Services
 {
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+
+    using DradaLix.Platform.Enums;
+
     /// <summary>
     /// Plays the notification sounds.
     /// </summary>
-    /// <remarks>
-    /// Its members, SoundNotifications, PlaySound and PlaySoundAsync, take
-    /// DradaLix.Platform.Enums.SoundNotificationType, which is not built yet; they join this
-    /// interface with it.
-    /// </remarks>
     public interface ISoundNotificationService
     {
+        IReadOnlyDictionary<SoundNotificationType, bool> SoundNotifications { get; }
+
+        void PlaySound(SoundNotificationType notificationType);
+
+        Task PlaySoundAsync(SoundNotificationType notificationType);
     }
 }

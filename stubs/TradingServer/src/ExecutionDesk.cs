@@ -99,8 +99,8 @@ namespace TradingServer
         }
 
         /// <summary>
-        /// A cancel: Cancelling, then Canceled for a working order or CancelReject for one that is
-        /// unknown or no longer working.
+        /// A cancel: Cancelling, then for a working order a Pending with no shares left and Canceled,
+        /// or CancelReject for one that is unknown or no longer working.
         /// </summary>
         private void CancelOrder(Market market, ClientSession client, BaseMessage message)
         {
@@ -134,15 +134,17 @@ namespace TradingServer
             var canceledShares = order.RemainShares;
             order.CanceledShares += canceledShares;
             order.IsWorking = false;
+            Emit(market, account, client, market.Pending, Fields(order, accountName, new Dictionary<string, object> { { "PendShares", 0 } }));
             order.Last = Emit(market, account, client, market.Canceled, Merge(Fields(order, accountName), cancel, new Dictionary<string, object>
             {
-                { "CanceledShares", canceledShares }, { "RemainShares", 0 }, { "CancelReason", "Canceled by user." },
+                { "CanceledShares", canceledShares }, { "RemainShares", canceledShares }, { "CancelReason", "Canceled by user." },
             }));
             SendStatistics(account);
         }
 
         /// <summary>
-        /// Fills the order's remaining shares when the symbol's price allows it now.
+        /// Fills the order's remaining shares when the symbol's price allows it now: a Pending with the
+        /// shares still open after the fill (none), which takes it off the pending lists, then the Trade.
         /// </summary>
         public void TryFill(OrderState order)
         {
@@ -171,6 +173,7 @@ namespace TradingServer
             account.ExecutedTickets++;
             order.FilledShares += shares;
             order.IsWorking = order.RemainShares > 0;
+            Emit(market, account, null, market.Pending, Fields(order, account.Name, new Dictionary<string, object> { { "PendShares", order.RemainShares } }));
             order.Last = Emit(market, account, null, market.Trade, Fields(order, account.Name, new Dictionary<string, object>
             {
                 { "MatchNo", _core.NextMatch() }, { "EntryPrice", order.Price }, { "ExecPrice", price.Value },

@@ -80,7 +80,7 @@ namespace Platform.Tests.TradingServer
             });
 
             var filled = await trade;
-            Assert.Equal(new[] { "Sending", "Pending", "Trade" }, seen);
+            Assert.Equal(new[] { "Sending", "Pending", "Pending", "Trade" }, seen);
             Assert.Equal(("order-1", "EQ-TRADER", 100, 0), (filled.ClientOrderId, filled.AccountName, filled.ExecShares, filled.RemainShares));
             Assert.True(filled.ExecPrice > 0);
         }

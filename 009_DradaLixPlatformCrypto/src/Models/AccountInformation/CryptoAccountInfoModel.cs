@@ -1,6 +1,7 @@
 using System;
 using DradaLix.Framework.Messages;
 using DradaLix.Platform.Models.AccountInformation;
+using ReactiveUI.Fody.Helpers;
 
 namespace DradaLix.Platform.Crypto.Models.AccountInformation
 {
@@ -9,6 +10,8 @@ namespace DradaLix.Platform.Crypto.Models.AccountInformation
     /// </summary>
     public class CryptoAccountInfoModel : AccountInfoModel, ICloneable
     {
+        [Reactive] public CryptoMarketCommission CommissionRate { get; set; }
+
         //------------------------------------------------------------------------------
         public object Clone()
         {

@@ -2,6 +2,7 @@ using DradaLix.Framework.Messages;
 using DradaLix.Platform.Extensions;
 using DradaLix.Platform.Models.AccountInformation;
 using DradaLix.Platform.Utils;
+using DradaLix.Shared;
 using System;
 
 namespace DradaLix.Platform.Crypto.Models.AccountInformation

@@ -57,7 +57,7 @@ namespace DradaLix.Platform.Crypto.Models.ExecutionData
         /// </summary>
         public void UpdateExposure(CryptoPositionOpenUpdate positionOpenUpdate)
         {
-            if (positionOpenUpdate.OpenUpdateReason == Shared.CryptoOpenUpdateReason.Last)
+            if (positionOpenUpdate.OpenUpdateReason == global::DradaLix.Shared.CryptoOpenUpdateReason.Last)
             {
                 Open = positionOpenUpdate.Open;
                 Pls = Open / (Shares == decimal.Zero ? decimal.One : Shares);

@@ -57,7 +57,7 @@ namespace DradaLix.Platform.Crypto.Models.MarketData
                 Price = cryptoPrint.Price,
                 Shares = cryptoPrint.Size,
                 Exchange = cryptoPrint.Exchange is null || cryptoPrint.Exchange == "ALL" ? "SMART" : cryptoPrint.Exchange,
-                TnSType = cryptoPrint.Side
+                TnSType = (CryptoTnSType)cryptoPrint.Side
             };
         }
 
@@ -74,7 +74,7 @@ namespace DradaLix.Platform.Crypto.Models.MarketData
                 Price = quote.Price,
                 Shares = quote.Size,
                 Exchange = quote.Exchange is null || quote.Exchange == "ALL" ? "SMART" : quote.Exchange,
-                TnSType = quote.UpdateReason == CryptoQuoteUpdateReason.Bid ? CryptoTnSType.BboBid : CryptoTnSType.BboAsk
+                TnSType = quote.UpdateReason == CryptoQuoteUpdateReason.BboBid ? CryptoTnSType.BboBid : CryptoTnSType.BboAsk
             };
         }
     }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive.Disposables;
+using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using ReactiveUI;
 
@@ -28,6 +30,27 @@ namespace DradaLix.Platform.Crypto.Models.Proxy
 
         private readonly Subject<string> _propertiesChanged;
         private readonly IDisposable _disposable;
+
+        /// <summary>
+        /// Any change of the record, of its totals, statistic, general info or risk limits stages
+        /// every figure; the staged names are raised together once per tick on the UI thread.
+        /// </summary>
+        public CryptoAdminPanelRecordProxy(Crypto.Models.AccountInformation.CryptoAccountInfoRecordModel accountInfoRecord)
+        {
+            AccountInfoRecord = accountInfoRecord;
+            AccountName = accountInfoRecord.AccountName;
+            Group = accountInfoRecord.AccountInfoGeneral.GroupId.ToString();
+            _propertiesChanged = new Subject<string>();
+
+            _disposable = new CompositeDisposable(
+                _propertiesChanged.Buffer(TimeSpan.FromMilliseconds(AdminPanelRecordUpdateTick))
+                                  .ObserveOn(RxApp.MainThreadScheduler)
+                                  .Subscribe(OnPropertiesChanged),
+                Observable.Merge(accountInfoRecord.Changed,
+                                 accountInfoRecord.TradingStatistic.Changed,
+                                 accountInfoRecord.WhenAnyObservable(record => record.AccountInfoGeneral.Changed, record => record.RiskInfo.Changed))
+                          .Subscribe(_ => Properties.ForEach(_propertiesChanged.OnNext)));
+        }
 
         public string AccountName { get; }
 

@@ -61,11 +61,11 @@ namespace DradaLix.Platform.Crypto.Models.Proxy
 
         public DateTime LastUpdateTime => OriginalOrderRecordModel.LastUpdateTime;
 
-        public Shared.CryptoOrderSide Side => OriginalOrderRecordModel.Side;
+        public global::DradaLix.Shared.CryptoOrderSide Side => OriginalOrderRecordModel.Side;
 
-        public Shared.CryptoOrderType Type => OriginalOrderRecordModel.Type;
+        public global::DradaLix.Shared.CryptoOrderType Type => OriginalOrderRecordModel.Type;
 
-        public Shared.CryptoTimeInForce TimeInForce => OriginalOrderRecordModel.TimeInForce;
+        public global::DradaLix.Shared.CryptoTimeInForce TimeInForce => OriginalOrderRecordModel.TimeInForce;
 
         public Platform.Enums.OrderStatus Status => OriginalOrderRecordModel.Status;
 

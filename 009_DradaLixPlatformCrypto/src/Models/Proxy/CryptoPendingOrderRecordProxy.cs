@@ -62,11 +62,11 @@ namespace DradaLix.Platform.Crypto.Models.Proxy
 
         public DateTime LastUpdateTime => OriginalPendingOrder.LastUpdateTime;
 
-        public Shared.CryptoOrderSide Side => OriginalPendingOrder.Side;
+        public global::DradaLix.Shared.CryptoOrderSide Side => OriginalPendingOrder.Side;
 
-        public Shared.CryptoOrderType Type => OriginalPendingOrder.Type;
+        public global::DradaLix.Shared.CryptoOrderType Type => OriginalPendingOrder.Type;
 
-        public Shared.CryptoTimeInForce TimeInForce => OriginalPendingOrder.TimeInForce;
+        public global::DradaLix.Shared.CryptoTimeInForce TimeInForce => OriginalPendingOrder.TimeInForce;
 
         /// <summary>
         /// Stops the buffered subscription, so the source's Changed stream no longer keeps this

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using DradaLix.Platform.Equity.Models.AccountInformation;
@@ -29,6 +30,27 @@ namespace DradaLix.Platform.Equity.Models.Proxy
                 .Where(prop => !prop.CanWrite && prop.DeclaringType == typeof(AdminPanelRecordProxy))
                 .Select(prop => prop.Name)
                 .ToList();
+        }
+
+        /// <summary>
+        /// Any change of the record, of its totals, statistic, general info or risk limits stages
+        /// every figure; the staged names are raised together once per tick on the UI thread.
+        /// </summary>
+        public AdminPanelRecordProxy(EquityAccountInfoRecordModel accountInfoRecord)
+        {
+            AccountInfoRecord = accountInfoRecord;
+            AccountName = accountInfoRecord.AccountName;
+            Group = accountInfoRecord.AccountInfoGeneral.GroupId.ToString();
+            _propertiesChanged = new Subject<string>();
+
+            _disposable = new CompositeDisposable(
+                _propertiesChanged.Buffer(TimeSpan.FromMilliseconds(AdminPanelRecordUpdateTick))
+                                  .ObserveOn(RxApp.MainThreadScheduler)
+                                  .Subscribe(RaisePropertiesChanged),
+                Observable.Merge(accountInfoRecord.Changed,
+                                 accountInfoRecord.TradingStatistic.Changed,
+                                 accountInfoRecord.WhenAnyObservable(record => record.AccountInfoGeneral.Changed, record => record.RiskInfo.Changed))
+                          .Subscribe(_ => Properties.ForEach(_propertiesChanged.OnNext)));
         }
 
         public string AccountName { get; }

@@ -59,7 +59,7 @@ namespace DradaLix.Platform.Futures.Models.MarketData
                 Price = cryptoPrint.Price,
                 Shares = cryptoPrint.Size,
                 Exchange = string.IsNullOrEmpty(cryptoPrint.Exchange) || cryptoPrint.Exchange == "ALL" ? "SMART" : cryptoPrint.Exchange,
-                TnSType = cryptoPrint.Side
+                TnSType = (FuturesTnSType)cryptoPrint.Side
             };
 
         }
@@ -77,7 +77,7 @@ namespace DradaLix.Platform.Futures.Models.MarketData
                 Price = quote.Price,
                 Shares = quote.Size,
                 Exchange = string.IsNullOrEmpty(quote.Exchange) || quote.Exchange == "ALL" ? "SMART" : quote.Exchange,
-                TnSType = quote.UpdateReason == CryptoQuoteUpdateReason.Bid ? FuturesTnSType.BboBid : FuturesTnSType.BboAsk
+                TnSType = quote.UpdateReason == CryptoQuoteUpdateReason.BboBid ? FuturesTnSType.BboBid : FuturesTnSType.BboAsk
             };
 
         }

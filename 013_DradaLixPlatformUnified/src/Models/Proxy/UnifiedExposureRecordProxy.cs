@@ -112,7 +112,7 @@ public class UnifiedExposureRecordProxy : ReactiveObject, IDisposable
     {
         get
         {
-            return Records.Items.Where(side => side.Side is Shared.EquityOrderSide.Buy || side.Side is Shared.CryptoOrderSide.Buy)
+            return Records.Items.Where(side => side.Side is global::DradaLix.Shared.EquityOrderSide.Buy || side.Side is global::DradaLix.Shared.CryptoOrderSide.Buy)
                 .Sum(exposure => exposure.Shares * exposure.Price);
         }
     }
@@ -126,7 +126,7 @@ public class UnifiedExposureRecordProxy : ReactiveObject, IDisposable
         {
             // This sums Open over short records and divides by the count of all records, not only
             // the shorts; the cache must not be empty or the decimal division throws.
-            return Records.Items.Where(side => side.Side is Shared.EquityOrderSide.Short || side.Side is Shared.CryptoOrderSide.Short)
+            return Records.Items.Where(side => side.Side is global::DradaLix.Shared.EquityOrderSide.SellShort || side.Side is global::DradaLix.Shared.CryptoOrderSide.Short)
                 .Sum(exposure => exposure.Open) / (Records.Items.Count());
         }
     }
@@ -166,7 +166,7 @@ public class UnifiedExposureRecordProxy : ReactiveObject, IDisposable
         {
             // Long opens are divided by the count of all records, so one long at 30 among three
             // records contributes 10.
-            return Records.Items.Where(side => side.Side is Shared.EquityOrderSide.Buy || side.Side is Shared.CryptoOrderSide.Buy)
+            return Records.Items.Where(side => side.Side is global::DradaLix.Shared.EquityOrderSide.Buy || side.Side is global::DradaLix.Shared.CryptoOrderSide.Buy)
                 .Sum(exposure => exposure.Open / (Records.Items.Count()));
         }
     }
@@ -178,7 +178,7 @@ public class UnifiedExposureRecordProxy : ReactiveObject, IDisposable
     {
         get
         {
-            return Records.Items.Where(side => side.Side is Shared.EquityOrderSide.Short || side.Side is Shared.CryptoOrderSide.Short)
+            return Records.Items.Where(side => side.Side is global::DradaLix.Shared.EquityOrderSide.SellShort || side.Side is global::DradaLix.Shared.CryptoOrderSide.Short)
                 .Sum(exposure => exposure.Open / (Records.Items.Count()));
         }
     }

@@ -135,6 +135,16 @@ namespace QuoteMedia.Feed
             return bar;
         }
 
+        /// <summary>
+        /// The close of the last session before today's (New York), as the daily bars give it.
+        /// </summary>
+        internal double PreviousClose(DateTime nowUtc)
+        {
+            var today = TimeZoneInfo.ConvertTimeFromUtc(nowUtc, Eastern).Date;
+            var previous = Sessions(today.AddDays(-7), today.AddDays(-1), nowUtc).Last();
+            return MakeBar(previous.Open, previous.Close).Close;
+        }
+
         private IEnumerable<(DateTime Open, DateTime Close)> Sessions(DateTime startDate, DateTime endDate, DateTime nowUtc)
         {
             for (var day = startDate.Date; day <= endDate.Date; day = day.AddDays(1))

@@ -210,7 +210,8 @@ namespace QuoteMedia.Feed
                         High = session.High,
                         Low = session.Low,
                         Last = session.Close,
-                        Volume = session.Volume
+                        Volume = session.Volume,
+                        PreviousClose = generator.PreviousClose(now)
                     };
             }
         }

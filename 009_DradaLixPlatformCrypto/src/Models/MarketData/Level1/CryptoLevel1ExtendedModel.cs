@@ -97,7 +97,7 @@ namespace DradaLix.Platform.Crypto.Models.MarketData.Level1
         public void Update(CryptoQuote quote)
         {
             Time = quote.Time;
-            if (quote.UpdateReason == CryptoQuoteUpdateReason.Ask)
+            if (quote.UpdateReason == CryptoQuoteUpdateReason.BboAsk)
             {
                 BboAskSize = quote.Size;
                 BboAskPrice = quote.Price;

@@ -2,6 +2,7 @@ using System;
 using DradaLix.Framework.Messages;
 using DradaLix.Shared;
 using DradaLix.Platform.Extensions;
+using DradaLix.Shared.Utils;
 
 namespace DradaLix.Platform.Equity.Models.MarketData.Level1
 {
@@ -133,7 +134,7 @@ namespace DradaLix.Platform.Equity.Models.MarketData.Level1
             Time = quote.Time;
 
             // Any reason other than Offer is treated as the bid side.
-            if (quote.UpdateReason == EquityQuoteUpdateReason.Offer)  // offer
+            if (quote.UpdateReason == EquityQuoteUpdateReason.BboAsk)  // offer
             {
                 BboAskSize = quote.Shares;
                 BboAskPrice = quote.Price;

@@ -3,6 +3,7 @@ using System.Runtime.CompilerServices;
 using ReactiveUI;
 using DradaLix.Framework.Messages;
 using DradaLix.Platform.Extensions;
+using DradaLix.Shared.Utils;
 
 namespace DradaLix.Platform.Equity.Models.MarketData.Level1
 {

@@ -88,7 +88,7 @@ namespace DradaLix.Platform.Futures.Models.MarketData.Level1
             // Every reason other than Ask, Bid included, updates the bid side.
             switch (quote.UpdateReason)
             {
-                case CryptoQuoteUpdateReason.Ask:
+                case CryptoQuoteUpdateReason.BboAsk:
                     BboAskSize = quote.Size;
                     BboAskPrice = quote.Price;
                     break;

@@ -4,7 +4,8 @@ using System;
 namespace QuoteMedia.Streamer.Message.Marketdata
 {
     /// <summary>
-    /// Level 1 summary of the current session: open, high, low, last and volume so far.
+    /// Level 1 summary of the current session: open, high, low, last and volume so far, and the
+    /// previous session's close.
     /// </summary>
     public class PriceData : MarketdataMessage
     {
@@ -14,5 +15,6 @@ namespace QuoteMedia.Streamer.Message.Marketdata
         public double? Low { get; set; }
         public double? Last { get; set; }
         public long? Volume { get; set; }
+        public double? PreviousClose { get; set; }
     }
 }

@@ -1,0 +1,14 @@
+namespace Platform.Shared.Settings.Market
+{
+    using System.Runtime.Serialization;
+
+    /// <summary>
+    /// The settings of a fundamental data widget: the symbol it shows.
+    /// </summary>
+    [DataContract]
+    public class FundamentalDataSettingsModel
+    {
+        [DataMember]
+        public string Stock { get; set; }
+    }
+}

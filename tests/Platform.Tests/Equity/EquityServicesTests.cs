@@ -1,0 +1,267 @@
+namespace Platform.Tests.Equity
+{
+    using System;
+    using System.IO;
+    using System.Linq;
+    using System.Threading.Tasks;
+
+    using DradaLix.Framework.Messages;
+    using DradaLix.Platform;
+    using DradaLix.Platform.Common.Interfaces;
+    using DradaLix.Platform.Enums;
+    using DradaLix.Platform.Equity.Execution;
+    using DradaLix.Platform.Equity.Historical;
+    using DradaLix.Platform.Equity.Management;
+    using DradaLix.Platform.Equity.Market;
+    using DradaLix.Platform.Equity.Models.ExecutionData;
+    using DradaLix.Platform.Equity.Utility;
+    using DradaLix.Platform.Models;
+    using DradaLix.Platform.Shared.Services;
+    using DradaLix.Shared;
+
+    using global::Platform.Shared.Managers;
+    using global::Platform.Tests.PlatformCore;
+
+    using Xunit;
+
+    using TradingServerHost = global::TradingServer.TradingServerHost;
+
+    /// <summary>
+    /// The equity services as the program starts them: the container of CompositionContainerManager,
+    /// PlatformTradingSession.StartSession, then a login against the trading server stand-in,
+    /// started here on a free loopback port.
+    /// </summary>
+    [Collection(EquityServicesCollection.Name)]
+    public sealed class EquityServicesTests : IDisposable
+    {
+        private const string Account = "EQ-TRADER";
+
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(15);
+
+        private readonly TradingServerHost server;
+
+        private readonly PlatformTradingSession tradingSession = new PlatformTradingSession();
+
+        public EquityServicesTests()
+        {
+            AuthenticationServiceTests.TrustServerCertificate();
+            this.server = new TradingServerHost(Path.Combine(AppContext.BaseDirectory, "TradingServer.users.json"), 0);
+
+            CompositionContainerManager.Initialize();
+            this.tradingSession.StartSession();
+        }
+
+        public void Dispose()
+        {
+            this.tradingSession.StopSession();
+            this.server.Dispose();
+            CompositionContainerManager.Instance.Dispose();
+        }
+
+        [Fact]
+        public async Task AnOrderFillsAndShowsInOrdersPositionsTradesAndActivity()
+        {
+            await this.LoginAsync("trader");
+
+            var clientOrderId = await this.SendOrderAsync("AAPL", EquityOrderType.Market, 0, 100);
+
+            var orders = Get<EquityOrdersService>();
+            await WaitUntil(() => orders.Records.Items.Any(order => order.ClientOrderId == clientOrderId && order.Status == OrderStatus.Filled));
+            var filled = orders.Records.Items.Single(order => order.ClientOrderId == clientOrderId);
+            Assert.Equal(100, filled.FilledShares);
+            await WaitUntil(() => Get<EquityPositionService>().Records.Items
+                .Any(position => position.AccountName == Account && position.Symbol == "AAPL" && position.Shares == 100 && position.Side == EquityOrderSide.Buy));
+            await WaitUntil(() => Get<EquityTradeService>().Records.Items
+                .Any(trade => trade.TicketNo == filled.TicketNo && trade.Account == Account && trade.ExecShares == 100));
+            await WaitUntil(() => Get<IEquityActivityService>().Records.Items
+                .Any(activity => activity.OrderId == filled.TicketNo.ToString() && activity.Status == OrderStatus.ExecutedFully));
+        }
+
+        [Fact]
+        public async Task AWorkingLimitOrderCancels()
+        {
+            await this.LoginAsync("trader");
+
+            // A buy limit far below the market rests.
+            var clientOrderId = await this.SendOrderAsync("MSFT", EquityOrderType.Limit, 1, 10);
+            var orders = Get<EquityOrdersService>();
+            await WaitUntil(() => orders.Records.Items.Any(order => order.ClientOrderId == clientOrderId && order.Status == OrderStatus.Pending));
+            var working = orders.Records.Items.Single(order => order.ClientOrderId == clientOrderId);
+
+            Get<EquityOrderExecutionService>().SendCancelOrder(working.TicketNo, clientOrderId, Account, "MSFT");
+
+            await WaitUntil(() => working.Status == OrderStatus.Cxled);
+            Assert.Equal(0, working.FilledShares);
+        }
+
+        [Fact]
+        public async Task AnOrderWithNoSharesIsRefusedWithItsMessageAndNotSent()
+        {
+            await this.LoginAsync("trader");
+            var orderExecution = Get<EquityOrderExecutionService>();
+            EquityOrderError refusal = null;
+
+            string refusedId;
+            using (orderExecution.OnOrderError.Subscribe(error => refusal = error))
+            {
+                refusedId = await this.SendOrderAsync("IBM", EquityOrderType.Limit, 185, 0);
+            }
+
+            Assert.Equal(refusedId, refusal?.ClientOrderId);
+            Assert.Equal("Invalid Shares Count.", refusal.Message);
+
+            // The server answers in order, so once a later order is back as Sending, a refused
+            // order that had been sent would have come back before it.
+            var nextId = await this.SendOrderAsync("IBM", EquityOrderType.Limit, 1, 1);
+            var orders = Get<EquityOrdersService>();
+            await WaitUntil(() => orders.Records.Items.Any(order => order.ClientOrderId == nextId && order.Status != OrderStatus.New));
+            Assert.Equal(OrderStatus.Error, orders.Records.Items.Single(order => order.ClientOrderId == refusedId).Status);
+        }
+
+        [Fact]
+        public async Task ASubscribedSymbolUpdatesItsLevel1AndBook()
+        {
+            await this.LoginAsync("trader");
+            var requests = Get<IEquityMarketRequestsService>();
+            await WaitUntil(() => requests.IsAvailable);
+            var stockManager = Get<EquityMarketStockManager>();
+            var stockInfo = new StockInfo("NVDA", string.Empty);
+
+            var stock = stockManager.Subscribe(this, stockInfo, EquitySubscriptionDataType.All);
+            try
+            {
+                await WaitUntil(() => stock.Level1Data.Last > 0
+                                      && stock.Level1Data.BboBidPrice > 0
+                                      && stock.Level1Data.BboAskPrice > stock.Level1Data.BboBidPrice);
+                await WaitUntil(() => stock.OrderBookCache.BidRecords.Count > 0 && stock.OrderBookCache.AskRecords.Count > 0);
+                Assert.True(stock.OrderBookCache.BidRecords.Items.Max(level => level.Price) < stock.OrderBookCache.AskRecords.Items.Min(level => level.Price));
+            }
+            finally
+            {
+                stockManager.Unsubscribe(this, stockInfo, EquitySubscriptionDataType.All);
+            }
+        }
+
+        [Fact]
+        public async Task AHistoricalRequestReturnsBars()
+        {
+            await this.LoginAsync("trader");
+            var stockManager = Get<EquityHistoricalStockManager>();
+            var subscriber = new HistorySubscriber(IdGenerator.GenerateInt());
+            stockManager.AddToSubscribers(subscriber);
+
+            // Sent at once; while the historical channel is not yet receiving, the engine sends it
+            // again when it is.
+            var end = DateTime.Now;
+            stockManager.SendHistoricalDataRequest(new EquityHistoricalDataRequest
+            {
+                RequestId = (int)subscriber.Id,
+                Symbol = "SPY",
+                BeginDateTime = end.AddHours(-2),
+                EndDateTime = end,
+                RequestType = EquityHistoryRequestType.Intraday,
+                RequestTypeParam = EquityRequestTypeParam.OneMin,
+            }, true);
+
+            var response = await subscriber.Response.Task.WaitAsync(Timeout);
+            Assert.Equal(EquityHistoricalResponseCode.Success, response.ResponseCode);
+            Assert.NotEmpty(response.BarList);
+        }
+
+        [Fact]
+        public async Task TheLinkedAccountsAndTheCurrentAccountArrive()
+        {
+            await this.LoginAsync("manager");
+            var accountService = Get<AccountService>();
+
+            await WaitUntil(() => accountService.LinkedAccounts.Count == 2 && accountService.CurrentAccount != null);
+
+            Assert.Equal(new[] { "EQ-DEMO", "EQ-TRADER" }, accountService.LinkedAccounts.Keys.OrderBy(name => name));
+            Assert.Contains(accountService.CurrentAccount, accountService.LinkedAccounts.Items);
+            Assert.Equal("manager", accountService.CurrentUser.UserName);
+        }
+
+        private static T Get<T>()
+        {
+            return CompositionContainerManager.Instance.GetExportedValue<T>();
+        }
+
+        private static async Task WaitUntil(Func<bool> condition)
+        {
+            var deadline = DateTime.UtcNow + Timeout;
+            while (!condition())
+            {
+                if (DateTime.UtcNow > deadline)
+                {
+                    throw new TimeoutException("The condition was not met in time.");
+                }
+
+                await Task.Delay(20);
+            }
+        }
+
+        private async Task LoginAsync(string user)
+        {
+            var result = await Get<IAuthenticationService>().Login(user, user, "127.0.0.1", this.server.Port).WaitAsync(Timeout);
+            Assert.True(result.IsSuccess, result.Message);
+        }
+
+        /// <summary>
+        /// Sends a buy order of the account through the order execution service, as the order entry
+        /// does: on a route of the current account, once the routes have arrived.
+        /// </summary>
+        /// <returns>The order's client order id.</returns>
+        private async Task<string> SendOrderAsync(string symbol, EquityOrderType orderType, double price, int shares)
+        {
+            var routesManager = Get<RoutesManager>();
+            await WaitUntil(() => routesManager.CurrentRoutesConfiguration != null && routesManager.CurrentAccountAvailableRoutes.Count > 0);
+
+            var order = EquityOrderEntryModel.Default;
+            order.AccountName = Account;
+            order.Symbol = symbol;
+            order.Destination = routesManager.CurrentAccountAvailableRoutes.Items.First();
+            order.OrderType = orderType;
+            order.Price = price;
+            order.Shares = shares;
+
+            var orderExecution = Get<EquityOrderExecutionService>();
+            string clientOrderId = null;
+            using (orderExecution.OnNewOrder.Subscribe(newOrder => clientOrderId = newOrder.ClientOrderId))
+            {
+                orderExecution.SendOrder(order);
+            }
+
+            return clientOrderId;
+        }
+
+        /// <summary>
+        /// A chart's place: the owner of historical requests with its id.
+        /// </summary>
+        private sealed class HistorySubscriber : IHistoricalDataSubscriber<EquityHistoricalDataResponse>
+        {
+            public HistorySubscriber(long id)
+            {
+                this.Id = id;
+            }
+
+            public long Id { get; }
+
+            public TaskCompletionSource<EquityHistoricalDataResponse> Response { get; } = new TaskCompletionSource<EquityHistoricalDataResponse>(TaskCreationOptions.RunContinuationsAsynchronously);
+
+            public void HistoricalDataResponse(EquityHistoricalDataResponse response)
+            {
+                this.Response.TrySetResult(response);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The tests that build the program's container: CompositionContainerManager holds one static
+    /// container, so they run apart from every other test.
+    /// </summary>
+    [CollectionDefinition(Name, DisableParallelization = true)]
+    public sealed class EquityServicesCollection
+    {
+        public const string Name = "Equity services";
+    }
+}
