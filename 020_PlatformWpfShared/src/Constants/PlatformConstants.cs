@@ -37,5 +37,12 @@ namespace Platform.Wpf.Shared.Constants
         /// dir&gt;\Content\CompanyNamesList.json".
         /// </summary>
         public static string CompanynamesFilePath { get; } = Path.Combine(AssemblyDirectory, @"Content\CompanyNamesList.json");
+        /// <summary>
+        /// Icons of the grid widgets' menus (settings, Excel export, filter editor), blank
+        /// placeholders in this assembly's resources.
+        /// </summary>
+        public static string SettingsIconPath { get; } = "pack://application:,,,/Platform.Wpf.Shared;component/Resources/Images/settings.png";
+        public static string ExcelIconPath { get; } = "pack://application:,,,/Platform.Wpf.Shared;component/Resources/Images/excel.png";
+        public static string GridFilterIconPath { get; } = "pack://application:,,,/Platform.Wpf.Shared;component/Resources/Images/grid_filter.png";
     }
 }

@@ -24,12 +24,12 @@ namespace Platform.Wpf.Shared.Converters
 
 			var proxyRecord = (UnifiedPositionRecordProxy)value;
 
-			// MarketType is compared with enum names as strings. Only Cash (two decimals) and Etc
-			// (six decimals) show the commission; any other market shows zero.
-			if (proxyRecord.MarketType.Equals(UnifiedMarketType.Cash.ToString()))
+			// MarketType is compared with enum names as strings. Stocks (two decimals) and
+			// cryptocurrencies (six decimals) show the commission; any other market shows zero.
+			if (proxyRecord.MarketType.Equals(UnifiedMarketType.Stocks.ToString()))
 				return proxyRecord.Commission.ToString("C2") ?? "";
 			 
-			return proxyRecord.MarketType.Equals(UnifiedMarketType.Etc.ToString()) 
+			return proxyRecord.MarketType.Equals(UnifiedMarketType.Cryptocurrencies.ToString()) 
 					? proxyRecord.Commission.ToString("C6") ?? "" 
 					: 0.ToString("C0", CultureInfo);
 		}

@@ -6,7 +6,7 @@ namespace Platform.Wpf.Shared.Helpers
 {
     public static class GridHelper
     {
-        public static void GetGridColumns(List<GridColumnSettingsModel> columns, GridControl grid)
+        public static void GetGridColumns(this List<GridColumnSettingsModel> columns, GridControl grid)
         {
             if (columns == null)
             {
@@ -25,12 +25,12 @@ namespace Platform.Wpf.Shared.Helpers
                 grid.Columns[iColumn].Width = columns[iColumn].Width;
                 grid.Columns[iColumn].VisibleIndex = columns[iColumn].ListOrder;
                 grid.Columns[iColumn].SortIndex = columns[iColumn].SortIndex;
-                grid.Columns[iColumn].SortOrder = columns[iColumn].SortOrder;
+                grid.Columns[iColumn].SortOrder = (DevExpress.Data.ColumnSortOrder)columns[iColumn].SortOrder;
                 grid.Columns[iColumn].GroupIndex = columns[iColumn].GroupIndex;
             }
         }
 
-        public static void SetGridColumns(List<GridColumnSettingsModel> columns, GridControl grid)
+        public static void SetGridColumns(this List<GridColumnSettingsModel> columns, GridControl grid)
         {
             if (columns.Count < grid.Columns.Count)
             {
@@ -51,7 +51,7 @@ namespace Platform.Wpf.Shared.Helpers
 
                 columns[iColumn].ListOrder = grid.Columns[iColumn].VisibleIndex;
                 columns[iColumn].SortIndex = grid.Columns[iColumn].SortIndex;
-                columns[iColumn].SortOrder = grid.Columns[iColumn].SortOrder;
+                columns[iColumn].SortOrder = (Platform.Shared.Enums.SortOrder)grid.Columns[iColumn].SortOrder;
                 columns[iColumn].GroupIndex = grid.Columns[iColumn].GroupIndex;
             }
         }

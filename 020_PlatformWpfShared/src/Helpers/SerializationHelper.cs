@@ -120,9 +120,9 @@ namespace Platform.Wpf.Shared.Helpers
         {
             var sid = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
             var rule = new FileSystemAccessRule(sid, FileSystemRights.Write, AccessControlType.Allow);
-            var security = File.GetAccessControl(filename);
+            var security = new FileInfo(filename).GetAccessControl();
             security.AddAccessRule(rule);
-            File.SetAccessControl(filename, security);
+            new FileInfo(filename).SetAccessControl(security);
         }
     }
 }

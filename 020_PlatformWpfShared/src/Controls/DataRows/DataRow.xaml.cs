@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Windows.Media;
 using System.Windows;
 using DradaLix.Platform.Extensions;
+using DradaLix.Shared.Utils;
 using System.Windows.Controls;
 using ReactiveUI;
 

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using DevExpress.Xpf.Editors;
 using DradaLix.Platform.Extensions;
+using DradaLix.Shared.Utils;
 
 namespace Platform.Wpf.Shared.Controls.DataRows;
 

@@ -74,6 +74,27 @@ namespace Platform.Wpf.Shared.HotKeys.Commands
         NumPad7,
         NumPad8,
         NumPad9,
-        ZoomWindow
+        ZoomWindow,
+
+        /// <summary>
+        /// Other names the views give to the commands above. Each is the same value as the command
+        /// it names, so it adds no command and renumbers nothing.
+        /// </summary>
+        CloseAllPositionsAndCancelAllPendingOrders = CloseAllPositionAndCancelPendingOrders,
+        ClosePositions = CloseAllPositions,
+        CancelPendingOrders = CancelAllPendingOrders,
+        Quick_market_buy = MarketBuy,
+        Quick_market_sell = MarketSell,
+        Quick_limit_buy = LimitBuy,
+        Quick_limit_sell = LimitSell,
+        Quick_stop_buy = StopBuy,
+        Quick_stop_sell = StopSell,
+        Quick_stop_limit_buy = StopLimitBuy,
+        Quick_stop_limit_sell = StopLimitSell,
+        Close_all_positions = CloseAllPositions,
+        Cancel_all_pending_orders = CancelAllPendingOrders,
+        Close_all_positions_and_cancel_pending_orders = CloseAllPositionAndCancelPendingOrders,
+        Cancel_first_pending_order = CancelFirstPendingOrder,
+        Cancel_last_pending_order = CancelLastPendingOrder
     }
 }

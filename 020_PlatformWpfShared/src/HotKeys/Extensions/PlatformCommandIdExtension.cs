@@ -15,42 +15,42 @@ namespace Platform.Wpf.Shared.HotKeys.Extensions
             switch (commandId)
             {
                 case PlatformCommandId.MarketBuy:
-                    orderParameters.OrderSide = EquityOrderSide.B;
+                    orderParameters.OrderSide = EquityOrderSide.Buy;
                     orderParameters.OrderType = EquityOrderType.Market;
                     break;
                 case PlatformCommandId.MarketSell:
-                    orderParameters.OrderSide = EquityOrderSide.S;
+                    orderParameters.OrderSide = EquityOrderSide.Sell;
                     orderParameters.OrderType = EquityOrderType.Market;
                     break;
                 case PlatformCommandId.LimitBuy:
-                    orderParameters.OrderSide = EquityOrderSide.B;
+                    orderParameters.OrderSide = EquityOrderSide.Buy;
                     orderParameters.OrderType = EquityOrderType.Limit;
                     break;
                 case PlatformCommandId.LimitSell:
-                    orderParameters.OrderSide = EquityOrderSide.S;
+                    orderParameters.OrderSide = EquityOrderSide.Sell;
                     orderParameters.OrderType = EquityOrderType.Limit;
                     break;
                 case PlatformCommandId.StopBuy:
-                    orderParameters.OrderSide = EquityOrderSide.B;
+                    orderParameters.OrderSide = EquityOrderSide.Buy;
                     orderParameters.OrderType = EquityOrderType.Stop;
                     break;
                 case PlatformCommandId.StopSell:
-                    orderParameters.OrderSide = EquityOrderSide.S;
+                    orderParameters.OrderSide = EquityOrderSide.Sell;
                     orderParameters.OrderType = EquityOrderType.Stop;
                     break;
                 case PlatformCommandId.StopLimitBuy:
-                    orderParameters.OrderSide = EquityOrderSide.B;
+                    orderParameters.OrderSide = EquityOrderSide.Buy;
                     orderParameters.OrderType = EquityOrderType.StopLimit;
                     break;
                 case PlatformCommandId.StopLimitSell:
-                    orderParameters.OrderSide = EquityOrderSide.S;
+                    orderParameters.OrderSide = EquityOrderSide.Sell;
                     orderParameters.OrderType = EquityOrderType.StopLimit;
                     break;
                 case PlatformCommandId.FastOrderEntrySell:
-                    orderParameters.OrderSide = EquityOrderSide.S;
+                    orderParameters.OrderSide = EquityOrderSide.Sell;
                     break;
                 case PlatformCommandId.FastOrderEntryBuy:
-                    orderParameters.OrderSide = EquityOrderSide.B;
+                    orderParameters.OrderSide = EquityOrderSide.Buy;
                     break;
             }
 

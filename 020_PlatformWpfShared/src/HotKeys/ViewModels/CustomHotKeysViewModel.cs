@@ -37,7 +37,7 @@ namespace Platform.Wpf.Shared.HotKeys.ViewModels
     /// </summary>
     [Export(typeof(CustomHotKeysViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class CustomHotKeysViewModel : Component
+    public class CustomHotKeysViewModel : ReactiveObject
     {
         private readonly RoutesManager _routesManager;
         private ReadOnlyObservableCollection<string> _exchangeList;
@@ -98,7 +98,7 @@ namespace Platform.Wpf.Shared.HotKeys.ViewModels
             // Available routes are bound on the dispatcher so ExchangeList, which the view binds
             // to, only changes on the UI thread.
             var exchanges = _routesManager.CurrentAccountAvailableRoutes.Connect()
-                .ObserveOnDispatcher()
+                .ObserveOn(RxApp.MainThreadScheduler)
                 .Bind(out _exchangeList)
                 .Subscribe();
 
@@ -226,12 +226,18 @@ namespace Platform.Wpf.Shared.HotKeys.ViewModels
                 HotKeys.Clear();
             }, noEditMode);
 
+            // Export and import use HotKeyManager's own file: the list shown here is applied, then
+            // written with the built-in gestures; a loaded file is applied and shown.
             SaveToFile = path =>
             {
+                Apply();
+                HotKeyManager.Instance.SaveHotKeysToFile(path);
             };
 
             LoadFromFile = path =>
             {
+                HotKeyManager.Instance.LoadHotKeysFromFile(path);
+                Revert();
             };
         }
 
@@ -276,7 +282,7 @@ namespace Platform.Wpf.Shared.HotKeys.ViewModels
             HotKeyParameters = GetDefaultTradingHotKeyParameters();
         }
 
-        public override void Dispose()
+        public void Dispose()
         {
             // Unsaved changes are dropped on dispose by reloading from HotKeyManager.
             Revert();

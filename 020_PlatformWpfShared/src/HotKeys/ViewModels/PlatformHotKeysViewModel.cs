@@ -18,7 +18,7 @@ using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 
 namespace Platform.Wpf.Shared.HotKeys.ViewModels
 {
-    public class PlatformHotKeysViewModel : Component
+    public class PlatformHotKeysViewModel : ReactiveObject
     {
         public PlatformHotKeysViewModel()
         {
@@ -84,12 +84,20 @@ namespace Platform.Wpf.Shared.HotKeys.ViewModels
             // HotKeys.
             Close = ReactiveCommand.Create(() => Closing?.Invoke());
 
+            // Export and import use HotKeyManager's own file: the gestures shown here are applied,
+            // then written with the custom hot keys; a loaded file is applied and shown.
             SaveToFile = path =>
             {
+                HotKeyManager.Instance.UpdateHotKeys(HotKeys.Select(x => x.CloneAndCast<HotKeyModel>()).ToList());
+                HotKeyManager.Instance.SaveHotKeysToFile(path);
             };
 
             LoadFromFile = path =>
             {
+                HotKeyManager.Instance.LoadHotKeysFromFile(path);
+                HotKeys.Clear();
+                foreach (var hotKey in HotKeyManager.Instance.GetHotKeys())
+                    HotKeys.Add(hotKey);
             };
         }
     }
