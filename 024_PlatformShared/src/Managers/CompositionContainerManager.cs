@@ -6,6 +6,8 @@ namespace Platform.Shared.Managers
     using System.IO;
     using System.Linq;
     using System.Reflection;
+    using DradaLix.Platform.Shared;
+    using Newtonsoft.Json;
 
     /// <summary>
     /// The program's one MEF container, over its own assemblies: the DradaLix.* and Platform.*
@@ -18,11 +20,28 @@ namespace Platform.Shared.Managers
 
         private static readonly string[] ProgramAssemblyPrefixes = { "DradaLix.", "Platform." };
 
+        /// <summary>
+        /// The QuoteMedia feed's parts: its sign-in, equity market and history request services and
+        /// engines, which wrap the plain ones.
+        /// </summary>
+        private const string FeedAssemblyName = "DradaLix.Platform.Equity.QuoteMedia";
+
+        /// <summary>
+        /// Beside the program (its working folder); names the feed's address as DxFeedB2CAuthUrl.
+        /// </summary>
+        private const string ServersFileName = "servers.json";
+
         #endregion
 
         #region Properties
 
         public static CompositionContainer Instance { get; private set; }
+
+        /// <summary>
+        /// True when the feed's parts are in the container: servers.json names the feed and its
+        /// assembly is beside the program.
+        /// </summary>
+        public static bool IsFeedConfigured { get; private set; }
 
         #endregion
 
@@ -34,9 +53,30 @@ namespace Platform.Shared.Managers
         /// </summary>
         public static void Initialize()
         {
-            var catalog = new AggregateCatalog(GetProgramAssemblies().Select(assembly => new TypeCatalog(GetLoadableTypes(assembly))));
+            var assemblies = GetProgramAssemblies().ToList();
+            var feedAssembly = assemblies.FirstOrDefault(assembly => assembly.GetName().Name == FeedAssemblyName);
+            var catalog = new AggregateCatalog(assemblies.Where(assembly => assembly != feedAssembly).Select(assembly => new TypeCatalog(GetLoadableTypes(assembly))));
 
-            Instance = new CompositionContainer(catalog, CompositionOptions.IsThreadSafe);
+            IsFeedConfigured = feedAssembly != null && !string.IsNullOrEmpty(ReadServersConfig()?.DxFeedB2CAuthUrl);
+            if (!IsFeedConfigured)
+            {
+                Instance = new CompositionContainer(catalog, CompositionOptions.IsThreadSafe);
+                return;
+            }
+
+            // A single import is answered by the first provider that has exactly one export for it,
+            // so the feed's parts stand in for the plain ones under the same contracts, and still
+            // import the plain ones they wrap by their own types.
+            var feedParts = new CatalogExportProvider(new TypeCatalog(GetLoadableTypes(feedAssembly)), true);
+            var parts = new CatalogExportProvider(catalog, true);
+            Instance = new CompositionContainer(CompositionOptions.IsThreadSafe, feedParts, parts);
+            feedParts.SourceProvider = Instance;
+            parts.SourceProvider = Instance;
+        }
+
+        private static ServersConfig ReadServersConfig()
+        {
+            return File.Exists(ServersFileName) ? JsonConvert.DeserializeObject<ServersConfig>(File.ReadAllText(ServersFileName)) : null;
         }
 
         private static IEnumerable<Assembly> GetProgramAssemblies()

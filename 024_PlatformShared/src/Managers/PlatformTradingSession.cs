@@ -26,6 +26,14 @@ namespace Platform.Shared.Managers
     /// </summary>
     public class PlatformTradingSession
     {
+        #region Const
+
+        private const string FeedMarketDataEngine = "DradaLix.Platform.Equity.QuoteMedia.CompositeMarketDataEngine";
+
+        private const string FeedHistoricalDataEngine = "DradaLix.Platform.Equity.QuoteMedia.CompositeEquityHistoricalDataEngine";
+
+        #endregion
+
         #region Methods
 
         public void StartSession()
@@ -38,8 +46,18 @@ namespace Platform.Shared.Managers
             // One line per engine; a market adds its engines here.
             StartEngine<AccountManagementDataEngine>();
             StartEngine<ExecutionDataEngine>();
-            StartEngine<MarketDataEngine>();
-            StartEngine<EquityHistoricalDataEngine>();
+            if (CompositionContainerManager.IsFeedConfigured)
+            {
+                // With the QuoteMedia feed, equity market data and history come from it.
+                StartEngine(FeedMarketDataEngine);
+                StartEngine(FeedHistoricalDataEngine);
+            }
+            else
+            {
+                StartEngine<MarketDataEngine>();
+                StartEngine<EquityHistoricalDataEngine>();
+            }
+
             StartEngine<CryptoAccountManagementDataEngine>();
             StartEngine<CryptoExecutionDataEngine>();
             StartEngine<CryptoMarketDataEngine>();
@@ -63,6 +81,17 @@ namespace Platform.Shared.Managers
         private static void StartEngine<TEngine>()
         {
             var engine = CompositionContainerManager.Instance.GetExportedValue<TEngine>();
+
+            (engine as IInitializable)?.Initialize();
+        }
+
+        /// <summary>
+        /// The same for an engine of the feed's assembly, which this one does not reference: taken
+        /// by its contract name.
+        /// </summary>
+        private static void StartEngine(string contractName)
+        {
+            var engine = CompositionContainerManager.Instance.GetExportedValue<object>(contractName);
 
             (engine as IInitializable)?.Initialize();
         }

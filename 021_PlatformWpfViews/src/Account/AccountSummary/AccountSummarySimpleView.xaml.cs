@@ -14,7 +14,7 @@ namespace Platform.Wpf.Views.Account.AccountSummary
 {
     [Export(typeof(IViewFor<IAccountSummarySimpleViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class AccountSummarySimpleView : IViewFor<IAccountSummarySimpleViewModel>, IActivatable, ILocalizable
+    public partial class AccountSummarySimpleView : IViewFor<IAccountSummarySimpleViewModel>, IActivatableView, ILocalizable
     {
         /// <summary>
         /// Set by MEF through the importing constructor; the explicit IViewFor setter below casts,

@@ -14,7 +14,7 @@ namespace Platform.Wpf.Views.Account.RiskInfo
 {
     [Export(typeof(IViewFor<EquityRiskInfoViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class RiskInfo : IViewFor<EquityRiskInfoViewModel>, IActivatable, ILocalizable
+    public partial class RiskInfo : IViewFor<EquityRiskInfoViewModel>, IActivatableView, ILocalizable
     {
         public EquityRiskInfoViewModel ViewModel { get; set; }
 

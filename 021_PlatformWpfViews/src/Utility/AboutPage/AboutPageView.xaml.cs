@@ -9,7 +9,7 @@ namespace Platform.Wpf.Views.Utility.AboutPage
 {
     public partial class AboutPageView
     {
-        private static readonly string Title = Localization.About;
+        private static readonly string Title = Localization.Properties.Resources.About;
 
         private SettingsWindow AboutWindow { get; set; }
 
@@ -79,7 +79,7 @@ namespace Platform.Wpf.Views.Utility.AboutPage
         /// </summary>
         private void OnNavigate(object sender, RequestNavigateEventArgs e)
         {
-            Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri));
+            Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
             // Marking the event handled stops the page from also trying to navigate inside the
             // window.
             e.Handled = true;

@@ -14,6 +14,7 @@ using System.Windows.Navigation;
 using Platform.ViewModels.ViewModels.Login;
 using Platform.Wpf.Resources.Resources;
 using DradaLix.Framework.Extensions;
+using DradaLix.Manifest.Common.Extensions;
 using Newtonsoft.Json;
 using Platform.Shared.Models;
 using Platform.Shared.Extensions;
@@ -21,7 +22,7 @@ using ReactiveUI;
 
 [Export(typeof(IViewFor<ILoginViewModel>))]
 [PartCreationPolicy(CreationPolicy.NonShared)]
-public partial class LoginView : Window, IViewFor<ILoginViewModel>, IActivatable
+public partial class LoginView : Window, IViewFor<ILoginViewModel>, IActivatableView
 {
     private static readonly string LoginDataFilePath = Path.Combine(Path.GetTempPath(), "DynamicTradingPlatform-crds.txt");
     private static readonly byte[] Key = Encoding.ASCII.GetBytes("KEY_HERE");
@@ -160,6 +161,11 @@ public partial class LoginView : Window, IViewFor<ILoginViewModel>, IActivatable
 
     private void CantLoginOnNavigate(object sender, RequestNavigateEventArgs e)
     {
+    }
+
+    private async void LoginOnClick(object sender, RoutedEventArgs e)
+    {
+        await ViewModel.Login(Password.Password);
     }
 
     private void LoginView_OnMouseDown(object sender, MouseButtonEventArgs args)

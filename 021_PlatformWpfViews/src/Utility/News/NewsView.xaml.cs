@@ -16,7 +16,7 @@ using System.Diagnostics;
 
 [Export(typeof(IViewFor<INewsViewModel>))]
 [PartCreationPolicy(CreationPolicy.NonShared)]
-public partial class NewsView : UserControl, IViewFor<INewsViewModel>, IActivatable, ILocalizable
+public partial class NewsView : UserControl, IViewFor<INewsViewModel>, IActivatableView, ILocalizable
 {
     private string Title { get; set; }
 
@@ -63,7 +63,7 @@ public partial class NewsView : UserControl, IViewFor<INewsViewModel>, IActivata
     {
         if (e.Uri != null && e.Uri.IsAbsoluteUri
             && (e.Uri.Scheme == Uri.UriSchemeHttp || e.Uri.Scheme == Uri.UriSchemeHttps))
-            Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri));
+            Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
         e.Handled = true;
     }
 

@@ -13,7 +13,7 @@ namespace Platform.Wpf.Views.Utility.Preferences
     /// <summary>
     /// Interaction logic for DefaultIndicatorsManagementView.xaml
     /// </summary>
-    public partial class DefaultIndicatorsManagementView : IDisposable
+    public partial class DefaultIndicatorsManagementView : IViewFor<IDefaultIndicatorsManagementViewModel>, IDisposable
     {
         /// <summary>
         /// Created anew by each Show call; null until the first Show, so OnClosing is a no-op
@@ -22,6 +22,12 @@ namespace Platform.Wpf.Views.Utility.Preferences
         private CustomWindow _window;
 
         public IDefaultIndicatorsManagementViewModel ViewModel { get; set; }
+
+        object IViewFor.ViewModel
+        {
+            get => ViewModel;
+            set => ViewModel = (IDefaultIndicatorsManagementViewModel)value;
+        }
 
         private IViewFor<IIndicatorSettingsViewModel> IndicatorSettingsView { get; set; }
 

@@ -16,7 +16,7 @@ using Platform.Shared.Interfaces;
 
 [Export(typeof(IViewFor<ITickersViewModel>))]
 [PartCreationPolicy(CreationPolicy.NonShared)]
-public partial class TickersView : UserControl, IViewFor<ITickersViewModel>, IActivatable, ILocalizable
+public partial class TickersView : UserControl, IViewFor<ITickersViewModel>, IActivatableView, ILocalizable
 {
     private LayoutPanel LayoutPanel { get; set; }
 

@@ -2,10 +2,14 @@
 namespace DradaLix.Chart.Common.Alerts
 {
     /// <summary>
-    /// Only Intangible (an alert that sends no order) is named by the code.
+    /// What a chart alert does when the price reaches it: Intangible only tells the user; Buy and
+    /// Sell also send an order of the alert's shares to its destination. The equity and crypto
+    /// alerts both use this one enum.
     /// </summary>
     public enum AlertType
     {
-        Intangible
+        Intangible,
+        Buy,
+        Sell
     }
 }

@@ -24,7 +24,7 @@ namespace Platform.Wpf.Views.Crypto.CryptoExecution.Activity
 {
     [Export(typeof(IViewFor<ActivityViewModel<CryptoActivityService>>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class CryptoActivityView : IViewFor<ActivityViewModel<CryptoActivityService>>, IActivatable, ILocalizable
+    public partial class CryptoActivityView : IViewFor<ActivityViewModel<CryptoActivityService>>, IActivatableView, ILocalizable
     {
         private IViewFor<IActivitySettingsViewModel> SettingsView { get; }
         private IDisposable LayoutPanelSubscription { get; }

@@ -127,15 +127,15 @@ namespace Platform.Wpf.Views.Crypto.CryptoExecution.OrderEntry
 
             // Title shows the current symbol, so it is refreshed whenever the view model raises
             // UpdateTitle.
-            LayoutPanel.Caption = $"{Properties.Resources.CryptoOrderEntry} : {ViewModel.Stock.Symbol}";
+            LayoutPanel.Caption = $"{Platform.Localization.Properties.Resources.CryptoOrderEntry} : {ViewModel.Stock.Symbol}";
         }
 
         private static bool ShowConfirmationBox(string message)
         {
-            string body = string.Format(Properties.Resources.MessageAreYouSureWantToSend, message);
+            string body = string.Format(Platform.Localization.Properties.Resources.MessageAreYouSureWantToSend, message);
             const MessageBoxButton buttons = MessageBoxButton.YesNo;
 
-            string title = Properties.Resources.MessageConfirmationCaption;
+            string title = Platform.Localization.Properties.Resources.MessageConfirmationCaption;
 
             var result = PlatformMessageBox.Show(title,
                 body,

@@ -19,7 +19,7 @@ namespace Platform.Wpf.Views.Crypto.CryptoExecution.OrderEntry
 {
     [Export(typeof(IViewFor<IFastCryptoOrderEntryViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class FastCryptoOrderEntryView : UserControl, IViewFor<IFastCryptoOrderEntryViewModel>, IActivatable
+    public partial class FastCryptoOrderEntryView : UserControl, IViewFor<IFastCryptoOrderEntryViewModel>, IActivatableView
     {
         /// <summary>
         /// Created anew on every Show; null until the first Show, so the window event handlers

@@ -19,7 +19,7 @@ namespace Platform.Wpf.Views.Crypto.CryptoExecution.OrderEntry
 {
     [Export(typeof(IViewFor<IFastCryptoReplaceViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class FastCryptoReplaceView : UserControl, IViewFor<IFastCryptoReplaceViewModel>, IActivatable
+    public partial class FastCryptoReplaceView : UserControl, IViewFor<IFastCryptoReplaceViewModel>, IActivatableView
     {
         /// <summary>
         /// Replaced on every Show and null before the first one; the handlers below assume Show has

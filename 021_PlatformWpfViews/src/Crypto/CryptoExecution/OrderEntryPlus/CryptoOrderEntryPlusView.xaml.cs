@@ -148,14 +148,14 @@ namespace Platform.Wpf.Views.Crypto.CryptoExecution.OrderEntryPlus
             if (LayoutPanel == null)
                 return;
 
-            LayoutPanel.Caption = Resources.CryptoOrderEntryPlus + @" : " + ViewModel.Stock.Symbol;
+            LayoutPanel.Caption = Platform.Localization.Properties.Resources.CryptoOrderEntryPlus + @" : " + ViewModel.Stock.Symbol;
             UpdateSymbol();
         }
 
         private static bool ShowConfirmationBox(string message)
         {
-            var boxMsg = string.Format(Resources.MessageAreYouSureWantToSend, message);
-            var result = PlatformMessageBox.Show(Resources.MessageConfirmationCaption, boxMsg, MessageBoxButton.YesNo);
+            var boxMsg = string.Format(Platform.Localization.Properties.Resources.MessageAreYouSureWantToSend, message);
+            var result = PlatformMessageBox.Show(Platform.Localization.Properties.Resources.MessageConfirmationCaption, boxMsg, MessageBoxButton.YesNo);
             return result == MessageBoxResult.Yes;
         }
 

@@ -178,7 +178,7 @@ namespace Platform.Wpf.Views.Crypto.CryptoExecution.Orders
             {
                 return;
             }
-            LayoutPanel.Caption = Properties.Resources.CryptoOrders;
+            LayoutPanel.Caption = Platform.Localization.Properties.Resources.CryptoOrders;
         }
         #endregion
 

@@ -90,7 +90,7 @@ public partial class CryptoPendingsView : IViewFor<ICryptoPendingsViewModel>, IL
         bool res = false;
         Dispatcher.Invoke(new Action(() =>
         {
-            res = PlatformMessageBox.Show(Properties.Resources.MessageFastOrderCaption, s, MessageBoxButton.YesNo) == MessageBoxResult.Yes;
+            res = PlatformMessageBox.Show(Platform.Localization.Properties.Resources.MessageFastOrderCaption, s, MessageBoxButton.YesNo) == MessageBoxResult.Yes;
         }));
         return res;
     }
@@ -160,7 +160,7 @@ public partial class CryptoPendingsView : IViewFor<ICryptoPendingsViewModel>, IL
 
         // Stays unchanged until the message bus has supplied the hosting panel. Localize calls
         // back here when the language changes.
-        LayoutPanel.Caption = Properties.Resources.CryptoPendings;
+        LayoutPanel.Caption = Platform.Localization.Properties.Resources.CryptoPendings;
     }
 
     private void InitializeSorting()
@@ -175,8 +175,8 @@ public partial class CryptoPendingsView : IViewFor<ICryptoPendingsViewModel>, IL
     /// </summary>
     private static bool ShowConfirmationBox(string message)
     {
-        var caption = string.Format(Properties.Resources.MessageAreYouSureWantToSend, message);
-        return PlatformMessageBox.Show(Properties.Resources.MessageConfirmationCaption, caption,
+        var caption = string.Format(Platform.Localization.Properties.Resources.MessageAreYouSureWantToSend, message);
+        return PlatformMessageBox.Show(Platform.Localization.Properties.Resources.MessageConfirmationCaption, caption,
             MessageBoxButton.YesNo) == MessageBoxResult.Yes;
     }
 

@@ -146,7 +146,7 @@ public partial class CryptoPositionsView : IViewFor<CryptoPositionsViewModel>, I
         {
             return;
         }
-        LayoutPanel.Caption = Properties.Resources.CryptoPositions;
+        LayoutPanel.Caption = Platform.Localization.Properties.Resources.CryptoPositions;
     }
 
     private void OnDispose() => SaveGridColumnsToSettings();

@@ -75,10 +75,15 @@ public partial class CryptoAdminPanelRiskInfoControl : IViewFor<ICryptoAdminPane
     #region EditCryptoRoutes
 
     /// <summary>
-    /// Throws if no account is selected, since AccountInfo is dereferenced without a null check.
+    /// Ignored when no account is selected.
     /// </summary>
     private void ShowEditRoutesView()
     {
+        if (ViewModel.AccountInfo == null)
+        {
+            return;
+        }
+
         ((EditCryptoRoutesListView)EditRoutesView)
             .Show(ViewModel.AccountInfo.RiskInfo.AvailableRoutes);
     }
@@ -99,6 +104,8 @@ public partial class CryptoAdminPanelRiskInfoControl : IViewFor<ICryptoAdminPane
     }
 
     #endregion
+
+    private void OnEditRoutesButtonClick(object sender, RoutedEventArgs e) => ShowEditAvailableRoutes?.Invoke();
 
     private void OnAccountInfoButtonClick(object sender, RoutedEventArgs e)
     {

@@ -11,7 +11,7 @@ using System.Reactive.Disposables;
 using System.Windows;
 using Platform.Localization;
 using Platform.Wpf.Shared.Helpers;
-using GridSummaryItem = Platform.Shared.Models.Grid.GridSummaryItem;
+using GridSummaryItem = Platform.Shared.Models.GridSummaryItemModel;
 
 namespace Platform.Wpf.Views.Crypto.CryptoManagement.AdminPanel;
 
@@ -152,7 +152,7 @@ public partial class CryptoAdminPanelView : IViewFor<ICryptoAdminPanelViewModel>
     /// <summary>
     /// Buying-power cells hold either a number or the text "Unlimited"; "Unlimited" sorts as
     /// double.MaxValue, above every finite amount. Example: 500 vs "Unlimited" compares 500 with
-    /// double.MaxValue, giving -1. Any other non-double value would fail the cast.
+    /// double.MaxValue, giving -1. Any other value is read as a number.
     /// </summary>
     private void GridOnCustomColumnSort(object sender, CustomColumnSortEventArgs e)
     {
@@ -160,11 +160,11 @@ public partial class CryptoAdminPanelView : IViewFor<ICryptoAdminPanelViewModel>
         {
             var x = string.Equals("Unlimited", e.Value1.ToString()) 
                 ? double.MaxValue 
-                : (double)e.Value1;
+                : Convert.ToDouble(e.Value1);
                 
             var y = string.Equals("Unlimited", e.Value2.ToString()) 
                 ? double.MaxValue 
-                : (double)e.Value2;
+                : Convert.ToDouble(e.Value2);
 
             e.Result = x.CompareTo(y);
             // Marks the comparison as done so the grid skips its default sort for these two

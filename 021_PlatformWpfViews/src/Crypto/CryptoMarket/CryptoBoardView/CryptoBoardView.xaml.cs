@@ -38,7 +38,7 @@ namespace Platform.Wpf.Views.Crypto.CryptoMarket.CryptoBoardView;
 
 [Export(typeof(IViewFor<ICryptoBoardViewModel>))]
 [PartCreationPolicy(CreationPolicy.NonShared)]
-public partial class CryptoBoardView : IViewFor<ICryptoBoardViewModel>, IActivatable, ILocalizable, ICustomHotKeySupportable
+public partial class CryptoBoardView : IViewFor<ICryptoBoardViewModel>, IActivatableView, ILocalizable, ICustomHotKeySupportable
 {
     /// <summary>
     /// View for the crypto watch list; MEF creates a new instance per import, each with its own

@@ -10,7 +10,7 @@ namespace Platform.Wpf.Views.Crypto.CryptoMarket.CryptoBoardView;
 
 [Export(typeof(IViewFor<ICryptoBoardViewSettingsViewModel>))]
 [PartCreationPolicy(CreationPolicy.NonShared)]
-public partial class CryptoBoardViewSettingsView : IViewFor<ICryptoBoardViewSettingsViewModel>, IActivatable
+public partial class CryptoBoardViewSettingsView : IViewFor<ICryptoBoardViewSettingsViewModel>, IActivatableView
 {
     /// <summary>
     /// Assigned only by Show; OnClosing before the first Show would dereference null.

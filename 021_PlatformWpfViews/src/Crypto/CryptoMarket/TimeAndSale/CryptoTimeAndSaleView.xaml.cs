@@ -32,23 +32,23 @@ namespace Platform.Wpf.Views.Crypto.CryptoMarket.TimeAndSale {
     /// <summary>
     /// Логика взаимодействия для CryptoTimeAndSaleView.xaml
     /// </summary>
-    [Export(typeof(IViewFor<IСryptoTimeAndSaleViewModel>))]
+    [Export(typeof(IViewFor<ICryptoTimeAndSaleViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class CryptoTimeAndSaleView : UserControl, IViewFor<IСryptoTimeAndSaleViewModel>, ILocalizable {
+    public partial class CryptoTimeAndSaleView : UserControl, IViewFor<ICryptoTimeAndSaleViewModel>, ILocalizable {
         #region Properties
 
         private IViewFor<ICryptoTimeAndSaleSettingsViewModel> SettingsView { get; }
         private IDisposable Subscriptions { get; }
         private LayoutPanel LayoutPanel { get; set; }
-        object IViewFor.ViewModel { get => ViewModel; set => ViewModel = (IСryptoTimeAndSaleViewModel)value; }
-        public IСryptoTimeAndSaleViewModel ViewModel { get; set; }
+        object IViewFor.ViewModel { get => ViewModel; set => ViewModel = (ICryptoTimeAndSaleViewModel)value; }
+        public ICryptoTimeAndSaleViewModel ViewModel { get; set; }
 
         #endregion
 
         #region Constructor
 
         [ImportingConstructor]
-        public CryptoTimeAndSaleView(IСryptoTimeAndSaleViewModel viewModel, IViewFor<ICryptoTimeAndSaleSettingsViewModel> settingsView) {
+        public CryptoTimeAndSaleView(ICryptoTimeAndSaleViewModel viewModel, IViewFor<ICryptoTimeAndSaleSettingsViewModel> settingsView) {
             InitializeComponent();
             LocalizationManager.Instance.Register(this);
 
@@ -131,7 +131,7 @@ namespace Platform.Wpf.Views.Crypto.CryptoMarket.TimeAndSale {
         /// </summary>
         private void UpdateTitle() {
             if (LayoutPanel == null) { return; }
-            LayoutPanel.Caption = $"{Properties.Resources.CryptoTnS} {": "}{ViewModel.Stock}";
+            LayoutPanel.Caption = $"{Platform.Localization.Properties.Resources.CryptoTnS} {": "}{ViewModel.Stock}";
         }
 
         #region Grid
@@ -183,17 +183,15 @@ namespace Platform.Wpf.Views.Crypto.CryptoMarket.TimeAndSale {
 
         /// <summary>
         /// The check order matters: All is tested first because HasFlag is true for any flag it
-        /// contains, so a combined value must not fall through to Quote or Trades. The All case
-        /// checks the trades-only item and the Trades case checks the trades-and-quotes item, as
-        /// the code stands. If FilterType has none of the three flags, the menu items keep their
-        /// current state.
+        /// contains, so a combined value must not fall through to Quote or Trades. If FilterType
+        /// has none of the three flags, the menu items keep their current state.
         /// </summary>
         private void UpdateDataTypeCheckBoxes() {
             var filterType = ViewModel.Settings.FilterType;
             if (filterType.HasFlag(CryptoTnSType.All)) {
-                TradesOnlyMenuItem.IsChecked = true;
+                TradesOnlyMenuItem.IsChecked = false;
                 QuotesOnlyMenuItem.IsChecked = false;
-                TradesAndQuotesMenuItem.IsChecked = false;
+                TradesAndQuotesMenuItem.IsChecked = true;
                 return;
             }
             if (filterType.HasFlag(CryptoTnSType.Quote)) {
@@ -203,9 +201,9 @@ namespace Platform.Wpf.Views.Crypto.CryptoMarket.TimeAndSale {
                 return;
             }
             if (filterType.HasFlag(CryptoTnSType.Trades)) {
-                TradesOnlyMenuItem.IsChecked = false;
+                TradesOnlyMenuItem.IsChecked = true;
                 QuotesOnlyMenuItem.IsChecked = false;
-                TradesAndQuotesMenuItem.IsChecked = true;
+                TradesAndQuotesMenuItem.IsChecked = false;
             }
         }
 
@@ -219,6 +217,9 @@ namespace Platform.Wpf.Views.Crypto.CryptoMarket.TimeAndSale {
                 ((MenuItem)sender).IsChecked = true;
                 return;
             }
+
+            // The view model applies the clicked record type to the tape and keeps it in Settings.
+            ViewModel.SetFilterType(sender.Equals(QuotesOnlyMenuItem) ? CryptoTnSType.Quote : sender.Equals(TradesOnlyMenuItem) ? CryptoTnSType.Trades : CryptoTnSType.All);
 
             // Once the clicked item is checked, the other two are cleared, so at most one
             // record-type item is checked at a time.

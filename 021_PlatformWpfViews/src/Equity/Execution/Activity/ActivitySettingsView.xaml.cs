@@ -14,7 +14,7 @@ namespace Platform.Wpf.Views.Equity.Execution.Activity
     /// </summary>
     [Export(typeof(IViewFor<IActivitySettingsViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class ActivitySettingsView : UserControl, IViewFor<IActivitySettingsViewModel>, IActivatable
+    public partial class ActivitySettingsView : UserControl, IViewFor<IActivitySettingsViewModel>, IActivatableView
     {
         /// <summary>
         /// Set by each Show call; OnClosing closes whatever window the latest Show created, so it

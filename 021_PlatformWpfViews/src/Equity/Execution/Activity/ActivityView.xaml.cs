@@ -28,7 +28,7 @@ namespace Platform.Wpf.Views.Equity.Execution.Activity
     /// </summary>
     [Export(typeof(IViewFor<ActivityViewModel<EquityActivityService>>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class ActivityView : UserControl, IViewFor<ActivityViewModel<EquityActivityService>>, IActivatable, ILocalizable
+    public partial class ActivityView : UserControl, IViewFor<ActivityViewModel<EquityActivityService>>, IActivatableView, ILocalizable
     {
         private IViewFor<IActivitySettingsViewModel> SettingsView { get; }
         private IDisposable LayoutPanelSubscription { get; }

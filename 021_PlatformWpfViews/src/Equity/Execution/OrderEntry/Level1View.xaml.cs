@@ -43,6 +43,7 @@ using DradaLix.Platform.Models.Forex.Level2.Orders;
 using Platform.ViewModels.ViewModels.Execution.OrderEntry.Futures;
 using Platform.ViewModels.ViewModels.Level1;
 using Platform.Wpf.Utilities.Helpers;
+using OrderEntryView = Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.OrderEntryView;
 
 namespace Platform.Wpf.Views.Equity.Execution.OrderEntry
 {
@@ -129,32 +130,32 @@ namespace Platform.Wpf.Views.Equity.Execution.OrderEntry
             CommandBindings.Add(new CommandBinding(PlatformCommands.OrderEntryDecreaseSharesTier1,
                 DecreaseShares));
             CommandBindings.Add(new CommandBinding(PlatformCommands.Level2SetBuyMarket,
-                (sender, args) => { SetButtonFocus(EquityOrderSide.BUY, EquityOrderType.MARKET); }));
+                (sender, args) => { SetButtonFocus(EquityOrderSide.Buy, EquityOrderType.Market); }));
             CommandBindings.Add(new CommandBinding(PlatformCommands.Level2SetSellMarket,
-                (sender, args) => { SetButtonFocus(EquityOrderSide.SELL, EquityOrderType.MARKET); }));
+                (sender, args) => { SetButtonFocus(EquityOrderSide.Sell, EquityOrderType.Market); }));
             CommandBindings.Add(new CommandBinding(PlatformCommands.Level2SetBuyLimit, (sender, args) =>
             {
-                SetButtonFocus(EquityOrderSide.BUY, EquityOrderType.LIMIT);
+                SetButtonFocus(EquityOrderSide.Buy, EquityOrderType.Limit);
             }));
             CommandBindings.Add(new CommandBinding(PlatformCommands.Level2SetSellLimit, (sender, args) =>
             {
-                SetButtonFocus(EquityOrderSide.SELL, EquityOrderType.LIMIT);
+                SetButtonFocus(EquityOrderSide.Sell, EquityOrderType.Limit);
             }));
             CommandBindings.Add(new CommandBinding(PlatformCommands.Level2SetBuyStop, (sender, args) =>
             {
-                SetButtonFocus(EquityOrderSide.BUY, EquityOrderType.STOP);
+                SetButtonFocus(EquityOrderSide.Buy, EquityOrderType.Stop);
             }));
             CommandBindings.Add(new CommandBinding(PlatformCommands.Level2SetSellStop, (sender, args) =>
             {
-                SetButtonFocus(EquityOrderSide.SELL, EquityOrderType.STOP);
+                SetButtonFocus(EquityOrderSide.Sell, EquityOrderType.Stop);
             }));
             CommandBindings.Add(new CommandBinding(PlatformCommands.Level2SetBuyStopLimit, (sender, args) =>
             {
-                SetButtonFocus(EquityOrderSide.BUY, EquityOrderType.STOP_LIMIT);
+                SetButtonFocus(EquityOrderSide.Buy, EquityOrderType.StopLimit);
             }));
             CommandBindings.Add(new CommandBinding(PlatformCommands.Level2SetSellStopLimit, (sender, args) =>
             {
-                SetButtonFocus(EquityOrderSide.SELL, EquityOrderType.STOP_LIMIT);
+                SetButtonFocus(EquityOrderSide.Sell, EquityOrderType.StopLimit);
             }));
             CommandBindings.Add(new CommandBinding(PlatformCommands.MarketBuy, (sender, args) =>
             {
@@ -218,22 +219,22 @@ namespace Platform.Wpf.Views.Equity.Execution.OrderEntry
         /// </summary>
         private void SetButtonFocus(EquityOrderSide orderSide, EquityOrderType orderType)
         {
-            if (orderSide == EquityOrderSide.BUY)
+            if (orderSide == EquityOrderSide.Buy)
             {
                 BuyButton.Focus();
                 // The order type is set before any price is written, so the entry already has its
                 // new type when the prices change.
                 ViewModel.OrderEntryOrderExecutionComponent.Entry.OrderType = orderType;
 
-                if (orderType == EquityOrderType.LIMIT)
+                if (orderType == EquityOrderType.Limit)
                 {
                     ViewModel.OrderEntryOrderExecutionComponent.Entry.Price = ViewModel.Level1Data.BboBidPrice;
                 }
-                if (orderType == EquityOrderType.STOP)
+                if (orderType == EquityOrderType.Stop)
                 {
                     ViewModel.OrderEntryOrderExecutionComponent.Entry.StopPrice = ViewModel.Level1Data.BboBidPrice;
                 }
-                if (orderType == EquityOrderType.STOP_LIMIT)
+                if (orderType == EquityOrderType.StopLimit)
                 {
                     ViewModel.OrderEntryOrderExecutionComponent.Entry.Price = ViewModel.Level1Data.BboBidPrice;
                     ViewModel.OrderEntryOrderExecutionComponent.Entry.StopPrice = ViewModel.Level1Data.BboBidPrice;
@@ -242,20 +243,20 @@ namespace Platform.Wpf.Views.Equity.Execution.OrderEntry
             }
             // SELL_SHORT shares the sell branch and also prices from the ask. The bindings in this
             // file only pass BUY or SELL.
-            if (orderSide == EquityOrderSide.SELL || orderSide == EquityOrderSide.SELL_SHORT)
+            if (orderSide == EquityOrderSide.Sell || orderSide == EquityOrderSide.SellShort)
             {
                 SellButton.Focus();
                 ViewModel.OrderEntryOrderExecutionComponent.Entry.OrderType = orderType;
 
-                if (orderType == EquityOrderType.LIMIT)
+                if (orderType == EquityOrderType.Limit)
                 {
                     ViewModel.OrderEntryOrderExecutionComponent.Entry.Price = ViewModel.Level1Data.BboAskPrice;
                 }
-                if (orderType == EquityOrderType.STOP)
+                if (orderType == EquityOrderType.Stop)
                 {
                     ViewModel.OrderEntryOrderExecutionComponent.Entry.StopPrice = ViewModel.Level1Data.BboAskPrice;
                 }
-                if (orderType == EquityOrderType.STOP_LIMIT)
+                if (orderType == EquityOrderType.StopLimit)
                 {
                     ViewModel.OrderEntryOrderExecutionComponent.Entry.Price = ViewModel.Level1Data.BboAskPrice;
                     ViewModel.OrderEntryOrderExecutionComponent.Entry.StopPrice = ViewModel.Level1Data.BboAskPrice;
@@ -290,12 +291,12 @@ namespace Platform.Wpf.Views.Equity.Execution.OrderEntry
         {
             var orderType = ViewModel.OrderEntryOrderExecutionComponent.Entry.OrderType;
 
-            if (orderType == EquityOrderType.LIMIT)
+            if (orderType == EquityOrderType.Limit)
             {
                 var entry = ViewModel.OrderEntryOrderExecutionComponent.Entry;
                 entry.Price = entry.Price + 0.01;
             }
-            if (orderType == EquityOrderType.STOP)
+            if (orderType == EquityOrderType.Stop)
             {
                 var entry = ViewModel.OrderEntryOrderExecutionComponent.Entry;
                 entry.StopPrice = entry.StopPrice + 0.01;
@@ -310,12 +311,12 @@ namespace Platform.Wpf.Views.Equity.Execution.OrderEntry
         {
             var orderType = ViewModel.OrderEntryOrderExecutionComponent.Entry.OrderType;
 
-            if (orderType == EquityOrderType.LIMIT)
+            if (orderType == EquityOrderType.Limit)
             {
                 var entry = ViewModel.OrderEntryOrderExecutionComponent.Entry;
                 entry.Price = entry.Price - 0.01;
             }
-            if (orderType == EquityOrderType.STOP)
+            if (orderType == EquityOrderType.Stop)
             {
                 var entry = ViewModel.OrderEntryOrderExecutionComponent.Entry;
                 entry.StopPrice = entry.StopPrice - 0.01;
@@ -420,7 +421,7 @@ namespace Platform.Wpf.Views.Equity.Execution.OrderEntry
         private void OnIsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             CommandBindings.Clear();
-            HotKeyManager.Instance.RegisterCustomHotKeysSupportableView(this);
+            HotKeyManager.Instance.RemoveCustomHotKeysSupportableView(this);
 
             LocalizationManager.Instance.Remove(this);
             Subscriptions.Dispose();

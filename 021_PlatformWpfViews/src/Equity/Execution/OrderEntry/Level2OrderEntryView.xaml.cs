@@ -16,14 +16,14 @@ namespace Platform.Wpf.Views.Equity.Execution.OrderEntry
             set { SetValue(ViewModelProperty, value); }
         }
 
-        public Shared.Models.FontModel ButtonsFontSettings
+        public Platform.Shared.Models.FontModel ButtonsFontSettings
         {
-            get { return (Shared.Models.FontModel)GetValue(ButtonsFontSettingsProperty); }
+            get { return (Platform.Shared.Models.FontModel)GetValue(ButtonsFontSettingsProperty); }
             set { SetValue(ButtonsFontSettingsProperty, value); }
         }
-        public Shared.Models.FontModel DataFontSettings
+        public Platform.Shared.Models.FontModel DataFontSettings
         {
-            get { return (Shared.Models.FontModel)GetValue(DataFontSettingsProperty); }
+            get { return (Platform.Shared.Models.FontModel)GetValue(DataFontSettingsProperty); }
             set { SetValue(DataFontSettingsProperty, value); }
         }
 
@@ -42,10 +42,10 @@ namespace Platform.Wpf.Views.Equity.Execution.OrderEntry
             DependencyProperty.Register("ViewModel", typeof(ILevel2OrderExecutionComponent), typeof(Level2OrderEntryView));
         
         public static readonly DependencyProperty ButtonsFontSettingsProperty =
-            DependencyProperty.Register("ButtonsFontSettings", typeof(Shared.Models.FontModel), typeof(Level2OrderEntryView));
+            DependencyProperty.Register("ButtonsFontSettings", typeof(Platform.Shared.Models.FontModel), typeof(Level2OrderEntryView));
 
         public static readonly DependencyProperty DataFontSettingsProperty =
-            DependencyProperty.Register("DataFontSettings", typeof(Shared.Models.FontModel), typeof(Level2OrderEntryView));
+            DependencyProperty.Register("DataFontSettings", typeof(Platform.Shared.Models.FontModel), typeof(Level2OrderEntryView));
 
         /// <summary>
         /// Defaults to false when no value is set.

@@ -14,7 +14,7 @@ namespace Platform.Wpf.Views.Equity.Execution.RiskPerSymbol
     /// </summary>
     [Export(typeof(IViewFor<IRiskPerSymbolSettingsViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class RiskPerSymbolSettingsView : UserControl, IViewFor<IRiskPerSymbolSettingsViewModel>, IActivatable
+    public partial class RiskPerSymbolSettingsView : UserControl, IViewFor<IRiskPerSymbolSettingsViewModel>, IActivatableView
     {
         /// <summary>
         /// Set by each Show call; OnClosing closes whatever window the latest Show created, so it

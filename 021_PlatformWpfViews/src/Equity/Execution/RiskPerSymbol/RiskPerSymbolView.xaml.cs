@@ -25,7 +25,7 @@ namespace Platform.Wpf.Views.Equity.Execution.RiskPerSymbol
     using Platform.Wpf.Shared.Helpers;
     using Platform.Wpf.Shared.HotKeys.Service;
     using ReactiveUI;
-    using Results = Resources;
+    using Results = Platform.Localization.Properties.Resources;
 
     [Export(typeof(IViewFor<EquityRiskPerSymbolViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]

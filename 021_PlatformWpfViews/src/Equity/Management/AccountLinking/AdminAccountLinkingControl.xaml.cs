@@ -7,7 +7,7 @@ namespace Platform.Wpf.Views.Equity.Management.AccountLinking
 {
     [Export(typeof(IViewFor<IAdminAccountLinkingViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class AdminAccountLinkingControl : UserControl, IViewFor<IAdminAccountLinkingViewModel>, IActivatable
+    public partial class AdminAccountLinkingControl : UserControl, IViewFor<IAdminAccountLinkingViewModel>, IActivatableView
     {
         public IAdminAccountLinkingViewModel ViewModel { get; set; }
 

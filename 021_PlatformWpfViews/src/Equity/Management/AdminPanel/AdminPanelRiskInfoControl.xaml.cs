@@ -196,6 +196,16 @@ namespace Platform.Wpf.Views.Equity.Management.AdminPanel
 			((EditRoutesListView) EditRoutesView).Dispose();
 		}
 
+		private void OnEditAllowedStocksButtonClick(object sender, RoutedEventArgs e) => ShowEditAllowedStocks?.Invoke();
+
+		private void OnEditRestrictedStocksButtonClick(object sender, RoutedEventArgs e) => ShowEditRestrictedStocks?.Invoke();
+
+		private void OnEditShortAllowedStocksButtonClick(object sender, RoutedEventArgs e) => ShowEditShortAllowedStocks?.Invoke();
+
+		private void OnEditShortRestrictedStocksButtonClick(object sender, RoutedEventArgs e) => ShowEditShortRestrictedStocks?.Invoke();
+
+		private void OnEditRoutesButtonClick(object sender, RoutedEventArgs e) => ShowEditAvailableRoutes?.Invoke();
+
 		private void OnAccountInfoButtonClick(object sender, RoutedEventArgs e)
 		{
 			AccountInfoExpander.IsExpanded = !AccountInfoExpander.IsExpanded;

@@ -13,7 +13,7 @@ namespace Platform.Wpf.Views.Equity.Management.AdminPanel
 {
     [Export(typeof(IViewFor<IEditRoutesViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class EditRoutesListView : UserControl, IViewFor<IEditRoutesViewModel>, IActivatable, ILocalizable
+    public partial class EditRoutesListView : UserControl, IViewFor<IEditRoutesViewModel>, IActivatableView, ILocalizable
     {
         private CustomWindow EditRoutesWindow { get; set; }
 

@@ -8,7 +8,7 @@ namespace Platform.Wpf.Views.Equity.Management.UserManagement
 {
     [Export(typeof(IViewFor<IAdminManagementControlViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class AdminManagementControl : UserControl, IViewFor<IAdminManagementControlViewModel>, IActivatable
+    public partial class AdminManagementControl : UserControl, IViewFor<IAdminManagementControlViewModel>, IActivatableView
     {
         private IViewFor<IChangePasswordViewModel> PasswordChangeView { get; set; }
 

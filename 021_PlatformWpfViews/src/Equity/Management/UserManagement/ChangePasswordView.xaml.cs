@@ -11,7 +11,7 @@ namespace Platform.Wpf.Views.Equity.Management.UserManagement
 {
     [Export(typeof(IViewFor<IChangePasswordViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class ChangePasswordView : UserControl, IViewFor<IChangePasswordViewModel>, IActivatable
+    public partial class ChangePasswordView : UserControl, IViewFor<IChangePasswordViewModel>, IActivatableView
     {
         /// <summary>
         /// Fixed English caption; unlike the other management windows it does not follow the chosen
@@ -67,6 +67,13 @@ namespace Platform.Wpf.Views.Equity.Management.UserManagement
             // model's OnClose.
             _ = PasswordChangeWindow.ShowDialog();
         }
+
+        /// <summary>
+        /// A password box's password cannot be bound, so each box hands it to the view model.
+        /// </summary>
+        private void OnNewPasswordChanged(object sender, RoutedEventArgs e) => ViewModel.NewPassword = NewPasswordBox.Password;
+
+        private void OnConfirmPasswordChanged(object sender, RoutedEventArgs e) => ViewModel.ConfirmPassword = ConfirmPasswordBox.Password;
 
         /// <summary>
         /// Detaches the handler added in the constructor; without it the view model keeps this view

@@ -8,7 +8,7 @@ namespace Platform.Wpf.Views.Equity.Management.UserManagement
 {
     [Export(typeof(IViewFor<IUserManagementControlViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class UserManagementControl : UserControl, IViewFor<IUserManagementControlViewModel>, IActivatable
+    public partial class UserManagementControl : UserControl, IViewFor<IUserManagementControlViewModel>, IActivatableView
     {
         private IViewFor<IChangePasswordViewModel> PasswordChangeView { get; set; }
 

@@ -13,7 +13,7 @@ namespace Platform.Wpf.Views.Equity.Management.UserManagement
 {
     [Export(typeof(IViewFor<IUserManagementViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class UserManagementView : UserControl, IViewFor<IUserManagementViewModel>, IActivatable, ILocalizable
+    public partial class UserManagementView : UserControl, IViewFor<IUserManagementViewModel>, IActivatableView, ILocalizable
     {
         private const string Title = "User Management";
 

@@ -248,7 +248,7 @@ namespace Platform.Wpf.Views.Equity.Market.FundamentalData
             
             // Produces a caption such as "Fundamental Data : AAPL", using the localized resource
             // text followed by the stock's string form.
-            LayoutPanel.Caption = $"{global::Platform.Localization.Properties.Resources.FundamentalData} {": "}{ViewModel.Stock}";
+            LayoutPanel.Caption = $"{Platform.Localization.Properties.Resources.FundamentalData} {": "}{ViewModel.Stock}";
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace Platform.Wpf.Views.Equity.Market.Level2
 {
     [Export(typeof(IViewFor<ILevel2SettingsViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class Level2SettingsView : UserControl, IViewFor<ILevel2SettingsViewModel>, IActivatable
+    public partial class Level2SettingsView : UserControl, IViewFor<ILevel2SettingsViewModel>, IActivatableView
     {
         public ILevel2SettingsViewModel ViewModel { get; set; }
 

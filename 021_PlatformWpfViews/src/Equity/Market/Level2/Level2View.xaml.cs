@@ -318,7 +318,7 @@ namespace Platform.Wpf.Views.Equity.Market.Level2
             // FastOrderEntryBuy as the two ends of a contiguous block. Fast-order commands get the
             // whole order entry (price, size, route), while every other command only gets the
             // symbol. Reordering the enum changes which path a command takes.
-            if (commandId >= PlatformCommandId.FastOrderEntrySell && commandId <= PlatformCommandId.FastOrderEntryBuy)
+            if (commandId >= PlatformCommandId.FastOrderEntryBuy && commandId <= PlatformCommandId.FastOrderEntrySell)
             {
                 HotKeyExecutionService.ExecuteFastOrderHotKeyWithEntry(TradingType.Equity, commandId, ViewModel.Level2OrderExecutionComponent.Entry);
             }

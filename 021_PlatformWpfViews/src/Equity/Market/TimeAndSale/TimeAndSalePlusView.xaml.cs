@@ -32,7 +32,7 @@ namespace Platform.Wpf.Views.Equity.Market.TimeAndSale
 {
     [Export(typeof(IViewFor<ITimeAndSalePlusViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class TimeAndSalePlusView : IViewFor<ITimeAndSalePlusViewModel>, IActivatable, ILocalizable, ICustomHotKeySupportable
+    public partial class TimeAndSalePlusView : IViewFor<ITimeAndSalePlusViewModel>, IActivatableView, ILocalizable, ICustomHotKeySupportable
     {
         /// <summary>
         /// MEF builds a new instance per import (NonShared), so each docked panel gets its own
@@ -374,8 +374,8 @@ namespace Platform.Wpf.Views.Equity.Market.TimeAndSale
                 return;
             }
 
-            // Only the menu check marks change here; the applied record type filter is expected to
-            // come from bindings in the view model.
+            // The check marks change here; the view model applies the checked record type to the
+            // tape and keeps it in Settings.
             if (Equals(sender, QuotesOnlyMenuItem))
             {
                 TradesOnlyMenuItem.IsChecked = false;
@@ -391,6 +391,8 @@ namespace Platform.Wpf.Views.Equity.Market.TimeAndSale
                 QuotesOnlyMenuItem.IsChecked = false;
                 TradesOnlyMenuItem.IsChecked = false;
             }
+
+            ViewModel.SetFilterType(QuotesOnlyMenuItem.IsChecked ? TimeAndSaleRecordType.Quote : TradesOnlyMenuItem.IsChecked ? TimeAndSaleRecordType.Trade : TimeAndSaleRecordType.None);
         }
 
         private void ShowCustomFilterEditor(object sender, RoutedEventArgs e)

@@ -15,7 +15,7 @@ namespace Platform.Wpf.Views.Equity.Market.TimeAndSale
 {
     [Export(typeof(IViewFor<ITimeAndSaleSettingsViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class TimeAndSaleSettingsView : IViewFor<ITimeAndSaleSettingsViewModel>, IActivatable
+    public partial class TimeAndSaleSettingsView : IViewFor<ITimeAndSaleSettingsViewModel>, IActivatableView
     {
         /// <summary>
         /// NonShared, so each Time and Sale view owns a separate settings view and view model

@@ -33,7 +33,7 @@ namespace Platform.Wpf.Views.Equity.Market.TimeAndSale
 {
     [PartCreationPolicy(CreationPolicy.NonShared)]
     [Export(typeof(IViewFor<ITimeAndSaleViewModel>))]
-    public partial class TimeAndSaleView : UserControl, IViewFor<ITimeAndSaleViewModel>, IActivatable, ILocalizable, ICustomHotKeySupportable
+    public partial class TimeAndSaleView : UserControl, IViewFor<ITimeAndSaleViewModel>, IActivatableView, ILocalizable, ICustomHotKeySupportable
     {
         private IViewFor<ITimeAndSaleSettingsViewModel> SettingsView { get; }
         public HotKeyExecutionService HotKeyExecutionService { get; }
@@ -374,6 +374,9 @@ namespace Platform.Wpf.Views.Equity.Market.TimeAndSale
                 QuotesOnlyMenuItem.IsChecked = false;
                 TradesOnlyMenuItem.IsChecked = false;
             }
+
+            // The view model applies the checked record type to the tape and keeps it in Settings.
+            ViewModel.SetFilterType(QuotesOnlyMenuItem.IsChecked ? TimeAndSaleRecordType.Quote : TradesOnlyMenuItem.IsChecked ? TimeAndSaleRecordType.Trade : TimeAndSaleRecordType.None);
         }
 
         private void ShowCustomFilterEditor(object sender, RoutedEventArgs e)

@@ -51,6 +51,11 @@ namespace Platform.Wpf.Views.Futures.FuturesManagement.AdminPanel
 
 		private void ShowEditRoutesView()
 		{
+			if (ViewModel.AccountInfo == null)
+			{
+				return;
+			}
+
 			((EditFuturesRoutesListView)EditRoutesView).Show(ViewModel.AccountInfo.RiskInfo.AvailableRoutes);
 		}
 
@@ -66,6 +71,8 @@ namespace Platform.Wpf.Views.Futures.FuturesManagement.AdminPanel
 			ViewModel.AccountInfo.RiskInfo.AvailableRoutes.Clear();
 			ViewModel.AccountInfo.RiskInfo.AvailableRoutes.AddRange(newRoutes);
 		}
+
+		private void OnEditRoutesButtonClick(object sender, RoutedEventArgs e) => ShowEditAvailableRoutes?.Invoke();
 
 		private void OnAccountInfoButtonClick(object sender, RoutedEventArgs e)
 		{

@@ -176,14 +176,14 @@ namespace Platform.Wpf.Views.Futures.FuturesManagement.AdminPanel
       if (e.Column.Name == AvailableBpColumn.Name || e.Column.Name == InitialBpColumn.Name)
       {
         // Cells showing the text "Unlimited" are treated as double.MaxValue, so they sort after
-        // every finite value ascending and before them descending. Any other value must unbox to a
-        // double; a null or non-numeric value would throw here.
+        // every finite value ascending and before them descending. Any other value is read as a
+        // number; a null or non-numeric value would throw here.
         double value1 = String.Equals("Unlimited", e.Value1.ToString())
                           ? double.MaxValue
-                          : ((double?)e.Value1).Value;
+                          : Convert.ToDouble(e.Value1);
         double value2 = String.Equals("Unlimited", e.Value2.ToString())
                           ? double.MaxValue
-                          : ((double?)e.Value2).Value;
+                          : Convert.ToDouble(e.Value2);
         e.Result = value1.CompareTo(value2);
         // Marking the event handled makes the grid use e.Result instead of its own comparison.
         e.Handled = true;

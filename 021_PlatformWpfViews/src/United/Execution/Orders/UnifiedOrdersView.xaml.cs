@@ -30,7 +30,7 @@ namespace Platform.Wpf.Views.United.Execution.Orders
     /// </summary>
     [Export(typeof(IViewFor<IUnifiedOrdersViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class UnifiedOrdersView : IViewFor<IUnifiedOrdersViewModel>, IActivatable, ILocalizable
+    public partial class UnifiedOrdersView : IViewFor<IUnifiedOrdersViewModel>, IActivatableView, ILocalizable
     {
         private string PreviousSymbol { get; set; } = string.Empty;
 

@@ -35,7 +35,7 @@ namespace Platform.Wpf.Views.United.Execution.Trades
 {
 	[Export(typeof(IViewFor<IUnifiedTradesViewModel>))]
 	[PartCreationPolicy(CreationPolicy.NonShared)]
-	public partial class UnifiedTradesView : ILocalizable
+	public partial class UnifiedTradesView : IViewFor<IUnifiedTradesViewModel>, ILocalizable
 	{
 		private IViewFor<ITradesSettingsViewModel> SettingsView { get; }
 
@@ -155,7 +155,7 @@ namespace Platform.Wpf.Views.United.Execution.Trades
 				return;
 			}
 
-			this.LayoutPanel.Caption = Resources.Trades;
+			this.LayoutPanel.Caption = Platform.Localization.Properties.Resources.Trades;
 		}
 		private void OnDispose()
 		{

@@ -29,7 +29,7 @@ using DataViewBase = DevExpress.Xpf.Grid.DataViewBase;
 namespace Platform.Wpf.Views.United.Management.Exposure
 {
     [Export(typeof(IViewFor<IExposureViewModel>)), PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class ExposureView : IViewFor<IExposureViewModel>, IActivatable, ILocalizable
+    public partial class ExposureView : IViewFor<IExposureViewModel>, IActivatableView, ILocalizable
     {
         private LayoutPanel LayoutPanel { get; set; }
         private IDisposable Subscriptions { get; }
@@ -197,7 +197,7 @@ namespace Platform.Wpf.Views.United.Management.Exposure
                 return;
             }
 
-            LayoutPanel.Caption = Localization.Exposure;
+            LayoutPanel.Caption = global::Platform.Localization.Properties.Resources.Exposure;
         }
 
         private void OnDispose()

@@ -31,6 +31,7 @@ namespace Platform.Wpf.Views.Utility.Chat.Controls
 
         private void SendNewMessageButtonClick(object sender, System.Windows.RoutedEventArgs e)
         {
+            _chatViewModel.SendMessage(MessageField.Text);
             MessageField.Clear();
         }
         private void AddFileButtonClick(object sender, RoutedEventArgs e)

@@ -38,10 +38,9 @@ namespace Platform.Wpf.Views.Utility.Chat.Controls
 
         }
 
-        private void LoginButtonClick(object sender, RoutedEventArgs e)
+        private async void LoginButtonClick(object sender, RoutedEventArgs e)
         {
-   
-
+            await ViewModel.Login(Password.Password);
         }
     }
 }

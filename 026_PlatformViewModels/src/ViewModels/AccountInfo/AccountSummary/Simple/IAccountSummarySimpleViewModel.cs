@@ -1,0 +1,14 @@
+namespace Platform.ViewModels.ViewModels.AccountInfo.AccountSummary.Simple
+{
+    using DradaLix.Platform.Equity.Models.AccountInformation;
+
+    using Platform.Shared.Models.ViewModels;
+
+    /// <summary>
+    /// The simple account summary: the figures of the current equity account.
+    /// </summary>
+    public interface IAccountSummarySimpleViewModel : IViewModelBase
+    {
+        EquityAccountInfoRecordModel Account { get; }
+    }
+}

@@ -1,0 +1,59 @@
+namespace Platform.ViewModels.ViewModels.Base
+{
+    using System;
+    using System.Collections.ObjectModel;
+    using System.Reactive.Linq;
+
+    using DynamicData;
+
+    using Platform.Shared.Settings;
+
+    using ReactiveUI;
+    using ReactiveUI.Fody.Helpers;
+
+    /// <summary>
+    /// The base of a grid widget (orders, pendings, positions, trades, activity ...): its settings
+    /// hold the columns, totals and filter of its grid, its rows are a service's records bound to
+    /// a read-only collection, and its link slot (LinkedSlotId, 0 = not linked) is the slot whose
+    /// widgets follow the symbol of a clicked row.
+    /// </summary>
+    public abstract class GridViewModelBase<TSettings> : ViewModelBase<TSettings>, IGridViewModel<TSettings>
+        where TSettings : GridViewSettingsModel, new()
+    {
+        #region Properties
+
+        [Reactive]
+        public int LinkedSlotId { get; set; }
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// Binds a service's records to a collection for the grid, on the UI thread; the binding
+        /// ends with this view model.
+        /// </summary>
+        protected ReadOnlyObservableCollection<TRecord> BindRecords<TRecord>(IObservable<IChangeSet<TRecord>> records)
+        {
+            Subscriptions.Add(records.ObserveOn(RxApp.MainThreadScheduler)
+                                     .Bind(out ReadOnlyObservableCollection<TRecord> collection)
+                                     .Subscribe());
+
+            return collection;
+        }
+
+        /// <summary>
+        /// Binds a service's keyed records to a collection for the grid, on the UI thread.
+        /// </summary>
+        protected ReadOnlyObservableCollection<TRecord> BindRecords<TRecord, TKey>(IObservable<IChangeSet<TRecord, TKey>> records)
+        {
+            Subscriptions.Add(records.ObserveOn(RxApp.MainThreadScheduler)
+                                     .Bind(out ReadOnlyObservableCollection<TRecord> collection)
+                                     .Subscribe());
+
+            return collection;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,12 @@
+namespace Platform.ViewModels.ViewModels.Execution.Activity
+{
+    using System;
+
+    /// <summary>
+    /// The settings dialog of the activity widget.
+    /// </summary>
+    public interface IActivitySettingsViewModel
+    {
+        event Action OnClosing;
+    }
+}

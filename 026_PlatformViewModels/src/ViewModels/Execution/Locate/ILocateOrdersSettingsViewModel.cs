@@ -1,0 +1,12 @@
+namespace Platform.ViewModels.ViewModels.Execution.Locate
+{
+    using System;
+
+    /// <summary>
+    /// The settings dialog of the locate orders widget.
+    /// </summary>
+    public interface ILocateOrdersSettingsViewModel
+    {
+        event Action OnClosing;
+    }
+}

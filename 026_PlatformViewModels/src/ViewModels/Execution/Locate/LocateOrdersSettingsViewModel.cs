@@ -1,0 +1,15 @@
+namespace Platform.ViewModels.ViewModels.Execution.Locate
+{
+    using System.ComponentModel.Composition;
+
+    using Platform.ViewModels.ViewModels.Base;
+
+    /// <summary>
+    /// The settings dialog of the locate orders widget; one per widget (NonShared).
+    /// </summary>
+    [Export(typeof(ILocateOrdersSettingsViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class LocateOrdersSettingsViewModel : SettingsViewModelBase, ILocateOrdersSettingsViewModel
+    {
+    }
+}

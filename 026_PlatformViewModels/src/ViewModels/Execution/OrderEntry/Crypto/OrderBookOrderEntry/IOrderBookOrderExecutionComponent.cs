@@ -1,0 +1,14 @@
+namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderBookOrderEntry
+{
+    using DradaLix.Platform.Crypto.Models.ExecutionData;
+
+    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity;
+
+    /// <summary>
+    /// The order-entry strip of the crypto order book: the entry its book clicks fill in.
+    /// </summary>
+    public interface IOrderBookOrderExecutionComponent : IOrderExecutionComponentBase
+    {
+        CryptoOrderEntryModel Entry { get; }
+    }
+}

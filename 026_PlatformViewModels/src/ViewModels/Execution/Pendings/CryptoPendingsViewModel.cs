@@ -1,0 +1,48 @@
+namespace Platform.ViewModels.ViewModels.Execution.Pendings
+{
+    using System.Collections.ObjectModel;
+    using System.ComponentModel.Composition;
+
+    using DynamicData;
+
+    using DradaLix.Platform.Crypto.Execution;
+    using DradaLix.Platform.Crypto.Extensions;
+    using DradaLix.Platform.Crypto.Models.Proxy;
+
+    using Platform.Shared.Settings;
+    using Platform.ViewModels.ViewModels.Base;
+
+    using ReactiveUI.Fody.Helpers;
+
+    [Export(typeof(ICryptoPendingsViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class CryptoPendingsViewModel : GridViewModelBase<GridViewSettingsModel>, ICryptoPendingsViewModel
+    {
+        [ImportingConstructor]
+        public CryptoPendingsViewModel(CryptoPendingService pendingService, CryptoOrderExecutionService orderExecutionService)
+        {
+            OrderExecutionService = orderExecutionService;
+
+            Pendings = BindRecords(pendingService.Records.Connect()
+                                                 .Transform(pending => new CryptoPendingOrderRecordProxy(pending))
+                                                 .DisposeMany());
+        }
+
+        private CryptoOrderExecutionService OrderExecutionService { get; }
+
+        public ReadOnlyObservableCollection<CryptoPendingOrderRecordProxy> Pendings { get; }
+
+        [Reactive]
+        public CryptoPendingOrderRecordProxy SelectedPending { get; set; }
+
+        public void CancelPendingOrder()
+        {
+            if (SelectedPending == null)
+            {
+                return;
+            }
+
+            OrderExecutionService.SendCancelPendingOrderMessage(SelectedPending.OriginalPendingOrder);
+        }
+    }
+}

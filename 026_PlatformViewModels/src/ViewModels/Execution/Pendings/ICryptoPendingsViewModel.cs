@@ -1,0 +1,24 @@
+namespace Platform.ViewModels.ViewModels.Execution.Pendings
+{
+    using System.Collections.ObjectModel;
+
+    using DradaLix.Platform.Crypto.Models.Proxy;
+
+    using Platform.Shared.Settings;
+    using Platform.ViewModels.ViewModels.Base;
+
+    /// <summary>
+    /// The crypto pendings blotter: the working orders, one of which can be cancelled.
+    /// </summary>
+    public interface ICryptoPendingsViewModel : IGridViewModel<GridViewSettingsModel>
+    {
+        ReadOnlyObservableCollection<CryptoPendingOrderRecordProxy> Pendings { get; }
+
+        CryptoPendingOrderRecordProxy SelectedPending { get; set; }
+
+        /// <summary>
+        /// Cancels the selected working order.
+        /// </summary>
+        void CancelPendingOrder();
+    }
+}

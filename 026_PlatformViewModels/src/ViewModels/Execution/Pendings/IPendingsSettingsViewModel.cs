@@ -1,0 +1,12 @@
+namespace Platform.ViewModels.ViewModels.Execution.Pendings
+{
+    using System;
+
+    /// <summary>
+    /// The settings dialog of the pendings widget.
+    /// </summary>
+    public interface IPendingsSettingsViewModel
+    {
+        event Action OnClosing;
+    }
+}

@@ -1,0 +1,15 @@
+namespace Platform.ViewModels.ViewModels.Execution.Pendings
+{
+    using System.ComponentModel.Composition;
+
+    using Platform.ViewModels.ViewModels.Base;
+
+    /// <summary>
+    /// The settings dialog of the pendings widget; one per widget (NonShared).
+    /// </summary>
+    [Export(typeof(IPendingsSettingsViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class PendingsSettingsViewModel : SettingsViewModelBase, IPendingsSettingsViewModel
+    {
+    }
+}

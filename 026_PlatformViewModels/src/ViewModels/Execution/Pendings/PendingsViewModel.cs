@@ -1,0 +1,48 @@
+namespace Platform.ViewModels.ViewModels.Execution.Pendings
+{
+    using System.Collections.ObjectModel;
+    using System.ComponentModel.Composition;
+
+    using DynamicData;
+
+    using DradaLix.Platform.Equity.Execution;
+    using DradaLix.Platform.Equity.Extensions;
+    using DradaLix.Platform.Equity.Models.Proxy;
+
+    using Platform.Shared.Settings;
+    using Platform.ViewModels.ViewModels.Base;
+
+    using ReactiveUI.Fody.Helpers;
+
+    [Export(typeof(IPendingsViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class PendingsViewModel : GridViewModelBase<GridViewSettingsModel>, IPendingsViewModel
+    {
+        [ImportingConstructor]
+        public PendingsViewModel(EquityPendingService pendingService, EquityOrderExecutionService orderExecutionService)
+        {
+            OrderExecutionService = orderExecutionService;
+
+            Pendings = BindRecords(pendingService.Records.Connect()
+                                                 .Transform(pending => new PendingOrderRecordProxy(pending))
+                                                 .DisposeMany());
+        }
+
+        private EquityOrderExecutionService OrderExecutionService { get; }
+
+        public ReadOnlyObservableCollection<PendingOrderRecordProxy> Pendings { get; }
+
+        [Reactive]
+        public PendingOrderRecordProxy SelectedPending { get; set; }
+
+        public void CancelPendingOrder()
+        {
+            if (SelectedPending == null)
+            {
+                return;
+            }
+
+            OrderExecutionService.SendCancelPendingOrderMessage(SelectedPending.OriginalPendingOrder);
+        }
+    }
+}

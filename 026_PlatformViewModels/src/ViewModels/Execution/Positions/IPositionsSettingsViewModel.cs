@@ -1,0 +1,12 @@
+namespace Platform.ViewModels.ViewModels.Execution.Positions
+{
+    using System;
+
+    /// <summary>
+    /// The settings dialog of the positions widget.
+    /// </summary>
+    public interface IPositionsSettingsViewModel
+    {
+        event Action OnClosing;
+    }
+}

@@ -1,0 +1,12 @@
+namespace Platform.ViewModels.ViewModels.Execution.RiskPerSymbol
+{
+    using System;
+
+    /// <summary>
+    /// The settings dialog of the risk per symbol widget.
+    /// </summary>
+    public interface IRiskPerSymbolSettingsViewModel
+    {
+        event Action OnClosing;
+    }
+}

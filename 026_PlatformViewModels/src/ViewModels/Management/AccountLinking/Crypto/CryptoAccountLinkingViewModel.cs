@@ -1,0 +1,13 @@
+namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Crypto
+{
+    using System.ComponentModel.Composition;
+
+    /// <summary>
+    /// The crypto account linking panel; its view attaches the user and admin linking controls.
+    /// </summary>
+    [Export(typeof(ICryptoAccountLinkingViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class CryptoAccountLinkingViewModel : ComponentHostViewModelBase, ICryptoAccountLinkingViewModel
+    {
+    }
+}

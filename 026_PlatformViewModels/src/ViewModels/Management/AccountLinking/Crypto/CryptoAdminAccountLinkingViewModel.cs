@@ -1,0 +1,21 @@
+namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Crypto
+{
+    using System.ComponentModel.Composition;
+
+    using DradaLix.Platform.Management;
+    using DradaLix.Platform.Crypto.Management;
+
+    /// <summary>
+    /// The crypto accounts linked to the privileged users (administrators and managers).
+    /// </summary>
+    [Export(typeof(ICryptoAdminAccountLinkingViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class CryptoAdminAccountLinkingViewModel : CryptoAccountLinkingViewModelBase, ICryptoAdminAccountLinkingViewModel
+    {
+        [ImportingConstructor]
+        public CryptoAdminAccountLinkingViewModel(UserManagementService userManagementService, CryptoAccountsManagementService accountsManagementService)
+            : base(userManagementService.AllPrivilegedUsers, accountsManagementService)
+        {
+        }
+    }
+}

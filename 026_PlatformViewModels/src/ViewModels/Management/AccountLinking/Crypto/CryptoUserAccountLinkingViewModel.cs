@@ -1,0 +1,21 @@
+namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Crypto
+{
+    using System.ComponentModel.Composition;
+
+    using DradaLix.Platform.Management;
+    using DradaLix.Platform.Crypto.Management;
+
+    /// <summary>
+    /// The crypto accounts linked to the regular users.
+    /// </summary>
+    [Export(typeof(ICryptoUserAccountLinkingViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class CryptoUserAccountLinkingViewModel : CryptoAccountLinkingViewModelBase, ICryptoUserAccountLinkingViewModel
+    {
+        [ImportingConstructor]
+        public CryptoUserAccountLinkingViewModel(UserManagementService userManagementService, CryptoAccountsManagementService accountsManagementService)
+            : base(userManagementService.AllNonPrivilegedUsers, accountsManagementService)
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Equity
+{
+    using System.ComponentModel.Composition;
+
+    /// <summary>
+    /// The equity account linking panel; its view attaches the user and admin linking controls.
+    /// </summary>
+    [Export(typeof(IAccountLinkingViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class AccountLinkingViewModel : ComponentHostViewModelBase, IAccountLinkingViewModel
+    {
+    }
+}

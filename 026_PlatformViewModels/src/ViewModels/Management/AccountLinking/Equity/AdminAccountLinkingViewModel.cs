@@ -1,0 +1,21 @@
+namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Equity
+{
+    using System.ComponentModel.Composition;
+
+    using DradaLix.Platform.Management;
+    using DradaLix.Platform.Equity.Management;
+
+    /// <summary>
+    /// The equity accounts linked to the privileged users (administrators and managers).
+    /// </summary>
+    [Export(typeof(IAdminAccountLinkingViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class AdminAccountLinkingViewModel : EquityAccountLinkingViewModelBase, IAdminAccountLinkingViewModel
+    {
+        [ImportingConstructor]
+        public AdminAccountLinkingViewModel(UserManagementService userManagementService, AccountsManagementService accountsManagementService, AccountManagementRequestService requestService)
+            : base(userManagementService.AllPrivilegedUsers, accountsManagementService, requestService)
+        {
+        }
+    }
+}

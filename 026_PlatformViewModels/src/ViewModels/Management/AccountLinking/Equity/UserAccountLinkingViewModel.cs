@@ -1,0 +1,21 @@
+namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Equity
+{
+    using System.ComponentModel.Composition;
+
+    using DradaLix.Platform.Management;
+    using DradaLix.Platform.Equity.Management;
+
+    /// <summary>
+    /// The equity accounts linked to the regular users.
+    /// </summary>
+    [Export(typeof(IUserAccountLinkingViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class UserAccountLinkingViewModel : EquityAccountLinkingViewModelBase, IUserAccountLinkingViewModel
+    {
+        [ImportingConstructor]
+        public UserAccountLinkingViewModel(UserManagementService userManagementService, AccountsManagementService accountsManagementService, AccountManagementRequestService requestService)
+            : base(userManagementService.AllNonPrivilegedUsers, accountsManagementService, requestService)
+        {
+        }
+    }
+}

@@ -1,0 +1,21 @@
+namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Futures
+{
+    using System.ComponentModel.Composition;
+
+    using DradaLix.Platform.Management;
+    using DradaLix.Platform.Futures.Management;
+
+    /// <summary>
+    /// The futures accounts linked to the privileged users (administrators and managers).
+    /// </summary>
+    [Export(typeof(IFuturesAdminAccountLinkingViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class FuturesAdminAccountLinkingViewModel : FuturesAccountLinkingViewModelBase, IFuturesAdminAccountLinkingViewModel
+    {
+        [ImportingConstructor]
+        public FuturesAdminAccountLinkingViewModel(UserManagementService userManagementService, FuturesAccountsManagementService accountsManagementService)
+            : base(userManagementService.AllPrivilegedUsers, accountsManagementService)
+        {
+        }
+    }
+}

@@ -1,0 +1,21 @@
+namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Futures
+{
+    using System.ComponentModel.Composition;
+
+    using DradaLix.Platform.Management;
+    using DradaLix.Platform.Futures.Management;
+
+    /// <summary>
+    /// The futures accounts linked to the regular users.
+    /// </summary>
+    [Export(typeof(IFuturesUserAccountLinkingViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class FuturesUserAccountLinkingViewModel : FuturesAccountLinkingViewModelBase, IFuturesUserAccountLinkingViewModel
+    {
+        [ImportingConstructor]
+        public FuturesUserAccountLinkingViewModel(UserManagementService userManagementService, FuturesAccountsManagementService accountsManagementService)
+            : base(userManagementService.AllNonPrivilegedUsers, accountsManagementService)
+        {
+        }
+    }
+}

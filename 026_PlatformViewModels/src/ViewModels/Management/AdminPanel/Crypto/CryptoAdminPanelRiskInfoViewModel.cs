@@ -1,0 +1,38 @@
+namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Crypto
+{
+    using System.ComponentModel.Composition;
+
+    using DradaLix.Platform.Crypto.Extensions;
+    using DradaLix.Platform.Crypto.Management;
+    using DradaLix.Platform.Crypto.Models.AccountInformation;
+
+    /// <summary>
+    /// Edits the crypto account selected in the admin panel; Apply sends an account info update
+    /// request.
+    /// </summary>
+    [Export(typeof(ICryptoAdminPanelRiskInfoViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class CryptoAdminPanelRiskInfoViewModel : AdminPanelRiskInfoViewModelBase<CryptoAccountInfoRecordModel>, ICryptoAdminPanelRiskInfoViewModel
+    {
+        [ImportingConstructor]
+        public CryptoAdminPanelRiskInfoViewModel(CryptoAccountsManagementService requestService)
+        {
+            RequestService = requestService;
+        }
+
+        private CryptoAccountsManagementService RequestService { get; }
+
+        /// <summary>
+        /// The copy goes through the request's account info, so it is a record of its own.
+        /// </summary>
+        protected override CryptoAccountInfoRecordModel CreateCopy(CryptoAccountInfoRecordModel account)
+        {
+            return account.ToDradaLixAccountInfo().ToAccountInfoRecordModel();
+        }
+
+        protected override void SendAccountInfoUpdate(CryptoAccountInfoRecordModel accountInfo)
+        {
+            RequestService.SendAccountInfoUpdate(accountInfo.ToDradaLixAccountInfo());
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Crypto
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+
+    /// <summary>
+    /// The routes editor of the crypto admin panel.
+    /// </summary>
+    public interface IEditCryptoRoutesViewModel
+    {
+        event EventHandler<List<string>> OnApply;
+
+        event Action OnClose;
+
+        void SetRoutesList(ObservableCollection<string> routes);
+    }
+}

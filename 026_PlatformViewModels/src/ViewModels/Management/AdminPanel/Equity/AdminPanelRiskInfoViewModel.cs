@@ -1,0 +1,38 @@
+namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Equity
+{
+    using System.ComponentModel.Composition;
+
+    using DradaLix.Platform.Equity.Extensions;
+    using DradaLix.Platform.Equity.Management;
+    using DradaLix.Platform.Equity.Models.AccountInformation;
+
+    /// <summary>
+    /// Edits the equity account selected in the admin panel; Apply sends an account info update
+    /// request.
+    /// </summary>
+    [Export(typeof(IAdminPanelRiskInfoViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class AdminPanelRiskInfoViewModel : AdminPanelRiskInfoViewModelBase<EquityAccountInfoRecordModel>, IAdminPanelRiskInfoViewModel
+    {
+        [ImportingConstructor]
+        public AdminPanelRiskInfoViewModel(AccountManagementRequestService requestService)
+        {
+            RequestService = requestService;
+        }
+
+        private AccountManagementRequestService RequestService { get; }
+
+        /// <summary>
+        /// The copy goes through the request's account info, so it is a record of its own.
+        /// </summary>
+        protected override EquityAccountInfoRecordModel CreateCopy(EquityAccountInfoRecordModel account)
+        {
+            return account.ToDradaLixAccountInfo().ToAccountInfoRecordModel();
+        }
+
+        protected override void SendAccountInfoUpdate(EquityAccountInfoRecordModel accountInfo)
+        {
+            RequestService.SendAccountInfoUpdate(accountInfo.ToDradaLixAccountInfo());
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Equity
+{
+    using Platform.Shared.Settings;
+    using Platform.ViewModels.ViewModels.Base;
+
+    /// <summary>
+    /// The equity admin panel: the accounts with their figures and buying power.
+    /// </summary>
+    public interface IAdminPanelViewModel : IGridViewModel<GridViewSettingsModel>
+    {
+    }
+}

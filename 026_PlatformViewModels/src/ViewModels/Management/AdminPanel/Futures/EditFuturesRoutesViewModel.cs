@@ -1,0 +1,32 @@
+namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Futures
+{
+    using System.Collections.Generic;
+    using System.ComponentModel.Composition;
+    using System.Linq;
+
+    using DradaLix.Platform.Futures.Utility;
+
+    /// <summary>
+    /// The routes editor of the futures admin panel, over the routes configuration of the
+    /// futures routes manager.
+    /// </summary>
+    [Export(typeof(IEditFuturesRoutesViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class EditFuturesRoutesViewModel : EditRoutesViewModelBase, IEditFuturesRoutesViewModel
+    {
+        [ImportingConstructor]
+        public EditFuturesRoutesViewModel(FuturesRoutesManager routesManager)
+        {
+            RoutesManager = routesManager;
+        }
+
+        private FuturesRoutesManager RoutesManager { get; }
+
+        protected override IEnumerable<string> GetMarketRoutes()
+        {
+            var configuration = RoutesManager.CurrentRoutesConfiguration;
+
+            return configuration.DefaultRoutes.Append(configuration.SmartRouteName);
+        }
+    }
+}

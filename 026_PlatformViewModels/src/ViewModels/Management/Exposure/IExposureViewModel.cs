@@ -1,0 +1,17 @@
+namespace Platform.ViewModels.ViewModels.Management.Exposure
+{
+    using System.Collections.ObjectModel;
+
+    using DradaLix.Platform.Unified.Models.Proxy;
+
+    using Platform.Shared.Settings;
+    using Platform.ViewModels.ViewModels.Base;
+
+    /// <summary>
+    /// The unified exposure: a row per symbol over the positions of every account.
+    /// </summary>
+    public interface IExposureViewModel : IGridViewModel<GridViewSettingsModel>
+    {
+        ReadOnlyObservableCollection<UnifiedExposureRecordProxy> Records { get; }
+    }
+}

@@ -1,0 +1,20 @@
+namespace Platform.ViewModels.ViewModels.Management.UserManagement
+{
+    using System.ComponentModel.Composition;
+
+    using DradaLix.Platform.Management;
+
+    /// <summary>
+    /// The privileged users (administrators and managers).
+    /// </summary>
+    [Export(typeof(IAdminManagementControlViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class AdminManagementControlViewModel : UserManagementControlViewModelBase, IAdminManagementControlViewModel
+    {
+        [ImportingConstructor]
+        public AdminManagementControlViewModel(UserManagementService userManagementService)
+            : base(userManagementService.AllPrivilegedUsers)
+        {
+        }
+    }
+}

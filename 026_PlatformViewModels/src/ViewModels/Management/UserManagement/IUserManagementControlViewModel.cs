@@ -1,0 +1,17 @@
+namespace Platform.ViewModels.ViewModels.Management.UserManagement
+{
+    using System;
+
+    using Platform.Shared.Interfaces;
+
+    /// <summary>
+    /// The regular users: the view opens the change password dialog (attached through AddComponent) for
+    /// the selected user on OpenChangePasswordView.
+    /// </summary>
+    public interface IUserManagementControlViewModel : IComponent
+    {
+        event Action OpenChangePasswordView;
+
+        void SetupSelectedUser();
+    }
+}

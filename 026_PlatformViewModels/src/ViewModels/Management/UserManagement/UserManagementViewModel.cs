@@ -1,0 +1,13 @@
+namespace Platform.ViewModels.ViewModels.Management.UserManagement
+{
+    using System.ComponentModel.Composition;
+
+    /// <summary>
+    /// The user management panel; its view attaches the user and admin management controls.
+    /// </summary>
+    [Export(typeof(IUserManagementViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class UserManagementViewModel : ComponentHostViewModelBase, IUserManagementViewModel
+    {
+    }
+}

@@ -1,0 +1,15 @@
+namespace Platform.ViewModels.ViewModels.Market.Crypto.CryptoBoardView
+{
+    using System.ComponentModel.Composition;
+
+    using Platform.ViewModels.ViewModels.Base;
+
+    /// <summary>
+    /// The settings dialog of a crypto board; one per widget (NonShared).
+    /// </summary>
+    [Export(typeof(ICryptoBoardViewSettingsViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class CryptoBoardViewSettingsViewModel : SettingsViewModelBase, ICryptoBoardViewSettingsViewModel
+    {
+    }
+}

@@ -1,0 +1,21 @@
+namespace Platform.ViewModels.ViewModels.Market.Crypto.OrderBook
+{
+    using System;
+    using System.Reactive;
+
+    using ReactiveUI;
+
+    /// <summary>
+    /// The settings dialog of the crypto order books (regular and advanced).
+    /// </summary>
+    public interface ICryptoOrderBookSettingsViewModel
+    {
+        event Action OnClosing;
+
+        ReactiveCommand<Unit, Unit> ApplyCommand { get; }
+
+        ReactiveCommand<Unit, Unit> OkCommand { get; }
+
+        ReactiveCommand<Unit, Unit> CancelCommand { get; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace Platform.ViewModels.ViewModels.Market.Crypto.TimeAndSale
+{
+    using System.ComponentModel.Composition;
+
+    using Platform.ViewModels.ViewModels.Base;
+
+    /// <summary>
+    /// The settings dialog of a crypto time and sales widget; one per widget (NonShared).
+    /// </summary>
+    [Export(typeof(ICryptoTimeAndSaleSettingsViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class CryptoTimeAndSaleSettingsViewModel : SettingsViewModelBase, ICryptoTimeAndSaleSettingsViewModel
+    {
+    }
+}

@@ -1,0 +1,140 @@
+namespace Platform.ViewModels.ViewModels.Market.Crypto.TimeAndSale
+{
+    using System;
+    using System.Collections.ObjectModel;
+    using System.ComponentModel.Composition;
+    using System.Reactive.Linq;
+
+    using DynamicData;
+
+    using DradaLix.Platform.Crypto.Enums;
+    using DradaLix.Platform.Crypto.Market;
+    using DradaLix.Platform.Crypto.Models.MarketData.TimeAndSale;
+    using DradaLix.Platform.Models;
+
+    using Platform.Shared.Enums;
+    using Platform.Shared.Settings.CryptoMarket;
+    using Platform.ViewModels.ViewModels.Base;
+    using Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
+
+    using ReactiveUI;
+    using ReactiveUI.Fody.Helpers;
+
+    /// <summary>
+    /// The crypto time and sales widget: the time and sale records of its symbol's
+    /// CryptoStockProcessor (subscribed through CryptoMarketStockManager), newest first, filtered
+    /// by the settings' record type.
+    /// </summary>
+    [Export(typeof(ICryptoTimeAndSaleViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class CryptoTimeAndSaleViewModel : StockViewModelBase<CryptoTimeAndSaleSettingsModel>, ICryptoTimeAndSaleViewModel
+    {
+        #region Fields
+
+        private readonly ReadOnlyObservableCollection<CryptoTimeAndSaleRecordModel> _items;
+
+        #endregion
+
+        #region Constructors
+
+        [ImportingConstructor]
+        public CryptoTimeAndSaleViewModel(CryptoMarketStockManager marketStockManager)
+        {
+            MarketStockManager = marketStockManager;
+            FilterType = Settings.FilterType;
+
+            var filter = this.WhenAnyValue(x => x.FilterType)
+                             .Select(filterType => new Func<CryptoTimeAndSaleRecordModel, bool>(record => IsShown(record, filterType)));
+
+            Subscriptions.Add(this.WhenAnyValue(x => x.StockProcessor)
+                                  .Select(stockProcessor => stockProcessor == null
+                                                                ? Observable.Never<IChangeSet<CryptoTimeAndSaleRecordModel>>()
+                                                                : stockProcessor.TimeAndSaleCache.TnSRecords.Connect())
+                                  .Switch()
+                                  .Filter(filter)
+                                  .Reverse()
+                                  .ObserveOn(RxApp.MainThreadScheduler)
+                                  .Bind(out _items)
+                                  .Subscribe());
+        }
+
+        #endregion
+
+        #region Properties
+
+        private CryptoMarketStockManager MarketStockManager { get; }
+
+        public override TradingType TradingType => TradingType.Crypto;
+
+        /// <summary>
+        /// The market data of the widget's symbol, null before a symbol is set.
+        /// </summary>
+        [Reactive]
+        public CryptoStockProcessor StockProcessor { get; private set; }
+
+        /// <summary>
+        /// The record type shown (the settings' FilterType).
+        /// </summary>
+        [Reactive]
+        public CryptoTnSType FilterType { get; private set; }
+
+        public ReadOnlyObservableCollection<CryptoTimeAndSaleRecordModel> Items => _items;
+
+        #endregion
+
+        #region Methods
+
+        public void SetFilterType(CryptoTnSType filterType)
+        {
+            Settings.FilterType = filterType;
+            FilterType = filterType;
+        }
+
+        public override void Dispose()
+        {
+            UnsubscribeStock(Stock);
+
+            base.Dispose();
+        }
+
+        protected override void OnStockChanged(StockInfo previous, StockInfo current)
+        {
+            UnsubscribeStock(previous);
+
+            StockProcessor = MarketStockManager.Subscribe(this, current, CryptoOrderBookViewModel.AllData);
+        }
+
+        protected override void OnSettingsImported()
+        {
+            FilterType = Settings.FilterType;
+        }
+
+        /// <summary>
+        /// Quotes are the BboBid and BboAsk rows, trades the others. A filter that holds the quote
+        /// kinds (Quote or All) shows quotes; one that is only the quote kinds (Quote) shows no
+        /// trades; None shows both.
+        /// </summary>
+        private static bool IsShown(CryptoTimeAndSaleRecordModel record, CryptoTnSType filterType)
+        {
+            const CryptoTnSType quotes = CryptoTnSType.BboBid | CryptoTnSType.BboAsk;
+            var isQuote = record.TnSType == CryptoTnSType.BboBid || record.TnSType == CryptoTnSType.BboAsk;
+
+            if (filterType == CryptoTnSType.None)
+            {
+                return true;
+            }
+
+            return isQuote ? filterType.HasFlag(quotes) : filterType != quotes;
+        }
+
+        private void UnsubscribeStock(StockInfo stock)
+        {
+            if (!string.IsNullOrEmpty(stock.Symbol))
+            {
+                MarketStockManager.Unsubscribe(this, stock, CryptoOrderBookViewModel.AllData);
+            }
+        }
+
+        #endregion
+    }
+}

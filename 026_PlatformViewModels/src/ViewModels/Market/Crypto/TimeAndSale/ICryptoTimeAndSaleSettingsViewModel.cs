@@ -1,0 +1,12 @@
+namespace Platform.ViewModels.ViewModels.Market.Crypto.TimeAndSale
+{
+    using System;
+
+    /// <summary>
+    /// The settings dialog of the crypto time and sales widget.
+    /// </summary>
+    public interface ICryptoTimeAndSaleSettingsViewModel
+    {
+        event Action OnClosing;
+    }
+}

@@ -1,0 +1,12 @@
+namespace Platform.ViewModels.ViewModels.Market.Equity.FundamentalData
+{
+    using System;
+
+    /// <summary>
+    /// The settings dialog of the fundamental data widget.
+    /// </summary>
+    public interface IFundamentalDataSettingsViewModel
+    {
+        event Action OnClosing;
+    }
+}

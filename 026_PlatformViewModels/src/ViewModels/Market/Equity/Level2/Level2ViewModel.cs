@@ -1,0 +1,263 @@
+namespace Platform.ViewModels.ViewModels.Market.Equity.Level2
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using System.ComponentModel.Composition;
+    using System.Linq;
+    using System.Reactive;
+    using System.Reactive.Linq;
+
+    using DynamicData;
+    using DynamicData.Binding;
+
+    using DradaLix.Platform.Equity.Execution;
+    using DradaLix.Platform.Equity.Management;
+    using DradaLix.Platform.Equity.Market;
+    using DradaLix.Platform.Equity.Models.MarketData.Level2;
+    using DradaLix.Platform.Equity.Utility;
+    using DradaLix.Platform.Models;
+    using DradaLix.Shared;
+
+    using Platform.Shared.Enums;
+    using Platform.Shared.Interfaces;
+    using Platform.Shared.Managers;
+    using Platform.Shared.Messages;
+    using Platform.Shared.Models;
+    using Platform.Shared.Settings.Market;
+    using Platform.ViewModels.ViewModels.Base;
+    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity;
+    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastOrderView;
+    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.Level2OrderEntryView;
+
+    using ReactiveUI;
+    using ReactiveUI.Fody.Helpers;
+
+    /// <summary>
+    /// The equity Level2 widget. Its symbol's book comes from the order book cache of the
+    /// symbol's EquityStockProcessor (subscribed through EquityMarketStockManager, which asks the
+    /// market requests service for the symbol); a click on a row's price, size or MMID fills the
+    /// order-entry strip, a double-click opens the fast order pop-up. A hard-to-borrow symbol shows
+    /// its located and still available short shares.
+    /// </summary>
+    [Export(typeof(ILevel2ViewModel))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class Level2ViewModel : StockViewModelBase<Level2WidgetSettingsModel>, ILevel2ViewModel
+    {
+        #region Fields
+
+        private readonly ReadOnlyObservableCollection<Level2RecordModel> _bidRecords;
+
+        private readonly ReadOnlyObservableCollection<Level2RecordModel> _askRecords;
+
+        #endregion
+
+        #region Constructors
+
+        [ImportingConstructor]
+        public Level2ViewModel(EquityMarketStockManager marketStockManager, EquityOrderExecutionComponent orderExecutionComponent,
+                               LocateOrdersService locateOrdersService, EquityPositionService positionService, RoutesManager routesManager)
+        {
+            MarketStockManager = marketStockManager;
+            OrderExecutionComponent = orderExecutionComponent;
+            LocateOrdersService = locateOrdersService;
+            PositionService = positionService;
+
+            var orderBooks = this.WhenAnyValue(x => x.StockProcessor)
+                                 .Select(stockProcessor => stockProcessor?.OrderBookCache);
+
+            Subscriptions.Add(orderBooks.Select(orderBook => orderBook?.BidRecords.Connect() ?? Observable.Never<IChangeSet<Level2RecordModel, int>>())
+                                        .Switch()
+                                        .Sort(SortExpressionComparer<Level2RecordModel>.Descending(record => record.Price))
+                                        .ObserveOn(RxApp.MainThreadScheduler)
+                                        .Bind(out _bidRecords)
+                                        .Subscribe());
+
+            Subscriptions.Add(orderBooks.Select(orderBook => orderBook?.AskRecords.Connect() ?? Observable.Never<IChangeSet<Level2RecordModel, int>>())
+                                        .Switch()
+                                        .Sort(SortExpressionComparer<Level2RecordModel>.Ascending(record => record.Price))
+                                        .ObserveOn(RxApp.MainThreadScheduler)
+                                        .Bind(out _askRecords)
+                                        .Subscribe());
+
+            // The short-sale state follows the symbol, its locates, its positions and the
+            // hard-to-borrow list.
+            Subscriptions.Add(Observable.Merge(this.WhenAnyValue(x => x.Stock).Select(_ => Unit.Default),
+                                               locateOrdersService.Records.Connect().WhenAnyPropertyChanged().Select(_ => Unit.Default),
+                                               locateOrdersService.Records.Connect().Select(_ => Unit.Default),
+                                               positionService.Records.Connect().WhenAnyPropertyChanged().Select(_ => Unit.Default),
+                                               positionService.Records.Connect().Select(_ => Unit.Default),
+                                               locateOrdersService.HardToBorrowSymbols.Connect().Select(_ => Unit.Default),
+                                               Observable.FromEvent(handler => locateOrdersService.OnHardToBorrowSymbolsChanged += handler,
+                                                                    handler => locateOrdersService.OnHardToBorrowSymbolsChanged -= handler))
+                                        .Subscribe(_ => UpdateShortShares()));
+
+            // The routes hotkey cycles through the account's routes until the user picks some.
+            Subscriptions.Add(routesManager.CurrentAccountAvailableRoutes.Connect()
+                                           .ObserveOn(RxApp.MainThreadScheduler)
+                                           .Subscribe(_ => FillRoutesToIterate(routesManager.CurrentAccountAvailableRoutes.Items)));
+        }
+
+        #endregion
+
+        #region Events
+
+        public event Action OnShortSharesChanged;
+
+        #endregion
+
+        #region Properties
+
+        private EquityMarketStockManager MarketStockManager { get; }
+
+        private EquityOrderExecutionComponent OrderExecutionComponent { get; }
+
+        private LocateOrdersService LocateOrdersService { get; }
+
+        private EquityPositionService PositionService { get; }
+
+        public override TradingType TradingType => TradingType.Equity;
+
+        /// <summary>
+        /// The market data of the widget's symbol, null before a symbol is set.
+        /// </summary>
+        [Reactive]
+        public EquityStockProcessor StockProcessor { get; private set; }
+
+        public ILevel2OrderExecutionComponent Level2OrderExecutionComponent => OrderExecutionComponent;
+
+        public ReadOnlyObservableCollection<Level2RecordModel> BidRecords => _bidRecords;
+
+        public ReadOnlyObservableCollection<Level2RecordModel> AskRecords => _askRecords;
+
+        [Reactive]
+        public bool IsCurrentStockHardToBorrow { get; private set; }
+
+        [Reactive]
+        public int ShortAvailableShares { get; private set; }
+
+        [Reactive]
+        public int ShortLocatedShares { get; private set; }
+
+        #endregion
+
+        #region Methods
+
+        public override void AddComponent(IComponent component)
+        {
+            base.AddComponent(component);
+
+            if (component is Level2SettingsViewModel settingsViewModel)
+            {
+                Subscriptions.Add(this.WhenAnyValue(x => x.Settings).Subscribe(settings => settingsViewModel.Settings = settings));
+            }
+        }
+
+        public void SetSharesToOrderEntry(int shares)
+        {
+            OrderExecutionComponent.Entry.Shares = shares;
+        }
+
+        public void SetDestinationToOrderEntry(string destination)
+        {
+            OrderExecutionComponent.Entry.Destination = destination;
+        }
+
+        public void SetPriceToOrderEntry(double price)
+        {
+            OrderExecutionComponent.Entry.Price = price;
+        }
+
+        public void ShowFastOrderEntry(FastOrderArgs args)
+        {
+            var records = args.Side == EquityOrderSide.Buy ? BidRecords : AskRecords;
+            if (args.Index < 0 || args.Index >= records.Count)
+            {
+                return;
+            }
+
+            var entry = EquityOrderExecutionComponent.CopyEntry(OrderExecutionComponent.Entry, args.Side);
+            entry.OrderType = EquityOrderType.Limit;
+            entry.Price = records[args.Index].Price;
+
+            var view = CompositionContainerManager.Instance.GetExportedValue<IViewFor<IFastOrderEntryViewModel>>();
+            ((IFastOrderEntryViewModel)view.ViewModel).Show(entry);
+        }
+
+        public override void Dispose()
+        {
+            UnsubscribeStock(Stock);
+            OrderExecutionComponent.Dispose();
+
+            base.Dispose();
+        }
+
+        /// <summary>
+        /// Watches the new symbol's book and makes it the entry's symbol.
+        /// </summary>
+        protected override void OnStockChanged(StockInfo previous, StockInfo current)
+        {
+            UnsubscribeStock(previous);
+
+            StockProcessor = MarketStockManager.Subscribe(this, current, EquitySubscriptionDataType.All);
+            OrderExecutionComponent.Entry.Symbol = current.Symbol;
+            Settings.Stock = current.Symbol;
+        }
+
+        /// <summary>
+        /// A saved layout reopens the widget on its symbol.
+        /// </summary>
+        protected override void OnSettingsImported()
+        {
+            ChangeSymbol(Settings.Stock);
+        }
+
+        private void UnsubscribeStock(StockInfo stock)
+        {
+            if (!string.IsNullOrEmpty(stock.Symbol))
+            {
+                MarketStockManager.Unsubscribe(this, stock, EquitySubscriptionDataType.All);
+            }
+        }
+
+        /// <summary>
+        /// Located shares are those of the symbol's executed locates; the available ones are what
+        /// the symbol's short positions have not used of them. The view re-captions itself when
+        /// they change.
+        /// </summary>
+        private void UpdateShortShares()
+        {
+            var symbol = Stock.Symbol;
+            var isHardToBorrow = !string.IsNullOrEmpty(symbol) && LocateOrdersService.HardToBorrowSymbols.Items.Contains(symbol);
+            var locatedShares = LocateOrdersService.Records.Items.Where(locate => locate.Symbol == symbol).Sum(locate => locate.ExecutedShares);
+            var availableShares = locatedShares - PositionService.Records.Items.Where(position => position.Symbol == symbol && position.Side == EquityOrderSide.SellShort)
+                                                                             .Sum(position => position.Shares);
+
+            if (isHardToBorrow == IsCurrentStockHardToBorrow && locatedShares == ShortLocatedShares && availableShares == ShortAvailableShares)
+            {
+                return;
+            }
+
+            IsCurrentStockHardToBorrow = isHardToBorrow;
+            ShortLocatedShares = locatedShares;
+            ShortAvailableShares = availableShares;
+
+            OnShortSharesChanged?.Invoke();
+        }
+
+        private void FillRoutesToIterate(IEnumerable<string> routes)
+        {
+            if (Settings.RoutesToIterate.Count > 0)
+            {
+                return;
+            }
+
+            foreach (var route in routes)
+            {
+                Settings.RoutesToIterate.Add(new RouteToIterate { Route = route, IsSelected = true });
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,12 @@
+namespace Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale
+{
+    using System;
+
+    /// <summary>
+    /// The settings dialog of the time and sales widgets (regular and Plus).
+    /// </summary>
+    public interface ITimeAndSaleSettingsViewModel
+    {
+        event Action OnClosing;
+    }
+}

@@ -1,0 +1,136 @@
+namespace Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale
+{
+    using System;
+    using System.Collections.ObjectModel;
+    using System.Reactive.Linq;
+
+    using DynamicData;
+
+    using DradaLix.Platform.Equity.Enums;
+    using DradaLix.Platform.Equity.Market;
+    using DradaLix.Platform.Equity.Models.MarketData.TimeAndSale;
+    using DradaLix.Platform.Models;
+    using DradaLix.Shared;
+
+    using Platform.Shared.Enums;
+    using Platform.Shared.Settings.Market;
+    using Platform.ViewModels.ViewModels.Base;
+
+    using ReactiveUI;
+    using ReactiveUI.Fody.Helpers;
+
+    /// <summary>
+    /// The tape of a time and sales widget: the time and sale records of its symbol's
+    /// EquityStockProcessor (subscribed through EquityMarketStockManager), newest first, filtered
+    /// by the settings' record type.
+    /// </summary>
+    public abstract class TimeAndSaleViewModelBase : StockViewModelBase<TimeAndSaleWidgetSettingsModel>, ITimeAndSaleViewModelBase
+    {
+        #region Fields
+
+        private readonly ReadOnlyObservableCollection<EquityTimeAndSaleRecordModel> _records;
+
+        #endregion
+
+        #region Constructors
+
+        protected TimeAndSaleViewModelBase(EquityMarketStockManager marketStockManager)
+        {
+            MarketStockManager = marketStockManager;
+
+            var filter = this.WhenAnyValue(x => x.FilterType)
+                             .Select(filterType => new Func<EquityTimeAndSaleRecordModel, bool>(record => IsShown(record, filterType)));
+
+            Subscriptions.Add(this.WhenAnyValue(x => x.StockProcessor)
+                                  .Select(stockProcessor => stockProcessor == null
+                                                                ? Observable.Never<IChangeSet<EquityTimeAndSaleRecordModel>>()
+                                                                : GetRecords(stockProcessor).Connect())
+                                  .Switch()
+                                  .Filter(filter)
+                                  .Reverse()
+                                  .ObserveOn(RxApp.MainThreadScheduler)
+                                  .Bind(out _records)
+                                  .Subscribe());
+        }
+
+        #endregion
+
+        #region Properties
+
+        private EquityMarketStockManager MarketStockManager { get; }
+
+        public override TradingType TradingType => TradingType.Equity;
+
+        /// <summary>
+        /// The market data of the widget's symbol, null before a symbol is set.
+        /// </summary>
+        [Reactive]
+        public EquityStockProcessor StockProcessor { get; private set; }
+
+        /// <summary>
+        /// The record type shown (the settings' FilterType).
+        /// </summary>
+        [Reactive]
+        public TimeAndSaleRecordType FilterType { get; private set; }
+
+        public ReadOnlyObservableCollection<EquityTimeAndSaleRecordModel> Records => _records;
+
+        #endregion
+
+        #region Methods
+
+        public void SetFilterType(TimeAndSaleRecordType filterType)
+        {
+            Settings.FilterType = filterType;
+            FilterType = filterType;
+        }
+
+        public override void Dispose()
+        {
+            UnsubscribeStock(Stock);
+
+            base.Dispose();
+        }
+
+        /// <summary>
+        /// The tape of the symbol the widget shows (regular or Plus).
+        /// </summary>
+        protected abstract IObservableList<EquityTimeAndSaleRecordModel> GetRecords(EquityStockProcessor stockProcessor);
+
+        protected override void OnStockChanged(StockInfo previous, StockInfo current)
+        {
+            UnsubscribeStock(previous);
+
+            StockProcessor = MarketStockManager.Subscribe(this, current, EquitySubscriptionDataType.Print);
+            Settings.Stock = current.Symbol;
+        }
+
+        /// <summary>
+        /// A saved layout reopens the widget on its symbol and record type.
+        /// </summary>
+        protected override void OnSettingsImported()
+        {
+            FilterType = Settings.FilterType;
+            ChangeSymbol(Settings.Stock);
+        }
+
+        /// <summary>
+        /// A row is shown when the filter is empty or has the row's type (BboBid and BboAsk are
+        /// the quotes).
+        /// </summary>
+        private static bool IsShown(EquityTimeAndSaleRecordModel record, TimeAndSaleRecordType filterType)
+        {
+            return filterType == TimeAndSaleRecordType.None || (filterType & record.RecordType) != 0;
+        }
+
+        private void UnsubscribeStock(StockInfo stock)
+        {
+            if (!string.IsNullOrEmpty(stock.Symbol))
+            {
+                MarketStockManager.Unsubscribe(this, stock, EquitySubscriptionDataType.Print);
+            }
+        }
+
+        #endregion
+    }
+}

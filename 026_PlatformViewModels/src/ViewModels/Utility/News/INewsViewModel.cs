@@ -1,0 +1,16 @@
+namespace Platform.ViewModels.ViewModels.Utility.News
+{
+    using System.Collections.Generic;
+
+    using Platform.ViewModels.ViewModels.Base;
+
+    /// <summary>
+    /// The news widget: the items of the news feed and of the events feed.
+    /// </summary>
+    public interface INewsViewModel : IWidgetViewModel
+    {
+        IReadOnlyList<NewsItemModel> News { get; }
+
+        IReadOnlyList<NewsItemModel> Events { get; }
+    }
+}

@@ -1,0 +1,22 @@
+namespace Platform.ViewModels.ViewModels.Utility.Preferences
+{
+    using System;
+
+    using Platform.Shared.Interfaces;
+
+    /// <summary>
+    /// The preferences window: the view, trading and language settings of the whole program.
+    /// </summary>
+    public interface IPreferencesViewModel : IComponent
+    {
+        /// <summary>
+        /// Asks the view to close the window.
+        /// </summary>
+        event Action OnClosing;
+
+        /// <summary>
+        /// Asks the view to open the default indicators editor.
+        /// </summary>
+        event Action OnOpenIndicatorsEditor;
+    }
+}

@@ -1,0 +1,62 @@
+namespace Platform.ViewModels.ViewModels.Utility.Slots
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using System.Linq;
+    using System.Reactive;
+
+    using Platform.Shared.Managers;
+    using Platform.Shared.Models;
+
+    using ReactiveUI;
+
+    /// <summary>
+    /// Made by the slots manager view itself; starts with the empty slot.
+    /// </summary>
+    public class SlotsManagerViewModel : ReactiveObject, ISlotsManagerViewModel
+    {
+        #region Constructors
+
+        public SlotsManagerViewModel()
+        {
+            Slots = new ObservableCollection<SlotModel> { SlotsManager.EmptySlot };
+            CloseCommand = ReactiveCommand.Create(() => OnClosing?.Invoke());
+        }
+
+        #endregion
+
+        #region Events
+
+        public event Action OnClosing;
+
+        #endregion
+
+        #region Properties
+
+        public ObservableCollection<SlotModel> Slots { get; }
+
+        IEnumerable<SlotModel> ISlotsManagerViewModel.Slots => Slots;
+
+        public ReactiveCommand<Unit, Unit> CloseCommand { get; }
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// A colour already in use keeps its slot.
+        /// </summary>
+        public void AddSlot(SlotModel slot)
+        {
+            if (Slots.Any(existing => existing.Id == slot.Id))
+            {
+                return;
+            }
+
+            Slots.Add(slot);
+        }
+
+        #endregion
+    }
+}

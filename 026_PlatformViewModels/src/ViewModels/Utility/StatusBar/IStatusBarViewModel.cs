@@ -1,0 +1,13 @@
+namespace Platform.ViewModels.ViewModels.Utility.StatusBar
+{
+    using DradaLix.Shared;
+
+    /// <summary>
+    /// The shell's status bar: the state of the connection to the trading server. The clock beside
+    /// it is the view's own (TimeManager.ServerTime).
+    /// </summary>
+    public interface IStatusBarViewModel
+    {
+        ServerState ConnectionState { get; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Platform.ViewModels.ViewModels.Utility.Tickers
+{
+    using System;
+
+    /// <summary>
+    /// The settings dialog of the tickers widget.
+    /// </summary>
+    public interface ITickersSettingsViewModel
+    {
+        event Action OnClosing;
+    }
+}

@@ -1,0 +1,244 @@
+namespace Platform.Tests.QuoteMedia
+{
+    using System;
+    using System.Collections.Concurrent;
+    using System.IO;
+    using System.Linq;
+    using System.Threading.Tasks;
+
+    using DradaLix.Framework.Messages;
+    using DradaLix.Platform;
+    using DradaLix.Platform.Common.Interfaces;
+    using DradaLix.Platform.Equity.Historical;
+    using DradaLix.Platform.Equity.Market;
+    using DradaLix.Platform.Equity.QuoteMedia;
+    using DradaLix.Platform.Models;
+    using DradaLix.Platform.Shared.Services;
+    using DradaLix.Shared;
+
+    using global::Platform.Shared.Managers;
+    using global::Platform.Tests.PlatformCore;
+
+    using Xunit;
+
+    using FeedServer = global::QuoteMedia.Feed.FeedServer;
+    using TradingServerHost = global::TradingServer.TradingServerHost;
+
+    /// <summary>
+    /// The QuoteMedia feed (011, 014) as the program joins it when servers.json names the feed: the
+    /// container of CompositionContainerManager, PlatformTradingSession.StartSession, then a login
+    /// against the trading server stand-in and the feed stand-in, both started here on free loopback
+    /// ports. The feed pushes every 50 ms.
+    /// </summary>
+    [Collection(QuoteMediaFeedCollection.Name)]
+    public sealed class QuoteMediaFeedTests : IDisposable
+    {
+        private const string ServersFile = "servers.json";
+
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(15);
+
+        private readonly FeedServer feed;
+
+        private readonly TradingServerHost server;
+
+        private readonly PlatformTradingSession tradingSession = new PlatformTradingSession();
+
+        public QuoteMediaFeedTests()
+        {
+            AuthenticationServiceTests.TrustServerCertificate();
+            this.feed = FeedServer.Start(0, null, 50);
+            this.server = new TradingServerHost(Path.Combine(AppContext.BaseDirectory, "TradingServer.users.json"), 0);
+            File.WriteAllText(ServersFile, $"{{ \"DxFeedB2CAuthUrl\": \"{this.feed.BaseUrl}\" }}");
+
+            CompositionContainerManager.Initialize();
+            this.tradingSession.StartSession();
+        }
+
+        public void Dispose()
+        {
+            this.tradingSession.StopSession();
+            CompositionContainerManager.Instance.Dispose();
+            this.server.Dispose();
+            this.feed.Dispose();
+            File.Delete(ServersFile);
+        }
+
+        [Fact]
+        public async Task SignInWithTheRightPasswordMakesTheFeedReady()
+        {
+            var result = await Login("trader", "trader");
+
+            Assert.True(result.IsSuccess, result.Message);
+            Assert.Equal(ServerState.Ready, Get<B2CQuoteMediaDataProvider>().ServerState);
+        }
+
+        [Fact]
+        public async Task SignInWithAWrongPasswordLeavesTheFeedOffline()
+        {
+            var result = await Login("trader", "wrong");
+
+            Assert.False(result.IsSuccess);
+            Assert.Equal(ServerState.Offline, Get<B2CQuoteMediaDataProvider>().ServerState);
+        }
+
+        [Fact]
+        public async Task ASubscribedSymbolsQuotePrintSummaryAndBookReachTheEquityMarketData()
+        {
+            var stockManager = await this.LoginAndGetStockManager();
+            var stockInfo = new StockInfo("NVDA", string.Empty);
+
+            var stock = stockManager.Subscribe(this, stockInfo, EquitySubscriptionDataType.All);
+            try
+            {
+                await WaitUntil(() => stock.Level1Data.BboBidPrice > 0 && stock.Level1Data.BboAskPrice > stock.Level1Data.BboBidPrice);
+                await WaitUntil(() => stock.Level1Data.Last > 0);
+
+                // Close is the previous session's close, which only the session summary carries.
+                await WaitUntil(() => stock.Level1Data.Close > 0);
+
+                // ARCA is one of the feed stand-in's market makers: its levels come from the book,
+                // not from the best bid and ask that a trial account also gets as levels.
+                await WaitUntil(() => stock.OrderBookCache.BidRecords.Items.Any(level => level.Mmid == "ARCA")
+                                      && stock.OrderBookCache.AskRecords.Items.Any(level => level.Mmid == "ARCA"));
+            }
+            finally
+            {
+                stockManager.Unsubscribe(this, stockInfo, EquitySubscriptionDataType.All);
+            }
+        }
+
+        [Fact]
+        public async Task AnUnsubscribedSymbolStopsWhileAnotherGoesOn()
+        {
+            var stockManager = await this.LoginAndGetStockManager();
+            var provider = Get<B2CQuoteMediaDataProvider>();
+            var lastUpdate = new ConcurrentDictionary<string, DateTime>();
+            provider.OnPrint += (sender, print) => lastUpdate[print.Symbol] = DateTime.UtcNow;
+            provider.OnLevel2 += (sender, level) => lastUpdate[level.Symbol] = DateTime.UtcNow;
+            var stopped = new StockInfo("AAPL", string.Empty);
+            var goingOn = new StockInfo("MSFT", string.Empty);
+
+            stockManager.Subscribe(this, stopped, EquitySubscriptionDataType.All);
+            stockManager.Subscribe(this, goingOn, EquitySubscriptionDataType.All);
+            try
+            {
+                await WaitUntil(() => lastUpdate.ContainsKey(stopped.Symbol) && lastUpdate.ContainsKey(goingOn.Symbol));
+
+                stockManager.Unsubscribe(this, stopped, EquitySubscriptionDataType.All);
+
+                await WaitUntil(() => DateTime.UtcNow - lastUpdate[stopped.Symbol] > TimeSpan.FromSeconds(1));
+                Assert.True(DateTime.UtcNow - lastUpdate[goingOn.Symbol] < TimeSpan.FromSeconds(0.5));
+            }
+            finally
+            {
+                stockManager.Unsubscribe(this, goingOn, EquitySubscriptionDataType.All);
+            }
+        }
+
+        [Fact]
+        public async Task AHistoricalRequestReturnsBarsForAnIntradayAndADailyRange()
+        {
+            var result = await Login("trader", "trader");
+            Assert.True(result.IsSuccess, result.Message);
+            var end = DateTime.Now;
+
+            var intraday = await RequestHistory(end.AddDays(-7), end, EquityHistoryRequestType.Intraday);
+            var daily = await RequestHistory(end.AddDays(-30), end, EquityHistoryRequestType.Daily);
+
+            // Intraday bars are stamped at their close, in New York time, within the session.
+            Assert.Equal(EquityHistoricalResponseCode.Success, intraday.ResponseCode);
+            Assert.NotEmpty(intraday.BarList);
+            Assert.All(intraday.BarList, bar => Assert.True(bar.Time.TimeOfDay > new TimeSpan(9, 30, 0)
+                                                            && bar.Time.TimeOfDay <= new TimeSpan(16, 0, 0)
+                                                            && bar.Time.Minute % 5 == 0));
+
+            Assert.Equal(EquityHistoricalResponseCode.Success, daily.ResponseCode);
+            Assert.True(daily.BarList.Count > 15);
+            Assert.Equal(daily.BarList.Count, daily.BarList.Select(bar => bar.Time.Date).Distinct().Count());
+        }
+
+        private static T Get<T>()
+        {
+            return CompositionContainerManager.Instance.GetExportedValue<T>();
+        }
+
+        private static async Task WaitUntil(Func<bool> condition)
+        {
+            var deadline = DateTime.UtcNow + Timeout;
+            while (!condition())
+            {
+                if (DateTime.UtcNow > deadline)
+                {
+                    throw new TimeoutException("The condition was not met in time.");
+                }
+
+                await Task.Delay(20);
+            }
+        }
+
+        private static async Task<EquityHistoricalDataResponse> RequestHistory(DateTime begin, DateTime end, EquityHistoryRequestType requestType)
+        {
+            var stockManager = Get<EquityHistoricalStockManager>();
+            var subscriber = new HistorySubscriber(IdGenerator.GenerateInt());
+            stockManager.AddToSubscribers(subscriber);
+            stockManager.SendHistoricalDataRequest(new EquityHistoricalDataRequest
+            {
+                RequestId = (int)subscriber.Id,
+                Symbol = "SPY",
+                BeginDateTime = begin,
+                EndDateTime = end,
+                RequestType = requestType,
+                RequestTypeParam = EquityRequestTypeParam.FiveMin,
+            }, true);
+
+            return await subscriber.Response.Task.WaitAsync(Timeout);
+        }
+
+        private Task<AuthenticationResult> Login(string user, string password)
+        {
+            return Get<IAuthenticationService>().Login(user, password, "127.0.0.1", this.server.Port).WaitAsync(Timeout);
+        }
+
+        /// <summary>
+        /// Logs in and waits until the market requests are taken, as a view does before it
+        /// subscribes.
+        /// </summary>
+        private async Task<EquityMarketStockManager> LoginAndGetStockManager()
+        {
+            var result = await Login("trader", "trader");
+            Assert.True(result.IsSuccess, result.Message);
+            await WaitUntil(() => Get<IEquityMarketRequestsService>().IsAvailable);
+            return Get<EquityMarketStockManager>();
+        }
+
+        /// <summary>
+        /// A chart's place: the owner of historical requests with its id.
+        /// </summary>
+        private sealed class HistorySubscriber : IHistoricalDataSubscriber<EquityHistoricalDataResponse>
+        {
+            public HistorySubscriber(long id)
+            {
+                this.Id = id;
+            }
+
+            public long Id { get; }
+
+            public TaskCompletionSource<EquityHistoricalDataResponse> Response { get; } = new TaskCompletionSource<EquityHistoricalDataResponse>(TaskCreationOptions.RunContinuationsAsynchronously);
+
+            public void HistoricalDataResponse(EquityHistoricalDataResponse response)
+            {
+                this.Response.TrySetResult(response);
+            }
+        }
+    }
+
+    /// <summary>
+    /// CompositionContainerManager holds one static container and servers.json lies in the working
+    /// folder, so these tests run apart from every other test.
+    /// </summary>
+    [CollectionDefinition(Name, DisableParallelization = true)]
+    public sealed class QuoteMediaFeedCollection
+    {
+        public const string Name = "QuoteMedia feed";
+    }
+}

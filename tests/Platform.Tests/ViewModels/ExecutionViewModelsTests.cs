@@ -1,0 +1,263 @@
+namespace Platform.Tests.ViewModels
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel.Composition;
+    using System.IO;
+    using System.Linq;
+    using System.Threading.Tasks;
+
+    using DradaLix.Platform.Enums;
+    using DradaLix.Platform.Equity.Models.ExecutionData;
+    using DradaLix.Platform.Models;
+    using DradaLix.Platform.Shared.Services;
+    using DradaLix.Shared;
+
+    using global::Platform.Shared.Managers;
+    using global::Platform.Shared.Services;
+    using global::Platform.Tests.PlatformCore;
+    using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryView;
+    using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastOrderView;
+    using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.OrderEntryView;
+    using global::Platform.ViewModels.ViewModels.Execution.Orders;
+    using global::Platform.ViewModels.ViewModels.Execution.Pendings;
+    using global::Platform.ViewModels.ViewModels.Execution.Positions;
+
+    using Xunit;
+
+    using TradingServerHost = global::TradingServer.TradingServerHost;
+
+    /// <summary>
+    /// The order entry and blotter view models as the views get them: from the program's container
+    /// (CompositionContainerManager), after PlatformTradingSession.StartSession and a login against
+    /// the trading server stand-in, started here on a free loopback port.
+    /// </summary>
+    [Collection(ExecutionViewModelsCollection.Name)]
+    public sealed class ExecutionViewModelsTests : IDisposable
+    {
+        private const string EquityAccount = "EQ-TRADER";
+
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(15);
+
+        private readonly TradingServerHost server;
+
+        private readonly PlatformTradingSession tradingSession = new PlatformTradingSession();
+
+        private readonly NotificationRecorder notifications = new NotificationRecorder();
+
+        public ExecutionViewModelsTests()
+        {
+            AuthenticationServiceTests.TrustServerCertificate();
+            this.server = new TradingServerHost(Path.Combine(AppContext.BaseDirectory, "TradingServer.users.json"), 0);
+
+            CompositionContainerManager.Initialize();
+            CompositionContainerManager.Instance.ComposeExportedValue<INotificationService>(this.notifications);
+            this.tradingSession.StartSession();
+        }
+
+        public void Dispose()
+        {
+            this.tradingSession.StopSession();
+            this.server.Dispose();
+            CompositionContainerManager.Instance.Dispose();
+        }
+
+        [Fact]
+        public async Task TheLevel1TicketsLimitBuyShowsInTheOrdersAndThenAsAPosition()
+        {
+            await this.LoginAsync();
+            var orders = Get<EquityOrdersViewModel>();
+            var positions = Get<EquityPositionsViewModel>();
+            var ticket = await this.OpenLevel1TicketAsync("AAPL");
+
+            ticket.OrderEntryOrderExecutionComponent.Entry.Price = 1000;
+            ticket.OrderEntryOrderExecutionComponent.Entry.Shares = 10;
+            ticket.OrderEntryOrderExecutionComponent.BuyCommand.Execute(null);
+
+            await WaitUntil(() => orders.Records.ToArray().Any(order => order.Symbol == "AAPL" && order.Side == EquityOrderSide.Buy && order.Status == OrderStatus.Filled));
+            await WaitUntil(() => positions.Positions.ToArray().Any(position => position.Symbol == "AAPL" && position.Shares == 10 && position.Side == EquityOrderSide.Buy));
+        }
+
+        [Fact]
+        public async Task TheCryptoTicketsLimitBuyShowsInTheOrdersAndThenAsAPosition()
+        {
+            await this.LoginAsync();
+            var orders = Get<CryptoOrdersViewModel>();
+            var positions = Get<CryptoPositionsViewModel>();
+            var ticket = Get<ICryptoOrderEntryViewModel>();
+            ticket.ChangeSymbol("BTCUSD");
+            var entry = ticket.OrderExecutionComponent.Entry;
+            await WaitUntil(() => !string.IsNullOrEmpty(entry.AccountName));
+
+            entry.Price = 70000;
+            entry.Shares = 0.5m;
+            ticket.OrderExecutionComponent.BuyCommand.Execute(null);
+
+            await WaitUntil(() => orders.Records.ToArray().Any(order => order.Symbol == "BTCUSD" && order.Side == CryptoOrderSide.Buy && order.Status == OrderStatus.Filled));
+            await WaitUntil(() => positions.Positions.ToArray().Any(position => position.Symbol == "BTCUSD" && position.Shares == 0.5m));
+        }
+
+        [Fact]
+        public async Task APendingOrderCancelsFromThePendings()
+        {
+            await this.LoginAsync();
+            var orders = Get<EquityOrdersViewModel>();
+            var pendings = Get<IPendingsViewModel>();
+            var ticket = await this.OpenLevel1TicketAsync("MSFT");
+
+            // A buy limit far below the market rests.
+            ticket.OrderEntryOrderExecutionComponent.Entry.Price = 1;
+            ticket.OrderEntryOrderExecutionComponent.Entry.Shares = 10;
+            ticket.OrderEntryOrderExecutionComponent.BuyCommand.Execute(null);
+            await WaitUntil(() => pendings.Pendings.ToArray().Any(pending => pending.Symbol == "MSFT"));
+
+            pendings.SelectedPending = pendings.Pendings.ToArray().Single(pending => pending.Symbol == "MSFT");
+            pendings.CancelPendingOrder();
+
+            await WaitUntil(() => orders.Records.ToArray().Any(order => order.Symbol == "MSFT" && order.Status == OrderStatus.Cxled));
+            await WaitUntil(() => pendings.Pendings.ToArray().All(pending => pending.Symbol != "MSFT"));
+        }
+
+        [Fact]
+        public async Task ClosingAPositionSendsTheOppositeOrder()
+        {
+            await this.LoginAsync();
+            var orders = Get<EquityOrdersViewModel>();
+            var positions = Get<EquityPositionsViewModel>();
+            var ticket = await this.OpenLevel1TicketAsync("TSLA");
+            ticket.OrderEntryOrderExecutionComponent.Entry.Price = 1000;
+            ticket.OrderEntryOrderExecutionComponent.Entry.Shares = 20;
+            ticket.OrderEntryOrderExecutionComponent.BuyCommand.Execute(null);
+            await WaitUntil(() => positions.Positions.ToArray().Any(position => position.Symbol == "TSLA" && position.Shares == 20));
+
+            positions.SelectedPosition = positions.Positions.ToArray().Single(position => position.Symbol == "TSLA");
+            positions.ClosePosition();
+
+            // A long position closes with a short sale of its shares (OppositeOrderSide).
+            await WaitUntil(() => orders.Records.ToArray().Any(order => order.Symbol == "TSLA" && order.Side == EquityOrderSide.SellShort && order.EntryShares == 20));
+            await WaitUntil(() => positions.Positions.ToArray().Single(position => position.Symbol == "TSLA").Shares == 0);
+        }
+
+        [Fact]
+        public async Task TheFastOrderPopUpSendsWithTheChosenRoute()
+        {
+            await this.LoginAsync();
+            var orders = Get<EquityOrdersViewModel>();
+            var fastOrder = Get<IFastOrderEntryViewModel>();
+            await this.WaitForRoutesAsync();
+            var shown = false;
+            var closed = false;
+            fastOrder.OnShow += () => shown = true;
+            fastOrder.OnClose += () => closed = true;
+
+            fastOrder.Show(new EquityOrderEntryModel
+            {
+                AccountName = EquityAccount,
+                Symbol = "AMZN",
+                OrderSide = EquityOrderSide.Buy,
+                OrderType = EquityOrderType.Limit,
+                Tif = EquityTimeInForce.Day,
+                Shares = 5,
+                Price = 1000
+            });
+            var route = fastOrder.RoutesToIterate.Last().Route;
+            fastOrder.Entry.Destination = route;
+            fastOrder.SendOrder();
+
+            Assert.True(shown);
+            Assert.True(closed);
+            Assert.NotEqual(fastOrder.RoutesToIterate.First().Route, route);
+            await WaitUntil(() => orders.Records.ToArray().Any(order => order.Symbol == "AMZN" && order.Route == route));
+        }
+
+        [Fact]
+        public async Task AnOrderWithNoSharesIsRefusedWithItsMessage()
+        {
+            await this.LoginAsync();
+            var ticket = await this.OpenLevel1TicketAsync("IBM");
+
+            ticket.OrderEntryOrderExecutionComponent.Entry.Price = 185;
+            ticket.OrderEntryOrderExecutionComponent.Entry.Shares = 0;
+            ticket.OrderEntryOrderExecutionComponent.BuyCommand.Execute(null);
+
+            var refusal = Assert.Single(this.notifications.Shown);
+            Assert.Equal("Invalid Shares Count.", refusal.Text);
+            Assert.Equal(global::Platform.Localization.Properties.Resources.MessageCaptionError, refusal.Caption);
+        }
+
+        private static T Get<T>()
+        {
+            return CompositionContainerManager.Instance.GetExportedValue<T>();
+        }
+
+        private static async Task WaitUntil(Func<bool> condition)
+        {
+            var deadline = DateTime.UtcNow + Timeout;
+            while (!condition())
+            {
+                if (DateTime.UtcNow > deadline)
+                {
+                    throw new TimeoutException("The condition was not met in time.");
+                }
+
+                await Task.Delay(20);
+            }
+        }
+
+        private async Task LoginAsync()
+        {
+            var result = await Get<IAuthenticationService>().Login("trader", "trader", "127.0.0.1", this.server.Port).WaitAsync(Timeout);
+            Assert.True(result.IsSuccess, result.Message);
+        }
+
+        private async Task WaitForRoutesAsync()
+        {
+            var routesManager = Get<DradaLix.Platform.Equity.Utility.RoutesManager>();
+            await WaitUntil(() => routesManager.CurrentAccountAvailableRoutes.Count > 1);
+        }
+
+        /// <summary>
+        /// A Level1 ticket on the symbol, once its entry has the account and a route.
+        /// </summary>
+        private async Task<ILevel1ViewModel> OpenLevel1TicketAsync(string symbol)
+        {
+            var ticket = Get<ILevel1ViewModel>();
+            ticket.ChangeSymbol(symbol);
+
+            var entry = ticket.OrderEntryOrderExecutionComponent.Entry;
+            await WaitUntil(() => !string.IsNullOrEmpty(entry.AccountName) && !string.IsNullOrEmpty(entry.Destination));
+            Assert.Equal(symbol, entry.Symbol);
+
+            return ticket;
+        }
+
+        /// <summary>
+        /// The notifications the program shows the user, kept instead of shown.
+        /// </summary>
+        private sealed class NotificationRecorder : INotificationService
+        {
+            public List<Notification> Shown { get; } = new List<Notification>();
+
+            public void ShowNotification(Notification notification)
+            {
+                Shown.Add(notification);
+            }
+
+            public Task ShowNotificationAsync(Notification notification)
+            {
+                ShowNotification(notification);
+                return Task.CompletedTask;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The tests that build the program's container: CompositionContainerManager holds one static
+    /// container, so they run apart from every other test.
+    /// </summary>
+    [CollectionDefinition(Name, DisableParallelization = true)]
+    public sealed class ExecutionViewModelsCollection
+    {
+        public const string Name = "Execution view models";
+    }
+}
