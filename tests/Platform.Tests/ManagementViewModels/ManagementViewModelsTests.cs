@@ -1,0 +1,276 @@
+namespace Platform.Tests.ManagementViewModels
+{
+    using System;
+    using System.Collections.Concurrent;
+    using System.Collections.Generic;
+    using System.ComponentModel.Composition;
+    using System.IO;
+    using System.Linq;
+    using System.Threading.Tasks;
+    using System.Windows.Input;
+
+    using DradaLix.Platform.Enums;
+    using DradaLix.Platform.Equity.Execution;
+    using DradaLix.Platform.Equity.Models.AccountInformation;
+    using DradaLix.Platform.Equity.Models.ExecutionData;
+    using DradaLix.Platform.Models;
+    using DradaLix.Platform.Shared.Services;
+    using DradaLix.Shared;
+
+    using global::Platform.Shared.Interfaces;
+    using global::Platform.Shared.Managers;
+    using global::Platform.Shared.Services;
+    using global::Platform.Tests.PlatformCore;
+    using global::Platform.ViewModels.ViewModels.AccountInfo.AccountSummary.Extended;
+    using global::Platform.ViewModels.ViewModels.Management.AccountLinking.Equity;
+    using global::Platform.ViewModels.ViewModels.Management.AdminPanel.Equity;
+    using global::Platform.ViewModels.ViewModels.Management.Exposure;
+    using global::Platform.ViewModels.ViewModels.Management.UserManagement;
+    using global::Platform.ViewModels.ViewModels.Management.UserManagement.PasswordChange;
+    using global::Platform.ViewModels.ViewModels.Utility.Notifications;
+
+    using Xunit;
+
+    using TradingServerHost = global::TradingServer.TradingServerHost;
+
+    /// <summary>
+    /// The admin panel, account linking and user management view models as their views get them:
+    /// from the program's container (CompositionContainerManager), after
+    /// PlatformTradingSession.StartSession and a login of the manager against the trading server
+    /// stand-in, started here on a free loopback port. The server's request results reach the user
+    /// as the program shows them (TradingNotificationsViewModel).
+    /// </summary>
+    [Collection(ManagementViewModelsCollection.Name)]
+    public sealed class ManagementViewModelsTests : IDisposable
+    {
+        private const string DemoAccount = "EQ-DEMO";
+
+        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(15);
+
+        private readonly TradingServerHost server;
+
+        private readonly PlatformTradingSession tradingSession = new PlatformTradingSession();
+
+        private readonly NotificationRecorder notifications = new NotificationRecorder();
+
+        public ManagementViewModelsTests()
+        {
+            AuthenticationServiceTests.TrustServerCertificate();
+            this.server = new TradingServerHost(Path.Combine(AppContext.BaseDirectory, "TradingServer.users.json"), 0);
+
+            CompositionContainerManager.Initialize();
+            CompositionContainerManager.Instance.ComposeExportedValue<INotificationService>(this.notifications);
+            CompositionContainerManager.Instance.ComposeExportedValue<ISoundNotificationService>(this.notifications);
+            this.tradingSession.StartSession();
+            Get<TradingNotificationsViewModel>();
+        }
+
+        public void Dispose()
+        {
+            this.tradingSession.StopSession();
+            this.server.Dispose();
+            CompositionContainerManager.Instance.Dispose();
+        }
+
+        [Fact]
+        public async Task TheAdminPanelListsTheAccountsWithTheirBuyingPower()
+        {
+            await this.LoginAsync();
+            var panel = (AdminPanelViewModel)Get<IAdminPanelViewModel>();
+
+            await WaitUntil(() => panel.Records.ToArray().Any(record => record.AccountName == "EQ-TRADER" && record.MaxBp == 400000 && record.AvailableBp == 400000));
+            await WaitUntil(() => panel.Records.ToArray().Any(record => record.AccountName == DemoAccount && record.MaxBp == 200000 && record.AvailableBp == 200000));
+        }
+
+        [Fact]
+        public async Task TheAccountSummaryShowsTheCurrentAccountWithItsBuyingPower()
+        {
+            await this.LoginAsync();
+            var summary = Get<AccountSummaryViewModel<EquityAccountInfoRecordModel>>();
+
+            await WaitUntil(() => summary.Account != null && summary.Account.AccountName != null);
+            var account = Get<DradaLix.Platform.Equity.Management.AccountService>().CurrentAccount;
+            Assert.Same(account, summary.Account);
+            Assert.Equal(account.RiskInfo.MaxBp, summary.Account.AvailableBp);
+            Assert.True(summary.Account.AvailableBp > 0);
+        }
+
+        [Fact]
+        public async Task ThePositionsOfASymbolShowAsOneExposureRow()
+        {
+            await this.LoginAsync();
+            var exposure = Get<IExposureViewModel>();
+            var orders = Get<EquityOrderExecutionService>();
+            var routes = Get<DradaLix.Platform.Equity.Utility.RoutesManager>();
+            await WaitUntil(() => routes.CurrentAccountAvailableRoutes.Count > 1);
+
+            orders.SendOrder(new EquityOrderEntryModel
+            {
+                AccountName = DemoAccount,
+                Symbol = "AAPL",
+                OrderSide = EquityOrderSide.Buy,
+                OrderType = EquityOrderType.Limit,
+                Tif = EquityTimeInForce.Day,
+                Shares = 10,
+                Price = 1000,
+                Destination = "SMART"
+            });
+
+            await WaitUntil(() => exposure.Records.ToArray().Any(record => record.Symbol == "AAPL" && record.Size == 10));
+        }
+
+        [Fact]
+        public async Task ARiskLimitAppliedInTheAdminPanelComesBackInTheAccount()
+        {
+            await this.LoginAsync();
+            var riskInfo = (AdminPanelRiskInfoViewModel)await this.SelectInTheAdminPanelAsync(DemoAccount);
+            var account = riskInfo.AccountInfo;
+
+            account.RiskInfo.MaxBp = 300000;
+            ((ICommand)riskInfo.ApplyCommand).Execute(null);
+
+            await WaitUntil(() => this.notifications.Shown.Any(shown => shown.Text == "Account info was updated successfully."));
+            var live = Get<DradaLix.Platform.Equity.Management.AccountService>().LinkedAccounts.Lookup(DemoAccount).Value;
+            await WaitUntil(() => live.RiskInfo.MaxBp == 300000 && live.AvailableBp == 300000);
+        }
+
+        [Fact]
+        public async Task AnUpdateOfAnAccountWithNoNameIsRefused()
+        {
+            await this.LoginAsync();
+            var riskInfo = (AdminPanelRiskInfoViewModel)await this.SelectInTheAdminPanelAsync(DemoAccount);
+
+            riskInfo.AccountInfo.AccountInfoGeneral.Name = string.Empty;
+            ((ICommand)riskInfo.ApplyCommand).Execute(null);
+
+            await WaitUntil(() => this.notifications.Shown.Any());
+            var refusal = Assert.Single(this.notifications.Shown);
+            Assert.Equal("Request failed", refusal.Caption);
+            Assert.StartsWith("Account update failed.", refusal.Text);
+        }
+
+        [Fact]
+        public async Task LinkingAnAccountToAUserMovesItFromUnassignedToAssigned()
+        {
+            await this.LoginAsync();
+            var linking = (UserAccountLinkingViewModel)Get<IUserAccountLinkingViewModel>();
+            var links = Get<DradaLix.Platform.Equity.Management.AccountsManagementService>();
+            await WaitUntil(() => linking.Users.ToArray().Any(user => user.UserName == "equity") && links.SelectAssignedAccountsForUser("equity").Count > 0);
+            linking.SelectedUser = linking.Users.ToArray().Single(user => user.UserName == "equity");
+            await WaitUntil(() => linking.UnassignedAccounts.ToArray().Contains("EQ-TRADER"));
+            Assert.Equal(new[] { DemoAccount }, linking.AssignedAccounts.ToArray());
+
+            linking.SelectedUnassignedAccount = "EQ-TRADER";
+            ((ICommand)linking.AssignCommand).Execute(null);
+
+            await WaitUntil(() => linking.AssignedAccounts.ToArray().Contains("EQ-TRADER"));
+            Assert.DoesNotContain("EQ-TRADER", linking.UnassignedAccounts.ToArray());
+        }
+
+        [Fact]
+        public async Task APasswordChangeForTheSelectedUserIsConfirmed()
+        {
+            await this.LoginAsync();
+            var users = (UserManagementControlViewModel)Get<IUserManagementControlViewModel>();
+            var dialog = (ChangePasswordViewModel)Get<IChangePasswordViewModel>();
+            users.AddComponent(dialog);
+            var opened = false;
+            users.OpenChangePasswordView += () => opened = true;
+            await WaitUntil(() => users.Users.ToArray().Any(user => user.UserName == "trader"));
+            users.SelectedUser = users.Users.ToArray().Single(user => user.UserName == "trader");
+
+            ((ICommand)users.ChangePasswordCommand).Execute(null);
+            dialog.NewPassword = "renewed";
+            dialog.ConfirmPassword = "renewed";
+            ((ICommand)dialog.ChangePasswordCommand).Execute(null);
+
+            Assert.True(opened);
+            Assert.Equal("trader", dialog.UserName);
+            await WaitUntil(() => this.notifications.Shown.Any(shown => shown.Caption == "Request success" && shown.Text == "User password was changed successfully."));
+        }
+
+        private static T Get<T>()
+        {
+            return CompositionContainerManager.Instance.GetExportedValue<T>();
+        }
+
+        private static async Task WaitUntil(Func<bool> condition)
+        {
+            var deadline = DateTime.UtcNow + Timeout;
+            while (!condition())
+            {
+                if (DateTime.UtcNow > deadline)
+                {
+                    throw new TimeoutException("The condition was not met in time.");
+                }
+
+                await Task.Delay(20);
+            }
+        }
+
+        private async Task LoginAsync()
+        {
+            var result = await Get<IAuthenticationService>().Login("manager", "manager", "127.0.0.1", this.server.Port).WaitAsync(Timeout);
+            Assert.True(result.IsSuccess, result.Message);
+        }
+
+        /// <summary>
+        /// An admin panel with its risk info part attached as its view attaches it, with the
+        /// account's row selected.
+        /// </summary>
+        private async Task<IAdminPanelRiskInfoViewModel> SelectInTheAdminPanelAsync(string accountName)
+        {
+            var panel = (AdminPanelViewModel)Get<IAdminPanelViewModel>();
+            var riskInfo = Get<IAdminPanelRiskInfoViewModel>();
+            panel.AddComponent(riskInfo as IComponent);
+            await WaitUntil(() => panel.Records.ToArray().Any(record => record.AccountName == accountName));
+
+            panel.SelectedRecord = panel.Records.ToArray().Single(record => record.AccountName == accountName);
+
+            Assert.Equal(accountName, riskInfo.AccountInfo.AccountName);
+            return riskInfo;
+        }
+
+        /// <summary>
+        /// The notifications the program shows the user, kept instead of shown.
+        /// </summary>
+        private sealed class NotificationRecorder : INotificationService, ISoundNotificationService
+        {
+            private readonly ConcurrentQueue<Notification> shown = new ConcurrentQueue<Notification>();
+
+            public Notification[] Shown => this.shown.ToArray();
+
+            public IReadOnlyDictionary<SoundNotificationType, bool> SoundNotifications { get; } = new Dictionary<SoundNotificationType, bool>();
+
+            public void ShowNotification(Notification notification)
+            {
+                this.shown.Enqueue(notification);
+            }
+
+            public Task ShowNotificationAsync(Notification notification)
+            {
+                ShowNotification(notification);
+                return Task.CompletedTask;
+            }
+
+            public void PlaySound(SoundNotificationType notificationType)
+            {
+            }
+
+            public Task PlaySoundAsync(SoundNotificationType notificationType)
+            {
+                return Task.CompletedTask;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The tests that build the program's container: CompositionContainerManager holds one static
+    /// container, so they run apart from every other test.
+    /// </summary>
+    [CollectionDefinition(Name, DisableParallelization = true)]
+    public sealed class ManagementViewModelsCollection
+    {
+        public const string Name = "Management view models";
+    }
+}
