@@ -11,6 +11,9 @@ namespace DradaLix.Platform.Crypto.Enums
         Sell         = (byte)'S',
         SSell        = (byte)'T',
         BboBid       = 4,
-        BboAsk       = 8
+        BboAsk       = 8,
+        Quote        = BboBid | BboAsk,
+        Trades       = 16,
+        All          = Quote | Trades
     }
 }
