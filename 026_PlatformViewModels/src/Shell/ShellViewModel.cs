@@ -36,8 +36,12 @@ namespace Platform.ViewModels.Shell
     using Platform.ViewModels.ViewModels.Market.Equity.BoardView;
     using Platform.ViewModels.ViewModels.Market.Equity.FundamentalData;
     using Platform.ViewModels.ViewModels.Market.Equity.Level2;
+    using Platform.ViewModels.ViewModels.Management.AccountLinking.Crypto;
     using Platform.ViewModels.ViewModels.Management.AccountLinking.Equity;
+    using Platform.ViewModels.ViewModels.Management.AccountLinking.Futures;
+    using Platform.ViewModels.ViewModels.Management.AdminPanel.Crypto;
     using Platform.ViewModels.ViewModels.Management.AdminPanel.Equity;
+    using Platform.ViewModels.ViewModels.Management.AdminPanel.Futures;
     using Platform.ViewModels.ViewModels.Management.UserManagement;
     using Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale.Default;
     using Platform.ViewModels.ViewModels.Utility.Chat;
@@ -96,6 +100,10 @@ namespace Platform.ViewModels.Shell
                 [(ViewsNames.CryptoActivity, TradingType.Crypto)] = GetView<ActivityViewModel<CryptoActivityService>>,
                 [(ViewsNames.CryptoAccountSummary, TradingType.Crypto)] = GetView<AccountSummaryViewModel<CryptoAccountInfoRecordModel>>,
                 [(ViewsNames.CryptoRiskInfo, TradingType.Crypto)] = GetView<CryptoRiskInfoViewModel>,
+                [(ViewsNames.CryptoAdminPanel, TradingType.Crypto)] = GetView<ICryptoAdminPanelViewModel>,
+                [(ViewsNames.CryptoAccountLinking, TradingType.Crypto)] = GetView<ICryptoAccountLinkingViewModel>,
+                [(ViewsNames.FuturesAdminPanel, TradingType.Futures)] = GetView<IFuturesAdminPanelViewModel>,
+                [(ViewsNames.FuturesAccountLinking, TradingType.Futures)] = GetView<IFuturesAccountLinkingViewModel>,
                 [(ViewsNames.NewsViewer, TradingType.Utility)] = GetView<INewsViewModel>,
                 [(ViewsNames.WatchList, TradingType.Utility)] = GetView<IWatchListViewModel>,
                 [(ViewsNames.CryptoTickers, TradingType.Utility)] = GetView<ITickersViewModel>,

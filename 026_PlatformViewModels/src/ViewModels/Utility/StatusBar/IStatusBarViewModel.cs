@@ -6,7 +6,7 @@ namespace Platform.ViewModels.ViewModels.Utility.StatusBar
     /// The shell's status bar: the state of the connection to the trading server. The clock beside
     /// it is the view's own (TimeManager.ServerTime).
     /// </summary>
-    public interface IStatusBarViewModel
+    public interface IStatusBarViewModel : System.IDisposable
     {
         ServerState ConnectionState { get; }
     }
