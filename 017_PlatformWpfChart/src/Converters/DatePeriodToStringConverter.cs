@@ -23,23 +23,23 @@ namespace Platform.Wpf.Chart.Converters
             switch ((DatePeriodEnum) value)
             {
                 case DatePeriodEnum.OneMinute:
-                    return Resources.DatePeriodOneMinute;
+                    return Platform.Localization.Properties.Resources.DatePeriodOneMinute;
                 case DatePeriodEnum.TwoMinutes:
-                    return Resources.DatePeriodTwoMinutes;
+                    return Platform.Localization.Properties.Resources.DatePeriodTwoMinutes;
                 case DatePeriodEnum.FiveMinutes:
-                    return Resources.DatePeriodFiveMinutes;
+                    return Platform.Localization.Properties.Resources.DatePeriodFiveMinutes;
                 case DatePeriodEnum.FifteenMinutes:
-                    return Resources.DatePeriodFifteenMinutes;
+                    return Platform.Localization.Properties.Resources.DatePeriodFifteenMinutes;
                 case DatePeriodEnum.ThirtyMinutes:
-                    return Resources.DatePeriodThirtyMinutes;
+                    return Platform.Localization.Properties.Resources.DatePeriodThirtyMinutes;
                 case DatePeriodEnum.OneHour:
-                    return Resources.DatePeriodOneHour;
+                    return Platform.Localization.Properties.Resources.DatePeriodOneHour;
                 case DatePeriodEnum.OneDay:
-                    return Resources.DatePeriodOneDay;
+                    return Platform.Localization.Properties.Resources.DatePeriodOneDay;
                 case DatePeriodEnum.OneWeek:
-                    return Resources.DatePeriodOneWeek;
+                    return Platform.Localization.Properties.Resources.DatePeriodOneWeek;
                 case DatePeriodEnum.OneMonth:
-                    return Resources.DatePeriodOneMonth;
+                    return Platform.Localization.Properties.Resources.DatePeriodOneMonth;
                 // Enum values with no label here, including any added later, show as blank text.
                 default:
                     return string.Empty;

@@ -38,7 +38,7 @@ namespace Platform.Wpf.Chart.CryptoView
     [Export(typeof(IViewFor<ChartViewModel<CryptoChartAlertService, decimal, CryptoChartDataService>>))]
     public partial class CryptoChartView : UserControl,
         IViewFor<ChartViewModel<CryptoChartAlertService, decimal, CryptoChartDataService>>,
-        IActivatable,
+        IActivatableView,
         ILocalizable
     {
         public static readonly DependencyProperty ViewModelProperty =

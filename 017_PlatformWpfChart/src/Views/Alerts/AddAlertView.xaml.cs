@@ -91,7 +91,7 @@ namespace Platform.Wpf.Chart.Views.Alerts
             ViewModel.Alert.Symbol = symbol;
 
             _window.SetContent(this);
-            _window.SetCaption(Resources.AddEquityAlert);
+            _window.SetCaption(Platform.Localization.Properties.Resources.AddEquityAlert);
             _window.SetButtonsVisibility();
             _window.Show();
         }
@@ -114,7 +114,7 @@ namespace Platform.Wpf.Chart.Views.Alerts
         {
             if (_window == null) return;
             
-            _window.SetCaption(Resources.AddEquityAlert);
+            _window.SetCaption(Platform.Localization.Properties.Resources.AddEquityAlert);
         }
 
         public void Localize()

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using DradaLix.Chart.Common.Alerts;
 using Platform.ViewModels.Chart.Enums;
 using Platform.ViewModels.Chart.Services;
 using Platform.ViewModels.Chart.ViewModels.Alerts;

@@ -79,7 +79,7 @@ namespace Platform.Wpf.Chart.Views.BarsStyles
                 VerticalAlignment = VerticalAlignment.Stretch
             };
             SettingsWindow.SetContent(this);
-            SettingsWindow.SetCaption(Resources.BarsStyleSettings);
+            SettingsWindow.SetCaption(Platform.Localization.Properties.Resources.BarsStyleSettings);
             SettingsWindow.ShowDialog();
         }
     }

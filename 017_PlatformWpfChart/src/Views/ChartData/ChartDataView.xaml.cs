@@ -59,7 +59,7 @@ namespace Platform.Wpf.Chart.Views.ChartData
             // Content, caption and buttons are set through the custom window's own methods rather
             // than its Content property.
             Window.SetContent(this);
-            Window.SetCaption(Resources.DataWindow);
+            Window.SetCaption(Platform.Localization.Properties.Resources.DataWindow);
             Window.SetButtonsVisibility();
             Window.Show();
         }

@@ -1,0 +1,12 @@
+namespace Platform.ViewModels.Chart.Messages
+{
+    using Platform.Shared.Enums;
+
+    /// <summary>
+    /// Sent when a chart closes: the add-alert windows of its market close too.
+    /// </summary>
+    public class AddAlertViewCloseMessage
+    {
+        public TradingType Type { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+namespace Platform.ViewModels.Chart.ViewModels.ChartBarsStyleSettings
+{
+    using System;
+
+    using Platform.Shared.Interfaces;
+
+    /// <summary>
+    /// The bar style dialog of a chart.
+    /// </summary>
+    public interface IChartBarsStyleViewModel : IComponent
+    {
+        /// <summary>
+        /// Asks the view to close the dialog.
+        /// </summary>
+        event Action OnClosing;
+    }
+}

@@ -1,0 +1,17 @@
+namespace Platform.ViewModels.Chart.ViewModels.Indicators
+{
+    using System;
+
+    using Platform.Shared.Interfaces;
+
+    /// <summary>
+    /// The settings dialog of one indicator, of a chart or of the default indicators.
+    /// </summary>
+    public interface IIndicatorSettingsViewModel : IComponent
+    {
+        /// <summary>
+        /// Asks the view to close the dialog.
+        /// </summary>
+        event Action OnClosing;
+    }
+}

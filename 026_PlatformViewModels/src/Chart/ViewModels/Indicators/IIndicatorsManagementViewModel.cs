@@ -1,0 +1,17 @@
+namespace Platform.ViewModels.Chart.ViewModels.Indicators
+{
+    using System;
+
+    using Platform.Shared.Interfaces;
+
+    /// <summary>
+    /// The indicators dialog of a chart.
+    /// </summary>
+    public interface IIndicatorsManagementViewModel : IComponent, IDisposable
+    {
+        /// <summary>
+        /// Asks the view to close the dialog.
+        /// </summary>
+        event Action OnClosing;
+    }
+}

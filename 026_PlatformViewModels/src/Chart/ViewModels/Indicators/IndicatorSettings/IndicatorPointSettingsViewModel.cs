@@ -1,0 +1,19 @@
+namespace Platform.ViewModels.Chart.ViewModels.Indicators.IndicatorSettings
+{
+    using System;
+    using System.ComponentModel.Composition;
+
+    using ReactiveUI;
+
+    /// <summary>
+    /// One row of an indicator's settings dialog: a point series. It holds no resources of its own.
+    /// </summary>
+    [Export]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
+    public class IndicatorPointSettingsViewModel : ReactiveObject, IDisposable
+    {
+        public void Dispose()
+        {
+        }
+    }
+}
