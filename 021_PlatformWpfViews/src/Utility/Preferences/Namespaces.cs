@@ -1,0 +1,4 @@
+// Namespaces the views import that hold nothing.
+namespace Platform.ViewModels.Factories
+{
+}
