@@ -8,6 +8,7 @@ using Platform.Shared.Colors;
 using Platform.Shared.Constants;
 using Platform.Shared.Enums;
 using Platform.Shared.Interfaces;
+using Platform.Shared.Managers;
 using Platform.Shared.Models;
 using Platform.Shared.Models.ViewModels;
 using Platform.Shared.Services;
@@ -64,7 +65,7 @@ namespace Platform.Wpf.Shell
 {
     [Export(typeof(IViewFor<IShellViewModel>))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public partial class ShellView : IViewFor<IShellViewModel>, IActivatable, ILocalizable
+    public partial class ShellView : IViewFor<IShellViewModel>, IActivatableView, ILocalizable
     {
         #region Const
 
@@ -328,6 +329,7 @@ namespace Platform.Wpf.Shell
 
         private void ProcessSymbolEntered(string symbolValue, TradingType tradingType)
         {
+            ViewModel.SymbolValue = symbolValue;
             ViewModel.SubscribeOnSymbol(tradingType);
 
             // The active dock item is assumed to be a LayoutPanel here. Only Level2 widgets also
@@ -517,6 +519,36 @@ namespace Platform.Wpf.Shell
             AboutWindow?.Close();
             AboutWindow = new AboutPageView();
             AboutWindow.Show();
+        }
+
+        private void OpenAccountSummaryOnClick(object sender, RoutedEventArgs e)
+        {
+            ViewModel.AddView(ViewsNames.AccountSummary, TradingType.Equity);
+        }
+
+        private void OpenRiskInfoOnClick(object sender, RoutedEventArgs e)
+        {
+            ViewModel.AddView(ViewsNames.RiskInfo, TradingType.Equity);
+        }
+
+        private void OpenAdminPanelOnClick(object sender, RoutedEventArgs e)
+        {
+            ViewModel.AddView(ViewsNames.AdminPanel, TradingType.Equity);
+        }
+
+        private void OpenRiskPerSymbolOnClick(object sender, RoutedEventArgs e)
+        {
+            ViewModel.AddView(ViewsNames.RiskPerSymbol, TradingType.Equity);
+        }
+
+        private void OpenUserManagementOnClick(object sender, RoutedEventArgs e)
+        {
+            ViewModel.AddView(ViewsNames.UserManagement, TradingType.Equity);
+        }
+
+        private void OpenAccountLinkingOnClick(object sender, RoutedEventArgs e)
+        {
+            ViewModel.AddView(ViewsNames.AccountLinking, TradingType.Equity);
         }
 
         /// <summary>
