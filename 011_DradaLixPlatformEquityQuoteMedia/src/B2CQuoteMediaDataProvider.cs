@@ -115,9 +115,7 @@ namespace DradaLix.Platform.Equity.QuoteMedia
             _storedPassword = password;
 
             Console.WriteLine("Initializing QuoteMedia Provider");
-            // Stop is async void and is not awaited, so the old feed may still be shutting down
-            // when the new one is created.
-            Stop();
+            await Stop();
 
             _dataProvider = new UniversalMarketDataProvider();
 
@@ -191,7 +189,7 @@ namespace DradaLix.Platform.Equity.QuoteMedia
         /// Detaches handlers after the feed stops so its final state change reaches
         /// Provider_ConnectionStateChanged while _isStopping is still true.
         /// </summary>
-        public async void Stop()
+        public async Task Stop()
         {
             _isStopping = true;
             Console.WriteLine("Stopping QuoteMedia Provider");

@@ -18,6 +18,9 @@ namespace Platform.ViewModels.Shell
     using Platform.Shared.Managers;
     using Platform.Shared.Messages;
     using Platform.Shared.Models.ViewModels;
+    using Platform.ViewModels.Chart.Services;
+    using Platform.ViewModels.Chart.ViewModels;
+    using Platform.ViewModels.Chart.ViewModels.Alerts;
     using Platform.ViewModels.ViewModels.AccountInfo.AccountSummary.Extended;
     using Platform.ViewModels.ViewModels.AccountInfo.RiskInfo;
     using Platform.ViewModels.ViewModels.Base;
@@ -73,6 +76,8 @@ namespace Platform.ViewModels.Shell
             new Dictionary<(ViewsNames, TradingType), Func<object>>
             {
                 [(ViewsNames.Level1, TradingType.Equity)] = GetView<ILevel1ViewModel>,
+                [(ViewsNames.Chart, TradingType.Equity)] = GetView<ChartViewModel<EquityChartAlertService, double, EquityChartDataService>>,
+                [(ViewsNames.AlertsManagerView, TradingType.Equity)] = GetView<AlertManagerViewModel<EquityChartAlertService, double>>,
                 [(ViewsNames.Level2, TradingType.Equity)] = GetView<ILevel2ViewModel>,
                 [(ViewsNames.TimeAndSale, TradingType.Equity)] = GetView<ITimeAndSaleViewModel>,
                 [(ViewsNames.BoardView, TradingType.Equity)] = GetView<IBoardViewModel>,
@@ -88,6 +93,8 @@ namespace Platform.ViewModels.Shell
                 [(ViewsNames.RiskPerSymbol, TradingType.Equity)] = GetView<EquityRiskPerSymbolViewModel>,
                 [(ViewsNames.UserManagement, TradingType.Equity)] = GetView<IUserManagementViewModel>,
                 [(ViewsNames.AccountLinking, TradingType.Equity)] = GetView<IAccountLinkingViewModel>,
+                [(ViewsNames.CryptoChart, TradingType.Crypto)] = GetView<ChartViewModel<CryptoChartAlertService, decimal, CryptoChartDataService>>,
+                [(ViewsNames.CryptoAlertsManagerView, TradingType.Crypto)] = GetView<AlertManagerViewModel<CryptoChartAlertService, decimal>>,
                 [(ViewsNames.CryptoOrderEntry, TradingType.Crypto)] = GetView<ICryptoOrderEntryViewModel>,
                 [(ViewsNames.CryptoOrderEntryPlus, TradingType.Crypto)] = GetView<ICryptoOrderEntryPlusViewModel>,
                 [(ViewsNames.CryptoAdvancedOrderBook, TradingType.Crypto)] = GetView<ICryptoAdvancedOrderBookViewModel>,
