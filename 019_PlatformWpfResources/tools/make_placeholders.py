@@ -1,9 +1,12 @@
 #!/usr/bin/env python3
-"""Writes the blank placeholder images and icons that Properties/Resources.resx names.
+"""Writes the blank placeholder images and icons that Properties/Resources.resx names, and those
+the shell's XAML names (001_PlatformWpf's /Content/Images/...).
 
 The brand artwork is not part of the repository. Each resource gets a fully transparent image of
 its kind (PNG for the bitmaps, ICO for the icons), so the strongly typed Resources class loads
-real System.Drawing.Bitmap and Icon objects. Run from anywhere; files go to src/Resources/.
+real System.Drawing.Bitmap and Icon objects. The shell gets its window icon (ICO) and the title
+bar's settings, minimize, maximize and close buttons (PNG, 20 x 20). Run from anywhere; files go
+to src/Resources/ and to 001_PlatformWpf/Content/Images/.
 """
 import os
 import struct
@@ -12,6 +15,7 @@ import zlib
 HERE = os.path.dirname(os.path.abspath(__file__))
 IMAGES = os.path.join(HERE, "..", "src", "Resources", "Images")
 ICONS = os.path.join(HERE, "..", "src", "Resources", "Icons")
+SHELL_IMAGES = os.path.join(HERE, "..", "..", "001_PlatformWpf", "Content", "Images")
 
 # name -> (width, height)
 BITMAPS = {}
@@ -33,6 +37,9 @@ for name in ["splash_screen_background_daldabex", "splash_screen_background_dyna
 ICON_NAMES = ["TORRIZO", "lanverel", "norronor", "logo_DORTELIN", "logo_NORMEREL1", "logo_NORVEVEX",
               "platform", "platform_dynamic"]
 ICON_SIZE = 32
+
+SHELL_PNGS = ["icon_settings_20px", "minimize", "maximize", "close"]
+SHELL_PNG_SIZE = 20
 
 
 def png(width, height):
@@ -59,15 +66,20 @@ def ico(size):
     return header + entry + image
 
 
+def write(folder, name, data):
+    os.makedirs(folder, exist_ok=True)
+    with open(os.path.join(folder, name), "wb") as f:
+        f.write(data)
+
+
 def main():
-    os.makedirs(IMAGES, exist_ok=True)
-    os.makedirs(ICONS, exist_ok=True)
     for name, (width, height) in BITMAPS.items():
-        with open(os.path.join(IMAGES, name + ".png"), "wb") as f:
-            f.write(png(width, height))
+        write(IMAGES, name + ".png", png(width, height))
     for name in ICON_NAMES:
-        with open(os.path.join(ICONS, name + ".ico"), "wb") as f:
-            f.write(ico(ICON_SIZE))
+        write(ICONS, name + ".ico", ico(ICON_SIZE))
+    for name in SHELL_PNGS:
+        write(SHELL_IMAGES, name + ".png", png(SHELL_PNG_SIZE, SHELL_PNG_SIZE))
+    write(SHELL_IMAGES, "icon.ico", ico(ICON_SIZE))
 
 
 if __name__ == "__main__":

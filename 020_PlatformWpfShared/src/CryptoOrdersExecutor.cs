@@ -17,7 +17,7 @@ namespace Platform.Wpf.Shared
     /// </summary>
     [Export(typeof(CryptoOrdersExecutor))]
     [PartCreationPolicy(CreationPolicy.Shared)]
-    public class CryptoOrdersExecutor
+    public class CryptoOrdersExecutor : OrdersExecutorBase<CryptoPendingOrderRecord, CryptoPositionRecordModel>
     {
         #region Constructors
 
@@ -25,10 +25,10 @@ namespace Platform.Wpf.Shared
         public CryptoOrdersExecutor(CryptoOrderExecutionService orderExecutionService, CryptoPendingService pendingService,
                                     CryptoPositionService positionService, CryptoAccountService accountService,
                                     CryptoRoutesManager routesManager, CryptoMarketStockManager marketStockManager)
+            : base(pendingService.Records, positionService.Records, orderExecutionService.SendClosePositionsMessage,
+                   orderExecutionService.SendCancelPendingOrdersMessage, orderExecutionService.SendCancelPendingOrderMessage)
         {
             OrderExecutionService = orderExecutionService;
-            PendingService = pendingService;
-            PositionService = positionService;
             AccountService = accountService;
             RoutesManager = routesManager;
             MarketStockManager = marketStockManager;
@@ -39,10 +39,6 @@ namespace Platform.Wpf.Shared
         #region Properties
 
         private CryptoOrderExecutionService OrderExecutionService { get; }
-
-        private CryptoPendingService PendingService { get; }
-
-        private CryptoPositionService PositionService { get; }
 
         private CryptoAccountService AccountService { get; }
 
@@ -75,45 +71,6 @@ namespace Platform.Wpf.Shared
                 StopPrice = price,
                 Exchange = RoutesManager.CurrentAccountAvailableRoutes.Items.FirstOrDefault()
             });
-        }
-
-        public void CloseAllPositions(bool cancelPendingOrders)
-        {
-            OrderExecutionService.SendClosePositionsMessage(PositionService.Records.Items.ToList(), cancelPendingOrders);
-        }
-
-        public void CancelAllPendingOrders()
-        {
-            OrderExecutionService.SendCancelPendingOrdersMessage(PendingService.Records.Items.ToList());
-        }
-
-        /// <summary>
-        /// The oldest pending order.
-        /// </summary>
-        public void CancelFirstPendingOrder()
-        {
-            var pendingOrder = PendingService.Records.Items.OrderBy(pending => pending.GenerateTime).FirstOrDefault();
-            if (pendingOrder != null)
-            {
-                OrderExecutionService.SendCancelPendingOrderMessage(pendingOrder);
-            }
-        }
-
-        /// <summary>
-        /// The newest pending order.
-        /// </summary>
-        public void CancelLastPendingOrder()
-        {
-            var pendingOrder = PendingService.Records.Items.OrderBy(pending => pending.GenerateTime).LastOrDefault();
-            if (pendingOrder != null)
-            {
-                OrderExecutionService.SendCancelPendingOrderMessage(pendingOrder);
-            }
-        }
-
-        public void CancelAllSymbolPendingOrders(string symbol)
-        {
-            OrderExecutionService.SendCancelPendingOrdersMessage(PendingService.Records.Items.Where(pending => pending.Symbol == symbol).ToList());
         }
 
         #endregion

@@ -1,13 +1,17 @@
 namespace Platform.Wpf.Shared
 {
+    using System;
+    using System.Collections.Generic;
     using System.ComponentModel.Composition;
     using System.Linq;
+    using DynamicData;
     using DradaLix.Platform.Equity.Execution;
     using DradaLix.Platform.Equity.Extensions;
     using DradaLix.Platform.Equity.Management;
     using DradaLix.Platform.Equity.Market;
     using DradaLix.Platform.Equity.Models.ExecutionData;
     using DradaLix.Platform.Equity.Utility;
+    using DradaLix.Platform.Models.ExecutionData;
     using DradaLix.Shared;
 
     /// <summary>
@@ -17,7 +21,7 @@ namespace Platform.Wpf.Shared
     /// </summary>
     [Export(typeof(OrdersExecutor))]
     [PartCreationPolicy(CreationPolicy.Shared)]
-    public class OrdersExecutor
+    public class OrdersExecutor : OrdersExecutorBase<EquityPendingOrderRecord, EquityPositionRecordModel>
     {
         #region Constructors
 
@@ -25,10 +29,10 @@ namespace Platform.Wpf.Shared
         public OrdersExecutor(EquityOrderExecutionService orderExecutionService, EquityPendingService pendingService,
                               EquityPositionService positionService, AccountService accountService, RoutesManager routesManager,
                               EquityMarketStockManager marketStockManager)
+            : base(pendingService.Records, positionService.Records, orderExecutionService.SendClosePositionsMessage,
+                   orderExecutionService.SendCancelPendingOrdersMessage, orderExecutionService.SendCancelPendingOrderMessage)
         {
             OrderExecutionService = orderExecutionService;
-            PendingService = pendingService;
-            PositionService = positionService;
             AccountService = accountService;
             RoutesManager = routesManager;
             MarketStockManager = marketStockManager;
@@ -39,10 +43,6 @@ namespace Platform.Wpf.Shared
         #region Properties
 
         private EquityOrderExecutionService OrderExecutionService { get; }
-
-        private EquityPendingService PendingService { get; }
-
-        private EquityPositionService PositionService { get; }
 
         private AccountService AccountService { get; }
 
@@ -90,20 +90,61 @@ namespace Platform.Wpf.Shared
         /// </summary>
         public int GetPositionShares(string symbol)
         {
-            return PositionService.Records.Items
-                                  .Where(position => position.AccountName == AccountService.CurrentAccount?.AccountName && position.Symbol == symbol)
-                                  .Select(position => position.Shares)
-                                  .FirstOrDefault();
+            return Positions.Items
+                            .Where(position => position.AccountName == AccountService.CurrentAccount?.AccountName && position.Symbol == symbol)
+                            .Select(position => position.Shares)
+                            .FirstOrDefault();
         }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// What the equity and crypto executors share: closing the positions and cancelling the
+    /// pending orders of their market through its order execution service's messages.
+    /// </summary>
+    public abstract class OrdersExecutorBase<TPending, TPosition>
+        where TPending : PendingOrderRecord
+    {
+        #region Constructors
+
+        protected OrdersExecutorBase(IObservableCache<TPending, long> pendings, IObservableCache<TPosition, string> positions,
+                                     Action<IList<TPosition>, bool> sendClosePositions, Action<IList<TPending>> sendCancelPendingOrders,
+                                     Action<TPending> sendCancelPendingOrder)
+        {
+            Pendings = pendings;
+            Positions = positions;
+            SendClosePositions = sendClosePositions;
+            SendCancelPendingOrders = sendCancelPendingOrders;
+            SendCancelPendingOrder = sendCancelPendingOrder;
+        }
+
+        #endregion
+
+        #region Properties
+
+        protected IObservableCache<TPosition, string> Positions { get; }
+
+        private IObservableCache<TPending, long> Pendings { get; }
+
+        private Action<IList<TPosition>, bool> SendClosePositions { get; }
+
+        private Action<IList<TPending>> SendCancelPendingOrders { get; }
+
+        private Action<TPending> SendCancelPendingOrder { get; }
+
+        #endregion
+
+        #region Methods
 
         public void CloseAllPositions(bool cancelPendingOrders)
         {
-            OrderExecutionService.SendClosePositionsMessage(PositionService.Records.Items.ToList(), cancelPendingOrders);
+            SendClosePositions(Positions.Items.ToList(), cancelPendingOrders);
         }
 
         public void CancelAllPendingOrders()
         {
-            OrderExecutionService.SendCancelPendingOrdersMessage(PendingService.Records.Items.ToList());
+            SendCancelPendingOrders(Pendings.Items.ToList());
         }
 
         /// <summary>
@@ -111,10 +152,10 @@ namespace Platform.Wpf.Shared
         /// </summary>
         public void CancelFirstPendingOrder()
         {
-            var pendingOrder = PendingService.Records.Items.OrderBy(pending => pending.GenerateTime).FirstOrDefault();
+            var pendingOrder = Pendings.Items.OrderBy(pending => pending.GenerateTime).FirstOrDefault();
             if (pendingOrder != null)
             {
-                OrderExecutionService.SendCancelPendingOrderMessage(pendingOrder);
+                SendCancelPendingOrder(pendingOrder);
             }
         }
 
@@ -123,16 +164,16 @@ namespace Platform.Wpf.Shared
         /// </summary>
         public void CancelLastPendingOrder()
         {
-            var pendingOrder = PendingService.Records.Items.OrderBy(pending => pending.GenerateTime).LastOrDefault();
+            var pendingOrder = Pendings.Items.OrderBy(pending => pending.GenerateTime).LastOrDefault();
             if (pendingOrder != null)
             {
-                OrderExecutionService.SendCancelPendingOrderMessage(pendingOrder);
+                SendCancelPendingOrder(pendingOrder);
             }
         }
 
         public void CancelAllSymbolPendingOrders(string symbol)
         {
-            OrderExecutionService.SendCancelPendingOrdersMessage(PendingService.Records.Items.Where(pending => pending.Symbol == symbol).ToList());
+            SendCancelPendingOrders(Pendings.Items.Where(pending => pending.Symbol == symbol).ToList());
         }
 
         #endregion

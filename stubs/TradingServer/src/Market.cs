@@ -3,10 +3,10 @@
 namespace TradingServer
 {
     using System;
+    using System.Linq;
+    using DradaLix.Framework;
     using DradaLix.Framework.Extensions;
     using DradaLix.Framework.Messages;
-    using DradaLix.Framework.Messages.ExecutionData;
-    using DradaLix.Framework.Messages.RequestsAndResults;
     using DradaLix.Interfaces;
     using DradaLix.Shared;
 
@@ -109,99 +109,107 @@ namespace TradingServer
 
         #endregion
 
+        #region Constructors
+
+        /// <summary>
+        /// The message classes every market names after itself in the same pattern; the
+        /// initializer sets the rest, whose names differ per market.
+        /// </summary>
+        private Market(string name)
+        {
+            Name = name;
+            NewOrder = Message("New{0}Order");
+            CancelOrder = Message("Cancel{0}Order");
+            Sending = Message("{0}Sending");
+            Pending = Message("{0}Pending");
+            Reject = Message("{0}Reject");
+            Trade = Message("{0}Trade");
+            Position = Message("{0}Position");
+            PositionOpenUpdate = Message("{0}PositionOpenUpdate");
+            Cancelling = Message("{0}Cancelling");
+            Canceled = Message("{0}Canceled");
+            CancelReject = Message("{0}CancelReject");
+            HistoryRequest = Message("{0}ExecutionHistoryRequest");
+            HistoryResponse = Message("{0}ExecutionHistoryResponse");
+            StatusRequest = Message("{0}OrderStatusRequest");
+            StatusResponse = Message("{0}OrderStatusResponse");
+            AccountInfo = Message("{0}AccountInfo");
+            TradingStatistic = Message("{0}TradingStatistic");
+            RiskInfo = Message("{0}RiskInfo");
+            Commission = Message("{0}MarketCommission");
+            InfoRequest = Message("{0}AccountInfoRequest");
+            InfoResponse = Message("{0}AccountInfoResponse");
+            GroupRequest = Message("{0}AccountsInfoByGroupIdRequest");
+            GroupResponse = Message("{0}AccountsInfoByGroupIdResponse");
+            InfoUpdateRequest = Message("{0}AccountInfoUpdateRequest");
+            CreationRequest = Message("{0}AccountCreationRequest");
+            ReloadRequest = Message("{0}AccountReloadBalanceRequest");
+            NamesResponse = Message("{0}AccountsNamesResponse");
+            LinkInfo = Message("User{0}AccountLinkInfo");
+            LinkUpdateRequest = Message("User{0}AccountLinkInfoUpdateRequest");
+            LinksResponse = Message("User{0}AccountLinksResponse");
+        }
+
+        #endregion
+
         #region The markets
 
-        public static Market Equity { get; } = new Market
+        public static Market Equity { get; } = new Market("Equity")
         {
-            Name = "Equity", ExecutionChannel = 3, MarketChannel = 2, HistoricalChannel = 4,
+            ExecutionChannel = 3, MarketChannel = 2, HistoricalChannel = 4,
             Group = "EquityMarket", ExecutionAccess = "ExecutionData", MarketAccess = "MarketData", HistoricalAccess = "HistoricalData",
             NamesInfoType = 2, LinksInfoType = 3,
             ShortSide = "SellShort", QuoteReason = "TradeUpdate", PrintReason = "LastPrice",
-            NewOrder = typeof(NewEquityOrder), CancelOrder = typeof(CancelEquityOrder),
-            Sending = typeof(EquitySending), Pending = typeof(EquityPending), Reject = typeof(EquityReject),
-            Trade = typeof(EquityTrade), Position = typeof(EquityPosition), PositionOpenUpdate = typeof(EquityPositionOpenUpdate),
-            AccountOpenUpdate = typeof(EquityAccountOpenUpdate), Cancelling = typeof(EquityCancelling),
-            Canceled = typeof(EquityCanceled), CancelReject = typeof(EquityCancelReject),
-            ConnectionStatus = typeof(ExecutorAccountConnectionStatus),
-            HistoryRequest = typeof(EquityExecutionHistoryRequest), HistoryResponse = typeof(EquityExecutionHistoryResponse),
-            StatusRequest = typeof(EquityOrderStatusRequest), StatusResponse = typeof(EquityOrderStatusResponse),
+            AccountOpenUpdate = typeof(EquityAccountOpenUpdate), ConnectionStatus = typeof(ExecutorAccountConnectionStatus),
             RoutesRequest = typeof(SupportedRoutesRequest), RoutesResponse = typeof(SupportedRoutesResponse),
-            StatusInfo = (last, sending) => ((EquityTradingData)last).CreateOrderStatusInfo((EquitySending)sending),
-            AccountInfo = typeof(EquityAccountInfo), TradingStatistic = typeof(EquityTradingStatistic),
-            RiskInfo = typeof(EquityRiskInfo), Commission = typeof(EquityMarketCommission),
             LinkedRequest = typeof(LinkedEquityAccountsRequest), LinkedResponse = typeof(LinkedEquityAccountsResponse),
-            InfoRequest = typeof(EquityAccountInfoRequest), InfoResponse = typeof(EquityAccountInfoResponse),
-            GroupRequest = typeof(EquityAccountsInfoByGroupIdRequest), GroupResponse = typeof(EquityAccountsInfoByGroupIdResponse),
-            InfoUpdateRequest = typeof(EquityAccountInfoUpdateRequest), CreationRequest = typeof(EquityAccountCreationRequest),
-            ReloadRequest = typeof(EquityAccountReloadBalanceRequest), NamesResponse = typeof(EquityAccountsNamesResponse),
-            LinkInfo = typeof(UserEquityAccountLinkInfo), LinkUpdateRequest = typeof(UserEquityAccountLinkInfoUpdateRequest),
-            LinksResponse = typeof(UserEquityAccountLinksResponse),
+            StatusInfo = (last, sending) => ((EquityTradingData)last).CreateOrderStatusInfo((EquitySending)sending),
             StatisticUpdate = info => new EquityAccountInfoUpdate((EquityAccountInfo)info, EquityAccountInfoUpdateType.TradingStatisticUpdate),
             FullUpdate = info => new EquityAccountInfoUpdate((EquityAccountInfo)info, EquityAccountInfoUpdateType.AccountInfoUpdate
                 | EquityAccountInfoUpdateType.TradingStatisticUpdate | EquityAccountInfoUpdateType.RiskInfoUpdate),
         };
 
-        public static Market Crypto { get; } = new Market
+        public static Market Crypto { get; } = new Market("Crypto")
         {
-            Name = "Crypto", ExecutionChannel = 8, MarketChannel = 6, HistoricalChannel = 7,
+            ExecutionChannel = 8, MarketChannel = 6, HistoricalChannel = 7,
             Group = "CryptoMarket", ExecutionAccess = "CryptoExecutionData", MarketAccess = "CryptoMarketData", HistoricalAccess = "CryptoHistoricalData",
             NamesInfoType = 4, LinksInfoType = 5,
             ShortSide = "Sell", QuoteReason = "BidAsk", PrintReason = "Last",
-            NewOrder = typeof(NewCryptoOrder), CancelOrder = typeof(CancelCryptoOrder),
-            Sending = typeof(CryptoSending), Pending = typeof(CryptoPending), Reject = typeof(CryptoReject),
-            Trade = typeof(CryptoTrade), Position = typeof(CryptoPosition), PositionOpenUpdate = typeof(CryptoPositionOpenUpdate),
-            AccountOpenUpdate = typeof(AccountCryptoOpenUpdate), Cancelling = typeof(CryptoCancelling),
-            Canceled = typeof(CryptoCanceled), CancelReject = typeof(CryptoCancelReject),
-            ConnectionStatus = typeof(CryptoExecutorAccountConnectionStatus),
-            HistoryRequest = typeof(CryptoExecutionHistoryRequest), HistoryResponse = typeof(CryptoExecutionHistoryResponse),
-            StatusRequest = typeof(CryptoOrderStatusRequest), StatusResponse = typeof(CryptoOrderStatusResponse),
+            AccountOpenUpdate = typeof(AccountCryptoOpenUpdate), ConnectionStatus = typeof(CryptoExecutorAccountConnectionStatus),
             RoutesRequest = typeof(SupportedCryptoRoutesRequest), RoutesResponse = typeof(SupportedCryptoRoutesResponse),
-            StatusInfo = (last, sending) => ((CryptoTradingData)last).CreateOrderStatusInfo((CryptoSending)sending),
-            AccountInfo = typeof(CryptoAccountInfo), TradingStatistic = typeof(CryptoTradingStatistic),
-            RiskInfo = typeof(CryptoRiskInfo), Commission = typeof(CryptoMarketCommission),
             LinkedRequest = typeof(CryptoLinkedAccountsRequest), LinkedResponse = typeof(CryptoLinkedAccountsResponse),
-            InfoRequest = typeof(CryptoAccountInfoRequest), InfoResponse = typeof(CryptoAccountInfoResponse),
-            GroupRequest = typeof(CryptoAccountsInfoByGroupIdRequest), GroupResponse = typeof(CryptoAccountsInfoByGroupIdResponse),
-            InfoUpdateRequest = typeof(CryptoAccountInfoUpdateRequest), CreationRequest = typeof(CryptoAccountCreationRequest),
-            ReloadRequest = typeof(CryptoAccountReloadBalanceRequest), NamesResponse = typeof(CryptoAccountsNamesResponse),
-            LinkInfo = typeof(UserCryptoAccountLinkInfo), LinkUpdateRequest = typeof(UserCryptoAccountLinkInfoUpdateRequest),
-            LinksResponse = typeof(UserCryptoAccountLinksResponse),
+            StatusInfo = (last, sending) => ((CryptoTradingData)last).CreateOrderStatusInfo((CryptoSending)sending),
             StatisticUpdate = info => new CryptoAccountInfoUpdate((CryptoAccountInfo)info, CryptoAccountInfoUpdateType.TradingStatistic),
             FullUpdate = info => new CryptoAccountInfoUpdate((CryptoAccountInfo)info, CryptoAccountInfoUpdateType.BaseInfo
                 | CryptoAccountInfoUpdateType.TradingStatistic | CryptoAccountInfoUpdateType.RiskInfo),
         };
 
-        public static Market Futures { get; } = new Market
+        public static Market Futures { get; } = new Market("Futures")
         {
-            Name = "Futures", ExecutionChannel = 23, MarketChannel = 21, HistoricalChannel = 22,
+            ExecutionChannel = 23, MarketChannel = 21, HistoricalChannel = 22,
             Group = "FuturesMarket", ExecutionAccess = "FuturesExecutionData", MarketAccess = "FuturesMarketData", HistoricalAccess = "FuturesHistoricalData",
             NamesInfoType = 6, LinksInfoType = 7,
             ShortSide = "Sell", QuoteReason = "Quote", PrintReason = "Last",
-            NewOrder = typeof(NewFuturesOrder), CancelOrder = typeof(CancelFuturesOrder),
-            Sending = typeof(FuturesSending), Pending = typeof(FuturesPending), Reject = typeof(FuturesReject),
-            Trade = typeof(FuturesTrade), Position = typeof(FuturesPosition), PositionOpenUpdate = typeof(FuturesPositionOpenUpdate),
-            AccountOpenUpdate = typeof(AccountFuturesOpenUpdate), Cancelling = typeof(FuturesCancelling),
-            Canceled = typeof(FuturesCanceled), CancelReject = typeof(FuturesCancelReject),
-            ConnectionStatus = typeof(FuturesExecutorAccountConnectionStatus),
-            HistoryRequest = typeof(FuturesExecutionHistoryRequest), HistoryResponse = typeof(FuturesExecutionHistoryResponse),
-            StatusRequest = typeof(FuturesOrderStatusRequest), StatusResponse = typeof(FuturesOrderStatusResponse),
+            AccountOpenUpdate = typeof(AccountFuturesOpenUpdate), ConnectionStatus = typeof(FuturesExecutorAccountConnectionStatus),
             RoutesRequest = typeof(SupportedFuturesRoutesRequest), RoutesResponse = typeof(SupportedFuturesRoutesResponse),
-            StatusInfo = (last, sending) => ((FuturesTradingData)last).CreateOrderStatusInfo((FuturesSending)sending),
-            AccountInfo = typeof(FuturesAccountInfo), TradingStatistic = typeof(FuturesTradingStatistic),
-            RiskInfo = typeof(FuturesRiskInfo), Commission = typeof(FuturesMarketCommission),
             LinkedRequest = typeof(FuturesLinkedAccountsRequest), LinkedResponse = typeof(FuturesLinkedAccountsResponse),
-            InfoRequest = typeof(FuturesAccountInfoRequest), InfoResponse = typeof(FuturesAccountInfoResponse),
-            GroupRequest = typeof(FuturesAccountsInfoByGroupIdRequest), GroupResponse = typeof(FuturesAccountsInfoByGroupIdResponse),
-            InfoUpdateRequest = typeof(FuturesAccountInfoUpdateRequest), CreationRequest = typeof(FuturesAccountCreationRequest),
-            ReloadRequest = typeof(FuturesAccountReloadBalanceRequest), NamesResponse = typeof(FuturesAccountsNamesResponse),
-            LinkInfo = typeof(UserFuturesAccountLinkInfo), LinkUpdateRequest = typeof(UserFuturesAccountLinkInfoUpdateRequest),
-            LinksResponse = typeof(UserFuturesAccountLinksResponse),
+            StatusInfo = (last, sending) => ((FuturesTradingData)last).CreateOrderStatusInfo((FuturesSending)sending),
             StatisticUpdate = info => new FuturesAccountInfoUpdate((FuturesAccountInfo)info, FuturesAccountInfoUpdateType.Statistic),
             FullUpdate = info => new FuturesAccountInfoUpdate((FuturesAccountInfo)info, FuturesAccountInfoUpdateType.Common
                 | FuturesAccountInfoUpdateType.Statistic | FuturesAccountInfoUpdateType.RiskInfo),
         };
 
         public static Market[] All { get; } = { Equity, Crypto, Futures };
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>The framework message class named by the format, {0} being the market's name.</summary>
+        private Type Message(string format)
+        {
+            return typeof(DradaLixSession).Assembly.GetTypes().Single(type => type.Name == string.Format(format, Name));
+        }
 
         #endregion
     }

@@ -1,17 +1,13 @@
 namespace Platform.Tests.Chart
 {
     using System;
-    using System.Collections.Generic;
     using System.ComponentModel.Composition;
-    using System.IO;
     using System.Linq;
     using System.Threading.Tasks;
 
     using DradaLix.Chart.Common.Alerts;
     using DradaLix.Framework.Messages;
     using DradaLix.Platform.Equity.Market;
-    using DradaLix.Platform.Models;
-    using DradaLix.Platform.Shared.Services;
 
     using global::Platform.Shared.Enums;
     using global::Platform.Shared.Managers;
@@ -24,42 +20,23 @@ namespace Platform.Tests.Chart
 
     using Xunit;
 
-    using TradingServerHost = global::TradingServer.TradingServerHost;
-
     /// <summary>
     /// The equity chart and alert view models as the chart views get them: from the program's
     /// container (CompositionContainerManager), after PlatformTradingSession.StartSession and a
     /// login against the trading server stand-in, started here on a free loopback port.
     /// </summary>
-    [Collection(ChartViewModelsCollection.Name)]
-    public sealed class ChartViewModelsTests : IDisposable
+    [Collection(ContainerCollection.Name)]
+    public sealed class ChartViewModelsTests : ContainerTests
     {
-        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(15);
-
-        private readonly TradingServerHost server;
-
-        private readonly PlatformTradingSession tradingSession = new PlatformTradingSession();
-
         private readonly NotificationRecorder notifications = new NotificationRecorder();
 
         private readonly ConfirmationAnswer confirmation = new ConfirmationAnswer();
 
         public ChartViewModelsTests()
         {
-            AuthenticationServiceTests.TrustServerCertificate();
-            this.server = new TradingServerHost(Path.Combine(AppContext.BaseDirectory, "TradingServer.users.json"), 0);
-
-            CompositionContainerManager.Initialize();
             CompositionContainerManager.Instance.ComposeExportedValue<INotificationService>(this.notifications);
             CompositionContainerManager.Instance.ComposeExportedValue<IConfirmationService>(this.confirmation);
-            this.tradingSession.StartSession();
-        }
-
-        public void Dispose()
-        {
-            this.tradingSession.StopSession();
-            this.server.Dispose();
-            CompositionContainerManager.Instance.Dispose();
+            this.TradingSession.StartSession();
         }
 
         [Fact]
@@ -174,50 +151,6 @@ namespace Platform.Tests.Chart
             Assert.Equal(2, this.confirmation.Asked);
         }
 
-        private static T Get<T>()
-        {
-            return CompositionContainerManager.Instance.GetExportedValue<T>();
-        }
-
-        private static async Task WaitUntil(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow + Timeout;
-            while (!condition())
-            {
-                if (DateTime.UtcNow > deadline)
-                {
-                    throw new TimeoutException("The condition was not met in time.");
-                }
-
-                await Task.Delay(20);
-            }
-        }
-
-        private async Task LoginAsync()
-        {
-            var result = await Get<IAuthenticationService>().Login("trader", "trader", "127.0.0.1", this.server.Port).WaitAsync(Timeout);
-            Assert.True(result.IsSuccess, result.Message);
-        }
-
-        /// <summary>
-        /// The notifications the program shows the user, kept instead of shown.
-        /// </summary>
-        private sealed class NotificationRecorder : INotificationService
-        {
-            public List<Notification> Shown { get; } = new List<Notification>();
-
-            public void ShowNotification(Notification notification)
-            {
-                Shown.Add(notification);
-            }
-
-            public Task ShowNotificationAsync(Notification notification)
-            {
-                ShowNotification(notification);
-                return Task.CompletedTask;
-            }
-        }
-
         /// <summary>
         /// The user's answer to every confirmation box.
         /// </summary>
@@ -243,15 +176,5 @@ namespace Platform.Tests.Chart
                 return () => ShowConfirmationBox(caption, text);
             }
         }
-    }
-
-    /// <summary>
-    /// The tests that build the program's container: CompositionContainerManager holds one static
-    /// container, so they run apart from every other test.
-    /// </summary>
-    [CollectionDefinition(Name, DisableParallelization = true)]
-    public sealed class ChartViewModelsCollection
-    {
-        public const string Name = "Chart view models";
     }
 }

@@ -1,13 +1,11 @@
 namespace Platform.Tests.Crypto
 {
     using System;
-    using System.IO;
     using System.Linq;
     using System.Threading.Tasks;
 
     using DradaLix.Framework.Messages;
     using DradaLix.Platform;
-    using DradaLix.Platform.Common.Interfaces;
     using DradaLix.Platform.Crypto.Execution;
     using DradaLix.Platform.Crypto.Extensions;
     using DradaLix.Platform.Crypto.Historical;
@@ -20,24 +18,20 @@ namespace Platform.Tests.Crypto
     using DradaLix.Platform.Equity.Models.ExecutionData;
     using DradaLix.Platform.Equity.Utility;
     using DradaLix.Platform.Models;
-    using DradaLix.Platform.Shared.Services;
     using DradaLix.Platform.Unified.Execution;
     using DradaLix.Shared;
 
-    using global::Platform.Shared.Managers;
     using global::Platform.Tests.PlatformCore;
 
     using Xunit;
-
-    using TradingServerHost = global::TradingServer.TradingServerHost;
 
     /// <summary>
     /// The crypto and unified services as the program starts them: the container of
     /// CompositionContainerManager, PlatformTradingSession.StartSession, then a login of "trader"
     /// against the trading server stand-in, started here on a free loopback port.
     /// </summary>
-    [Collection(CryptoServicesCollection.Name)]
-    public sealed class CryptoServicesTests : IDisposable
+    [Collection(ContainerCollection.Name)]
+    public sealed class CryptoServicesTests : ContainerTests
     {
         private const string Account = "CR-TRADER";
 
@@ -49,26 +43,9 @@ namespace Platform.Tests.Crypto
         /// </summary>
         private const CryptoSubscriptionDataType AllData = (CryptoSubscriptionDataType)15;
 
-        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(15);
-
-        private readonly TradingServerHost server;
-
-        private readonly PlatformTradingSession tradingSession = new PlatformTradingSession();
-
         public CryptoServicesTests()
         {
-            AuthenticationServiceTests.TrustServerCertificate();
-            this.server = new TradingServerHost(Path.Combine(AppContext.BaseDirectory, "TradingServer.users.json"), 0);
-
-            CompositionContainerManager.Initialize();
-            this.tradingSession.StartSession();
-        }
-
-        public void Dispose()
-        {
-            this.tradingSession.StopSession();
-            this.server.Dispose();
-            CompositionContainerManager.Instance.Dispose();
+            this.TradingSession.StartSession();
         }
 
         [Fact]
@@ -163,7 +140,7 @@ namespace Platform.Tests.Crypto
         {
             await this.LoginAsync();
             var stockManager = Get<CryptoHistoricalStockManager>();
-            var subscriber = new HistorySubscriber(IdGenerator.GenerateInt());
+            var subscriber = new HistorySubscriber<CryptoHistoricalDataResponse>(IdGenerator.GenerateInt());
             stockManager.AddToSubscribers(subscriber);
 
             // Sent at once; while the historical channel is not yet receiving, the engine sends it
@@ -214,33 +191,13 @@ namespace Platform.Tests.Crypto
             Assert.Equal(new[] { "CR-DEMO" }, accountsManagement.SelectNonassignedAccountsForUser("trader"));
         }
 
-        private static T Get<T>()
-        {
-            return CompositionContainerManager.Instance.GetExportedValue<T>();
-        }
-
-        private static async Task WaitUntil(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow + Timeout;
-            while (!condition())
-            {
-                if (DateTime.UtcNow > deadline)
-                {
-                    throw new TimeoutException("The condition was not met in time.");
-                }
-
-                await Task.Delay(20);
-            }
-        }
-
         /// <summary>
         /// Logs the user in (password = name) and waits for its first crypto account, which the
         /// management channel brings after the execution channel has loaded its history and routes.
         /// </summary>
-        private async Task LoginAsync(string user = "trader")
+        protected override async Task LoginAsync(string user = "trader")
         {
-            var result = await Get<IAuthenticationService>().Login(user, user, "127.0.0.1", this.server.Port).WaitAsync(Timeout);
-            Assert.True(result.IsSuccess, result.Message);
+            await base.LoginAsync(user);
 
             var accountService = Get<CryptoAccountService>();
             await WaitUntil(() => accountService.CurrentAccount?.AccountName != null);
@@ -293,35 +250,5 @@ namespace Platform.Tests.Crypto
 
             Get<EquityOrderExecutionService>().SendOrder(order);
         }
-
-        /// <summary>
-        /// A chart's place: the owner of historical requests with its id.
-        /// </summary>
-        private sealed class HistorySubscriber : IHistoricalDataSubscriber<CryptoHistoricalDataResponse>
-        {
-            public HistorySubscriber(long id)
-            {
-                this.Id = id;
-            }
-
-            public long Id { get; }
-
-            public TaskCompletionSource<CryptoHistoricalDataResponse> Response { get; } = new TaskCompletionSource<CryptoHistoricalDataResponse>(TaskCreationOptions.RunContinuationsAsynchronously);
-
-            public void HistoricalDataResponse(CryptoHistoricalDataResponse response)
-            {
-                this.Response.TrySetResult(response);
-            }
-        }
-    }
-
-    /// <summary>
-    /// The tests that build the program's container: CompositionContainerManager holds one static
-    /// container, so they run apart from every other test.
-    /// </summary>
-    [CollectionDefinition(Name, DisableParallelization = true)]
-    public sealed class CryptoServicesCollection
-    {
-        public const string Name = "Crypto services";
     }
 }

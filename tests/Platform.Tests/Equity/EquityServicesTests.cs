@@ -1,13 +1,11 @@
 namespace Platform.Tests.Equity
 {
     using System;
-    using System.IO;
     using System.Linq;
     using System.Threading.Tasks;
 
     using DradaLix.Framework.Messages;
     using DradaLix.Platform;
-    using DradaLix.Platform.Common.Interfaces;
     using DradaLix.Platform.Enums;
     using DradaLix.Platform.Equity.Execution;
     using DradaLix.Platform.Equity.Historical;
@@ -16,46 +14,25 @@ namespace Platform.Tests.Equity
     using DradaLix.Platform.Equity.Models.ExecutionData;
     using DradaLix.Platform.Equity.Utility;
     using DradaLix.Platform.Models;
-    using DradaLix.Platform.Shared.Services;
     using DradaLix.Shared;
 
-    using global::Platform.Shared.Managers;
     using global::Platform.Tests.PlatformCore;
 
     using Xunit;
-
-    using TradingServerHost = global::TradingServer.TradingServerHost;
 
     /// <summary>
     /// The equity services as the program starts them: the container of CompositionContainerManager,
     /// PlatformTradingSession.StartSession, then a login against the trading server stand-in,
     /// started here on a free loopback port.
     /// </summary>
-    [Collection(EquityServicesCollection.Name)]
-    public sealed class EquityServicesTests : IDisposable
+    [Collection(ContainerCollection.Name)]
+    public sealed class EquityServicesTests : ContainerTests
     {
         private const string Account = "EQ-TRADER";
 
-        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(15);
-
-        private readonly TradingServerHost server;
-
-        private readonly PlatformTradingSession tradingSession = new PlatformTradingSession();
-
         public EquityServicesTests()
         {
-            AuthenticationServiceTests.TrustServerCertificate();
-            this.server = new TradingServerHost(Path.Combine(AppContext.BaseDirectory, "TradingServer.users.json"), 0);
-
-            CompositionContainerManager.Initialize();
-            this.tradingSession.StartSession();
-        }
-
-        public void Dispose()
-        {
-            this.tradingSession.StopSession();
-            this.server.Dispose();
-            CompositionContainerManager.Instance.Dispose();
+            this.TradingSession.StartSession();
         }
 
         [Fact]
@@ -147,7 +124,7 @@ namespace Platform.Tests.Equity
         {
             await this.LoginAsync("trader");
             var stockManager = Get<EquityHistoricalStockManager>();
-            var subscriber = new HistorySubscriber(IdGenerator.GenerateInt());
+            var subscriber = new HistorySubscriber<EquityHistoricalDataResponse>(IdGenerator.GenerateInt());
             stockManager.AddToSubscribers(subscriber);
 
             // Sent at once; while the historical channel is not yet receiving, the engine sends it
@@ -181,31 +158,6 @@ namespace Platform.Tests.Equity
             Assert.Equal("manager", accountService.CurrentUser.UserName);
         }
 
-        private static T Get<T>()
-        {
-            return CompositionContainerManager.Instance.GetExportedValue<T>();
-        }
-
-        private static async Task WaitUntil(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow + Timeout;
-            while (!condition())
-            {
-                if (DateTime.UtcNow > deadline)
-                {
-                    throw new TimeoutException("The condition was not met in time.");
-                }
-
-                await Task.Delay(20);
-            }
-        }
-
-        private async Task LoginAsync(string user)
-        {
-            var result = await Get<IAuthenticationService>().Login(user, user, "127.0.0.1", this.server.Port).WaitAsync(Timeout);
-            Assert.True(result.IsSuccess, result.Message);
-        }
-
         /// <summary>
         /// Sends a buy order of the account through the order execution service, as the order entry
         /// does: on a route of the current account, once the routes have arrived.
@@ -233,35 +185,5 @@ namespace Platform.Tests.Equity
 
             return clientOrderId;
         }
-
-        /// <summary>
-        /// A chart's place: the owner of historical requests with its id.
-        /// </summary>
-        private sealed class HistorySubscriber : IHistoricalDataSubscriber<EquityHistoricalDataResponse>
-        {
-            public HistorySubscriber(long id)
-            {
-                this.Id = id;
-            }
-
-            public long Id { get; }
-
-            public TaskCompletionSource<EquityHistoricalDataResponse> Response { get; } = new TaskCompletionSource<EquityHistoricalDataResponse>(TaskCreationOptions.RunContinuationsAsynchronously);
-
-            public void HistoricalDataResponse(EquityHistoricalDataResponse response)
-            {
-                this.Response.TrySetResult(response);
-            }
-        }
-    }
-
-    /// <summary>
-    /// The tests that build the program's container: CompositionContainerManager holds one static
-    /// container, so they run apart from every other test.
-    /// </summary>
-    [CollectionDefinition(Name, DisableParallelization = true)]
-    public sealed class EquityServicesCollection
-    {
-        public const string Name = "Equity services";
     }
 }

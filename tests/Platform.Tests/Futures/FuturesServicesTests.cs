@@ -2,14 +2,11 @@ namespace Platform.Tests.Futures
 {
     using System;
     using System.ComponentModel.Composition;
-    using System.ComponentModel.Composition.Hosting;
-    using System.IO;
     using System.Linq;
     using System.Threading.Tasks;
 
     using DradaLix.Framework.Messages;
     using DradaLix.Platform;
-    using DradaLix.Platform.Common.Interfaces;
     using DradaLix.Platform.Enums;
     using DradaLix.Platform.Futures.Execution;
     using DradaLix.Platform.Futures.Historical;
@@ -17,7 +14,6 @@ namespace Platform.Tests.Futures
     using DradaLix.Platform.Futures.Market;
     using DradaLix.Platform.Futures.Models.ExecutionData;
     using DradaLix.Platform.Models;
-    using DradaLix.Platform.Shared.Interfaces;
     using DradaLix.Platform.Shared.Services;
     using DradaLix.Shared;
 
@@ -26,15 +22,13 @@ namespace Platform.Tests.Futures
 
     using Xunit;
 
-    using TradingServerHost = global::TradingServer.TradingServerHost;
-
     /// <summary>
     /// The futures services as the program's MEF container gives them, against the trading server
     /// stand-in started here on a free loopback port: the futures engines are started before the
     /// login, as the trading session starts them, and the user "trader" trades its futures account.
     /// </summary>
-    [Collection(FuturesServicesCollection.Name)]
-    public sealed class FuturesServicesTests : IDisposable
+    [Collection(ContainerCollection.Name)]
+    public sealed class FuturesServicesTests : ContainerTests
     {
         private const string Account = "FU-TRADER";
 
@@ -48,62 +42,41 @@ namespace Platform.Tests.Futures
         /// </summary>
         private const CryptoSubscriptionDataType AllData = (CryptoSubscriptionDataType)15;
 
-        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(15);
-
-        private readonly TradingServerHost server;
-
-        private readonly CompositionContainer container;
-
-        private readonly SessionManager sessionManager;
-
         public FuturesServicesTests()
         {
-            AuthenticationServiceTests.TrustServerCertificate();
-            this.server = new TradingServerHost(Path.Combine(AppContext.BaseDirectory, "TradingServer.users.json"), 0);
-
-            CompositionContainerManager.Initialize();
-            this.container = CompositionContainerManager.Instance;
-            this.sessionManager = this.container.GetExportedValue<SessionManager>();
-            this.sessionManager.Initialize(default, default);
+            Get<SessionManager>().Initialize(default, default);
 
             // In the program the QuoteMedia sign-in (011) exports IAuthenticationService; without
             // it in the container, its base AuthenticationService serves the management engine.
-            if (!this.container.GetExports<IAuthenticationService>().Any())
+            if (!CompositionContainerManager.Instance.GetExports<IAuthenticationService>().Any())
             {
-                this.container.ComposeExportedValue<IAuthenticationService>(this.container.GetExportedValue<AuthenticationService>());
+                CompositionContainerManager.Instance.ComposeExportedValue<IAuthenticationService>(Get<AuthenticationService>());
             }
 
-            this.container.GetExportedValue<FuturesAccountManagementDataEngine>();
-            this.container.GetExportedValue<FuturesExecutionDataEngine>().Initialize();
-            this.container.GetExportedValue<FuturesMarketDataEngine>().Initialize();
-            this.container.GetExportedValue<FuturesHistoricalDataEngine>().Initialize();
-        }
-
-        public void Dispose()
-        {
-            this.sessionManager.Session.Disconnect();
-            this.server.Dispose();
-            this.container.Dispose();
+            Get<FuturesAccountManagementDataEngine>();
+            Get<FuturesExecutionDataEngine>().Initialize();
+            Get<FuturesMarketDataEngine>().Initialize();
+            Get<FuturesHistoricalDataEngine>().Initialize();
         }
 
         [Fact]
         public async Task AMarketOrderFillsAndShowsInOrdersPositionsExposureTradesAndActivity()
         {
             await this.LoginAsync();
-            var orders = this.container.GetExportedValue<FuturesOrdersService>();
+            var orders = Get<FuturesOrdersService>();
 
             var clientOrderId = this.SendOrder(CryptoOrderType.Market, 0, 2);
 
             await WaitUntil(() => orders.Records.Items.Any(order => order.ClientOrderId == clientOrderId && order.Status == OrderStatus.Filled));
             var filled = orders.Records.Items.Single(order => order.ClientOrderId == clientOrderId);
             Assert.Equal(2, filled.FilledShares);
-            await WaitUntil(() => this.container.GetExportedValue<FuturesPositionService>().Records.Items
+            await WaitUntil(() => Get<FuturesPositionService>().Records.Items
                 .Any(position => position.AccountName == Account && position.Symbol == Symbol && position.Shares == 2 && position.Side == CryptoOrderSide.Buy));
-            await WaitUntil(() => this.container.GetExportedValue<FuturesExposureService>().Records.Items
+            await WaitUntil(() => Get<FuturesExposureService>().Records.Items
                 .Any(exposure => exposure.AccountName == Account && exposure.Symbol == Symbol));
-            await WaitUntil(() => this.container.GetExportedValue<FuturesTradeService>().Records.Items
+            await WaitUntil(() => Get<FuturesTradeService>().Records.Items
                 .Any(trade => trade.TicketNo == filled.TicketNo && trade.Account == Account && trade.ExecShares == 2));
-            await WaitUntil(() => this.container.GetExportedValue<FuturesActivityService>().Records.Items
+            await WaitUntil(() => Get<FuturesActivityService>().Records.Items
                 .Any(activity => activity.OrderId == filled.TicketNo.ToString() && activity.Status == OrderStatus.Filled));
         }
 
@@ -111,14 +84,14 @@ namespace Platform.Tests.Futures
         public async Task AWorkingOrderCancels()
         {
             await this.LoginAsync();
-            var orders = this.container.GetExportedValue<FuturesOrdersService>();
+            var orders = Get<FuturesOrdersService>();
 
             // A buy limit far below the market rests.
             var clientOrderId = this.SendOrder(CryptoOrderType.Limit, 1, 1);
             await WaitUntil(() => orders.Records.Items.Any(order => order.ClientOrderId == clientOrderId && order.Status == OrderStatus.Pending));
             var working = orders.Records.Items.Single(order => order.ClientOrderId == clientOrderId);
 
-            this.container.GetExportedValue<FuturesOrderExecutionService>().SendCancelOrder(working.TicketNo, clientOrderId, Account, Symbol);
+            Get<FuturesOrderExecutionService>().SendCancelOrder(working.TicketNo, clientOrderId, Account, Symbol);
 
             await WaitUntil(() => working.Status == OrderStatus.Cancelled);
             Assert.Equal(0, working.FilledShares);
@@ -128,7 +101,7 @@ namespace Platform.Tests.Futures
         public async Task AFuturesSymbolSubscribedThroughItsRequestsServiceGetsItsQuotesOnTheFuturesEngine()
         {
             await this.LoginAsync();
-            var stockManager = this.container.GetExportedValue<FuturesMarketStockManager>();
+            var stockManager = Get<FuturesMarketStockManager>();
 
             var stock = stockManager.Subscribe(this, new StockInfo(Symbol, Exchange), AllData);
             try
@@ -145,8 +118,8 @@ namespace Platform.Tests.Futures
         public async Task HistoryReturnsBars()
         {
             await this.LoginAsync();
-            var stockManager = this.container.GetExportedValue<FuturesHistoricalStockManager>();
-            var subscriber = new HistorySubscriber(IdGenerator.GenerateInt());
+            var stockManager = Get<FuturesHistoricalStockManager>();
+            var subscriber = new HistorySubscriber<CryptoHistoricalDataResponse>(IdGenerator.GenerateInt());
             stockManager.AddToSubscribers(subscriber);
 
             var end = DateTime.Now;
@@ -167,7 +140,7 @@ namespace Platform.Tests.Futures
         public async Task AManagerGetsEveryFuturesAccountAndTheUsersLinksToThem()
         {
             await this.LoginAsync("manager");
-            var accountsManagement = this.container.GetExportedValue<FuturesAccountsManagementService>();
+            var accountsManagement = Get<FuturesAccountsManagementService>();
 
             await WaitUntil(() => accountsManagement.AllAccounts.Items.Contains(Account)
                                   && accountsManagement.SelectAssignedAccountsForUser("trader").Contains(Account));
@@ -177,12 +150,11 @@ namespace Platform.Tests.Futures
         /// Logs the user in and waits until its futures account is the current one, which comes
         /// after every futures channel has reached its state.
         /// </summary>
-        private async Task LoginAsync(string userName = "trader")
+        protected override async Task LoginAsync(string user = "trader")
         {
-            var result = await this.container.GetExportedValue<AuthenticationService>().Login(userName, userName, "127.0.0.1", this.server.Port).WaitAsync(Timeout);
-            Assert.True(result.IsSuccess, result.Message);
+            await base.LoginAsync(user);
 
-            var accountService = this.container.GetExportedValue<FuturesAccountService>();
+            var accountService = Get<FuturesAccountService>();
             await WaitUntil(() => accountService.CurrentAccount?.AccountName == Account);
         }
 
@@ -192,9 +164,9 @@ namespace Platform.Tests.Futures
         /// <returns>The order's client order id.</returns>
         private string SendOrder(CryptoOrderType orderType, decimal price, decimal shares)
         {
-            var orderExecution = this.container.GetExportedValue<FuturesOrderExecutionService>();
+            var orderExecution = Get<FuturesOrderExecutionService>();
             var order = FuturesOrderEntryModel.Default;
-            order.AccountName = this.container.GetExportedValue<FuturesAccountService>().CurrentAccount.AccountName;
+            order.AccountName = Get<FuturesAccountService>().CurrentAccount.AccountName;
             order.Symbol = Symbol;
             order.Exchange = Exchange;
             order.OrderType = orderType;
@@ -209,49 +181,5 @@ namespace Platform.Tests.Futures
 
             return clientOrderId;
         }
-
-        private static async Task WaitUntil(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow + Timeout;
-            while (!condition())
-            {
-                if (DateTime.UtcNow > deadline)
-                {
-                    throw new TimeoutException("The condition was not met in time.");
-                }
-
-                await Task.Delay(20);
-            }
-        }
-
-        /// <summary>
-        /// A chart's place: the owner of historical requests with its id.
-        /// </summary>
-        private sealed class HistorySubscriber : IHistoricalDataSubscriber<CryptoHistoricalDataResponse>
-        {
-            public HistorySubscriber(long id)
-            {
-                this.Id = id;
-            }
-
-            public long Id { get; }
-
-            public TaskCompletionSource<CryptoHistoricalDataResponse> Response { get; } = new TaskCompletionSource<CryptoHistoricalDataResponse>(TaskCreationOptions.RunContinuationsAsynchronously);
-
-            public void HistoricalDataResponse(CryptoHistoricalDataResponse response)
-            {
-                this.Response.TrySetResult(response);
-            }
-        }
-    }
-
-    /// <summary>
-    /// The tests that build the program's container: CompositionContainerManager holds one static
-    /// container, so they run apart from every other test.
-    /// </summary>
-    [CollectionDefinition(Name, DisableParallelization = true)]
-    public sealed class FuturesServicesCollection
-    {
-        public const string Name = "Futures services";
     }
 }

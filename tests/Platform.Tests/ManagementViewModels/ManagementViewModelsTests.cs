@@ -1,20 +1,14 @@
 namespace Platform.Tests.ManagementViewModels
 {
     using System;
-    using System.Collections.Concurrent;
-    using System.Collections.Generic;
     using System.ComponentModel.Composition;
-    using System.IO;
     using System.Linq;
     using System.Threading.Tasks;
     using System.Windows.Input;
 
-    using DradaLix.Platform.Enums;
     using DradaLix.Platform.Equity.Execution;
     using DradaLix.Platform.Equity.Models.AccountInformation;
     using DradaLix.Platform.Equity.Models.ExecutionData;
-    using DradaLix.Platform.Models;
-    using DradaLix.Platform.Shared.Services;
     using DradaLix.Shared;
 
     using global::Platform.Shared.Interfaces;
@@ -31,8 +25,6 @@ namespace Platform.Tests.ManagementViewModels
 
     using Xunit;
 
-    using TradingServerHost = global::TradingServer.TradingServerHost;
-
     /// <summary>
     /// The admin panel, account linking and user management view models as their views get them:
     /// from the program's container (CompositionContainerManager), after
@@ -40,42 +32,25 @@ namespace Platform.Tests.ManagementViewModels
     /// stand-in, started here on a free loopback port. The server's request results reach the user
     /// as the program shows them (TradingNotificationsViewModel).
     /// </summary>
-    [Collection(ManagementViewModelsCollection.Name)]
-    public sealed class ManagementViewModelsTests : IDisposable
+    [Collection(ContainerCollection.Name)]
+    public sealed class ManagementViewModelsTests : ContainerTests
     {
         private const string DemoAccount = "EQ-DEMO";
-
-        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(15);
-
-        private readonly TradingServerHost server;
-
-        private readonly PlatformTradingSession tradingSession = new PlatformTradingSession();
 
         private readonly NotificationRecorder notifications = new NotificationRecorder();
 
         public ManagementViewModelsTests()
         {
-            AuthenticationServiceTests.TrustServerCertificate();
-            this.server = new TradingServerHost(Path.Combine(AppContext.BaseDirectory, "TradingServer.users.json"), 0);
-
-            CompositionContainerManager.Initialize();
             CompositionContainerManager.Instance.ComposeExportedValue<INotificationService>(this.notifications);
             CompositionContainerManager.Instance.ComposeExportedValue<ISoundNotificationService>(this.notifications);
-            this.tradingSession.StartSession();
+            this.TradingSession.StartSession();
             Get<TradingNotificationsViewModel>();
-        }
-
-        public void Dispose()
-        {
-            this.tradingSession.StopSession();
-            this.server.Dispose();
-            CompositionContainerManager.Instance.Dispose();
         }
 
         [Fact]
         public async Task TheAdminPanelListsTheAccountsWithTheirBuyingPower()
         {
-            await this.LoginAsync();
+            await this.LoginAsync("manager");
             var panel = (AdminPanelViewModel)Get<IAdminPanelViewModel>();
 
             await WaitUntil(() => panel.Records.ToArray().Any(record => record.AccountName == "EQ-TRADER" && record.MaxBp == 400000 && record.AvailableBp == 400000));
@@ -85,7 +60,7 @@ namespace Platform.Tests.ManagementViewModels
         [Fact]
         public async Task TheAccountSummaryShowsTheCurrentAccountWithItsBuyingPower()
         {
-            await this.LoginAsync();
+            await this.LoginAsync("manager");
             var summary = Get<AccountSummaryViewModel<EquityAccountInfoRecordModel>>();
 
             await WaitUntil(() => summary.Account != null && summary.Account.AccountName != null);
@@ -98,7 +73,7 @@ namespace Platform.Tests.ManagementViewModels
         [Fact]
         public async Task ThePositionsOfASymbolShowAsOneExposureRow()
         {
-            await this.LoginAsync();
+            await this.LoginAsync("manager");
             var exposure = Get<IExposureViewModel>();
             var orders = Get<EquityOrderExecutionService>();
             var routes = Get<DradaLix.Platform.Equity.Utility.RoutesManager>();
@@ -122,7 +97,7 @@ namespace Platform.Tests.ManagementViewModels
         [Fact]
         public async Task ARiskLimitAppliedInTheAdminPanelComesBackInTheAccount()
         {
-            await this.LoginAsync();
+            await this.LoginAsync("manager");
             var riskInfo = (AdminPanelRiskInfoViewModel)await this.SelectInTheAdminPanelAsync(DemoAccount);
             var account = riskInfo.AccountInfo;
 
@@ -137,7 +112,7 @@ namespace Platform.Tests.ManagementViewModels
         [Fact]
         public async Task AnUpdateOfAnAccountWithNoNameIsRefused()
         {
-            await this.LoginAsync();
+            await this.LoginAsync("manager");
             var riskInfo = (AdminPanelRiskInfoViewModel)await this.SelectInTheAdminPanelAsync(DemoAccount);
 
             riskInfo.AccountInfo.AccountInfoGeneral.Name = string.Empty;
@@ -152,7 +127,7 @@ namespace Platform.Tests.ManagementViewModels
         [Fact]
         public async Task LinkingAnAccountToAUserMovesItFromUnassignedToAssigned()
         {
-            await this.LoginAsync();
+            await this.LoginAsync("manager");
             var linking = (UserAccountLinkingViewModel)Get<IUserAccountLinkingViewModel>();
             var links = Get<DradaLix.Platform.Equity.Management.AccountsManagementService>();
             await WaitUntil(() => linking.Users.ToArray().Any(user => user.UserName == "equity") && links.SelectAssignedAccountsForUser("equity").Count > 0);
@@ -170,7 +145,7 @@ namespace Platform.Tests.ManagementViewModels
         [Fact]
         public async Task APasswordChangeForTheSelectedUserIsConfirmed()
         {
-            await this.LoginAsync();
+            await this.LoginAsync("manager");
             var users = (UserManagementControlViewModel)Get<IUserManagementControlViewModel>();
             var dialog = (ChangePasswordViewModel)Get<IChangePasswordViewModel>();
             users.AddComponent(dialog);
@@ -189,31 +164,6 @@ namespace Platform.Tests.ManagementViewModels
             await WaitUntil(() => this.notifications.Shown.Any(shown => shown.Caption == "Request success" && shown.Text == "User password was changed successfully."));
         }
 
-        private static T Get<T>()
-        {
-            return CompositionContainerManager.Instance.GetExportedValue<T>();
-        }
-
-        private static async Task WaitUntil(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow + Timeout;
-            while (!condition())
-            {
-                if (DateTime.UtcNow > deadline)
-                {
-                    throw new TimeoutException("The condition was not met in time.");
-                }
-
-                await Task.Delay(20);
-            }
-        }
-
-        private async Task LoginAsync()
-        {
-            var result = await Get<IAuthenticationService>().Login("manager", "manager", "127.0.0.1", this.server.Port).WaitAsync(Timeout);
-            Assert.True(result.IsSuccess, result.Message);
-        }
-
         /// <summary>
         /// An admin panel with its risk info part attached as its view attaches it, with the
         /// account's row selected.
@@ -230,47 +180,5 @@ namespace Platform.Tests.ManagementViewModels
             Assert.Equal(accountName, riskInfo.AccountInfo.AccountName);
             return riskInfo;
         }
-
-        /// <summary>
-        /// The notifications the program shows the user, kept instead of shown.
-        /// </summary>
-        private sealed class NotificationRecorder : INotificationService, ISoundNotificationService
-        {
-            private readonly ConcurrentQueue<Notification> shown = new ConcurrentQueue<Notification>();
-
-            public Notification[] Shown => this.shown.ToArray();
-
-            public IReadOnlyDictionary<SoundNotificationType, bool> SoundNotifications { get; } = new Dictionary<SoundNotificationType, bool>();
-
-            public void ShowNotification(Notification notification)
-            {
-                this.shown.Enqueue(notification);
-            }
-
-            public Task ShowNotificationAsync(Notification notification)
-            {
-                ShowNotification(notification);
-                return Task.CompletedTask;
-            }
-
-            public void PlaySound(SoundNotificationType notificationType)
-            {
-            }
-
-            public Task PlaySoundAsync(SoundNotificationType notificationType)
-            {
-                return Task.CompletedTask;
-            }
-        }
-    }
-
-    /// <summary>
-    /// The tests that build the program's container: CompositionContainerManager holds one static
-    /// container, so they run apart from every other test.
-    /// </summary>
-    [CollectionDefinition(Name, DisableParallelization = true)]
-    public sealed class ManagementViewModelsCollection
-    {
-        public const string Name = "Management view models";
     }
 }

@@ -3,7 +3,6 @@ namespace Platform.Tests.MarketViewModels
     using System;
     using System.Collections.Generic;
     using System.ComponentModel.Composition;
-    using System.IO;
     using System.Linq;
     using System.Threading.Tasks;
 
@@ -11,7 +10,6 @@ namespace Platform.Tests.MarketViewModels
     using DradaLix.Platform.Equity.Enums;
     using DradaLix.Platform.Equity.Market;
     using DradaLix.Platform.Models;
-    using DradaLix.Platform.Shared.Services;
 
     using global::Platform.Shared.Managers;
     using global::Platform.Shared.Services;
@@ -23,38 +21,19 @@ namespace Platform.Tests.MarketViewModels
 
     using Xunit;
 
-    using TradingServerHost = global::TradingServer.TradingServerHost;
-
     /// <summary>
     /// The market data view models as the views get them: from the program's container
     /// (CompositionContainerManager), after PlatformTradingSession.StartSession and a login against
     /// the trading server stand-in, started here on a free loopback port; a symbol set on a view
     /// model is subscribed through the market requests services.
     /// </summary>
-    [Collection(MarketViewModelsCollection.Name)]
-    public sealed class MarketViewModelsTests : IDisposable
+    [Collection(ContainerCollection.Name)]
+    public sealed class MarketViewModelsTests : ContainerTests
     {
-        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(15);
-
-        private readonly TradingServerHost server;
-
-        private readonly PlatformTradingSession tradingSession = new PlatformTradingSession();
-
         public MarketViewModelsTests()
         {
-            AuthenticationServiceTests.TrustServerCertificate();
-            this.server = new TradingServerHost(Path.Combine(AppContext.BaseDirectory, "TradingServer.users.json"), 0);
-
-            CompositionContainerManager.Initialize();
             CompositionContainerManager.Instance.ComposeExportedValue<INotificationService>(new NotificationRecorder());
-            this.tradingSession.StartSession();
-        }
-
-        public void Dispose()
-        {
-            this.tradingSession.StopSession();
-            this.server.Dispose();
-            CompositionContainerManager.Instance.Dispose();
+            this.TradingSession.StartSession();
         }
 
         [Fact]
@@ -145,59 +124,5 @@ namespace Platform.Tests.MarketViewModels
             Assert.Equal(bestAsk, orderBook.OrderBookOrderExecutionComponent.Entry.Price);
             Assert.Equal("BTCUSD", orderBook.OrderBookOrderExecutionComponent.Entry.Symbol);
         }
-
-        private static T Get<T>()
-        {
-            return CompositionContainerManager.Instance.GetExportedValue<T>();
-        }
-
-        private static async Task WaitUntil(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow + Timeout;
-            while (!condition())
-            {
-                if (DateTime.UtcNow > deadline)
-                {
-                    throw new TimeoutException("The condition was not met in time.");
-                }
-
-                await Task.Delay(20);
-            }
-        }
-
-        private async Task LoginAsync()
-        {
-            var result = await Get<IAuthenticationService>().Login("trader", "trader", "127.0.0.1", this.server.Port).WaitAsync(Timeout);
-            Assert.True(result.IsSuccess, result.Message);
-        }
-
-        /// <summary>
-        /// The notifications the program shows the user, kept instead of shown.
-        /// </summary>
-        private sealed class NotificationRecorder : INotificationService
-        {
-            public List<DradaLix.Platform.Models.Notification> Shown { get; } = new List<DradaLix.Platform.Models.Notification>();
-
-            public void ShowNotification(DradaLix.Platform.Models.Notification notification)
-            {
-                Shown.Add(notification);
-            }
-
-            public Task ShowNotificationAsync(DradaLix.Platform.Models.Notification notification)
-            {
-                ShowNotification(notification);
-                return Task.CompletedTask;
-            }
-        }
-    }
-
-    /// <summary>
-    /// The tests that build the program's container: CompositionContainerManager holds one static
-    /// container, so they run apart from every other test.
-    /// </summary>
-    [CollectionDefinition(Name, DisableParallelization = true)]
-    public sealed class MarketViewModelsCollection
-    {
-        public const string Name = "Market view models";
     }
 }

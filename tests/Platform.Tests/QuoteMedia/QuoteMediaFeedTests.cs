@@ -8,7 +8,6 @@ namespace Platform.Tests.QuoteMedia
 
     using DradaLix.Framework.Messages;
     using DradaLix.Platform;
-    using DradaLix.Platform.Common.Interfaces;
     using DradaLix.Platform.Equity.Historical;
     using DradaLix.Platform.Equity.Market;
     using DradaLix.Platform.Equity.QuoteMedia;
@@ -16,13 +15,11 @@ namespace Platform.Tests.QuoteMedia
     using DradaLix.Platform.Shared.Services;
     using DradaLix.Shared;
 
-    using global::Platform.Shared.Managers;
     using global::Platform.Tests.PlatformCore;
 
     using Xunit;
 
     using FeedServer = global::QuoteMedia.Feed.FeedServer;
-    using TradingServerHost = global::TradingServer.TradingServerHost;
 
     /// <summary>
     /// The QuoteMedia feed (011, 014) as the program joins it when servers.json names the feed: the
@@ -30,35 +27,24 @@ namespace Platform.Tests.QuoteMedia
     /// against the trading server stand-in and the feed stand-in, both started here on free loopback
     /// ports. The feed pushes every 50 ms.
     /// </summary>
-    [Collection(QuoteMediaFeedCollection.Name)]
-    public sealed class QuoteMediaFeedTests : IDisposable
+    [Collection(ContainerCollection.Name)]
+    public sealed class QuoteMediaFeedTests : ContainerTests
     {
         private const string ServersFile = "servers.json";
 
-        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(15);
-
-        private readonly FeedServer feed;
-
-        private readonly TradingServerHost server;
-
-        private readonly PlatformTradingSession tradingSession = new PlatformTradingSession();
+        /// <summary>
+        /// Made before the base builds the container, which reads servers.json.
+        /// </summary>
+        private readonly FeedServer feed = StartFeed();
 
         public QuoteMediaFeedTests()
         {
-            AuthenticationServiceTests.TrustServerCertificate();
-            this.feed = FeedServer.Start(0, null, 50);
-            this.server = new TradingServerHost(Path.Combine(AppContext.BaseDirectory, "TradingServer.users.json"), 0);
-            File.WriteAllText(ServersFile, $"{{ \"DxFeedB2CAuthUrl\": \"{this.feed.BaseUrl}\" }}");
-
-            CompositionContainerManager.Initialize();
-            this.tradingSession.StartSession();
+            this.TradingSession.StartSession();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            this.tradingSession.StopSession();
-            CompositionContainerManager.Instance.Dispose();
-            this.server.Dispose();
+            base.Dispose();
             this.feed.Dispose();
             File.Delete(ServersFile);
         }
@@ -157,29 +143,10 @@ namespace Platform.Tests.QuoteMedia
             Assert.Equal(daily.BarList.Count, daily.BarList.Select(bar => bar.Time.Date).Distinct().Count());
         }
 
-        private static T Get<T>()
-        {
-            return CompositionContainerManager.Instance.GetExportedValue<T>();
-        }
-
-        private static async Task WaitUntil(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow + Timeout;
-            while (!condition())
-            {
-                if (DateTime.UtcNow > deadline)
-                {
-                    throw new TimeoutException("The condition was not met in time.");
-                }
-
-                await Task.Delay(20);
-            }
-        }
-
         private static async Task<EquityHistoricalDataResponse> RequestHistory(DateTime begin, DateTime end, EquityHistoryRequestType requestType)
         {
             var stockManager = Get<EquityHistoricalStockManager>();
-            var subscriber = new HistorySubscriber(IdGenerator.GenerateInt());
+            var subscriber = new HistorySubscriber<EquityHistoricalDataResponse>(IdGenerator.GenerateInt());
             stockManager.AddToSubscribers(subscriber);
             stockManager.SendHistoricalDataRequest(new EquityHistoricalDataRequest
             {
@@ -194,9 +161,19 @@ namespace Platform.Tests.QuoteMedia
             return await subscriber.Response.Task.WaitAsync(Timeout);
         }
 
+        /// <summary>
+        /// Starts the feed stand-in and names it in servers.json.
+        /// </summary>
+        private static FeedServer StartFeed()
+        {
+            var feed = FeedServer.Start(0, null, 50);
+            File.WriteAllText(ServersFile, $"{{ \"DxFeedB2CAuthUrl\": \"{feed.BaseUrl}\" }}");
+            return feed;
+        }
+
         private Task<AuthenticationResult> Login(string user, string password)
         {
-            return Get<IAuthenticationService>().Login(user, password, "127.0.0.1", this.server.Port).WaitAsync(Timeout);
+            return Get<IAuthenticationService>().Login(user, password, "127.0.0.1", this.Server.Port).WaitAsync(Timeout);
         }
 
         /// <summary>
@@ -210,35 +187,5 @@ namespace Platform.Tests.QuoteMedia
             await WaitUntil(() => Get<IEquityMarketRequestsService>().IsAvailable);
             return Get<EquityMarketStockManager>();
         }
-
-        /// <summary>
-        /// A chart's place: the owner of historical requests with its id.
-        /// </summary>
-        private sealed class HistorySubscriber : IHistoricalDataSubscriber<EquityHistoricalDataResponse>
-        {
-            public HistorySubscriber(long id)
-            {
-                this.Id = id;
-            }
-
-            public long Id { get; }
-
-            public TaskCompletionSource<EquityHistoricalDataResponse> Response { get; } = new TaskCompletionSource<EquityHistoricalDataResponse>(TaskCreationOptions.RunContinuationsAsynchronously);
-
-            public void HistoricalDataResponse(EquityHistoricalDataResponse response)
-            {
-                this.Response.TrySetResult(response);
-            }
-        }
-    }
-
-    /// <summary>
-    /// CompositionContainerManager holds one static container and servers.json lies in the working
-    /// folder, so these tests run apart from every other test.
-    /// </summary>
-    [CollectionDefinition(Name, DisableParallelization = true)]
-    public sealed class QuoteMediaFeedCollection
-    {
-        public const string Name = "QuoteMedia feed";
     }
 }

@@ -15,7 +15,6 @@ namespace Platform.Tests.Shell
     using DradaLix.Platform.Crypto.Management;
     using DradaLix.Platform.Crypto.Market;
     using DradaLix.Platform.Crypto.Utility;
-    using DradaLix.Platform.Enums;
     using DradaLix.Platform.Equity.Historical;
     using DradaLix.Platform.Equity.Management;
     using DradaLix.Platform.Equity.Market;
@@ -24,9 +23,7 @@ namespace Platform.Tests.Shell
     using DradaLix.Platform.Futures.Management;
     using DradaLix.Platform.Futures.Market;
     using DradaLix.Platform.Futures.Utility;
-    using DradaLix.Platform.Models;
     using DradaLix.Platform.Shared;
-    using DradaLix.Platform.Shared.Services;
 
     using global::Platform.Shared.Constants;
     using global::Platform.Shared.Enums;
@@ -40,19 +37,15 @@ namespace Platform.Tests.Shell
 
     using Xunit;
 
-    using TradingServerHost = global::TradingServer.TradingServerHost;
-
     /// <summary>
     /// The program's start as PlatformApplication runs it, without its windows: the container
     /// (CompositionContainerManager), the user session and the trading session against the trading
     /// server stand-in, started here on a free loopback port, and the shell's view model opening the
     /// widgets of the menu and of the stock layouts.
     /// </summary>
-    [Collection(ShellCollection.Name)]
-    public sealed class ShellTests : IDisposable
+    [Collection(ContainerCollection.Name)]
+    public sealed class ShellTests : ContainerTests
     {
-        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(15);
-
         /// <summary>
         /// The widgets of the shell's equity menu bar, as its buttons open them.
         /// </summary>
@@ -66,25 +59,10 @@ namespace Platform.Tests.Shell
             (ViewsNames.AccountLinking, TradingType.Equity)
         };
 
-        private readonly TradingServerHost server;
-
-        private readonly PlatformTradingSession tradingSession = new PlatformTradingSession();
-
         public ShellTests()
         {
-            AuthenticationServiceTests.TrustServerCertificate();
-            this.server = new TradingServerHost(Path.Combine(AppContext.BaseDirectory, "TradingServer.users.json"), 0);
-
-            CompositionContainerManager.Initialize();
             CompositionContainerManager.Instance.ComposeExportedValue<INotificationService>(new NotificationRecorder());
             CompositionContainerManager.Instance.ComposeExportedValue<ISoundNotificationService>(new NotificationRecorder());
-        }
-
-        public void Dispose()
-        {
-            this.tradingSession.StopSession();
-            this.server.Dispose();
-            CompositionContainerManager.Instance.Dispose();
         }
 
         /// <summary>
@@ -128,7 +106,7 @@ namespace Platform.Tests.Shell
         [Fact]
         public async Task AfterTheLoginEveryMarketsEnginesHaveTheirServerState()
         {
-            this.tradingSession.StartSession();
+            this.TradingSession.StartSession();
 
             await this.LoginAsync();
 
@@ -150,7 +128,7 @@ namespace Platform.Tests.Shell
         public void TheShellOpensEachWidgetOfTheMenuAndOfTheStockLayouts()
         {
             ((AggregateCatalog)CompositionContainerManager.Instance.Catalog).Catalogs.Add(new WidgetViewsCatalog());
-            this.tradingSession.StartSession();
+            this.TradingSession.StartSession();
             var shell = Get<IShellViewModel>();
             var opened = new List<(ViewsNames Name, object View, int Id, TradingType TradingType)>();
             shell.CreateAddView += (name, view, id, tradingType) =>
@@ -213,57 +191,6 @@ namespace Platform.Tests.Shell
                 }
             }
         }
-
-        private static T Get<T>()
-        {
-            return CompositionContainerManager.Instance.GetExportedValue<T>();
-        }
-
-        private static async Task WaitUntil(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow + Timeout;
-            while (!condition())
-            {
-                if (DateTime.UtcNow > deadline)
-                {
-                    throw new TimeoutException("The condition was not met in time.");
-                }
-
-                await Task.Delay(20);
-            }
-        }
-
-        private async Task LoginAsync()
-        {
-            var result = await Get<IAuthenticationService>().Login("trader", "trader", "127.0.0.1", this.server.Port).WaitAsync(Timeout);
-            Assert.True(result.IsSuccess, result.Message);
-        }
-
-        /// <summary>
-        /// The notifications and sounds the program gives the user, dropped.
-        /// </summary>
-        private sealed class NotificationRecorder : INotificationService, ISoundNotificationService
-        {
-            public IReadOnlyDictionary<SoundNotificationType, bool> SoundNotifications { get; } = new Dictionary<SoundNotificationType, bool>();
-
-            public void ShowNotification(Notification notification)
-            {
-            }
-
-            public Task ShowNotificationAsync(Notification notification)
-            {
-                return Task.CompletedTask;
-            }
-
-            public void PlaySound(SoundNotificationType notificationType)
-            {
-            }
-
-            public Task PlaySoundAsync(SoundNotificationType notificationType)
-            {
-                return Task.CompletedTask;
-            }
-        }
     }
 
     /// <summary>
@@ -273,11 +200,5 @@ namespace Platform.Tests.Shell
     {
         public override IQueryable<ComposablePartDefinition> Parts { get; } =
             new[] { AttributedModelServices.CreatePartDefinition(typeof(WidgetViewStandIn<>), null) }.AsQueryable();
-    }
-
-    [CollectionDefinition(Name, DisableParallelization = true)]
-    public sealed class ShellCollection
-    {
-        public const string Name = "Shell";
     }
 }

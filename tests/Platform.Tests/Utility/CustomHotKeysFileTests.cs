@@ -8,6 +8,7 @@ namespace Platform.Tests.Utility
     using DradaLix.Shared;
 
     using global::Platform.Shared.Models;
+    using global::Platform.Tests.PlatformCore;
     using global::Platform.Wpf.Shared.HotKeys;
     using global::Platform.Wpf.Shared.HotKeys.Models;
     using global::Platform.Wpf.Shared.HotKeys.ViewModels;
@@ -18,7 +19,7 @@ namespace Platform.Tests.Utility
     /// The custom hotkeys window's export and import (.htk, HotKeyManager's own file). HotKeyManager
     /// is one per process, so this runs apart from the other tests.
     /// </summary>
-    [Collection(UtilityViewModelsCollection.Name)]
+    [Collection(ContainerCollection.Name)]
     public sealed class CustomHotKeysFileTests
     {
         [Fact]

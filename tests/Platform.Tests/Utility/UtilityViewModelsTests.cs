@@ -1,7 +1,6 @@
 namespace Platform.Tests.Utility
 {
     using System;
-    using System.Collections.Generic;
     using System.ComponentModel.Composition;
     using System.IO;
     using System.Linq;
@@ -10,9 +9,7 @@ namespace Platform.Tests.Utility
     using DradaLix.Platform.Enums;
     using DradaLix.Platform.Equity.Execution;
     using DradaLix.Platform.Equity.Models.ExecutionData;
-    using DradaLix.Platform.Models;
     using DradaLix.Platform.Shared;
-    using DradaLix.Platform.Shared.Services;
     using DradaLix.Shared;
 
     using global::Platform.Shared.Managers;
@@ -27,41 +24,22 @@ namespace Platform.Tests.Utility
 
     using Xunit;
 
-    using TradingServerHost = global::TradingServer.TradingServerHost;
-
     /// <summary>
     /// The login, preferences, news and status bar view models as their views get them: from the
     /// program's container (CompositionContainerManager), after PlatformTradingSession.StartSession,
     /// against the trading server stand-in and a feed file server, both started here on free
     /// loopback ports.
     /// </summary>
-    [Collection(UtilityViewModelsCollection.Name)]
-    public sealed class UtilityViewModelsTests : IDisposable
+    [Collection(ContainerCollection.Name)]
+    public sealed class UtilityViewModelsTests : ContainerTests
     {
-        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(15);
-
-        private readonly TradingServerHost server;
-
-        private readonly PlatformTradingSession tradingSession = new PlatformTradingSession();
-
         private readonly NotificationRecorder notifications = new NotificationRecorder();
 
         public UtilityViewModelsTests()
         {
-            AuthenticationServiceTests.TrustServerCertificate();
-            this.server = new TradingServerHost(Path.Combine(AppContext.BaseDirectory, "TradingServer.users.json"), 0);
-
-            CompositionContainerManager.Initialize();
             CompositionContainerManager.Instance.ComposeExportedValue<INotificationService>(this.notifications);
             CompositionContainerManager.Instance.ComposeExportedValue<ISoundNotificationService>(this.notifications);
-            this.tradingSession.StartSession();
-        }
-
-        public void Dispose()
-        {
-            this.tradingSession.StopSession();
-            this.server.Dispose();
-            CompositionContainerManager.Instance.Dispose();
+            this.TradingSession.StartSession();
         }
 
         [Fact]
@@ -70,13 +48,13 @@ namespace Platform.Tests.Utility
             var login = Get<ILoginViewModel>();
             var remembered = (RememberMe: false, UserName: (string)null, Domain: (string)null);
             login.UpdateLoginDataInSettings += (rememberMe, userName, domain) => remembered = (rememberMe, userName, domain);
-            login.UpdateLoginData(true, "trader", $"127.0.0.1:{this.server.Port}");
+            login.UpdateLoginData(true, "trader", $"127.0.0.1:{this.Server.Port}");
 
             await login.Login("trader").WaitAsync(Timeout);
 
             Assert.True(login.AuthenticationResult.IsSuccess, login.AuthenticationResult.Message);
             Assert.False(login.IsLogging);
-            Assert.Equal((true, "trader", $"127.0.0.1:{this.server.Port}"), remembered);
+            Assert.Equal((true, "trader", $"127.0.0.1:{this.Server.Port}"), remembered);
         }
 
         [Fact]
@@ -87,7 +65,7 @@ namespace Platform.Tests.Utility
             var remembered = false;
             login.OnClearPassword += () => passwordCleared = true;
             login.UpdateLoginDataInSettings += (rememberMe, userName, domain) => remembered = true;
-            login.UpdateLoginData(true, "trader", $"127.0.0.1:{this.server.Port}");
+            login.UpdateLoginData(true, "trader", $"127.0.0.1:{this.Server.Port}");
 
             await login.Login("wrong").WaitAsync(Timeout);
 
@@ -158,8 +136,7 @@ namespace Platform.Tests.Utility
             var statusBar = Get<IStatusBarViewModel>();
             Assert.Equal(ServerState.Disconnected, statusBar.ConnectionState);
 
-            var result = await Get<IAuthenticationService>().Login("trader", "trader", "127.0.0.1", this.server.Port).WaitAsync(Timeout);
-            Assert.True(result.IsSuccess, result.Message);
+            await this.LoginAsync();
             await WaitUntil(() => statusBar.ConnectionState == ServerState.Connected);
 
             // Sent again until the execution channel is up and the server's reject comes back.
@@ -182,93 +159,8 @@ namespace Platform.Tests.Utility
                 await Task.Delay(200);
             }
 
-            var reject = this.notifications.ShownWithCaption(global::Platform.Localization.Properties.Resources.MessageCaptionError).First();
+            var reject = this.notifications.Shown.First(notification => notification.Caption == global::Platform.Localization.Properties.Resources.MessageCaptionError);
             Assert.Equal("AAPL: Unknown account NO-SUCH.", reject.Text);
         }
-
-        private static T Get<T>()
-        {
-            return CompositionContainerManager.Instance.GetExportedValue<T>();
-        }
-
-        private static async Task WaitUntil(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow + Timeout;
-            while (!condition())
-            {
-                if (DateTime.UtcNow > deadline)
-                {
-                    throw new TimeoutException("The condition was not met in time.");
-                }
-
-                await Task.Delay(20);
-            }
-        }
-
-        /// <summary>
-        /// The notifications and sounds the program gives the user, kept instead of shown.
-        /// </summary>
-        private sealed class NotificationRecorder : INotificationService, ISoundNotificationService
-        {
-            private List<Notification> Shown { get; } = new List<Notification>();
-
-            private List<SoundNotificationType> Sounds { get; } = new List<SoundNotificationType>();
-
-            public IReadOnlyDictionary<SoundNotificationType, bool> SoundNotifications { get; } = new Dictionary<SoundNotificationType, bool>();
-
-            public void PlaySound(SoundNotificationType notificationType)
-            {
-                lock (Shown)
-                {
-                    Sounds.Add(notificationType);
-                }
-            }
-
-            public Task PlaySoundAsync(SoundNotificationType notificationType)
-            {
-                PlaySound(notificationType);
-                return Task.CompletedTask;
-            }
-
-            public bool HasPlayed(SoundNotificationType notificationType)
-            {
-                lock (Shown)
-                {
-                    return Sounds.Contains(notificationType);
-                }
-            }
-
-            public List<Notification> ShownWithCaption(string caption)
-            {
-                lock (Shown)
-                {
-                    return Shown.Where(notification => notification.Caption == caption).ToList();
-                }
-            }
-
-            public void ShowNotification(Notification notification)
-            {
-                lock (Shown)
-                {
-                    Shown.Add(notification);
-                }
-            }
-
-            public Task ShowNotificationAsync(Notification notification)
-            {
-                ShowNotification(notification);
-                return Task.CompletedTask;
-            }
-        }
-    }
-
-    /// <summary>
-    /// The tests that build the program's container: CompositionContainerManager holds one static
-    /// container, so they run apart from every other test.
-    /// </summary>
-    [CollectionDefinition(Name, DisableParallelization = true)]
-    public sealed class UtilityViewModelsCollection
-    {
-        public const string Name = "Utility view models";
     }
 }

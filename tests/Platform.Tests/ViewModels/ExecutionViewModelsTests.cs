@@ -1,16 +1,11 @@
 namespace Platform.Tests.ViewModels
 {
-    using System;
-    using System.Collections.Generic;
     using System.ComponentModel.Composition;
-    using System.IO;
     using System.Linq;
     using System.Threading.Tasks;
 
     using DradaLix.Platform.Enums;
     using DradaLix.Platform.Equity.Models.ExecutionData;
-    using DradaLix.Platform.Models;
-    using DradaLix.Platform.Shared.Services;
     using DradaLix.Shared;
 
     using global::Platform.Shared.Managers;
@@ -25,41 +20,22 @@ namespace Platform.Tests.ViewModels
 
     using Xunit;
 
-    using TradingServerHost = global::TradingServer.TradingServerHost;
-
     /// <summary>
     /// The order entry and blotter view models as the views get them: from the program's container
     /// (CompositionContainerManager), after PlatformTradingSession.StartSession and a login against
     /// the trading server stand-in, started here on a free loopback port.
     /// </summary>
-    [Collection(ExecutionViewModelsCollection.Name)]
-    public sealed class ExecutionViewModelsTests : IDisposable
+    [Collection(ContainerCollection.Name)]
+    public sealed class ExecutionViewModelsTests : ContainerTests
     {
         private const string EquityAccount = "EQ-TRADER";
-
-        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(15);
-
-        private readonly TradingServerHost server;
-
-        private readonly PlatformTradingSession tradingSession = new PlatformTradingSession();
 
         private readonly NotificationRecorder notifications = new NotificationRecorder();
 
         public ExecutionViewModelsTests()
         {
-            AuthenticationServiceTests.TrustServerCertificate();
-            this.server = new TradingServerHost(Path.Combine(AppContext.BaseDirectory, "TradingServer.users.json"), 0);
-
-            CompositionContainerManager.Initialize();
             CompositionContainerManager.Instance.ComposeExportedValue<INotificationService>(this.notifications);
-            this.tradingSession.StartSession();
-        }
-
-        public void Dispose()
-        {
-            this.tradingSession.StopSession();
-            this.server.Dispose();
-            CompositionContainerManager.Instance.Dispose();
+            this.TradingSession.StartSession();
         }
 
         [Fact]
@@ -185,31 +161,6 @@ namespace Platform.Tests.ViewModels
             Assert.Equal(global::Platform.Localization.Properties.Resources.MessageCaptionError, refusal.Caption);
         }
 
-        private static T Get<T>()
-        {
-            return CompositionContainerManager.Instance.GetExportedValue<T>();
-        }
-
-        private static async Task WaitUntil(Func<bool> condition)
-        {
-            var deadline = DateTime.UtcNow + Timeout;
-            while (!condition())
-            {
-                if (DateTime.UtcNow > deadline)
-                {
-                    throw new TimeoutException("The condition was not met in time.");
-                }
-
-                await Task.Delay(20);
-            }
-        }
-
-        private async Task LoginAsync()
-        {
-            var result = await Get<IAuthenticationService>().Login("trader", "trader", "127.0.0.1", this.server.Port).WaitAsync(Timeout);
-            Assert.True(result.IsSuccess, result.Message);
-        }
-
         private async Task WaitForRoutesAsync()
         {
             var routesManager = Get<DradaLix.Platform.Equity.Utility.RoutesManager>();
@@ -230,34 +181,5 @@ namespace Platform.Tests.ViewModels
 
             return ticket;
         }
-
-        /// <summary>
-        /// The notifications the program shows the user, kept instead of shown.
-        /// </summary>
-        private sealed class NotificationRecorder : INotificationService
-        {
-            public List<Notification> Shown { get; } = new List<Notification>();
-
-            public void ShowNotification(Notification notification)
-            {
-                Shown.Add(notification);
-            }
-
-            public Task ShowNotificationAsync(Notification notification)
-            {
-                ShowNotification(notification);
-                return Task.CompletedTask;
-            }
-        }
-    }
-
-    /// <summary>
-    /// The tests that build the program's container: CompositionContainerManager holds one static
-    /// container, so they run apart from every other test.
-    /// </summary>
-    [CollectionDefinition(Name, DisableParallelization = true)]
-    public sealed class ExecutionViewModelsCollection
-    {
-        public const string Name = "Execution view models";
     }
 }

@@ -5,6 +5,7 @@ namespace Platform.Wpf.Shared.HotKeys.Service
     using System.Linq;
     using DradaLix.Platform.Equity.Models.ExecutionData;
     using DradaLix.Platform.Extensions;
+    using DradaLix.Platform.Models.ExecutionData;
     using Platform.Shared.Enums;
     using Platform.Shared.Models;
     using Platform.Shared.Services;
@@ -135,69 +136,51 @@ namespace Platform.Wpf.Shared.HotKeys.Service
 
         private void ExecuteEquityHotKey(PlatformCommandId commandId, string symbol)
         {
-            switch (commandId)
+            if (ExecuteMarketHotKey(OrdersExecutor, commandId, symbol))
             {
-                case PlatformCommandId.CloseAllPositions:
-                    OrdersExecutor.CloseAllPositions(false);
-                    break;
-                case PlatformCommandId.CancelAllPendingOrders:
-                    OrdersExecutor.CancelAllPendingOrders();
-                    break;
-                case PlatformCommandId.CloseAllPositionAndCancelPendingOrders:
-                    OrdersExecutor.CancelAllPendingOrders();
-                    OrdersExecutor.CloseAllPositions(true);
-                    break;
-                case PlatformCommandId.CancelFirstPendingOrder:
-                    OrdersExecutor.CancelFirstPendingOrder();
-                    break;
-                case PlatformCommandId.CancelLastPendingOrder:
-                    OrdersExecutor.CancelLastPendingOrder();
-                    break;
-                case PlatformCommandId.CancelAllPendingWithSymbol:
-                    OrdersExecutor.CancelAllSymbolPendingOrders(symbol);
-                    break;
-                case PlatformCommandId.MarketBuy:
-                case PlatformCommandId.MarketSell:
-                case PlatformCommandId.LimitBuy:
-                case PlatformCommandId.LimitSell:
-                case PlatformCommandId.StopBuy:
-                case PlatformCommandId.StopSell:
-                case PlatformCommandId.StopLimitBuy:
-                case PlatformCommandId.StopLimitSell:
-                    if (string.IsNullOrEmpty(symbol))
-                    {
-                        return;
-                    }
-
-                    var parameters = commandId.GetTradingHotKeyParameters();
-                    OrdersExecutor.SendOrder(OrdersExecutor.CreateOrderEntry(symbol, parameters.OrderSide, parameters.OrderType, parameters.Tif,
-                                                                             DefaultOrderSize, 0, null));
-                    break;
+                var parameters = commandId.GetTradingHotKeyParameters();
+                OrdersExecutor.SendOrder(OrdersExecutor.CreateOrderEntry(symbol, parameters.OrderSide, parameters.OrderType, parameters.Tif,
+                                                                         DefaultOrderSize, 0, null));
             }
         }
 
         private void ExecuteCryptoHotKey(PlatformCommandId commandId, string symbol)
         {
+            if (ExecuteMarketHotKey(CryptoOrdersExecutor, commandId, symbol))
+            {
+                var parameters = commandId.GetCryptoTradingHotKeyParameters();
+                CryptoOrdersExecutor.SendOrder(symbol, parameters.CryptoOrderSide, parameters.CryptoOrderType, parameters.CryptoTif, DefaultOrderSize);
+            }
+        }
+
+        /// <summary>
+        /// Closes positions and cancels pending orders through the market's executor; true for an
+        /// order hotkey with a symbol, whose order the caller sends.
+        /// </summary>
+        private static bool ExecuteMarketHotKey<TPending, TPosition>(OrdersExecutorBase<TPending, TPosition> ordersExecutor,
+                                                                     PlatformCommandId commandId, string symbol)
+            where TPending : PendingOrderRecord
+        {
             switch (commandId)
             {
                 case PlatformCommandId.CloseAllPositions:
-                    CryptoOrdersExecutor.CloseAllPositions(false);
+                    ordersExecutor.CloseAllPositions(false);
                     break;
                 case PlatformCommandId.CancelAllPendingOrders:
-                    CryptoOrdersExecutor.CancelAllPendingOrders();
+                    ordersExecutor.CancelAllPendingOrders();
                     break;
                 case PlatformCommandId.CloseAllPositionAndCancelPendingOrders:
-                    CryptoOrdersExecutor.CancelAllPendingOrders();
-                    CryptoOrdersExecutor.CloseAllPositions(true);
+                    ordersExecutor.CancelAllPendingOrders();
+                    ordersExecutor.CloseAllPositions(true);
                     break;
                 case PlatformCommandId.CancelFirstPendingOrder:
-                    CryptoOrdersExecutor.CancelFirstPendingOrder();
+                    ordersExecutor.CancelFirstPendingOrder();
                     break;
                 case PlatformCommandId.CancelLastPendingOrder:
-                    CryptoOrdersExecutor.CancelLastPendingOrder();
+                    ordersExecutor.CancelLastPendingOrder();
                     break;
                 case PlatformCommandId.CancelAllPendingWithSymbol:
-                    CryptoOrdersExecutor.CancelAllSymbolPendingOrders(symbol);
+                    ordersExecutor.CancelAllSymbolPendingOrders(symbol);
                     break;
                 case PlatformCommandId.MarketBuy:
                 case PlatformCommandId.MarketSell:
@@ -207,15 +190,10 @@ namespace Platform.Wpf.Shared.HotKeys.Service
                 case PlatformCommandId.StopSell:
                 case PlatformCommandId.StopLimitBuy:
                 case PlatformCommandId.StopLimitSell:
-                    if (string.IsNullOrEmpty(symbol))
-                    {
-                        return;
-                    }
-
-                    var parameters = commandId.GetCryptoTradingHotKeyParameters();
-                    CryptoOrdersExecutor.SendOrder(symbol, parameters.CryptoOrderSide, parameters.CryptoOrderType, parameters.CryptoTif, DefaultOrderSize);
-                    break;
+                    return !string.IsNullOrEmpty(symbol);
             }
+
+            return false;
         }
 
         #endregion

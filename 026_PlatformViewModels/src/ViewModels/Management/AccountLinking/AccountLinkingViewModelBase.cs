@@ -18,16 +18,29 @@ namespace Platform.ViewModels.ViewModels.Management.AccountLinking
     /// A linking control of one market: its users (the regular or the privileged ones), and the
     /// market's accounts assigned and not assigned to the selected user. Assigning or unassigning
     /// sends the user's new account list in a link update request; the lists move when the server
-    /// answers with the user's links.
+    /// answers with the user's links (through the market's account management).
     /// </summary>
     public abstract class AccountLinkingViewModelBase : ComponentHostViewModelBase, IAccountLinkingViewModelWindowsBase
     {
         #region Constructors
 
         /// <param name="users">The users the control lists.</param>
-        /// <param name="accountsChanged">Ticks when the market's accounts or any user's links change.</param>
-        protected AccountLinkingViewModelBase(IObservableCache<UserInfoRecordModel, string> users, IObservable<Unit> accountsChanged)
+        /// <param name="accountLinksChanged">Ticks when any user's links change.</param>
+        /// <param name="accounts">The market's accounts.</param>
+        /// <param name="selectAssignedAccounts">The accounts linked to a user.</param>
+        /// <param name="selectUnassignedAccounts">The market's accounts not linked to a user.</param>
+        /// <param name="sendUserAccountLinkUpdate">Sends a user's new account list.</param>
+        protected AccountLinkingViewModelBase(IObservableCache<UserInfoRecordModel, string> users,
+                                              IObservable<string> accountLinksChanged,
+                                              IObservableList<string> accounts,
+                                              Func<string, List<string>> selectAssignedAccounts,
+                                              Func<string, List<string>> selectUnassignedAccounts,
+                                              Action<string, List<string>> sendUserAccountLinkUpdate)
         {
+            SelectAssignedAccounts = selectAssignedAccounts;
+            SelectUnassignedAccounts = selectUnassignedAccounts;
+            SendUserAccountLinkUpdate = sendUserAccountLinkUpdate;
+
             Subscriptions.Add(users.Connect()
                                    .ObserveOn(RxApp.MainThreadScheduler)
                                    .Bind(out var boundUsers)
@@ -39,7 +52,9 @@ namespace Platform.ViewModels.ViewModels.Management.AccountLinking
 
             Subscriptions.Add(this.WhenAnyValue(viewModel => viewModel.SelectedUser)
                                   .Select(_ => Unit.Default)
-                                  .Merge(accountsChanged.ObserveOn(RxApp.MainThreadScheduler))
+                                  .Merge(accountLinksChanged.Select(_ => Unit.Default)
+                                                            .Merge(accounts.Connect().Select(_ => Unit.Default))
+                                                            .ObserveOn(RxApp.MainThreadScheduler))
                                   .Subscribe(_ => UpdateAccounts()));
         }
 
@@ -72,6 +87,12 @@ namespace Platform.ViewModels.ViewModels.Management.AccountLinking
         /// </summary>
         public ReactiveCommand<Unit, Unit> UnassignCommand { get; }
 
+        private Func<string, List<string>> SelectAssignedAccounts { get; }
+
+        private Func<string, List<string>> SelectUnassignedAccounts { get; }
+
+        private Action<string, List<string>> SendUserAccountLinkUpdate { get; }
+
         #endregion
 
         #region Methods
@@ -85,12 +106,6 @@ namespace Platform.ViewModels.ViewModels.Management.AccountLinking
 
             UpdateAccounts();
         }
-
-        protected abstract List<string> SelectAssignedAccounts(string userName);
-
-        protected abstract List<string> SelectUnassignedAccounts(string userName);
-
-        protected abstract void SendUserAccountLinkUpdate(string userName, List<string> accountNames);
 
         private void Assign()
         {

@@ -1,5 +1,6 @@
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel
 {
+    using System;
     using System.Reactive;
 
     using ReactiveUI;
@@ -17,8 +18,12 @@ namespace Platform.ViewModels.ViewModels.Management.AdminPanel
     {
         #region Constructors
 
-        protected AdminPanelRiskInfoViewModelBase()
+        /// <param name="createCopy">A copy of an account with its own general info and risk limits.</param>
+        /// <param name="sendAccountInfoUpdate">Sends an account info update request.</param>
+        protected AdminPanelRiskInfoViewModelBase(Func<TRecord, TRecord> createCopy, Action<TRecord> sendAccountInfoUpdate)
         {
+            CreateCopy = createCopy;
+            SendAccountInfoUpdate = sendAccountInfoUpdate;
             ApplyCommand = ReactiveCommand.Create(Apply);
         }
 
@@ -34,6 +39,10 @@ namespace Platform.ViewModels.ViewModels.Management.AdminPanel
 
         public ReactiveCommand<Unit, Unit> ApplyCommand { get; }
 
+        private Func<TRecord, TRecord> CreateCopy { get; }
+
+        private Action<TRecord> SendAccountInfoUpdate { get; }
+
         #endregion
 
         #region Methods
@@ -45,13 +54,6 @@ namespace Platform.ViewModels.ViewModels.Management.AdminPanel
         {
             AccountInfo = account == null ? null : CreateCopy(account);
         }
-
-        /// <summary>
-        /// A copy of the account with its own general info and risk limits.
-        /// </summary>
-        protected abstract TRecord CreateCopy(TRecord account);
-
-        protected abstract void SendAccountInfoUpdate(TRecord accountInfo);
 
         private void Apply()
         {

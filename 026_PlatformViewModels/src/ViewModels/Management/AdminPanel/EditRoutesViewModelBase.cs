@@ -6,6 +6,8 @@ namespace Platform.ViewModels.ViewModels.Management.AdminPanel
     using System.Linq;
     using System.Reactive;
 
+    using DradaLix.Framework.Messages;
+
     using Platform.Shared.Models;
 
     using ReactiveUI;
@@ -20,8 +22,10 @@ namespace Platform.ViewModels.ViewModels.Management.AdminPanel
     {
         #region Constructors
 
-        protected EditRoutesViewModelBase()
+        /// <param name="routesConfiguration">The market routes manager's current routes configuration.</param>
+        protected EditRoutesViewModelBase(Func<RoutesConfiguration> routesConfiguration)
         {
+            CurrentRoutesConfiguration = routesConfiguration;
             Routes = new List<RouteToIterate>();
             ApplyCommand = ReactiveCommand.Create(Apply);
             CancelCommand = ReactiveCommand.Create(Close);
@@ -52,6 +56,8 @@ namespace Platform.ViewModels.ViewModels.Management.AdminPanel
 
         public ReactiveCommand<Unit, Unit> CancelCommand { get; }
 
+        private Func<RoutesConfiguration> CurrentRoutesConfiguration { get; }
+
         #endregion
 
         #region Methods
@@ -70,7 +76,12 @@ namespace Platform.ViewModels.ViewModels.Management.AdminPanel
         /// <summary>
         /// The routes the trading server supports for the market.
         /// </summary>
-        protected abstract IEnumerable<string> GetMarketRoutes();
+        private IEnumerable<string> GetMarketRoutes()
+        {
+            var configuration = CurrentRoutesConfiguration();
+
+            return configuration.DefaultRoutes.Append(configuration.SmartRouteName);
+        }
 
         private void Apply()
         {

@@ -2,12 +2,9 @@ namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto
 {
     using System;
     using System.Collections.Generic;
-    using System.Collections.ObjectModel;
     using System.ComponentModel.Composition;
     using System.Linq;
-    using System.Reactive.Disposables;
     using System.Reactive.Linq;
-    using System.Windows.Input;
 
     using DynamicData;
 
@@ -21,91 +18,39 @@ namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto
     using Platform.Shared.Services;
     using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderBookOrderEntry;
 
-    using ReactiveUI;
-
-    using LocalizationResources = Platform.Localization.Properties.Resources;
-
     /// <summary>
     /// The crypto order entry of a widget: the entry the user fills in (account, symbol, exchange,
     /// TIF, type, amount, prices) and its Buy and Sell, which send it through
-    /// CryptoOrderExecutionService. An order the service refuses is shown with the service's
-    /// message.
+    /// CryptoOrderExecutionService.
     /// </summary>
     [Export(typeof(CryptoOrderExecutionComponent))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class CryptoOrderExecutionComponent : ReactiveObject, IOrderBookOrderExecutionComponent, IDisposable
+    public class CryptoOrderExecutionComponent : OrderExecutionComponentBase<CryptoOrderEntryModel, CryptoOrderSide>, IOrderBookOrderExecutionComponent
     {
-        #region Fields
-
-        private readonly HashSet<string> _sentOrderIds = new HashSet<string>();
-
-        private readonly ReadOnlyObservableCollection<string> _accounts;
-
-        private readonly ReadOnlyObservableCollection<string> _routes;
-
-        private readonly IDisposable _subscriptions;
-
-        #endregion
-
         #region Constructors
 
         [ImportingConstructor]
         public CryptoOrderExecutionComponent(CryptoOrderExecutionService orderExecutionService, CryptoAccountService accountService,
                                              CryptoRoutesManager routesManager, INotificationService notificationService)
+            : base(CryptoOrderEntryModel.Default, CopyEntry, CryptoOrderSide.Buy, CryptoOrderSide.Sell, orderExecutionService.SendOrder,
+                   orderExecutionService.OnNewOrder.Select(newOrder => newOrder.ClientOrderId),
+                   orderExecutionService.OnOrderError.Select(error => (error.ClientOrderId, error.Message)),
+                   accountService.LinkedAccounts.Connect().Transform(account => account.AccountName), routesManager.CurrentAccountAvailableRoutes, notificationService)
         {
-            OrderExecutionService = orderExecutionService;
-            NotificationService = notificationService;
-
-            Entry = CryptoOrderEntryModel.Default;
             Entry.AccountName = accountService.CurrentAccount?.AccountName;
 
-            BuyCommand = ReactiveCommand.Create(() => SendOrder(CopyEntry(Entry, CryptoOrderSide.Buy)));
-            SellCommand = ReactiveCommand.Create(() => SendOrder(CopyEntry(Entry, CryptoOrderSide.Sell)));
-
-            _subscriptions = new CompositeDisposable
-            {
-                accountService.LinkedAccounts.Connect()
-                              .Transform(account => account.AccountName)
-                              .ObserveOn(RxApp.MainThreadScheduler)
-                              .Bind(out _accounts)
-                              .Subscribe(),
-                routesManager.CurrentAccountAvailableRoutes.Connect()
-                             .ObserveOn(RxApp.MainThreadScheduler)
-                             .Bind(out _routes)
-                             .Subscribe(),
-                accountService.CurrentAccountChanged
-                              .Where(account => account != null && string.IsNullOrEmpty(Entry.AccountName))
-                              .Subscribe(account => Entry.AccountName = account.AccountName),
-                orderExecutionService.OnOrderError
-                                     .Where(error => _sentOrderIds.Contains(error.ClientOrderId))
-                                     .Subscribe(error => NotificationService.ShowNotification(new Notification(LocalizationResources.MessageCaptionError, error.Message)))
-            };
+            Subscriptions.Add(accountService.CurrentAccountChanged
+                                            .Where(account => account != null && string.IsNullOrEmpty(Entry.AccountName))
+                                            .Subscribe(account => Entry.AccountName = account.AccountName));
         }
 
         #endregion
 
         #region Properties
 
-        private CryptoOrderExecutionService OrderExecutionService { get; }
-
-        private INotificationService NotificationService { get; }
-
-        public CryptoOrderEntryModel Entry { get; }
-
-        public ReadOnlyObservableCollection<string> Accounts => _accounts;
-
-        /// <summary>
-        /// The exchanges (routes) of the current account.
-        /// </summary>
-        public ReadOnlyObservableCollection<string> Routes => _routes;
-
         public IEnumerable<CryptoOrderType> OrderTypes { get; } = Enum.GetValues(typeof(CryptoOrderType)).Cast<CryptoOrderType>().ToList();
 
         public IEnumerable<CryptoTimeInForce> TimesInForce { get; } = Enum.GetValues(typeof(CryptoTimeInForce)).Cast<CryptoTimeInForce>().ToList();
-
-        public ICommand BuyCommand { get; }
-
-        public ICommand SellCommand { get; }
 
         #endregion
 
@@ -120,17 +65,6 @@ namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto
             if (!string.IsNullOrEmpty(stock.Exchange))
             {
                 Entry.Exchange = stock.Exchange;
-            }
-        }
-
-        /// <summary>
-        /// Sends an order made from an entry; the service's refusal of it is shown to the user.
-        /// </summary>
-        public void SendOrder(CryptoOrderEntryModel orderEntry)
-        {
-            using (OrderExecutionService.OnNewOrder.Subscribe(newOrder => _sentOrderIds.Add(newOrder.ClientOrderId)))
-            {
-                OrderExecutionService.SendOrder(orderEntry);
             }
         }
 
@@ -153,11 +87,6 @@ namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto
                 StopPrice = entry.StopPrice,
                 IsHidden = entry.IsHidden
             };
-        }
-
-        public void Dispose()
-        {
-            _subscriptions.Dispose();
         }
 
         #endregion

@@ -2,11 +2,9 @@ namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity
 {
     using System;
     using System.Collections.Generic;
-    using System.Collections.ObjectModel;
     using System.ComponentModel.Composition;
     using System.Linq;
     using System.Reactive.Linq;
-    using System.Windows.Input;
 
     using DynamicData;
 
@@ -14,124 +12,49 @@ namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity
     using DradaLix.Platform.Equity.Management;
     using DradaLix.Platform.Equity.Models.ExecutionData;
     using DradaLix.Platform.Equity.Utility;
-    using DradaLix.Platform.Models;
     using DradaLix.Shared;
 
     using Platform.Shared.Services;
     using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.Level2OrderEntryView;
 
-    using ReactiveUI;
-
-    using LocalizationResources = Platform.Localization.Properties.Resources;
-
     /// <summary>
     /// The equity order entry of a widget: the entry the user fills in (account, symbol, route,
     /// TIF, type, shares, prices) and its Buy and Sell, which send it through
-    /// EquityOrderExecutionService. An order the service refuses is shown with the service's
-    /// message.
+    /// EquityOrderExecutionService.
     /// </summary>
     [Export(typeof(EquityOrderExecutionComponent))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class EquityOrderExecutionComponent : ReactiveObject, IOrderExecutionComponentBase, ILevel2OrderExecutionComponent, IDisposable
+    public class EquityOrderExecutionComponent : OrderExecutionComponentBase<EquityOrderEntryModel, EquityOrderSide>, ILevel2OrderExecutionComponent
     {
-        #region Fields
-
-        private readonly HashSet<string> _sentOrderIds = new HashSet<string>();
-
-        private readonly ReadOnlyObservableCollection<string> _accounts;
-
-        private readonly ReadOnlyObservableCollection<string> _routes;
-
-        private readonly IDisposable _subscriptions;
-
-        #endregion
-
         #region Constructors
 
         [ImportingConstructor]
         public EquityOrderExecutionComponent(EquityOrderExecutionService orderExecutionService, AccountService accountService,
                                              RoutesManager routesManager, INotificationService notificationService)
+            : base(EquityOrderEntryModel.Default, CopyEntry, EquityOrderSide.Buy, EquityOrderSide.Sell, orderExecutionService.SendOrder,
+                   orderExecutionService.OnNewOrder.Select(newOrder => newOrder.ClientOrderId),
+                   orderExecutionService.OnOrderError.Select(error => (error.ClientOrderId, error.Message)),
+                   accountService.LinkedAccounts.Connect().Transform(account => account.AccountName), routesManager.CurrentAccountAvailableRoutes, notificationService)
         {
-            OrderExecutionService = orderExecutionService;
-            NotificationService = notificationService;
-
-            Entry = EquityOrderEntryModel.Default;
             Entry.Symbol = string.Empty;
             Entry.AccountName = accountService.CurrentAccount?.AccountName;
 
-            BuyCommand = ReactiveCommand.Create(() => SendOrder(EquityOrderSide.Buy));
-            SellCommand = ReactiveCommand.Create(() => SendOrder(EquityOrderSide.Sell));
-
-            _subscriptions = new System.Reactive.Disposables.CompositeDisposable
-            {
-                accountService.LinkedAccounts.Connect()
-                              .Transform(account => account.AccountName)
-                              .ObserveOn(RxApp.MainThreadScheduler)
-                              .Bind(out _accounts)
-                              .Subscribe(),
-                routesManager.CurrentAccountAvailableRoutes.Connect()
-                             .ObserveOn(RxApp.MainThreadScheduler)
-                             .Bind(out _routes)
-                             .Subscribe(_ => TakeFirstRoute()),
-                accountService.CurrentAccountChanged
-                              .Where(account => account != null && string.IsNullOrEmpty(Entry.AccountName))
-                              .Subscribe(account => Entry.AccountName = account.AccountName),
-                orderExecutionService.OnOrderError
-                                     .Where(error => _sentOrderIds.Contains(error.ClientOrderId))
-                                     .Subscribe(error => NotificationService.ShowNotification(new Notification(LocalizationResources.MessageCaptionError, error.Message)))
-            };
+            Subscriptions.Add(accountService.CurrentAccountChanged
+                                            .Where(account => account != null && string.IsNullOrEmpty(Entry.AccountName))
+                                            .Subscribe(account => Entry.AccountName = account.AccountName));
         }
 
         #endregion
 
         #region Properties
 
-        private EquityOrderExecutionService OrderExecutionService { get; }
-
-        private INotificationService NotificationService { get; }
-
-        public EquityOrderEntryModel Entry { get; }
-
-        /// <summary>
-        /// The linked accounts the order can be sent for.
-        /// </summary>
-        public ReadOnlyObservableCollection<string> Accounts => _accounts;
-
-        /// <summary>
-        /// The routes (destinations) of the current account.
-        /// </summary>
-        public ReadOnlyObservableCollection<string> Routes => _routes;
-
         public IEnumerable<EquityOrderType> OrderTypes { get; } = new[] { EquityOrderType.Market, EquityOrderType.Limit, EquityOrderType.Stop, EquityOrderType.StopLimit };
 
         public IEnumerable<EquityTimeInForce> TimesInForce { get; } = Enum.GetValues(typeof(EquityTimeInForce)).Cast<EquityTimeInForce>().ToList();
 
-        public ICommand BuyCommand { get; }
-
-        public ICommand SellCommand { get; }
-
         #endregion
 
         #region Methods
-
-        /// <summary>
-        /// Sends the entry's order on the side.
-        /// </summary>
-        public void SendOrder(EquityOrderSide side)
-        {
-            SendOrder(CopyEntry(Entry, side));
-        }
-
-        /// <summary>
-        /// Sends an order made from the entry; the service's refusal of it is shown to the user.
-        /// </summary>
-        public void SendOrder(EquityOrderEntryModel orderEntry)
-        {
-            using (OrderExecutionService.OnNewOrder.Subscribe(newOrder => _sentOrderIds.Add(newOrder.ClientOrderId)))
-            {
-                OrderExecutionService.SendOrder(orderEntry);
-            }
-        }
 
         /// <summary>
         /// The order an entry describes, on the side, apart from the entry the user goes on
@@ -154,16 +77,14 @@ namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity
             };
         }
 
-        public void Dispose()
+        /// <summary>
+        /// An entry with no route takes the account's first.
+        /// </summary>
+        protected override void OnRoutesChanged()
         {
-            _subscriptions.Dispose();
-        }
-
-        private void TakeFirstRoute()
-        {
-            if (string.IsNullOrEmpty(Entry.Destination) && _routes.Count > 0)
+            if (string.IsNullOrEmpty(Entry.Destination) && Routes.Count > 0)
             {
-                Entry.Destination = _routes[0];
+                Entry.Destination = Routes[0];
             }
         }
 

@@ -10,11 +10,12 @@ namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Crypto
     /// </summary>
     [Export(typeof(ICryptoAdminAccountLinkingViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class CryptoAdminAccountLinkingViewModel : CryptoAccountLinkingViewModelBase, ICryptoAdminAccountLinkingViewModel
+    public class CryptoAdminAccountLinkingViewModel : AccountLinkingViewModelBase, ICryptoAdminAccountLinkingViewModel
     {
         [ImportingConstructor]
         public CryptoAdminAccountLinkingViewModel(UserManagementService userManagementService, CryptoAccountsManagementService accountsManagementService)
-            : base(userManagementService.AllPrivilegedUsers, accountsManagementService)
+            : base(userManagementService.AllPrivilegedUsers, accountsManagementService.OnAccountLinksForUserChanged, accountsManagementService.AllAccounts,
+                   accountsManagementService.SelectAssignedAccountsForUser, accountsManagementService.SelectNonassignedAccountsForUser, accountsManagementService.SendUserAccountLinkUpdate)
         {
         }
     }

@@ -10,11 +10,12 @@ namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Crypto
     /// </summary>
     [Export(typeof(ICryptoUserAccountLinkingViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class CryptoUserAccountLinkingViewModel : CryptoAccountLinkingViewModelBase, ICryptoUserAccountLinkingViewModel
+    public class CryptoUserAccountLinkingViewModel : AccountLinkingViewModelBase, ICryptoUserAccountLinkingViewModel
     {
         [ImportingConstructor]
         public CryptoUserAccountLinkingViewModel(UserManagementService userManagementService, CryptoAccountsManagementService accountsManagementService)
-            : base(userManagementService.AllNonPrivilegedUsers, accountsManagementService)
+            : base(userManagementService.AllNonPrivilegedUsers, accountsManagementService.OnAccountLinksForUserChanged, accountsManagementService.AllAccounts,
+                   accountsManagementService.SelectAssignedAccountsForUser, accountsManagementService.SelectNonassignedAccountsForUser, accountsManagementService.SendUserAccountLinkUpdate)
         {
         }
     }

@@ -10,11 +10,12 @@ namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Equity
     /// </summary>
     [Export(typeof(IAdminAccountLinkingViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class AdminAccountLinkingViewModel : EquityAccountLinkingViewModelBase, IAdminAccountLinkingViewModel
+    public class AdminAccountLinkingViewModel : AccountLinkingViewModelBase, IAdminAccountLinkingViewModel
     {
         [ImportingConstructor]
         public AdminAccountLinkingViewModel(UserManagementService userManagementService, AccountsManagementService accountsManagementService, AccountManagementRequestService requestService)
-            : base(userManagementService.AllPrivilegedUsers, accountsManagementService, requestService)
+            : base(userManagementService.AllPrivilegedUsers, accountsManagementService.AccountLinksForUserChanged, accountsManagementService.AllAccounts,
+                   accountsManagementService.SelectAssignedAccountsForUser, accountsManagementService.SelectNonAssignedAccountsForUser, requestService.SendUserAccountLinkUpdate)
         {
         }
     }

@@ -10,11 +10,12 @@ namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Equity
     /// </summary>
     [Export(typeof(IUserAccountLinkingViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class UserAccountLinkingViewModel : EquityAccountLinkingViewModelBase, IUserAccountLinkingViewModel
+    public class UserAccountLinkingViewModel : AccountLinkingViewModelBase, IUserAccountLinkingViewModel
     {
         [ImportingConstructor]
         public UserAccountLinkingViewModel(UserManagementService userManagementService, AccountsManagementService accountsManagementService, AccountManagementRequestService requestService)
-            : base(userManagementService.AllNonPrivilegedUsers, accountsManagementService, requestService)
+            : base(userManagementService.AllNonPrivilegedUsers, accountsManagementService.AccountLinksForUserChanged, accountsManagementService.AllAccounts,
+                   accountsManagementService.SelectAssignedAccountsForUser, accountsManagementService.SelectNonAssignedAccountsForUser, requestService.SendUserAccountLinkUpdate)
         {
         }
     }

@@ -10,11 +10,12 @@ namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Futures
     /// </summary>
     [Export(typeof(IFuturesAdminAccountLinkingViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class FuturesAdminAccountLinkingViewModel : FuturesAccountLinkingViewModelBase, IFuturesAdminAccountLinkingViewModel
+    public class FuturesAdminAccountLinkingViewModel : AccountLinkingViewModelBase, IFuturesAdminAccountLinkingViewModel
     {
         [ImportingConstructor]
         public FuturesAdminAccountLinkingViewModel(UserManagementService userManagementService, FuturesAccountsManagementService accountsManagementService)
-            : base(userManagementService.AllPrivilegedUsers, accountsManagementService)
+            : base(userManagementService.AllPrivilegedUsers, accountsManagementService.OnAccountLinksForUserChanged, accountsManagementService.AllAccounts,
+                   accountsManagementService.SelectAssignedAccountsForUser, accountsManagementService.SelectNonassignedAccountsForUser, accountsManagementService.SendUserAccountLinkUpdate)
         {
         }
     }

@@ -10,11 +10,12 @@ namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Futures
     /// </summary>
     [Export(typeof(IFuturesUserAccountLinkingViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class FuturesUserAccountLinkingViewModel : FuturesAccountLinkingViewModelBase, IFuturesUserAccountLinkingViewModel
+    public class FuturesUserAccountLinkingViewModel : AccountLinkingViewModelBase, IFuturesUserAccountLinkingViewModel
     {
         [ImportingConstructor]
         public FuturesUserAccountLinkingViewModel(UserManagementService userManagementService, FuturesAccountsManagementService accountsManagementService)
-            : base(userManagementService.AllNonPrivilegedUsers, accountsManagementService)
+            : base(userManagementService.AllNonPrivilegedUsers, accountsManagementService.OnAccountLinksForUserChanged, accountsManagementService.AllAccounts,
+                   accountsManagementService.SelectAssignedAccountsForUser, accountsManagementService.SelectNonassignedAccountsForUser, accountsManagementService.SendUserAccountLinkUpdate)
         {
         }
     }

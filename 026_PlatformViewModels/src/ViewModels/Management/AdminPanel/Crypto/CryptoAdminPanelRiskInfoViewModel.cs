@@ -14,25 +14,14 @@ namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Crypto
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class CryptoAdminPanelRiskInfoViewModel : AdminPanelRiskInfoViewModelBase<CryptoAccountInfoRecordModel>, ICryptoAdminPanelRiskInfoViewModel
     {
-        [ImportingConstructor]
-        public CryptoAdminPanelRiskInfoViewModel(CryptoAccountsManagementService requestService)
-        {
-            RequestService = requestService;
-        }
-
-        private CryptoAccountsManagementService RequestService { get; }
-
         /// <summary>
         /// The copy goes through the request's account info, so it is a record of its own.
         /// </summary>
-        protected override CryptoAccountInfoRecordModel CreateCopy(CryptoAccountInfoRecordModel account)
+        [ImportingConstructor]
+        public CryptoAdminPanelRiskInfoViewModel(CryptoAccountsManagementService requestService)
+            : base(account => account.ToDradaLixAccountInfo().ToAccountInfoRecordModel(),
+                   accountInfo => requestService.SendAccountInfoUpdate(accountInfo.ToDradaLixAccountInfo()))
         {
-            return account.ToDradaLixAccountInfo().ToAccountInfoRecordModel();
-        }
-
-        protected override void SendAccountInfoUpdate(CryptoAccountInfoRecordModel accountInfo)
-        {
-            RequestService.SendAccountInfoUpdate(accountInfo.ToDradaLixAccountInfo());
         }
     }
 }

@@ -1,8 +1,6 @@
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Crypto
 {
-    using System.Collections.Generic;
     using System.ComponentModel.Composition;
-    using System.Linq;
 
     using DradaLix.Platform.Crypto.Utility;
 
@@ -16,17 +14,8 @@ namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Crypto
     {
         [ImportingConstructor]
         public EditCryptoRoutesViewModel(CryptoRoutesManager routesManager)
+            : base(() => routesManager.CurrentRoutesConfiguration)
         {
-            RoutesManager = routesManager;
-        }
-
-        private CryptoRoutesManager RoutesManager { get; }
-
-        protected override IEnumerable<string> GetMarketRoutes()
-        {
-            var configuration = RoutesManager.CurrentRoutesConfiguration;
-
-            return configuration.DefaultRoutes.Append(configuration.SmartRouteName);
         }
     }
 }

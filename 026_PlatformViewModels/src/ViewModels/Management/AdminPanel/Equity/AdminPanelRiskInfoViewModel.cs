@@ -14,25 +14,14 @@ namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Equity
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class AdminPanelRiskInfoViewModel : AdminPanelRiskInfoViewModelBase<EquityAccountInfoRecordModel>, IAdminPanelRiskInfoViewModel
     {
-        [ImportingConstructor]
-        public AdminPanelRiskInfoViewModel(AccountManagementRequestService requestService)
-        {
-            RequestService = requestService;
-        }
-
-        private AccountManagementRequestService RequestService { get; }
-
         /// <summary>
         /// The copy goes through the request's account info, so it is a record of its own.
         /// </summary>
-        protected override EquityAccountInfoRecordModel CreateCopy(EquityAccountInfoRecordModel account)
+        [ImportingConstructor]
+        public AdminPanelRiskInfoViewModel(AccountManagementRequestService requestService)
+            : base(account => account.ToDradaLixAccountInfo().ToAccountInfoRecordModel(),
+                   accountInfo => requestService.SendAccountInfoUpdate(accountInfo.ToDradaLixAccountInfo()))
         {
-            return account.ToDradaLixAccountInfo().ToAccountInfoRecordModel();
-        }
-
-        protected override void SendAccountInfoUpdate(EquityAccountInfoRecordModel accountInfo)
-        {
-            RequestService.SendAccountInfoUpdate(accountInfo.ToDradaLixAccountInfo());
         }
     }
 }

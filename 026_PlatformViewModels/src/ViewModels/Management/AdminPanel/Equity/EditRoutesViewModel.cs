@@ -1,8 +1,6 @@
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Equity
 {
-    using System.Collections.Generic;
     using System.ComponentModel.Composition;
-    using System.Linq;
 
     using DradaLix.Platform.Equity.Utility;
 
@@ -16,17 +14,8 @@ namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Equity
     {
         [ImportingConstructor]
         public EditRoutesViewModel(RoutesManager routesManager)
+            : base(() => routesManager.CurrentRoutesConfiguration)
         {
-            RoutesManager = routesManager;
-        }
-
-        private RoutesManager RoutesManager { get; }
-
-        protected override IEnumerable<string> GetMarketRoutes()
-        {
-            var configuration = RoutesManager.CurrentRoutesConfiguration;
-
-            return configuration.DefaultRoutes.Append(configuration.SmartRouteName);
         }
     }
 }

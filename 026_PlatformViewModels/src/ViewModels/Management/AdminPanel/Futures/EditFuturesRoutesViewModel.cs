@@ -1,8 +1,6 @@
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Futures
 {
-    using System.Collections.Generic;
     using System.ComponentModel.Composition;
-    using System.Linq;
 
     using DradaLix.Platform.Futures.Utility;
 
@@ -16,17 +14,8 @@ namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Futures
     {
         [ImportingConstructor]
         public EditFuturesRoutesViewModel(FuturesRoutesManager routesManager)
+            : base(() => routesManager.CurrentRoutesConfiguration)
         {
-            RoutesManager = routesManager;
-        }
-
-        private FuturesRoutesManager RoutesManager { get; }
-
-        protected override IEnumerable<string> GetMarketRoutes()
-        {
-            var configuration = RoutesManager.CurrentRoutesConfiguration;
-
-            return configuration.DefaultRoutes.Append(configuration.SmartRouteName);
         }
     }
 }

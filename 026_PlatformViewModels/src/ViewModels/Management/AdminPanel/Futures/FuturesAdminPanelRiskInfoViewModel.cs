@@ -14,25 +14,14 @@ namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Futures
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class FuturesAdminPanelRiskInfoViewModel : AdminPanelRiskInfoViewModelBase<FuturesAccountInfoRecordModel>, IFuturesAdminPanelRiskInfoViewModel
     {
-        [ImportingConstructor]
-        public FuturesAdminPanelRiskInfoViewModel(FuturesAccountsManagementService requestService)
-        {
-            RequestService = requestService;
-        }
-
-        private FuturesAccountsManagementService RequestService { get; }
-
         /// <summary>
         /// The copy goes through the request's account info, so it is a record of its own.
         /// </summary>
-        protected override FuturesAccountInfoRecordModel CreateCopy(FuturesAccountInfoRecordModel account)
+        [ImportingConstructor]
+        public FuturesAdminPanelRiskInfoViewModel(FuturesAccountsManagementService requestService)
+            : base(account => account.ToDradaLixAccountInfo().ToAccountInfoRecordModel(),
+                   accountInfo => requestService.SendAccountInfoUpdate(accountInfo.ToDradaLixAccountInfo()))
         {
-            return account.ToDradaLixAccountInfo().ToAccountInfoRecordModel();
-        }
-
-        protected override void SendAccountInfoUpdate(FuturesAccountInfoRecordModel accountInfo)
-        {
-            RequestService.SendAccountInfoUpdate(accountInfo.ToDradaLixAccountInfo());
         }
     }
 }

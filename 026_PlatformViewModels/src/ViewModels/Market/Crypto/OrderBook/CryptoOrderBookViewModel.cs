@@ -1,11 +1,8 @@
 namespace Platform.ViewModels.ViewModels.Market.Crypto.OrderBook
 {
-    using System;
     using System.Collections.ObjectModel;
     using System.ComponentModel.Composition;
-    using System.Reactive.Linq;
 
-    using DynamicData;
     using DynamicData.Binding;
 
     using DradaLix.Platform.Crypto.Market;
@@ -17,13 +14,11 @@ namespace Platform.ViewModels.ViewModels.Market.Crypto.OrderBook
     using Platform.Shared.Managers;
     using Platform.Shared.Messages;
     using Platform.Shared.Settings.CryptoMarket;
-    using Platform.ViewModels.ViewModels.Base;
     using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto;
     using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastOrderView;
     using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderBookOrderEntry;
 
     using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
 
     /// <summary>
     /// The crypto order book widget. Its symbol's book comes from the order book cache of the
@@ -33,7 +28,7 @@ namespace Platform.ViewModels.ViewModels.Market.Crypto.OrderBook
     /// </summary>
     [Export(typeof(ICryptoOrderBookViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class CryptoOrderBookViewModel : StockViewModelBase<CryptoOrderBookSettingsModel>, ICryptoOrderBookViewModel
+    public class CryptoOrderBookViewModel : MarketStockViewModelBase<CryptoOrderBookSettingsModel, CryptoMarketRequestsService, CryptoStockProcessor, CryptoSubscriptionDataType>, ICryptoOrderBookViewModel
     {
         #region Fields
 
@@ -42,59 +37,33 @@ namespace Platform.ViewModels.ViewModels.Market.Crypto.OrderBook
         /// </summary>
         internal const CryptoSubscriptionDataType AllData = (CryptoSubscriptionDataType)15;
 
-        private readonly ReadOnlyObservableCollection<CryptoOrderBookRecordModel> _bidRecords;
-
-        private readonly ReadOnlyObservableCollection<CryptoOrderBookRecordModel> _askRecords;
-
         #endregion
 
         #region Constructors
 
         [ImportingConstructor]
         public CryptoOrderBookViewModel(CryptoMarketStockManager marketStockManager, CryptoOrderExecutionComponent orderExecutionComponent)
+            : base(marketStockManager, AllData)
         {
-            MarketStockManager = marketStockManager;
             OrderExecutionComponent = orderExecutionComponent;
 
-            var orderBooks = this.WhenAnyValue(x => x.StockProcessor)
-                                 .Select(stockProcessor => stockProcessor?.OrderBookCache);
-
-            Subscriptions.Add(orderBooks.Select(orderBook => orderBook?.BidRecords.Connect() ?? Observable.Never<IChangeSet<CryptoOrderBookRecordModel, int>>())
-                                        .Switch()
-                                        .Sort(SortExpressionComparer<CryptoOrderBookRecordModel>.Descending(record => record.Price))
-                                        .ObserveOn(RxApp.MainThreadScheduler)
-                                        .Bind(out _bidRecords)
-                                        .Subscribe());
-
-            Subscriptions.Add(orderBooks.Select(orderBook => orderBook?.AskRecords.Connect() ?? Observable.Never<IChangeSet<CryptoOrderBookRecordModel, int>>())
-                                        .Switch()
-                                        .Sort(SortExpressionComparer<CryptoOrderBookRecordModel>.Ascending(record => record.Price))
-                                        .ObserveOn(RxApp.MainThreadScheduler)
-                                        .Bind(out _askRecords)
-                                        .Subscribe());
+            BidRecords = BindBookSide(stockProcessor => stockProcessor.OrderBookCache.BidRecords, SortExpressionComparer<CryptoOrderBookRecordModel>.Descending(record => record.Price));
+            AskRecords = BindBookSide(stockProcessor => stockProcessor.OrderBookCache.AskRecords, SortExpressionComparer<CryptoOrderBookRecordModel>.Ascending(record => record.Price));
         }
 
         #endregion
 
         #region Properties
 
-        private CryptoMarketStockManager MarketStockManager { get; }
-
         private CryptoOrderExecutionComponent OrderExecutionComponent { get; }
 
         public override TradingType TradingType => TradingType.Crypto;
 
-        /// <summary>
-        /// The market data of the widget's symbol, null before a symbol is set.
-        /// </summary>
-        [Reactive]
-        public CryptoStockProcessor StockProcessor { get; private set; }
-
         public IOrderBookOrderExecutionComponent OrderBookOrderExecutionComponent => OrderExecutionComponent;
 
-        public ReadOnlyObservableCollection<CryptoOrderBookRecordModel> BidRecords => _bidRecords;
+        public ReadOnlyObservableCollection<CryptoOrderBookRecordModel> BidRecords { get; }
 
-        public ReadOnlyObservableCollection<CryptoOrderBookRecordModel> AskRecords => _askRecords;
+        public ReadOnlyObservableCollection<CryptoOrderBookRecordModel> AskRecords { get; }
 
         #endregion
 
@@ -128,7 +97,6 @@ namespace Platform.ViewModels.ViewModels.Market.Crypto.OrderBook
 
         public override void Dispose()
         {
-            UnsubscribeStock(Stock);
             OrderExecutionComponent.Dispose();
 
             base.Dispose();
@@ -139,20 +107,10 @@ namespace Platform.ViewModels.ViewModels.Market.Crypto.OrderBook
         /// </summary>
         protected override void OnStockChanged(StockInfo previous, StockInfo current)
         {
-            UnsubscribeStock(previous);
+            base.OnStockChanged(previous, current);
 
-            StockProcessor = MarketStockManager.Subscribe(this, current, AllData);
             OrderExecutionComponent.ChangeStock(current);
         }
-
-        private void UnsubscribeStock(StockInfo stock)
-        {
-            if (!string.IsNullOrEmpty(stock.Symbol))
-            {
-                MarketStockManager.Unsubscribe(this, stock, AllData);
-            }
-        }
-
         #endregion
     }
 }

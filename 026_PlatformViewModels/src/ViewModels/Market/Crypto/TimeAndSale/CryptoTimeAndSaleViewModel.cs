@@ -10,11 +10,10 @@ namespace Platform.ViewModels.ViewModels.Market.Crypto.TimeAndSale
     using DradaLix.Platform.Crypto.Enums;
     using DradaLix.Platform.Crypto.Market;
     using DradaLix.Platform.Crypto.Models.MarketData.TimeAndSale;
-    using DradaLix.Platform.Models;
+    using DradaLix.Shared;
 
     using Platform.Shared.Enums;
     using Platform.Shared.Settings.CryptoMarket;
-    using Platform.ViewModels.ViewModels.Base;
     using Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
 
     using ReactiveUI;
@@ -27,7 +26,7 @@ namespace Platform.ViewModels.ViewModels.Market.Crypto.TimeAndSale
     /// </summary>
     [Export(typeof(ICryptoTimeAndSaleViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class CryptoTimeAndSaleViewModel : StockViewModelBase<CryptoTimeAndSaleSettingsModel>, ICryptoTimeAndSaleViewModel
+    public class CryptoTimeAndSaleViewModel : MarketStockViewModelBase<CryptoTimeAndSaleSettingsModel, CryptoMarketRequestsService, CryptoStockProcessor, CryptoSubscriptionDataType>, ICryptoTimeAndSaleViewModel
     {
         #region Fields
 
@@ -39,8 +38,8 @@ namespace Platform.ViewModels.ViewModels.Market.Crypto.TimeAndSale
 
         [ImportingConstructor]
         public CryptoTimeAndSaleViewModel(CryptoMarketStockManager marketStockManager)
+            : base(marketStockManager, CryptoOrderBookViewModel.AllData)
         {
-            MarketStockManager = marketStockManager;
             FilterType = Settings.FilterType;
 
             var filter = this.WhenAnyValue(x => x.FilterType)
@@ -62,15 +61,7 @@ namespace Platform.ViewModels.ViewModels.Market.Crypto.TimeAndSale
 
         #region Properties
 
-        private CryptoMarketStockManager MarketStockManager { get; }
-
         public override TradingType TradingType => TradingType.Crypto;
-
-        /// <summary>
-        /// The market data of the widget's symbol, null before a symbol is set.
-        /// </summary>
-        [Reactive]
-        public CryptoStockProcessor StockProcessor { get; private set; }
 
         /// <summary>
         /// The record type shown (the settings' FilterType).
@@ -88,20 +79,6 @@ namespace Platform.ViewModels.ViewModels.Market.Crypto.TimeAndSale
         {
             Settings.FilterType = filterType;
             FilterType = filterType;
-        }
-
-        public override void Dispose()
-        {
-            UnsubscribeStock(Stock);
-
-            base.Dispose();
-        }
-
-        protected override void OnStockChanged(StockInfo previous, StockInfo current)
-        {
-            UnsubscribeStock(previous);
-
-            StockProcessor = MarketStockManager.Subscribe(this, current, CryptoOrderBookViewModel.AllData);
         }
 
         protected override void OnSettingsImported()
@@ -126,15 +103,6 @@ namespace Platform.ViewModels.ViewModels.Market.Crypto.TimeAndSale
 
             return isQuote ? filterType.HasFlag(quotes) : filterType != quotes;
         }
-
-        private void UnsubscribeStock(StockInfo stock)
-        {
-            if (!string.IsNullOrEmpty(stock.Symbol))
-            {
-                MarketStockManager.Unsubscribe(this, stock, CryptoOrderBookViewModel.AllData);
-            }
-        }
-
         #endregion
     }
 }

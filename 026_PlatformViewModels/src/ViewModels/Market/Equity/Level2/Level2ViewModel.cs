@@ -25,7 +25,6 @@ namespace Platform.ViewModels.ViewModels.Market.Equity.Level2
     using Platform.Shared.Messages;
     using Platform.Shared.Models;
     using Platform.Shared.Settings.Market;
-    using Platform.ViewModels.ViewModels.Base;
     using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity;
     using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastOrderView;
     using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.Level2OrderEntryView;
@@ -42,43 +41,21 @@ namespace Platform.ViewModels.ViewModels.Market.Equity.Level2
     /// </summary>
     [Export(typeof(ILevel2ViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class Level2ViewModel : StockViewModelBase<Level2WidgetSettingsModel>, ILevel2ViewModel
+    public class Level2ViewModel : MarketStockViewModelBase<Level2WidgetSettingsModel, IEquityMarketRequestsService, EquityStockProcessor, EquitySubscriptionDataType>, ILevel2ViewModel
     {
-        #region Fields
-
-        private readonly ReadOnlyObservableCollection<Level2RecordModel> _bidRecords;
-
-        private readonly ReadOnlyObservableCollection<Level2RecordModel> _askRecords;
-
-        #endregion
-
         #region Constructors
 
         [ImportingConstructor]
         public Level2ViewModel(EquityMarketStockManager marketStockManager, EquityOrderExecutionComponent orderExecutionComponent,
                                LocateOrdersService locateOrdersService, EquityPositionService positionService, RoutesManager routesManager)
+            : base(marketStockManager, EquitySubscriptionDataType.All)
         {
-            MarketStockManager = marketStockManager;
             OrderExecutionComponent = orderExecutionComponent;
             LocateOrdersService = locateOrdersService;
             PositionService = positionService;
 
-            var orderBooks = this.WhenAnyValue(x => x.StockProcessor)
-                                 .Select(stockProcessor => stockProcessor?.OrderBookCache);
-
-            Subscriptions.Add(orderBooks.Select(orderBook => orderBook?.BidRecords.Connect() ?? Observable.Never<IChangeSet<Level2RecordModel, int>>())
-                                        .Switch()
-                                        .Sort(SortExpressionComparer<Level2RecordModel>.Descending(record => record.Price))
-                                        .ObserveOn(RxApp.MainThreadScheduler)
-                                        .Bind(out _bidRecords)
-                                        .Subscribe());
-
-            Subscriptions.Add(orderBooks.Select(orderBook => orderBook?.AskRecords.Connect() ?? Observable.Never<IChangeSet<Level2RecordModel, int>>())
-                                        .Switch()
-                                        .Sort(SortExpressionComparer<Level2RecordModel>.Ascending(record => record.Price))
-                                        .ObserveOn(RxApp.MainThreadScheduler)
-                                        .Bind(out _askRecords)
-                                        .Subscribe());
+            BidRecords = BindBookSide(stockProcessor => stockProcessor.OrderBookCache.BidRecords, SortExpressionComparer<Level2RecordModel>.Descending(record => record.Price));
+            AskRecords = BindBookSide(stockProcessor => stockProcessor.OrderBookCache.AskRecords, SortExpressionComparer<Level2RecordModel>.Ascending(record => record.Price));
 
             // The short-sale state follows the symbol, its locates, its positions and the
             // hard-to-borrow list.
@@ -108,8 +85,6 @@ namespace Platform.ViewModels.ViewModels.Market.Equity.Level2
 
         #region Properties
 
-        private EquityMarketStockManager MarketStockManager { get; }
-
         private EquityOrderExecutionComponent OrderExecutionComponent { get; }
 
         private LocateOrdersService LocateOrdersService { get; }
@@ -118,17 +93,11 @@ namespace Platform.ViewModels.ViewModels.Market.Equity.Level2
 
         public override TradingType TradingType => TradingType.Equity;
 
-        /// <summary>
-        /// The market data of the widget's symbol, null before a symbol is set.
-        /// </summary>
-        [Reactive]
-        public EquityStockProcessor StockProcessor { get; private set; }
-
         public ILevel2OrderExecutionComponent Level2OrderExecutionComponent => OrderExecutionComponent;
 
-        public ReadOnlyObservableCollection<Level2RecordModel> BidRecords => _bidRecords;
+        public ReadOnlyObservableCollection<Level2RecordModel> BidRecords { get; }
 
-        public ReadOnlyObservableCollection<Level2RecordModel> AskRecords => _askRecords;
+        public ReadOnlyObservableCollection<Level2RecordModel> AskRecords { get; }
 
         [Reactive]
         public bool IsCurrentStockHardToBorrow { get; private set; }
@@ -186,7 +155,6 @@ namespace Platform.ViewModels.ViewModels.Market.Equity.Level2
 
         public override void Dispose()
         {
-            UnsubscribeStock(Stock);
             OrderExecutionComponent.Dispose();
 
             base.Dispose();
@@ -197,9 +165,8 @@ namespace Platform.ViewModels.ViewModels.Market.Equity.Level2
         /// </summary>
         protected override void OnStockChanged(StockInfo previous, StockInfo current)
         {
-            UnsubscribeStock(previous);
+            base.OnStockChanged(previous, current);
 
-            StockProcessor = MarketStockManager.Subscribe(this, current, EquitySubscriptionDataType.All);
             OrderExecutionComponent.Entry.Symbol = current.Symbol;
             Settings.Stock = current.Symbol;
         }
@@ -210,14 +177,6 @@ namespace Platform.ViewModels.ViewModels.Market.Equity.Level2
         protected override void OnSettingsImported()
         {
             ChangeSymbol(Settings.Stock);
-        }
-
-        private void UnsubscribeStock(StockInfo stock)
-        {
-            if (!string.IsNullOrEmpty(stock.Symbol))
-            {
-                MarketStockManager.Unsubscribe(this, stock, EquitySubscriptionDataType.All);
-            }
         }
 
         /// <summary>

@@ -14,7 +14,6 @@ namespace Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale
 
     using Platform.Shared.Enums;
     using Platform.Shared.Settings.Market;
-    using Platform.ViewModels.ViewModels.Base;
 
     using ReactiveUI;
     using ReactiveUI.Fody.Helpers;
@@ -24,7 +23,7 @@ namespace Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale
     /// EquityStockProcessor (subscribed through EquityMarketStockManager), newest first, filtered
     /// by the settings' record type.
     /// </summary>
-    public abstract class TimeAndSaleViewModelBase : StockViewModelBase<TimeAndSaleWidgetSettingsModel>, ITimeAndSaleViewModelBase
+    public abstract class TimeAndSaleViewModelBase : MarketStockViewModelBase<TimeAndSaleWidgetSettingsModel, IEquityMarketRequestsService, EquityStockProcessor, EquitySubscriptionDataType>, ITimeAndSaleViewModelBase
     {
         #region Fields
 
@@ -35,9 +34,8 @@ namespace Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale
         #region Constructors
 
         protected TimeAndSaleViewModelBase(EquityMarketStockManager marketStockManager)
+            : base(marketStockManager, EquitySubscriptionDataType.Print)
         {
-            MarketStockManager = marketStockManager;
-
             var filter = this.WhenAnyValue(x => x.FilterType)
                              .Select(filterType => new Func<EquityTimeAndSaleRecordModel, bool>(record => IsShown(record, filterType)));
 
@@ -57,15 +55,7 @@ namespace Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale
 
         #region Properties
 
-        private EquityMarketStockManager MarketStockManager { get; }
-
         public override TradingType TradingType => TradingType.Equity;
-
-        /// <summary>
-        /// The market data of the widget's symbol, null before a symbol is set.
-        /// </summary>
-        [Reactive]
-        public EquityStockProcessor StockProcessor { get; private set; }
 
         /// <summary>
         /// The record type shown (the settings' FilterType).
@@ -85,13 +75,6 @@ namespace Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale
             FilterType = filterType;
         }
 
-        public override void Dispose()
-        {
-            UnsubscribeStock(Stock);
-
-            base.Dispose();
-        }
-
         /// <summary>
         /// The tape of the symbol the widget shows (regular or Plus).
         /// </summary>
@@ -99,9 +82,8 @@ namespace Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale
 
         protected override void OnStockChanged(StockInfo previous, StockInfo current)
         {
-            UnsubscribeStock(previous);
+            base.OnStockChanged(previous, current);
 
-            StockProcessor = MarketStockManager.Subscribe(this, current, EquitySubscriptionDataType.Print);
             Settings.Stock = current.Symbol;
         }
 
@@ -122,15 +104,6 @@ namespace Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale
         {
             return filterType == TimeAndSaleRecordType.None || (filterType & record.RecordType) != 0;
         }
-
-        private void UnsubscribeStock(StockInfo stock)
-        {
-            if (!string.IsNullOrEmpty(stock.Symbol))
-            {
-                MarketStockManager.Unsubscribe(this, stock, EquitySubscriptionDataType.Print);
-            }
-        }
-
         #endregion
     }
 }
