@@ -4,13 +4,16 @@ namespace Platform.Tests.ViewModels
     using System.Linq;
     using System.Threading.Tasks;
 
+    using DradaLix.Platform.Crypto.Execution;
     using DradaLix.Platform.Enums;
+    using DradaLix.Platform.Equity.Execution;
     using DradaLix.Platform.Equity.Models.ExecutionData;
     using DradaLix.Shared;
 
     using global::Platform.Shared.Managers;
     using global::Platform.Shared.Services;
     using global::Platform.Tests.PlatformCore;
+    using global::Platform.ViewModels.ViewModels.Execution.Activity;
     using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryView;
     using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastOrderView;
     using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.OrderEntryView;
@@ -39,11 +42,13 @@ namespace Platform.Tests.ViewModels
         }
 
         [Fact]
-        public async Task TheLevel1TicketsLimitBuyShowsInTheOrdersAndThenAsAPosition()
+        public async Task TheLevel1TicketsLimitBuyShowsInTheOrdersAsAPositionAndInTheEquityActivityOnly()
         {
             await this.LoginAsync();
             var orders = Get<EquityOrdersViewModel>();
             var positions = Get<EquityPositionsViewModel>();
+            var activity = Get<ActivityViewModel<EquityActivityService>>();
+            var cryptoActivity = Get<ActivityViewModel<CryptoActivityService>>();
             var ticket = await this.OpenLevel1TicketAsync("AAPL");
 
             ticket.OrderEntryOrderExecutionComponent.Entry.Price = 1000;
@@ -52,6 +57,8 @@ namespace Platform.Tests.ViewModels
 
             await WaitUntil(() => orders.Records.ToArray().Any(order => order.Symbol == "AAPL" && order.Side == EquityOrderSide.Buy && order.Status == OrderStatus.Filled));
             await WaitUntil(() => positions.Positions.ToArray().Any(position => position.Symbol == "AAPL" && position.Shares == 10 && position.Side == EquityOrderSide.Buy));
+            await WaitUntil(() => activity.Records.ToArray().Any(record => record.AccountName == EquityAccount && record.Status == OrderStatus.ExecutedFully));
+            Assert.Empty(cryptoActivity.Records);
         }
 
         [Fact]

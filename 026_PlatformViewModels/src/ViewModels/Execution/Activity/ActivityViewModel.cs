@@ -9,6 +9,7 @@ namespace Platform.ViewModels.ViewModels.Execution.Activity
     using DradaLix.Platform.Crypto.Execution;
     using DradaLix.Platform.Equity.Execution;
     using DradaLix.Platform.Models.ExecutionData;
+    using DradaLix.Platform.Unified.Enums;
 
     using Platform.Shared.Settings;
     using Platform.ViewModels.ViewModels.Base;
@@ -23,9 +24,10 @@ namespace Platform.ViewModels.ViewModels.Execution.Activity
         where TService : class
     {
         [ImportingConstructor]
-        public ActivityViewModel(TService activityService)
+        public ActivityViewModel(TService activityService, IEquityActivityService equityActivityService,
+                                 ICryptoActivityService cryptoActivityService)
         {
-            Records = BindRecords(GetRecords(activityService).Connect());
+            Records = BindRecords(GetRecords(activityService, equityActivityService, cryptoActivityService));
         }
 
         /// <summary>
@@ -40,14 +42,23 @@ namespace Platform.ViewModels.ViewModels.Execution.Activity
             ApplyFilter?.Invoke(accountName);
         }
 
-        private static IObservableList<ActivityRecordModel> GetRecords(TService activityService)
+        /// <summary>
+        /// The engines write into the log behind the market contracts (013's unified log, one for
+        /// both markets): the equity and crypto views show their market's entries of it.
+        /// </summary>
+        private static IObservable<IChangeSet<ActivityRecordModel>> GetRecords(TService activityService,
+                                                                               IEquityActivityService equityActivityService,
+                                                                               ICryptoActivityService cryptoActivityService)
         {
-            if (activityService is IEquityActivityService equityActivityService)
+            switch (activityService)
             {
-                return equityActivityService.Records;
+                case EquityActivityService _:
+                    return equityActivityService.Records.Connect().Filter(record => record.MarketType == UnifiedMarketType.Stocks.ToString());
+                case CryptoActivityService _:
+                    return cryptoActivityService.Records.Connect().Filter(record => record.MarketType == UnifiedMarketType.Cryptocurrencies.ToString());
+                default:
+                    return ((IEquityActivityService)activityService).Records.Connect();
             }
-
-            return ((ICryptoActivityService)activityService).Records;
         }
     }
 }
