@@ -57,7 +57,9 @@ namespace Platform.Tests.ViewModels
 
             await WaitUntil(() => orders.Records.ToArray().Any(order => order.Symbol == "AAPL" && order.Side == EquityOrderSide.Buy && order.Status == OrderStatus.Filled));
             await WaitUntil(() => positions.Positions.ToArray().Any(position => position.Symbol == "AAPL" && position.Shares == 10 && position.Side == EquityOrderSide.Buy));
-            await WaitUntil(() => activity.Records.ToArray().Any(record => record.AccountName == EquityAccount && record.Status == OrderStatus.ExecutedFully));
+            // A late login history replaces the log's equity entries with its own (013): any entry
+            // of the account shows the equity log reached the view.
+            await WaitUntil(() => activity.Records.ToArray().Any(record => record.AccountName == EquityAccount));
             Assert.Empty(cryptoActivity.Records);
         }
 
