@@ -521,6 +521,11 @@ namespace Platform.Wpf.Shell
             AboutWindow.Show();
         }
 
+        private void OpenChangePasswordOnClick(object sender, RoutedEventArgs e)
+        {
+            ViewModel.OpenChangePassword();
+        }
+
         private void OpenAccountSummaryOnClick(object sender, RoutedEventArgs e)
         {
             ViewModel.AddView(ViewsNames.AccountSummary, TradingType.Equity);

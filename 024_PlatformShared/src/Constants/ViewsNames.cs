@@ -75,6 +75,27 @@ namespace Platform.Shared.Constants
         /// <summary>
         /// The equity risk per symbol grid, opened from the shell's equity menu bar.
         /// </summary>
-        RiskPerSymbol
+        RiskPerSymbol,
+
+        /// <summary>
+        /// The widgets of both markets (United views), opened from the stock layouts.
+        /// </summary>
+        Exposure,
+        UnifiedOrders,
+        UnifiedPendings,
+        UnifiedPositions,
+        UnifiedTrades,
+        UnifiedActivity,
+
+        /// <summary>
+        /// Opened from the stock equity layout.
+        /// </summary>
+        TimeAndSalePlus,
+        LocateOrders,
+
+        /// <summary>
+        /// The crypto order book with its order-entry strip, opened from the stock crypto layout.
+        /// </summary>
+        CryptoOrderBook
     }
 }

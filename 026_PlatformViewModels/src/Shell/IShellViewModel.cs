@@ -86,5 +86,10 @@ namespace Platform.ViewModels.Shell
         /// True when an account holds a position in any market.
         /// </summary>
         bool CheckOpenPositions();
+
+        /// <summary>
+        /// Asks the view to open the password change for the logged-in user.
+        /// </summary>
+        void OpenChangePassword();
     }
 }

@@ -8,9 +8,11 @@ namespace Platform.ViewModels.Shell
     using DradaLix.Platform.Crypto.Execution;
     using DradaLix.Platform.Crypto.Models.AccountInformation;
     using DradaLix.Platform.Equity.Execution;
+    using DradaLix.Platform.Equity.Management;
     using DradaLix.Platform.Equity.Models.AccountInformation;
     using DradaLix.Platform.Futures.Execution;
     using DradaLix.Platform.Models.UserInformation;
+    using DradaLix.Platform.Unified.Execution;
 
     using Platform.Models;
     using Platform.Shared.Constants;
@@ -25,6 +27,7 @@ namespace Platform.ViewModels.Shell
     using Platform.ViewModels.ViewModels.AccountInfo.RiskInfo;
     using Platform.ViewModels.ViewModels.Base;
     using Platform.ViewModels.ViewModels.Execution.Activity;
+    using Platform.ViewModels.ViewModels.Execution.Locate;
     using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryPlusView;
     using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryView;
     using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.OrderEntryView;
@@ -35,6 +38,7 @@ namespace Platform.ViewModels.Shell
     using Platform.ViewModels.ViewModels.Execution.Trades;
     using Platform.ViewModels.ViewModels.Market.Crypto.AdvancedOrderBook;
     using Platform.ViewModels.ViewModels.Market.Crypto.CryptoBoardView;
+    using Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
     using Platform.ViewModels.ViewModels.Market.Crypto.TimeAndSale;
     using Platform.ViewModels.ViewModels.Market.Equity.BoardView;
     using Platform.ViewModels.ViewModels.Market.Equity.FundamentalData;
@@ -45,8 +49,10 @@ namespace Platform.ViewModels.Shell
     using Platform.ViewModels.ViewModels.Management.AdminPanel.Crypto;
     using Platform.ViewModels.ViewModels.Management.AdminPanel.Equity;
     using Platform.ViewModels.ViewModels.Management.AdminPanel.Futures;
+    using Platform.ViewModels.ViewModels.Management.Exposure;
     using Platform.ViewModels.ViewModels.Management.UserManagement;
     using Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale.Default;
+    using Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale.Plus;
     using Platform.ViewModels.ViewModels.Utility.Chat;
     using Platform.ViewModels.ViewModels.Utility.News;
     using Platform.ViewModels.ViewModels.Utility.StatusBar;
@@ -80,6 +86,8 @@ namespace Platform.ViewModels.Shell
                 [(ViewsNames.AlertsManagerView, TradingType.Equity)] = GetView<AlertManagerViewModel<EquityChartAlertService, double>>,
                 [(ViewsNames.Level2, TradingType.Equity)] = GetView<ILevel2ViewModel>,
                 [(ViewsNames.TimeAndSale, TradingType.Equity)] = GetView<ITimeAndSaleViewModel>,
+                [(ViewsNames.TimeAndSalePlus, TradingType.Equity)] = GetView<ITimeAndSalePlusViewModel>,
+                [(ViewsNames.LocateOrders, TradingType.Equity)] = GetView<ILocateOrdersViewModel>,
                 [(ViewsNames.BoardView, TradingType.Equity)] = GetView<IBoardViewModel>,
                 [(ViewsNames.FundamentalData, TradingType.Equity)] = GetView<IFundamentalDataViewModel>,
                 [(ViewsNames.OrderExecutions, TradingType.Equity)] = GetView<EquityOrdersViewModel>,
@@ -99,6 +107,7 @@ namespace Platform.ViewModels.Shell
                 [(ViewsNames.CryptoOrderEntryPlus, TradingType.Crypto)] = GetView<ICryptoOrderEntryPlusViewModel>,
                 [(ViewsNames.CryptoAdvancedOrderBook, TradingType.Crypto)] = GetView<ICryptoAdvancedOrderBookViewModel>,
                 [(ViewsNames.CryptoTimeSales, TradingType.Crypto)] = GetView<ICryptoTimeAndSaleViewModel>,
+                [(ViewsNames.CryptoOrderBook, TradingType.Crypto)] = GetView<ICryptoOrderBookViewModel>,
                 [(ViewsNames.BoardView, TradingType.Crypto)] = GetView<ICryptoBoardViewModel>,
                 [(ViewsNames.CryptoOrders, TradingType.Crypto)] = GetView<CryptoOrdersViewModel>,
                 [(ViewsNames.CryptoPendings, TradingType.Crypto)] = GetView<ICryptoPendingsViewModel>,
@@ -115,6 +124,12 @@ namespace Platform.ViewModels.Shell
                 [(ViewsNames.WatchList, TradingType.Utility)] = GetView<IWatchListViewModel>,
                 [(ViewsNames.CryptoTickers, TradingType.Utility)] = GetView<ITickersViewModel>,
                 [(ViewsNames.Chat, TradingType.Utility)] = GetView<IChatViewModel>,
+                [(ViewsNames.UnifiedOrders, TradingType.Utility)] = GetView<IUnifiedOrdersViewModel>,
+                [(ViewsNames.UnifiedPendings, TradingType.Utility)] = GetView<IUnifiedPendingsViewModel>,
+                [(ViewsNames.UnifiedPositions, TradingType.Utility)] = GetView<IUnifiedPositionViewModel>,
+                [(ViewsNames.UnifiedTrades, TradingType.Utility)] = GetView<IUnifiedTradesViewModel>,
+                [(ViewsNames.UnifiedActivity, TradingType.Utility)] = GetView<ActivityViewModel<UnifiedActivityService>>,
+                [(ViewsNames.Exposure, TradingType.Utility)] = GetView<IExposureViewModel>,
                 // The market time widget: ViewSizeHelper gives Etf the time widget's size.
                 [(ViewsNames.Etf, TradingType.Utility)] = GetView<ITimeViewModel>
             };
@@ -127,12 +142,14 @@ namespace Platform.ViewModels.Shell
         public ShellViewModel(IStatusBarViewModel statusBarViewModel,
                               EquityPositionService equityPositionService,
                               CryptoPositionService cryptoPositionService,
-                              FuturesPositionService futuresPositionService)
+                              FuturesPositionService futuresPositionService,
+                              AccountService accountService)
         {
             StatusBarViewModel = statusBarViewModel;
             EquityPositionService = equityPositionService;
             CryptoPositionService = cryptoPositionService;
             FuturesPositionService = futuresPositionService;
+            AccountService = accountService;
 
             Settings = new Platform2SettingsModel();
         }
@@ -175,6 +192,8 @@ namespace Platform.ViewModels.Shell
 
         private FuturesPositionService FuturesPositionService { get; }
 
+        private AccountService AccountService { get; }
+
         #endregion
 
         #region Methods
@@ -205,9 +224,9 @@ namespace Platform.ViewModels.Shell
             }
 
             var view = createView();
-            if ((view as IViewFor)?.ViewModel is IWidgetViewModel widget)
+            if ((view as IViewFor)?.ViewModel is IViewModelBase viewModel)
             {
-                widget.Id = id;
+                viewModel.Id = id;
             }
 
             return view;
@@ -296,6 +315,11 @@ namespace Platform.ViewModels.Shell
             return EquityPositionService.Records.Items.Any(position => position.Shares != 0) ||
                    CryptoPositionService.Records.Items.Any(position => position.Shares != 0) ||
                    FuturesPositionService.Records.Items.Any(position => position.Shares != 0);
+        }
+
+        public void OpenChangePassword()
+        {
+            OpenChangePasswordView?.Invoke(AccountService.CurrentUser);
         }
 
         /// <summary>

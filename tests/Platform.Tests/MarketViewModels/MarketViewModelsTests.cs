@@ -3,7 +3,9 @@ namespace Platform.Tests.MarketViewModels
     using System;
     using System.Collections.Generic;
     using System.ComponentModel.Composition;
+    using System.IO;
     using System.Linq;
+    using System.Runtime.Serialization;
     using System.Threading.Tasks;
 
     using DradaLix.Platform.Crypto.Market;
@@ -13,6 +15,7 @@ namespace Platform.Tests.MarketViewModels
 
     using global::Platform.Shared.Managers;
     using global::Platform.Shared.Services;
+    using global::Platform.Shared.Settings.Market;
     using global::Platform.Tests.PlatformCore;
     using global::Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
     using global::Platform.ViewModels.ViewModels.Market.Equity.BoardView;
@@ -78,6 +81,29 @@ namespace Platform.Tests.MarketViewModels
             var quotes = timeAndSales.Records.ToArray();
             Assert.NotEmpty(quotes);
             Assert.DoesNotContain(quotes, record => record.RecordType == TimeAndSaleRecordType.Trade);
+        }
+
+        /// <summary>
+        /// The colour list's rows carry the grid's columns and are saved with the widget.
+        /// </summary>
+        [Fact]
+        public void AnMmidColourAddedInTheLevel2SettingsIsARowOfTheWidgetsSettings()
+        {
+            var level2 = Get<ILevel2ViewModel>();
+            var settings = (Level2SettingsViewModel)Get<ILevel2SettingsViewModel>();
+            level2.AddComponent(settings);
+
+            settings.MmidName = " arca ";
+            settings.BackgroundColor = "Red";
+            settings.ForegroundColor = "White";
+            settings.AddMmidColorCommand.Execute().Subscribe();
+
+            var saved = new DataContractSerializer(typeof(Level2WidgetSettingsModel));
+            using var stream = new MemoryStream();
+            saved.WriteObject(stream, level2.ExportSettings());
+            stream.Position = 0;
+            var row = ((Level2WidgetSettingsModel)saved.ReadObject(stream)).MmidListSettings.MmidColors.Single();
+            Assert.Equal(("ARCA", "Red", "White"), (row.Mmid, row.BackgroundColor, row.ForegroundColor));
         }
 
         [Fact]

@@ -28,10 +28,10 @@ namespace Platform.Tests.Shell
     using global::Platform.Shared.Constants;
     using global::Platform.Shared.Enums;
     using global::Platform.Shared.Managers;
+    using global::Platform.Shared.Models.ViewModels;
     using global::Platform.Shared.Services;
     using global::Platform.Tests.PlatformCore;
     using global::Platform.ViewModels.Shell;
-    using global::Platform.ViewModels.ViewModels.Base;
 
     using ReactiveUI;
 
@@ -155,11 +155,27 @@ namespace Platform.Tests.Shell
                     Assert.True(viewModel != null, $"{widget.Name} has no view model.");
                 }
 
-                if (viewModel is IWidgetViewModel widgetViewModel)
+                // Every widget's view model, a layout's (IWidgetViewModel) or not, keeps its panel's id.
+                if (viewModel is IViewModelBase widgetViewModel)
                 {
                     Assert.Equal(widget.Id, widgetViewModel.Id);
                 }
             }
+        }
+
+        [Fact]
+        public async Task TheChangePasswordMenuOpensItForTheLoggedInUser()
+        {
+            this.TradingSession.StartSession();
+            await this.LoginAsync();
+            var shell = Get<IShellViewModel>();
+            await WaitUntil(() => Get<AccountService>().CurrentUser.UserName == "trader");
+            string userName = null;
+            shell.OpenChangePasswordView += user => userName = user.UserName;
+
+            shell.OpenChangePassword();
+
+            Assert.Equal("trader", userName);
         }
 
         /// <summary>

@@ -95,6 +95,24 @@ namespace Platform.Tests.Utility
         }
 
         /// <summary>
+        /// The preferences edit no colour: the border thickness takes effect with the shell's
+        /// default colour (without both, the shell draws its SteelBlue, 2 border).
+        /// </summary>
+        [Fact]
+        public void AnAppliedBorderThicknessComesWithTheDefaultBorderColour()
+        {
+            var preferences = (PreferencesViewModel)Get<IPreferencesViewModel>();
+
+            preferences.ViewSettings.WidgetBorderThickness = 4;
+            preferences.ApplyCommand.Execute().Subscribe();
+
+            var viewSettings = GlobalSettingsManager.Instance.ViewSettings;
+            Assert.Equal(4, viewSettings.WidgetBorderThickness);
+            var colour = viewSettings.WidgetBorderColor.RgbColor;
+            Assert.Equal(new byte[] { 70, 130, 180 }, new[] { colour.Red, colour.Green, colour.Blue });
+        }
+
+        /// <summary>
         /// The news feed is RSS, the events feed Atom.
         /// </summary>
         [Fact]

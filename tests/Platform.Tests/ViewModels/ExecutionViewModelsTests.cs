@@ -1,10 +1,12 @@
 namespace Platform.Tests.ViewModels
 {
+    using System.Collections.Generic;
     using System.ComponentModel.Composition;
     using System.Linq;
     using System.Threading.Tasks;
 
     using DradaLix.Platform.Crypto.Execution;
+    using DradaLix.Platform.Crypto.Management;
     using DradaLix.Platform.Enums;
     using DradaLix.Platform.Equity.Execution;
     using DradaLix.Platform.Equity.Models.ExecutionData;
@@ -13,9 +15,13 @@ namespace Platform.Tests.ViewModels
     using global::Platform.Shared.Managers;
     using global::Platform.Shared.Services;
     using global::Platform.Tests.PlatformCore;
+    using global::Platform.Tests.Shell;
     using global::Platform.ViewModels.ViewModels.Execution.Activity;
+    using global::Platform.ViewModels.ViewModels.Execution.Locate;
+    using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryPlusView;
     using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryView;
     using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastOrderView;
+    using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastReplaceView;
     using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.OrderEntryView;
     using global::Platform.ViewModels.ViewModels.Execution.Orders;
     using global::Platform.ViewModels.ViewModels.Execution.Pendings;
@@ -80,6 +86,80 @@ namespace Platform.Tests.ViewModels
 
             await WaitUntil(() => orders.Records.ToArray().Any(order => order.Symbol == "BTCUSD" && order.Side == CryptoOrderSide.Buy && order.Status == OrderStatus.Filled));
             await WaitUntil(() => positions.Positions.ToArray().Any(position => position.Symbol == "BTCUSD" && position.Shares == 0.5m));
+
+            // The grid's double-click (its view enabled by Activated) closes the clicked position.
+            Assert.True(positions.Activated);
+            positions.SelectedPosition = positions.Positions.ToArray().Single(position => position.Symbol == "BTCUSD");
+            positions.OpenDetailsCommand.Execute(positions.SelectedPosition);
+
+            await WaitUntil(() => positions.Positions.ToArray().Single(position => position.Symbol == "BTCUSD").Shares == 0);
+        }
+
+        [Fact]
+        public async Task TheCryptoTicketPlusShowsTheCurrentAccountsBuyingPower()
+        {
+            await this.LoginAsync();
+            var ticket = Get<ICryptoOrderEntryPlusViewModel>();
+            var accountService = Get<CryptoAccountService>();
+
+            await WaitUntil(() => accountService.CurrentAccount?.AvailableBp > 0);
+            await WaitUntil(() => ticket.AvailableBuyingPower == accountService.CurrentAccount.AvailableBp);
+        }
+
+        [Fact]
+        public async Task FastReplaceOpensOverTheSelectedPending()
+        {
+            await this.LoginAsync();
+            var pendings = Get<IPendingsViewModel>();
+            var replaceView = new WidgetViewStandIn<IFastReplaceViewModel>();
+            CompositionContainerManager.Instance.ComposeExportedValue<ReactiveUI.IViewFor<IFastReplaceViewModel>>(replaceView);
+            var shown = false;
+            replaceView.ViewModel.OnShow += () => shown = true;
+            var ticket = await this.OpenLevel1TicketAsync("SPY");
+            ticket.OrderEntryOrderExecutionComponent.Entry.Price = 1;
+            ticket.OrderEntryOrderExecutionComponent.Entry.Shares = 10;
+            ticket.OrderEntryOrderExecutionComponent.BuyCommand.Execute(null);
+            await WaitUntil(() => pendings.Pendings.ToArray().Any(pending => pending.Symbol == "SPY"));
+
+            pendings.SelectedPending = pendings.Pendings.ToArray().Single(pending => pending.Symbol == "SPY");
+            pendings.ShowFastReplace();
+
+            Assert.True(shown);
+            Assert.Equal("SPY", replaceView.ViewModel.Entry.Symbol);
+            Assert.Equal(10, replaceView.ViewModel.Entry.Shares);
+        }
+
+        /// <summary>
+        /// As the locate widget's request form and its Accept offer ask for them.
+        /// </summary>
+        [Fact]
+        public async Task ALocateQuoteAskedForAndItsOfferAcceptedIsFilled()
+        {
+            await this.LoginAsync();
+            var locates = Get<ILocateOrdersViewModel>();
+            await this.WaitForRoutesAsync();
+
+            locates.RequestLocateQuote("AAPL", 200);
+            await WaitUntil(() => locates.Records.ToArray().Any(locate => locate.Symbol == "AAPL" && locate.OfferShares == 200));
+            locates.SelectedRecord = locates.Records.ToArray().Single(locate => locate.Symbol == "AAPL");
+            locates.AcceptLocateOffer();
+
+            await WaitUntil(() => locates.SelectedRecord.LocateStatus == LocateStatus.OrderFilled);
+        }
+
+        [Fact]
+        public void FilteringTheActivityByAnAccountHasTheGridReadTheViewsFilter()
+        {
+            var activity = Get<ActivityViewModel<EquityActivityService>>();
+            // As ActivityView turns the account into the grid's filter.
+            activity.ApplyFilter += account => activity.Settings.FilterString = $"[AccountName] = '{account}'";
+            var changed = new List<string>();
+            activity.PropertyChanged += (sender, args) => changed.Add(args.PropertyName);
+
+            activity.FilterByAccount(EquityAccount);
+
+            Assert.Equal("[AccountName] = 'EQ-TRADER'", activity.Settings.FilterString);
+            Assert.Contains(nameof(activity.Settings), changed);
         }
 
         [Fact]

@@ -8,6 +8,6 @@ namespace Platform.Shared.Models.ViewModels
     /// </summary>
     public interface IViewModelBase : IDisposable
     {
-        int Id { get; }
+        int Id { get; set; }
     }
 }

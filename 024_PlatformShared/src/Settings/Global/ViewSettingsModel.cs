@@ -10,11 +10,11 @@ namespace Platform.Shared.Settings.Global
     public class ViewSettingsModel
     {
         /// <summary>
-        /// The active widget's border colour; null together with a null thickness means the
-        /// default border.
+        /// The active widget's border colour: the shell's default (SteelBlue), which the
+        /// preferences do not edit. A null thickness means the default border.
         /// </summary>
         [DataMember]
-        public ColorModel WidgetBorderColor { get; set; }
+        public ColorModel WidgetBorderColor { get; set; } = DefaultColors.SteelBlue;
 
         [DataMember]
         public double? WidgetBorderThickness { get; set; }

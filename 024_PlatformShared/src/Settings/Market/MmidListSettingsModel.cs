@@ -2,7 +2,6 @@ namespace Platform.Shared.Settings.Market
 {
     using System.Collections.ObjectModel;
     using System.Runtime.Serialization;
-    using Platform.Shared.Models;
 
     /// <summary>
     /// The Level2 colours per market maker.
@@ -12,10 +11,10 @@ namespace Platform.Shared.Settings.Market
     {
         public MmidListSettingsModel()
         {
-            MmidColors = new ObservableCollection<MmidColorModel>();
+            MmidColors = new ObservableCollection<MmidColorSettingsModel>();
         }
 
         [DataMember]
-        public ObservableCollection<MmidColorModel> MmidColors { get; set; }
+        public ObservableCollection<MmidColorSettingsModel> MmidColors { get; set; }
     }
 }

@@ -25,6 +25,21 @@ namespace Platform.ViewModels.ViewModels.Base
         [Reactive]
         public int LinkedSlotId { get; set; }
 
+        /// <summary>
+        /// The view is enabled while the widget is open (the shell disables it on close).
+        /// </summary>
+        public bool Activated { get; } = true;
+
+        /// <summary>
+        /// The views' header row holds nothing, so it stays hidden.
+        /// </summary>
+        public bool IsHeaderVisible { get; }
+
+        /// <summary>
+        /// The slot indicator shows while the widget is linked to a slot.
+        /// </summary>
+        public bool IsActivated => LinkedSlotId != 0;
+
         #endregion
 
         #region Methods

@@ -9,8 +9,6 @@ namespace Platform.ViewModels.ViewModels.Base
     /// </summary>
     public interface IWidgetViewModel : IViewModelBase
     {
-        new int Id { get; set; }
-
         /// <summary>
         /// Lets the view write its own state (grid columns, totals) into the settings, then
         /// returns them.

@@ -206,6 +206,8 @@ public partial class CryptoPendingsView : IViewFor<ICryptoPendingsViewModel>, IL
 
     private void ShowCustomFilterEditor(object sender, RoutedEventArgs e) => Grid.View.ShowFilterEditor(null);
 
+    private void ShowFastReplace(object sender, RoutedEventArgs e) => ViewModel.ShowFastReplace();
+
     private void CancelPendingOnRowDoubleClick(object sender, RowDoubleClickEventArgs e)
     {
         // Double-clicking does nothing unless the global trading setting allows it. The view model

@@ -10,6 +10,7 @@ using System.Windows.Controls;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Grid;
 using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Models.ExecutionData;
 using Microsoft.Win32;
 using Platform.Localization;
 using Platform.Localization.Properties;
@@ -221,6 +222,17 @@ namespace Platform.Wpf.Views.Equity.Execution.Activity
         private void ShowCustomFilterEditor(object sender, RoutedEventArgs e)
         {
             Table.ShowFilterEditor(null);
+        }
+
+        /// <summary>
+        /// Shows only the entries of the selected entry's account.
+        /// </summary>
+        private void FilterByAccount(object sender, RoutedEventArgs e)
+        {
+            if (Grid.SelectedItem is ActivityRecordModel record)
+            {
+                ViewModel.FilterByAccount(record.AccountName);
+            }
         }
 
         private void ExportToXls(object sender, RoutedEventArgs routedEventArgs)

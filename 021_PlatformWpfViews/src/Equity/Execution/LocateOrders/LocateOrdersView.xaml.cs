@@ -206,6 +206,19 @@ namespace Platform.Wpf.Views.Equity.Execution.LocateOrders
             Grid.View.ShowFilterEditor(null);
         }
 
+        /// <summary>
+        /// The request form's Confirm asks for a quote of its shares of its symbol.
+        /// </summary>
+        private void RequestLocateQuote(object sender, RoutedEventArgs e)
+        {
+            ViewModel.RequestLocateQuote(LocateRequest.SymbolTextBox.Text, (int)LocateRequest.SharesSpinEdit.Value);
+        }
+
+        private void AcceptLocateOffer(object sender, RoutedEventArgs e)
+        {
+            ViewModel.AcceptLocateOffer();
+        }
+
         private void ExportToXls(object sender, RoutedEventArgs routedEventArgs)
         {
             var dialog = new SaveFileDialog

@@ -271,6 +271,11 @@ namespace Platform.Wpf.Views.Equity.Execution.Pendings
             Grid.View.ShowFilterEditor(null);
         }
 
+        private void ShowFastReplace(object sender, RoutedEventArgs e)
+        {
+            ViewModel.ShowFastReplace();
+        }
+
         private void CancelPendingOnRowDoubleClick(object sender, RowDoubleClickEventArgs e)
         {
             // Double-click cancels only when the global trading setting allows it; otherwise it

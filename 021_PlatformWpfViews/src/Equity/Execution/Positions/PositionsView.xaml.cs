@@ -360,6 +360,11 @@ namespace Platform.Wpf.Views.Equity.Execution.Positions
             this.Grid.View.ShowFilterEditor(null);
         }
 
+        private void ClosePosition(object sender, RoutedEventArgs e)
+        {
+            ViewModel.ClosePosition();
+        }
+
         /// <summary>
         /// Handles the export to XLS event.
         /// </summary>

@@ -9,6 +9,7 @@ using Platform.Wpf.Shared.Controls.Windows;
 using Platform.Wpf.Shared.Utilities;
 using Platform.Localization;
 using Platform.Shared.Models;
+using Platform.Shared.Settings.Market;
 using ReactiveUI;
 
 namespace Platform.Wpf.Views.Equity.Market.Level2
@@ -62,9 +63,9 @@ namespace Platform.Wpf.Views.Equity.Market.Level2
 
         private void OnRemoveMmidColor()
         {
-            // Only a MmidColorModel selection is removed; with no selection or another row type
+            // Only a MmidColorSettingsModel selection is removed; with no selection or another row type
             // the command does nothing.
-            var mmidColorModel = MmidList.Grid.SelectedItem as MmidColorModel;
+            var mmidColorModel = MmidList.Grid.SelectedItem as MmidColorSettingsModel;
 
             if (mmidColorModel != null)
             {

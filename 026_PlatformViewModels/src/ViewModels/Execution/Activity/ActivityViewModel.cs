@@ -14,6 +14,8 @@ namespace Platform.ViewModels.ViewModels.Execution.Activity
     using Platform.Shared.Settings;
     using Platform.ViewModels.ViewModels.Base;
 
+    using ReactiveUI;
+
     /// <summary>
     /// The activity log of a market (TService: EquityActivityService, CryptoActivityService or
     /// UnifiedActivityService for both), newest first.
@@ -37,9 +39,13 @@ namespace Platform.ViewModels.ViewModels.Execution.Activity
 
         public ReadOnlyObservableCollection<ActivityRecordModel> Records { get; }
 
+        /// <summary>
+        /// The view writes the filter into Settings; the grid's binding then reads it again.
+        /// </summary>
         public void FilterByAccount(string accountName)
         {
             ApplyFilter?.Invoke(accountName);
+            this.RaisePropertyChanged(nameof(Settings));
         }
 
         /// <summary>

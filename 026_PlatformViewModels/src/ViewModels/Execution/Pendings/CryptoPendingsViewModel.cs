@@ -9,9 +9,12 @@ namespace Platform.ViewModels.ViewModels.Execution.Pendings
     using DradaLix.Platform.Crypto.Extensions;
     using DradaLix.Platform.Crypto.Models.Proxy;
 
+    using Platform.Shared.Managers;
     using Platform.Shared.Settings;
     using Platform.ViewModels.ViewModels.Base;
+    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastReplaceView;
 
+    using ReactiveUI;
     using ReactiveUI.Fody.Helpers;
 
     [Export(typeof(ICryptoPendingsViewModel))]
@@ -43,6 +46,17 @@ namespace Platform.ViewModels.ViewModels.Execution.Pendings
             }
 
             OrderExecutionService.SendCancelPendingOrderMessage(SelectedPending.OriginalPendingOrder);
+        }
+
+        public void ShowFastReplace()
+        {
+            if (SelectedPending == null)
+            {
+                return;
+            }
+
+            var view = CompositionContainerManager.Instance.GetExportedValue<IViewFor<IFastCryptoReplaceViewModel>>();
+            ((IFastCryptoReplaceViewModel)view.ViewModel).Show(SelectedPending.OriginalPendingOrder);
         }
     }
 }

@@ -20,5 +20,10 @@ namespace Platform.ViewModels.ViewModels.Execution.Pendings
         /// Cancels the selected working order.
         /// </summary>
         void CancelPendingOrder();
+
+        /// <summary>
+        /// Opens the fast replace pop-up over the selected working order.
+        /// </summary>
+        void ShowFastReplace();
     }
 }

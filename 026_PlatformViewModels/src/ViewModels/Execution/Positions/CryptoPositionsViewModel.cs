@@ -2,6 +2,7 @@ namespace Platform.ViewModels.ViewModels.Execution.Positions
 {
     using System.Collections.ObjectModel;
     using System.ComponentModel.Composition;
+    using System.Windows.Input;
 
     using DynamicData;
 
@@ -12,6 +13,7 @@ namespace Platform.ViewModels.ViewModels.Execution.Positions
     using Platform.Shared.Settings;
     using Platform.ViewModels.ViewModels.Base;
 
+    using ReactiveUI;
     using ReactiveUI.Fody.Helpers;
 
     /// <summary>
@@ -26,6 +28,7 @@ namespace Platform.ViewModels.ViewModels.Execution.Positions
         public CryptoPositionsViewModel(CryptoPositionService positionService, CryptoOrderExecutionService orderExecutionService)
         {
             OrderExecutionService = orderExecutionService;
+            OpenDetailsCommand = ReactiveCommand.Create<object>(_ => ClosePosition());
 
             Positions = BindRecords(positionService.Records.Connect()
                                                    .Transform(position => new CryptoPositionRecordProxy(position))
@@ -38,6 +41,12 @@ namespace Platform.ViewModels.ViewModels.Execution.Positions
 
         [Reactive]
         public CryptoPositionRecordProxy SelectedPosition { get; set; }
+
+        /// <summary>
+        /// The grid's double-click (with the clicked row, already the selected one): closes the
+        /// selected position.
+        /// </summary>
+        public ICommand OpenDetailsCommand { get; }
 
         /// <summary>
         /// Closes the selected position.

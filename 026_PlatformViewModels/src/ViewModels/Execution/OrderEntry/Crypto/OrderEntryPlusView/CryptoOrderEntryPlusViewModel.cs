@@ -1,8 +1,11 @@
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryPlusView
 {
+    using System;
     using System.ComponentModel.Composition;
+    using System.Reactive.Linq;
     using System.Windows.Input;
 
+    using DradaLix.Platform.Crypto.Management;
     using DradaLix.Platform.Crypto.Market;
     using DradaLix.Platform.Crypto.Models.ExecutionData;
     using DradaLix.Shared;
@@ -10,6 +13,7 @@ namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryP
     using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto;
 
     using ReactiveUI;
+    using ReactiveUI.Fody.Helpers;
 
     /// <summary>
     /// The exchange, TIF and type are the ticket entry's; the price and amount of each side are
@@ -20,7 +24,8 @@ namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryP
     public class CryptoOrderEntryPlusViewModel : CryptoTicketViewModelBase, ICryptoOrderEntryPlusViewModel
     {
         [ImportingConstructor]
-        public CryptoOrderEntryPlusViewModel(CryptoMarketStockManager marketStockManager, CryptoOrderExecutionComponent orderExecutionComponent)
+        public CryptoOrderEntryPlusViewModel(CryptoMarketStockManager marketStockManager, CryptoOrderExecutionComponent orderExecutionComponent,
+                                             CryptoAccountService accountService)
             : base(marketStockManager, orderExecutionComponent)
         {
             BuyEntry = CryptoOrderEntryModel.Default;
@@ -28,11 +33,21 @@ namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryP
 
             BuyCommand = ReactiveCommand.Create(() => SendOrder(BuyEntry, CryptoOrderSide.Buy));
             SellCommand = ReactiveCommand.Create(() => SendOrder(SellEntry, CryptoOrderSide.Sell));
+
+            Subscriptions.Add(accountService.CurrentAccountChanged
+                                            .StartWith(accountService.CurrentAccount)
+                                            .Where(account => account != null)
+                                            .Select(account => account.WhenAnyValue(record => record.AvailableBp))
+                                            .Switch()
+                                            .Subscribe(buyingPower => AvailableBuyingPower = buyingPower));
         }
 
         public CryptoOrderEntryModel BuyEntry { get; }
 
         public CryptoOrderEntryModel SellEntry { get; }
+
+        [Reactive]
+        public decimal AvailableBuyingPower { get; private set; }
 
         public ICommand BuyCommand { get; }
 

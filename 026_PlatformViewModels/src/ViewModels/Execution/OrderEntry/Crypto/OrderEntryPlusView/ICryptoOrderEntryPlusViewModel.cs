@@ -36,6 +36,11 @@ namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryP
         CryptoOrderEntryModel SellEntry { get; }
 
         /// <summary>
+        /// The current account's available buying power, which caps each side's total.
+        /// </summary>
+        decimal AvailableBuyingPower { get; }
+
+        /// <summary>
         /// Sends the buy entry.
         /// </summary>
         ICommand BuyCommand { get; }
