@@ -16,6 +16,7 @@ namespace DradaLix.Framework
     using DradaLix.Session;
     using DradaLix.Shared;
     using DradaLix.Shared.Enums;
+    using DradaLix.Shared.Logger;
     using DradaLix.Utilities.PackageRegistration;
 
     /// <summary>
@@ -175,7 +176,7 @@ namespace DradaLix.Framework
                     _transport = transport;
                     _transportSubscriptions = new CompositeDisposable
                     {
-                        transport.OnPacketReceived.Subscribe(ProcessPacket),
+                        transport.OnPacketReceived.Subscribe(ProcessPacketReportingFailure),
                         transport.OnError.Subscribe(OnExceptionSubject.OnNext),
                         transport.OnConnectionChanged.Where(isOpen => !isOpen).Subscribe(_ => ProcessConnectionClosed(transport))
                     };
@@ -258,6 +259,23 @@ namespace DradaLix.Framework
             }
 
             _router.Route(packet);
+        }
+
+        /// <summary>
+        /// A failing handler is logged and reported on OnException, and this subscription stays:
+        /// Rx drops a subscription whose handler throws, which would stop every later packet.
+        /// </summary>
+        private void ProcessPacketReportingFailure(Packet packet)
+        {
+            try
+            {
+                ProcessPacket(packet);
+            }
+            catch (Exception exception)
+            {
+                Log.Error("A packet's handler failed", exception);
+                OnExceptionSubject.OnNext(exception);
+            }
         }
 
         private void ProcessConnectionClosed(ITransport transport)

@@ -83,11 +83,14 @@ namespace DradaLix.Platform.Crypto.Execution
         }
 
         /// <summary>
-        /// A replace is a cancel followed by a fresh order. The entry is parked here and resent
-        /// only when the matching cancel confirmation arrives.
+        /// A replace is a cancel followed by a fresh order. The entry is checked first (a refusal is
+        /// reported on OnOrderError and nothing is canceled), then parked here and resent only when
+        /// the matching cancel confirmation arrives.
         /// </summary>
         public override void SendReplaceOrder(CryptoOrderEntryModel orderEntry, long ticketNo, string clientOrderId)
         {
+            if (!ValidateOrder(CreateNewOrder(AccountService.CurrentUser.UserName, orderEntry.AccountName, orderEntry.Symbol, orderEntry.OrderSide, orderEntry.Exchange, orderEntry.OrderType, orderEntry.Tif, orderEntry.Price, orderEntry.StopPrice, orderEntry.Shares, orderEntry.IsHidden))) return;
+
             // Must be queued before the cancel is sent so a fast confirmation still finds the
             // entry.
             WaitingReplaceOrders.Add(new ReplaceOrderInfo

@@ -116,14 +116,14 @@ namespace DradaLix.Platform.Crypto.Utility
         }
 
         /// <summary>
-        /// Ranks are recomputed over the whole cache, not just the changed records, because an
-        /// insert or removal shifts every later level.
+        /// Ranks are recomputed over the whole cache (one snapshot of it), not just the changed
+        /// records, because an insert or removal shifts every later level.
         /// </summary>
         protected override void SetLevelIndexes(IList<CryptoOrderBookRecordModel> records)
         {
-            var levelIndexDict = GetIndexes(_isDescending);
+            var levelIndexDict = GetIndexes(records, _isDescending);
 
-            foreach (var recordModel in Records.Items.ToList())
+            foreach (var recordModel in records)
             {
                 recordModel.LevelIndex = levelIndexDict[recordModel.Price];
             }
@@ -133,13 +133,13 @@ namespace DradaLix.Platform.Crypto.Utility
         /// Prices are made distinct first, so records at one price on different exchanges share a
         /// level.
         /// </summary>
-        private Dictionary<decimal, int> GetIndexes(bool isDescending)
+        private Dictionary<decimal, int> GetIndexes(IList<CryptoOrderBookRecordModel> items, bool isDescending)
         {
             return isDescending
-                ? Records.Items.Select(recordModel => recordModel.Price).Distinct()
+                ? items.Select(recordModel => recordModel.Price).Distinct()
                     .OrderByDescending(price => price).Select((price, i) => new {x = price, i})
                     .ToDictionary(arg1 => arg1.x, arg2 => arg2.i)
-                : Records.Items.Select(recordModel => recordModel.Price).Distinct()
+                : items.Select(recordModel => recordModel.Price).Distinct()
                     .OrderBy(price => price).Select((price, i) => new {x = price, i})
                     .ToDictionary(arg1 => arg1.x, arg2 => arg2.i);
         }

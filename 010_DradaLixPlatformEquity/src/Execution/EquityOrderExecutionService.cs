@@ -76,8 +76,16 @@ namespace DradaLix.Platform.Equity.Execution
             SendCancelOrder(cancelOrder);
         }
 
+        /// <summary>
+        /// The entry is checked as a new order first; a refusal is reported on OnOrderError and
+        /// nothing is sent.
+        /// </summary>
         public override void SendReplaceOrder(EquityOrderEntryModel orderEntry, long ticketNo, string clientOrderId)
         {
+            if (!ValidateOrder(CreateNewOrder(AccountService.CurrentUser.UserName, orderEntry.AccountName, orderEntry.Symbol, orderEntry.OrderSide, orderEntry.Destination,
+                    orderEntry.OrderType, orderEntry.Tif, orderEntry.Price, orderEntry.StopPrice, orderEntry.Shares, orderEntry.IsHidden)))
+                return;
+
             SendReplaceOrder(ticketNo, clientOrderId, orderEntry.AccountName, orderEntry.Symbol, orderEntry.Price,
                     orderEntry.Shares, orderEntry.OrderType, orderEntry.OrderSide, orderEntry.Destination, orderEntry.Tif);
         }

@@ -207,7 +207,8 @@ namespace DradaLix.NetworkCommunication
         }
 
         /// <summary>
-        /// A message that does not decode is dropped and reported; the connection stays open.
+        /// A message that does not decode, or whose handler fails, is reported; the connection stays
+        /// open.
         /// </summary>
         private void ProcessText(string text)
         {
@@ -223,7 +224,15 @@ namespace DradaLix.NetworkCommunication
                 return;
             }
 
-            OnPacketReceivedSubject.OnNext(packet);
+            try
+            {
+                OnPacketReceivedSubject.OnNext(packet);
+            }
+            catch (Exception exception)
+            {
+                Log.Error("A packet's handler failed", exception);
+                OnErrorSubject.OnNext(exception);
+            }
         }
 
         /// <summary>

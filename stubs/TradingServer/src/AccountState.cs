@@ -86,7 +86,7 @@ namespace TradingServer
                 { "Close1Day", Realized },
                 { "Close30Days", Realized },
                 { "MonthlyClose", Realized },
-                { "UsedBp", usedBp },
+                { "UsedBp", usedBp + pendBp },
                 { "PendBp", pendBp },
                 { "SharesAtDay", EnteredShares },
                 { "OpenShares", Positions.Values.Sum(position => Math.Abs(position.Shares)) },

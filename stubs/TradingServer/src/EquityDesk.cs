@@ -47,7 +47,8 @@ namespace TradingServer
         #region Replace
 
         /// <summary>
-        /// Replacement, then Replaced and the order pending again with its new size and prices, or
+        /// Replacement, then Replaced and the order pending again with its new size and prices (its
+        /// OrigClientOrderId is the replaced ticket number, which the client matches), or
         /// ReplaceReject for an order that is unknown or no longer working.
         /// </summary>
         private void Replace(ClientSession client, EquityReplaceOrder request)
@@ -80,7 +81,6 @@ namespace TradingServer
                 return;
             }
 
-            var originalClientOrderId = order.ClientOrderId;
             var replacedShares = order.RemainShares;
             order.EntryShares = order.FilledShares + order.CanceledShares + request.NewSize;
             var newPrice = request.NewLmtPrice != 0 ? request.NewLmtPrice : request.NewPrice;
@@ -94,7 +94,7 @@ namespace TradingServer
             })));
             order.Last = Emit(account, client, typeof(EquityPending), ExecutionDesk.Fields(order, request.AccountName, new Dictionary<string, object>
             {
-                { "PendShares", order.RemainShares }, { "IsReplaced", true }, { "OrigClientOrderId", originalClientOrderId },
+                { "PendShares", order.RemainShares }, { "IsReplaced", true }, { "OrigClientOrderId", order.TicketNo.ToString() },
             }));
             _core.Execution.TryFill(order);
             _core.Execution.SendStatistics(account);

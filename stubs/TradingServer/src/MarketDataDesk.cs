@@ -269,7 +269,8 @@ namespace TradingServer
         }
 
         /// <summary>
-        /// The last print, both sides of the quote and the top level of each side of the book.
+        /// The last print, both sides of the quote and the top level of each side of the book; the
+        /// levels the move passed (between the previous and the new top) leave the book with size 0.
         /// </summary>
         private static IEnumerable<BaseMessage> CryptoUpdate(string symbol, string exchange, PriceGenerator prices)
         {
@@ -277,6 +278,16 @@ namespace TradingServer
             yield return new CryptoPrint { Symbol = symbol, Exchange = exchange, Price = prices.Last, Size = prices.LastSize, Side = CryptoDataSide.Bid, Time = now };
             yield return new CryptoQuote { Symbol = symbol, Exchange = exchange, Price = prices.Bid, Size = prices.BidSize, UpdateReason = CryptoQuoteUpdateReason.BboBid, Time = now };
             yield return new CryptoQuote { Symbol = symbol, Exchange = exchange, Price = prices.Ask, Size = prices.AskSize, UpdateReason = CryptoQuoteUpdateReason.BboAsk, Time = now };
+            for (var price = prices.Bid + prices.Tick; price <= prices.PreviousLast - prices.Tick; price += prices.Tick)
+            {
+                yield return new CryptoOrderBookUpdate { Symbol = symbol, Exchange = exchange, Price = price, Size = 0, Side = CryptoDataSide.Bid };
+            }
+
+            for (var price = prices.Ask - prices.Tick; price >= prices.PreviousLast + prices.Tick; price -= prices.Tick)
+            {
+                yield return new CryptoOrderBookUpdate { Symbol = symbol, Exchange = exchange, Price = price, Size = 0, Side = CryptoDataSide.Ask };
+            }
+
             yield return new CryptoOrderBookUpdate { Symbol = symbol, Exchange = exchange, Price = prices.Bid, Size = prices.BidSize, Side = CryptoDataSide.Bid };
             yield return new CryptoOrderBookUpdate { Symbol = symbol, Exchange = exchange, Price = prices.Ask, Size = prices.AskSize, Side = CryptoDataSide.Ask };
         }

@@ -30,6 +30,7 @@ namespace TradingServer
             _random = new Random(_seed);
             _basePrice = basePrice > 0 ? basePrice : 10m + _seed % 490;
             Last = PriceAt(now);
+            PreviousLast = Last;
             Open = PriceAt(now.Date);
             High = Math.Max(Open, Last);
             Low = Math.Min(Open, Last);
@@ -45,6 +46,9 @@ namespace TradingServer
         public string Symbol { get; }
 
         public decimal Last { get; private set; }
+
+        /// <summary>The last price before the latest move.</summary>
+        public decimal PreviousLast { get; private set; }
 
         public decimal LastSize { get; private set; }
 
@@ -78,6 +82,7 @@ namespace TradingServer
         /// </summary>
         public void Next()
         {
+            PreviousLast = Last;
             Last = Math.Max(Tick, Last + Tick * _random.Next(-3, 4));
             LastSize = 100 * _random.Next(1, 10);
             Volume += (long)LastSize;

@@ -14,6 +14,7 @@ namespace Platform.Tests.Equity
     using DradaLix.Platform.Equity.Models.ExecutionData;
     using DradaLix.Platform.Equity.Utility;
     using DradaLix.Platform.Models;
+    using DradaLix.Platform.Services;
     using DradaLix.Shared;
 
     using global::Platform.Tests.PlatformCore;
@@ -117,6 +118,16 @@ namespace Platform.Tests.Equity
             {
                 stockManager.Unsubscribe(this, stockInfo, EquitySubscriptionDataType.All);
             }
+        }
+
+        [Fact]
+        public async Task TheMarketClockKeepsNewYorkTimeFromTheLogin()
+        {
+            var newYork = TimeZoneInfo.FindSystemTimeZoneById("America/New_York");
+
+            await this.LoginAsync("trader");
+
+            await WaitUntil(() => Math.Abs((TimeManager.MarketTime - TimeZoneInfo.ConvertTime(DateTime.Now, newYork)).TotalSeconds) < 5);
         }
 
         [Fact]

@@ -168,6 +168,31 @@ namespace Platform.Tests.Framework
             }
         }
 
+        [Fact]
+        public async Task AFailingListenerIsReportedAndTheSessionGoesOn()
+        {
+            using (var server = new LoopbackServer((s, packet) =>
+                s.Send(DradaLixSession.SessionChannel, new AuthenticationSuccessResponse { UserInfo = new UserInfo { UserName = "trader" } })))
+            {
+                var session = new DradaLixSession(default(DeviceType), ConnectionProtocol.TCP, PacketSerializationOption.Json);
+                session.Initialize(default, null, true);
+                var signedIn = session.OnAuthenticationSuccessResponse.FirstAsync().ToTask();
+                var failure = new InvalidOperationException("The listener failed.");
+                var reported = session.OnException.FirstAsync().ToTask();
+                session.GetCryptoMarketDataClient().Events.OnOrderBook.Subscribe(_ => throw failure);
+                var futuresBook = session.GetFuturesMarketDataClient().Events.OnOrderBook.FirstAsync().ToTask();
+
+                session.TryConnect("trader", "secret", "127.0.0.1", server.Port);
+                await Within(signedIn);
+                server.Send(6, new CryptoOrderBook("BTCUSD"));
+                Assert.Same(failure, await Within(reported));
+                server.Send(21, new CryptoOrderBook("ESM5"));
+
+                Assert.Equal("ESM5", (await Within(futuresBook)).Symbol);
+                Assert.True(session.IsConnected);
+            }
+        }
+
         private static async Task<T> Within<T>(Task<T> task)
         {
             Assert.Same(task, await Task.WhenAny(task, Task.Delay(Wait)));

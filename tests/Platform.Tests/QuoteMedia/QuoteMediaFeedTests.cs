@@ -68,7 +68,7 @@ namespace Platform.Tests.QuoteMedia
         }
 
         [Fact]
-        public async Task ASubscribedSymbolsQuotePrintSummaryAndBookReachTheEquityMarketData()
+        public async Task ASubscribedSymbolsQuotePrintSummaryAndQuoteLevelsReachTheEquityMarketData()
         {
             var stockManager = await this.LoginAndGetStockManager();
             var stockInfo = new StockInfo("NVDA", string.Empty);
@@ -82,10 +82,11 @@ namespace Platform.Tests.QuoteMedia
                 // Close is the previous session's close, which only the session summary carries.
                 await WaitUntil(() => stock.Level1Data.Close > 0);
 
-                // ARCA is one of the feed stand-in's market makers: its levels come from the book,
-                // not from the best bid and ask that a trial account also gets as levels.
-                await WaitUntil(() => stock.OrderBookCache.BidRecords.Items.Any(level => level.Mmid == "ARCA")
-                                      && stock.OrderBookCache.AskRecords.Items.Any(level => level.Mmid == "ARCA"));
+                // A trial account gets no book: its levels are the best bid and ask, at the quote's
+                // exchanges (the feed stand-in's Q, P, Z, K), never a book's market maker.
+                await WaitUntil(() => stock.OrderBookCache.BidRecords.Count > 0 && stock.OrderBookCache.AskRecords.Count > 0);
+                Assert.All(stock.OrderBookCache.BidRecords.Items.Concat(stock.OrderBookCache.AskRecords.Items),
+                           level => Assert.Contains(level.Mmid, new[] { "Q", "P", "Z", "K" }));
             }
             finally
             {

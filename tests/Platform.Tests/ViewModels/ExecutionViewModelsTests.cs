@@ -1,5 +1,6 @@
 namespace Platform.Tests.ViewModels
 {
+    using System;
     using System.ComponentModel.Composition;
     using System.Linq;
     using System.Threading.Tasks;
@@ -14,12 +15,16 @@ namespace Platform.Tests.ViewModels
     using global::Platform.Shared.Services;
     using global::Platform.Tests.PlatformCore;
     using global::Platform.ViewModels.ViewModels.Execution.Activity;
+    using global::Platform.ViewModels.ViewModels.Execution.Locate;
+    using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastReplaceView;
     using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryView;
     using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastOrderView;
+    using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastReplaceView;
     using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.OrderEntryView;
     using global::Platform.ViewModels.ViewModels.Execution.Orders;
     using global::Platform.ViewModels.ViewModels.Execution.Pendings;
     using global::Platform.ViewModels.ViewModels.Execution.Positions;
+    using global::Platform.ViewModels.ViewModels.Market.Equity.Level2;
 
     using Xunit;
 
@@ -101,6 +106,71 @@ namespace Platform.Tests.ViewModels
 
             await WaitUntil(() => orders.Records.ToArray().Any(order => order.Symbol == "MSFT" && order.Status == OrderStatus.Cxled));
             await WaitUntil(() => pendings.Pendings.ToArray().All(pending => pending.Symbol != "MSFT"));
+        }
+
+        [Fact]
+        public async Task TheFastReplacePopUpLeavesOnePendingWithTheNewSizeAndPrice()
+        {
+            await this.LoginAsync();
+            var pendings = Get<EquityPendingService>();
+            var ticket = await this.OpenLevel1TicketAsync("MSFT");
+            ticket.OrderEntryOrderExecutionComponent.Entry.Price = 1;
+            ticket.OrderEntryOrderExecutionComponent.Entry.Shares = 30;
+            ticket.OrderEntryOrderExecutionComponent.BuyCommand.Execute(null);
+            await WaitUntil(() => pendings.Records.Items.Any(pending => pending.Symbol == "MSFT"));
+
+            var fastReplace = Get<IFastReplaceViewModel>();
+            fastReplace.Show(pendings.Records.Items.Single(pending => pending.Symbol == "MSFT"));
+            fastReplace.Entry.Shares = 25;
+            fastReplace.Entry.Price = 2;
+            fastReplace.ReplaceOrder();
+
+            await WaitUntil(() => pendings.Records.Items.Any(pending => pending.Symbol == "MSFT" && pending.EntryPrice == 2));
+            Assert.Equal(25, Assert.Single(pendings.Records.Items, pending => pending.Symbol == "MSFT").RemainShares);
+        }
+
+        [Fact]
+        public async Task TheCryptoFastReplaceRefusesNoAmountBeforeCancelingTheWorkingOrder()
+        {
+            await this.LoginAsync();
+            var ticket = Get<ICryptoOrderEntryViewModel>();
+            ticket.ChangeSymbol("BTCUSD");
+            var entry = ticket.OrderExecutionComponent.Entry;
+            await WaitUntil(() => !string.IsNullOrEmpty(entry.AccountName));
+            entry.Price = 1;
+            entry.Shares = 0.5m;
+            ticket.OrderExecutionComponent.BuyCommand.Execute(null);
+            var pendings = Get<CryptoPendingService>();
+            await WaitUntil(() => pendings.Records.Count == 1);
+
+            var fastReplace = Get<IFastCryptoReplaceViewModel>();
+            fastReplace.Show(pendings.Records.Items.Single());
+            fastReplace.Entry.Shares = 0;
+            var cancels = 0;
+            using (Get<CryptoOrderExecutionService>().OnCancelOrder.Subscribe(_ => cancels++))
+            {
+                fastReplace.ReplaceOrder();
+            }
+
+            Assert.Equal(0, cancels);
+            Assert.Equal("Invalid Shares Count.", Assert.Single(this.notifications.Shown).Text);
+        }
+
+        [Fact]
+        public async Task AnAcceptedLocateOfferIsLocatedInTheLevel2()
+        {
+            await this.LoginAsync();
+            var level2 = Get<ILevel2ViewModel>();
+            level2.ChangeSymbol("TSLA");
+            var locates = Get<ILocateOrdersViewModel>();
+
+            locates.RequestLocateQuote("TSLA", 500);
+            await WaitUntil(() => locates.Records.Count == 1);
+            locates.SelectedRecord = locates.Records.Single();
+            locates.AcceptLocateOffer();
+
+            await WaitUntil(() => level2.ShortLocatedShares == 500);
+            Assert.Equal(500, locates.Records.Single().LocateOrder.ExecutedShares);
         }
 
         [Fact]

@@ -14,10 +14,10 @@ namespace DradaLix.Platform.Base.Market
         }
 
         /// <summary>
-        /// Both Connected and ConnectedAndReceiving count as available. The status changes only
-        /// through ProcessMarketConnectionStatus.
+        /// Sync (when the engines resubscribe and ask the time), Connected and ConnectedAndReceiving
+        /// count as available. The status changes only through ProcessMarketConnectionStatus.
         /// </summary>
-        public bool IsAvailable => MarketServerStatus == ServerState.Connected || MarketServerStatus == ServerState.ConnectedAndReceiving;
+        public bool IsAvailable => MarketServerStatus == ServerState.Sync || MarketServerStatus == ServerState.Connected || MarketServerStatus == ServerState.ConnectedAndReceiving;
 
         /// <summary>
         /// The base class does not check IsAvailable here, so implementations decide what happens

@@ -79,6 +79,7 @@ namespace DradaLix.Platform.Equity.Models.ExecutionData
                     break;
 
                 case LocateStatus.OrderExecuted:
+                case LocateStatus.OrderFilled:
                     TransactionTime = locateOrder.TransactionTime;
                     ExecutedShares = locateOrder.ExecutedShares;
                     ExecPrice = locateOrder.ExecPrice;

@@ -34,6 +34,7 @@ namespace QuoteMedia.Feed
         private readonly SemaphoreSlim _gate = new SemaphoreSlim(1, 1);
         private readonly Dictionary<string, HashSet<MarketdataType>> _subscriptions = new Dictionary<string, HashSet<MarketdataType>>();
         private readonly Dictionary<string, BookSimulator> _books = new Dictionary<string, BookSimulator>();
+        private bool _bookAllowed;
 
         #endregion
 
@@ -50,13 +51,17 @@ namespace QuoteMedia.Feed
         internal async Task Run(CancellationToken token)
         {
             var auth = await Receive(token);
-            if (auth?.Type != "auth" || _users.FindSession(auth.Sid) == null)
+            var user = _users.FindSession(auth?.Sid);
+            if (auth?.Type != "auth" || user == null)
             {
                 await Send(StreamWire.Write(new ControlFrame { Type = "auth", Ok = false, Reason = "Unknown session" }), token);
                 await _socket.CloseAsync(WebSocketCloseStatus.PolicyViolation, "Unknown session", token);
                 return;
             }
 
+            // A trial-only user gets no book data: its order book subscriptions are acknowledged
+            // and left empty.
+            _bookAllowed = UserStore.ProductsOf(user).Any(product => product != UserStore.TrialProduct);
             await Send(StreamWire.Write(new ControlFrame { Type = "auth", Ok = true }), token);
             using (var ticks = CancellationTokenSource.CreateLinkedTokenSource(token))
             {
@@ -98,7 +103,7 @@ namespace QuoteMedia.Feed
 
                     foreach (var type in frame.Types ?? Array.Empty<MarketdataType>())
                     {
-                        if (frame.Type == "subscribe" && types.Add(type))
+                        if (frame.Type == "subscribe" && (_bookAllowed || type != MarketdataType.OrderBook) && types.Add(type))
                         {
                             added.Add((symbol, type));
                         }

@@ -6,9 +6,14 @@ namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastReplace
 
     using DradaLix.Platform.Crypto.Execution;
     using DradaLix.Platform.Crypto.Models.ExecutionData;
+    using DradaLix.Platform.Models;
+
+    using Platform.Shared.Services;
 
     using ReactiveUI;
     using ReactiveUI.Fody.Helpers;
+
+    using LocalizationResources = Platform.Localization.Properties.Resources;
 
     [Export(typeof(IFastCryptoReplaceViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
@@ -19,9 +24,10 @@ namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastReplace
         private string _clientOrderId;
 
         [ImportingConstructor]
-        public FastCryptoReplaceViewModel(CryptoOrderExecutionService orderExecutionService)
+        public FastCryptoReplaceViewModel(CryptoOrderExecutionService orderExecutionService, INotificationService notificationService)
         {
             OrderExecutionService = orderExecutionService;
+            NotificationService = notificationService;
             Entry = CryptoOrderEntryModel.Default;
             ReplaceCommand = ReactiveCommand.Create(ReplaceOrder);
         }
@@ -31,6 +37,8 @@ namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastReplace
         public event Action OnClose;
 
         private CryptoOrderExecutionService OrderExecutionService { get; }
+
+        private INotificationService NotificationService { get; }
 
         [Reactive]
         public CryptoOrderEntryModel Entry { get; private set; }
@@ -59,9 +67,15 @@ namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastReplace
             OnShow?.Invoke();
         }
 
+        /// <summary>
+        /// The service checks the entry before the working order is touched; its refusal is shown.
+        /// </summary>
         public void ReplaceOrder()
         {
-            OrderExecutionService.SendReplaceOrder(Entry, _ticketNo, _clientOrderId);
+            using (OrderExecutionService.OnOrderError.Subscribe(error => NotificationService.ShowNotification(new Notification(LocalizationResources.MessageCaptionError, error.Message))))
+            {
+                OrderExecutionService.SendReplaceOrder(Entry, _ticketNo, _clientOrderId);
+            }
 
             OnClose?.Invoke();
         }
