@@ -1,5 +1,6 @@
 namespace Platform.Tests.ViewModels
 {
+    using System;
     using System.Collections.Generic;
     using System.ComponentModel.Composition;
     using System.Linq;
@@ -18,6 +19,7 @@ namespace Platform.Tests.ViewModels
     using global::Platform.Tests.Shell;
     using global::Platform.ViewModels.ViewModels.Execution.Activity;
     using global::Platform.ViewModels.ViewModels.Execution.Locate;
+    using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastReplaceView;
     using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryPlusView;
     using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryView;
     using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastOrderView;
@@ -26,6 +28,7 @@ namespace Platform.Tests.ViewModels
     using global::Platform.ViewModels.ViewModels.Execution.Orders;
     using global::Platform.ViewModels.ViewModels.Execution.Pendings;
     using global::Platform.ViewModels.ViewModels.Execution.Positions;
+    using global::Platform.ViewModels.ViewModels.Market.Equity.Level2;
 
     using Xunit;
 
@@ -107,47 +110,6 @@ namespace Platform.Tests.ViewModels
         }
 
         [Fact]
-        public async Task FastReplaceOpensOverTheSelectedPending()
-        {
-            await this.LoginAsync();
-            var pendings = Get<IPendingsViewModel>();
-            var replaceView = new WidgetViewStandIn<IFastReplaceViewModel>();
-            CompositionContainerManager.Instance.ComposeExportedValue<ReactiveUI.IViewFor<IFastReplaceViewModel>>(replaceView);
-            var shown = false;
-            replaceView.ViewModel.OnShow += () => shown = true;
-            var ticket = await this.OpenLevel1TicketAsync("SPY");
-            ticket.OrderEntryOrderExecutionComponent.Entry.Price = 1;
-            ticket.OrderEntryOrderExecutionComponent.Entry.Shares = 10;
-            ticket.OrderEntryOrderExecutionComponent.BuyCommand.Execute(null);
-            await WaitUntil(() => pendings.Pendings.ToArray().Any(pending => pending.Symbol == "SPY"));
-
-            pendings.SelectedPending = pendings.Pendings.ToArray().Single(pending => pending.Symbol == "SPY");
-            pendings.ShowFastReplace();
-
-            Assert.True(shown);
-            Assert.Equal("SPY", replaceView.ViewModel.Entry.Symbol);
-            Assert.Equal(10, replaceView.ViewModel.Entry.Shares);
-        }
-
-        /// <summary>
-        /// As the locate widget's request form and its Accept offer ask for them.
-        /// </summary>
-        [Fact]
-        public async Task ALocateQuoteAskedForAndItsOfferAcceptedIsFilled()
-        {
-            await this.LoginAsync();
-            var locates = Get<ILocateOrdersViewModel>();
-            await this.WaitForRoutesAsync();
-
-            locates.RequestLocateQuote("AAPL", 200);
-            await WaitUntil(() => locates.Records.ToArray().Any(locate => locate.Symbol == "AAPL" && locate.OfferShares == 200));
-            locates.SelectedRecord = locates.Records.ToArray().Single(locate => locate.Symbol == "AAPL");
-            locates.AcceptLocateOffer();
-
-            await WaitUntil(() => locates.SelectedRecord.LocateStatus == LocateStatus.OrderFilled);
-        }
-
-        [Fact]
         public void FilteringTheActivityByAnAccountHasTheGridReadTheViewsFilter()
         {
             var activity = Get<ActivityViewModel<EquityActivityService>>();
@@ -181,6 +143,77 @@ namespace Platform.Tests.ViewModels
 
             await WaitUntil(() => orders.Records.ToArray().Any(order => order.Symbol == "MSFT" && order.Status == OrderStatus.Cxled));
             await WaitUntil(() => pendings.Pendings.ToArray().All(pending => pending.Symbol != "MSFT"));
+        }
+
+        [Fact]
+        public async Task TheFastReplacePopUpLeavesOnePendingWithTheNewSizeAndPrice()
+        {
+            await this.LoginAsync();
+            var pendings = Get<IPendingsViewModel>();
+            var replaceView = new WidgetViewStandIn<IFastReplaceViewModel>();
+            CompositionContainerManager.Instance.ComposeExportedValue<ReactiveUI.IViewFor<IFastReplaceViewModel>>(replaceView);
+            var ticket = await this.OpenLevel1TicketAsync("MSFT");
+            ticket.OrderEntryOrderExecutionComponent.Entry.Price = 1;
+            ticket.OrderEntryOrderExecutionComponent.Entry.Shares = 30;
+            ticket.OrderEntryOrderExecutionComponent.BuyCommand.Execute(null);
+            await WaitUntil(() => pendings.Pendings.ToArray().Any(pending => pending.Symbol == "MSFT"));
+
+            // As the pendings view's Fast replace item shows it for the selected pending.
+            pendings.SelectedPending = pendings.Pendings.ToArray().Single(pending => pending.Symbol == "MSFT");
+            pendings.ShowFastReplace();
+            var fastReplace = replaceView.ViewModel;
+            Assert.Equal(30, fastReplace.Entry.Shares);
+            fastReplace.Entry.Shares = 25;
+            fastReplace.Entry.Price = 2;
+            fastReplace.ReplaceOrder();
+
+            var records = Get<EquityPendingService>().Records;
+            await WaitUntil(() => records.Items.Any(pending => pending.Symbol == "MSFT" && pending.EntryPrice == 2));
+            Assert.Equal(25, Assert.Single(records.Items, pending => pending.Symbol == "MSFT").RemainShares);
+        }
+
+        [Fact]
+        public async Task TheCryptoFastReplaceRefusesNoAmountBeforeCancelingTheWorkingOrder()
+        {
+            await this.LoginAsync();
+            var ticket = Get<ICryptoOrderEntryViewModel>();
+            ticket.ChangeSymbol("BTCUSD");
+            var entry = ticket.OrderExecutionComponent.Entry;
+            await WaitUntil(() => !string.IsNullOrEmpty(entry.AccountName));
+            entry.Price = 1;
+            entry.Shares = 0.5m;
+            ticket.OrderExecutionComponent.BuyCommand.Execute(null);
+            var pendings = Get<CryptoPendingService>();
+            await WaitUntil(() => pendings.Records.Count == 1);
+
+            var fastReplace = Get<IFastCryptoReplaceViewModel>();
+            fastReplace.Show(pendings.Records.Items.Single());
+            fastReplace.Entry.Shares = 0;
+            var cancels = 0;
+            using (Get<CryptoOrderExecutionService>().OnCancelOrder.Subscribe(_ => cancels++))
+            {
+                fastReplace.ReplaceOrder();
+            }
+
+            Assert.Equal(0, cancels);
+            Assert.Equal("Invalid Shares Count.", Assert.Single(this.notifications.Shown).Text);
+        }
+
+        [Fact]
+        public async Task AnAcceptedLocateOfferIsLocatedInTheLevel2()
+        {
+            await this.LoginAsync();
+            var level2 = Get<ILevel2ViewModel>();
+            level2.ChangeSymbol("TSLA");
+            var locates = Get<ILocateOrdersViewModel>();
+
+            locates.RequestLocateQuote("TSLA", 500);
+            await WaitUntil(() => locates.Records.Count == 1);
+            locates.SelectedRecord = locates.Records.Single();
+            locates.AcceptLocateOffer();
+
+            await WaitUntil(() => level2.ShortLocatedShares == 500);
+            Assert.Equal(500, locates.Records.Single().LocateOrder.ExecutedShares);
         }
 
         [Fact]
