@@ -52,7 +52,7 @@ namespace Platform.Tests.Chat
         }
 
         [Fact]
-        public async Task Login_through_the_model_lists_the_servers_rooms()
+        public async Task LoginThroughTheModelListsTheServersRooms()
         {
             var model = new ChatManagementModel(new ChatService(_notifications));
             var loggedIn = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -67,7 +67,7 @@ namespace Platform.Tests.Chat
         }
 
         [Fact]
-        public void Unreachable_server_shows_the_notice_and_does_not_reconnect()
+        public void UnreachableServerShowsTheNoticeAndDoesNotReconnect()
         {
             ChatSettings.Default["ChatConnectionString"] = $"ws://127.0.0.1:{FreePort()}/";
             var model = new ChatManagementModel(new ChatService(_notifications));
@@ -78,7 +78,7 @@ namespace Platform.Tests.Chat
         }
 
         [Fact]
-        public async Task Sent_message_comes_back_in_the_joined_room()
+        public async Task SentMessageComesBackInTheJoinedRoom()
         {
             var chat = await LoggedIn("trader", "secret");
             var joined = Next<JoinRoomResponse>(h => chat.OnJoinedToRoomEventHandler += (s, r) => h(r));
@@ -96,7 +96,7 @@ namespace Platform.Tests.Chat
         }
 
         [Fact]
-        public async Task Moderator_kicks_a_user_whose_socket_then_closes()
+        public async Task ModeratorKicksAUserWhoseSocketThenCloses()
         {
             var admin = await LoggedIn("admin", "root");
             var trader = await LoggedIn("trader", "secret");
@@ -110,7 +110,7 @@ namespace Platform.Tests.Chat
         }
 
         [Fact]
-        public async Task Uploaded_file_is_announced_in_the_room()
+        public async Task UploadedFileIsAnnouncedInTheRoom()
         {
             var chat = await LoggedIn("trader", "secret");
             var joined = Next<JoinRoomResponse>(h => chat.OnJoinedToRoomEventHandler += (s, r) => h(r));

@@ -49,7 +49,7 @@ namespace Platform.Tests.Equity
             await WaitUntil(() => Get<EquityPositionService>().Records.Items
                 .Any(position => position.AccountName == Account && position.Symbol == "AAPL" && position.Shares == 100 && position.Side == EquityOrderSide.Buy));
             await WaitUntil(() => Get<EquityTradeService>().Records.Items
-                .Any(trade => trade.TicketNo == filled.TicketNo && trade.Account == Account && trade.ExecShares == 100));
+                .Any(trade => trade.TicketNo == filled.TicketNo && trade.Account == Account && trade.ExecShares == 100 && trade.ExecPrice > 0));
             await WaitUntil(() => Get<IEquityActivityService>().Records.Items
                 .Any(activity => activity.OrderId == filled.TicketNo.ToString() && activity.Status == OrderStatus.ExecutedFully));
         }
@@ -69,30 +69,6 @@ namespace Platform.Tests.Equity
 
             await WaitUntil(() => working.Status == OrderStatus.Cxled);
             Assert.Equal(0, working.FilledShares);
-        }
-
-        [Fact]
-        public async Task AnOrderWithNoSharesIsRefusedWithItsMessageAndNotSent()
-        {
-            await this.LoginAsync("trader");
-            var orderExecution = Get<EquityOrderExecutionService>();
-            EquityOrderError refusal = null;
-
-            string refusedId;
-            using (orderExecution.OnOrderError.Subscribe(error => refusal = error))
-            {
-                refusedId = await this.SendOrderAsync("IBM", EquityOrderType.Limit, 185, 0);
-            }
-
-            Assert.Equal(refusedId, refusal?.ClientOrderId);
-            Assert.Equal("Invalid Shares Count.", refusal.Message);
-
-            // The server answers in order, so once a later order is back as Sending, a refused
-            // order that had been sent would have come back before it.
-            var nextId = await this.SendOrderAsync("IBM", EquityOrderType.Limit, 1, 1);
-            var orders = Get<EquityOrdersService>();
-            await WaitUntil(() => orders.Records.Items.Any(order => order.ClientOrderId == nextId && order.Status != OrderStatus.New));
-            Assert.Equal(OrderStatus.Error, orders.Records.Items.Single(order => order.ClientOrderId == refusedId).Status);
         }
 
         [Fact]

@@ -5,6 +5,8 @@ namespace Platform.Tests.Manifest
     using System.Diagnostics;
     using System.IO;
     using System.Linq;
+    using System.Reflection;
+    using System.Reflection.Emit;
     using System.Security.Cryptography;
 
     using DradaLix.Manifest.Common;
@@ -61,10 +63,15 @@ namespace Platform.Tests.Manifest
         [Fact]
         public void VersionIsCleanedOfBetaSpacesAndSeparators()
         {
-            var assemblyVersion = FileVersionInfo.GetVersionInfo(typeof(FilesLoader).Assembly.Location).GetVersion();
+            // An assembly whose file version holds "beta", spaces and each separator it turns to dots.
+            var path = Path.Combine(this.folder, "beta.dll");
+            var assembly = new PersistedAssemblyBuilder(new AssemblyName("beta"), typeof(object).Assembly);
+            assembly.SetCustomAttribute(new CustomAttributeBuilder(typeof(AssemblyFileVersionAttribute).GetConstructor(new[] { typeof(string) }), new object[] { "1, 2 Beta*3|4\\5/6" }));
+            assembly.DefineDynamicModule("beta");
+            assembly.Save(path);
             var noVersion = FileVersionInfo.GetVersionInfo(Path.Combine(this.folder, "a.txt")).GetVersion();
 
-            Assert.Equal("1.0.0.0", assemblyVersion);
+            Assert.Equal("1.2.3.4.5.6", FileVersionInfo.GetVersionInfo(path).GetVersion());
             Assert.Equal("0.0.0.0", noVersion);
             Assert.Equal("0.0.0.0", ((FileVersionInfo)null).GetVersion());
         }

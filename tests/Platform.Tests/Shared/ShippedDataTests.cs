@@ -1,22 +1,21 @@
 namespace Platform.Tests.Shared
 {
     using System.Collections.Generic;
-    using System.IO;
-    using System.Linq;
-    using System.Runtime.CompilerServices;
+    using System.Resources.Extensions;
     using System.Text;
-    using System.Xml.Linq;
 
     using Newtonsoft.Json;
 
     using Platform.Shared.Managers;
+    using Platform.Wpf.Resources.Properties;
 
     using Xunit;
 
     /// <summary>
-    /// The company names and indicator texts shipped in Platform.Wpf.Resources, loaded the way
-    /// PlatformApplication loads them at start. That assembly is WPF, so the bytes are read from
-    /// the files its Resources.resx embeds.
+    /// The company names and indicator texts as built into Platform.Wpf.Resources, decoded the way
+    /// PlatformApplication decodes them at start. Neither PlatformApplication (a WPF Application)
+    /// nor that assembly's Resources class (its attributes need System.Xaml) loads here, so the
+    /// bytes are read from the assembly's embedded resources.
     /// </summary>
     public class ShippedDataTests
     {
@@ -46,31 +45,31 @@ namespace Platform.Tests.Shared
         /// </summary>
         private static Dictionary<string, string> LoadAsPlatformApplication(string resourceName)
         {
-            var resourceBytes = ReadShippedResource(resourceName);
+            var resourceBytes = ReadBuiltResource(resourceName);
             var utf8Data = Encoding.Convert(Encoding.GetEncoding("iso-8859-1"), Encoding.UTF8, resourceBytes);
             return JsonConvert.DeserializeObject<Dictionary<string, string>>(Encoding.UTF8.GetString(utf8Data, 0, utf8Data.Length));
         }
 
         /// <summary>
-        /// The bytes Resources.resx embeds under a name: its file reference, typed as a byte array.
+        /// The byte array Resources.CompanyNamesList (or another) returns, read from the built
+        /// assembly's resources by key, without touching its other entries (bitmaps).
         /// </summary>
-        private static byte[] ReadShippedResource(string resourceName, [CallerFilePath] string sourcePath = "")
+        private static byte[] ReadBuiltResource(string resourceName)
         {
-            var root = new DirectoryInfo(Path.GetDirectoryName(sourcePath));
-            while (!Directory.Exists(Path.Combine(root.FullName, "019_PlatformWpfResources")))
+            var stream = typeof(Resources).Assembly.GetManifestResourceStream("Platform.Wpf.Resources.Properties.Resources.resources");
+            using (var reader = new DeserializingResourceReader(stream))
             {
-                root = root.Parent;
+                var entries = reader.GetEnumerator();
+                while (entries.MoveNext())
+                {
+                    if ((string)entries.Key == resourceName)
+                    {
+                        return (byte[])entries.Value;
+                    }
+                }
             }
 
-            var propertiesDirectory = Path.Combine(root.FullName, "019_PlatformWpfResources", "src", "Properties");
-            var entry = XDocument.Load(Path.Combine(propertiesDirectory, "Resources.resx"))
-                                 .Root
-                                 .Elements("data")
-                                 .Single(data => (string)data.Attribute("name") == resourceName);
-            var fileReference = entry.Element("value").Value.Split(';');
-            Assert.StartsWith("System.Byte[]", fileReference[1]);
-
-            return File.ReadAllBytes(Path.Combine(propertiesDirectory, fileReference[0]));
+            throw new KeyNotFoundException(resourceName);
         }
     }
 }

@@ -37,7 +37,7 @@ namespace Platform.Wpf.Shared.HotKeys.ViewModels
     /// </summary>
     [Export(typeof(CustomHotKeysViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class CustomHotKeysViewModel : ReactiveObject
+    public class CustomHotKeysViewModel : Component
     {
         private readonly RoutesManager _routesManager;
         private ReadOnlyObservableCollection<string> _exchangeList;
@@ -282,7 +282,7 @@ namespace Platform.Wpf.Shared.HotKeys.ViewModels
             HotKeyParameters = GetDefaultTradingHotKeyParameters();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             // Unsaved changes are dropped on dispose by reloading from HotKeyManager.
             Revert();

@@ -18,7 +18,7 @@ using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 
 namespace Platform.Wpf.Shared.HotKeys.ViewModels
 {
-    public class PlatformHotKeysViewModel : ReactiveObject
+    public class PlatformHotKeysViewModel : Component
     {
         public PlatformHotKeysViewModel()
         {
