@@ -2,6 +2,7 @@ namespace Platform.Shared.Managers
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
 
     /// <summary>
     /// The description of each chart indicator, loaded once at start from the shipped texts.
@@ -26,6 +27,11 @@ namespace Platform.Shared.Managers
         #region Properties
 
         public static IndicatorsInfoManager Current { get; } = new IndicatorsInfoManager();
+
+        /// <summary>
+        /// The indicators the texts describe: the ones the program knows.
+        /// </summary>
+        public IReadOnlyList<string> IndicatorNames => _indicatorsInfo.Keys.ToList();
 
         #endregion
 

@@ -3,9 +3,11 @@ namespace DradaLix.Chart.Framework
 {
     #region using directives
     using System;
+    using System.Collections.Generic;
     using DradaLix.Chart.Enums;
     using DradaLix.Chart.Graphics;
     using DradaLix.Chart.Models;
+    using DradaLix.Chart.Models.Serializations.Indicators;
     using DradaLix.Chart.Themes.Oles.DarkBlue;
     #endregion
 
@@ -43,6 +45,11 @@ namespace DradaLix.Chart.Framework
         public ComponentControl Control { get; }
 
         public HistoricalBars HistoricalBars { get; }
+
+        /// <summary>
+        /// The indicators added to the chart; the stand-in computes and draws no values for them.
+        /// </summary>
+        public List<IndicatorData> Indicators { get; } = new List<IndicatorData>();
 
         public ComponentGraphics Graphics { get; }
 

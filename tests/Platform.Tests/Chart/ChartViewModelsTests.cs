@@ -1,14 +1,22 @@
 namespace Platform.Tests.Chart
 {
     using System;
+    using System.Collections.Generic;
     using System.ComponentModel.Composition;
+    using System.IO;
     using System.Linq;
+    using System.Reactive.Linq;
+    using System.Runtime.Serialization;
     using System.Threading.Tasks;
 
     using DradaLix.Chart.Common.Alerts;
+    using DradaLix.Chart.Framework;
+    using DradaLix.Chart.Models.Serializations.Indicators;
+    using DradaLix.Chart.Themes.Oles.DarkBlue;
     using DradaLix.Framework.Messages;
     using DradaLix.Platform.Equity.Market;
 
+    using global::Platform.Models;
     using global::Platform.Shared.Enums;
     using global::Platform.Shared.Managers;
     using global::Platform.Shared.Services;
@@ -17,6 +25,9 @@ namespace Platform.Tests.Chart
     using global::Platform.ViewModels.Chart.Services;
     using global::Platform.ViewModels.Chart.ViewModels;
     using global::Platform.ViewModels.Chart.ViewModels.Alerts;
+    using global::Platform.ViewModels.Chart.ViewModels.ChartData;
+    using global::Platform.ViewModels.Chart.ViewModels.Indicators;
+    using global::Platform.ViewModels.ViewModels.Utility.Preferences;
 
     using Xunit;
 
@@ -69,7 +80,7 @@ namespace Platform.Tests.Chart
         }
 
         [Fact]
-        public async Task TheCryptoChartHoldsTheHistoryOfItsSymbol()
+        public async Task TheCryptoChartHoldsTheHistoryOfItsSymbolAndTimeFrame()
         {
             await this.LoginAsync();
             var chart = Get<ChartViewModel<CryptoChartAlertService, decimal, CryptoChartDataService>>();
@@ -80,6 +91,110 @@ namespace Platform.Tests.Chart
             Assert.Equal(TradingType.Crypto, chart.TradingType);
             Assert.Equal("BTCUSD", chart.HistoricalBars.Stock.Symbol);
             Assert.All(chart.Bars, bar => Assert.True(bar.Low <= bar.Close && bar.Close <= bar.High));
+
+            chart.Period = DatePeriodEnum.FiveMinutes;
+            await WaitUntil(() => chart.Bars.Count > 1 && chart.Bars[1].Time - chart.Bars[0].Time == TimeSpan.FromMinutes(5));
+            Assert.All(chart.Bars.Zip(chart.Bars.Skip(1)), pair => Assert.Equal(TimeSpan.FromMinutes(5), pair.Second.Time - pair.First.Time));
+        }
+
+        [Fact]
+        public async Task TheToolbarMenusCommandsOpenTheChartsDialogsAndTakeAScreenshot()
+        {
+            await this.LoginAsync();
+            var chart = Get<ChartViewModel<EquityChartAlertService, double, EquityChartDataService>>();
+            var opened = new List<string>();
+            chart.ShowBarsStylesSettings += () => opened.Add("bars style");
+            chart.ShowSettings += () => opened.Add("settings");
+            chart.ShowIndicatorsManagementView += () => opened.Add("indicators");
+            chart.ShowDrawingsManager += () => opened.Add("drawings");
+            chart.ShowChartDataView += () => opened.Add("data");
+            chart.OnTakeScreenshot += component => opened.Add("screenshot of " + component.HistoricalBars.Stock.Symbol);
+            chart.Component = new ComponentStandIn();
+            chart.ChangeSymbol("MSFT");
+            await WaitUntil(() => chart.Bars.Count > 1);
+
+            foreach (var command in new[] { chart.OpenBarsStylesSettingsCommand, chart.OpenSettingsCommand, chart.OpenIndicatorsManagementCommand,
+                                            chart.OpenDrawingsManagerCommand, chart.OpenChartDataCommand, chart.TakeScreenshotCommand })
+            {
+                command.Execute().Subscribe();
+            }
+
+            Assert.Equal(new[] { "bars style", "settings", "indicators", "drawings", "data", "screenshot of MSFT" }, opened);
+        }
+
+        [Fact]
+        public async Task TheDataWindowOfAChartListsItsBarsNewestFirst()
+        {
+            await this.LoginAsync();
+            var chart = Get<ChartViewModel<EquityChartAlertService, double, EquityChartDataService>>();
+            var data = Get<ChartDataViewModel>();
+            chart.AddComponent(data);
+
+            chart.ChangeSymbol("SPY");
+            await WaitUntil(() => chart.Bars.Count > 1 && data.Bars.Count == chart.Bars.Count);
+
+            Assert.Equal(chart.Bars.Reverse(), data.Bars);
+        }
+
+        [Fact]
+        public async Task TheIndicatorsManagerAddsAKnownIndicatorToTheChartAndItsLayoutOpensItsSettingsAndRemovesIt()
+        {
+            IndicatorsInfoManager.Current.Initialize(new Dictionary<string, string> { ["SMA"] = "Simple Moving Average", ["RSI"] = "Relative Strength Index" });
+            await this.LoginAsync();
+            var chart = Get<ChartViewModel<EquityChartAlertService, double, EquityChartDataService>>();
+            var manager = (IndicatorsManagementViewModel)Get<IIndicatorsManagementViewModel>();
+            var settings = (IndicatorSettingsViewModel)Get<IIndicatorSettingsViewModel>();
+            chart.AddComponent(manager);
+            chart.AddComponent(settings);
+            chart.Component = new ComponentStandIn();
+
+            Assert.Contains(manager.KnownIndicators, known => known.Key == "SMA" && known.Value.StartsWith("Simple Moving Average"));
+            foreach (var name in new[] { "SMA", "RSI" })
+            {
+                manager.SelectedKnownIndicator = name;
+                manager.AddIndicatorCommand.Execute().Subscribe();
+            }
+
+            Assert.Equal(new[] { "SMA", "RSI" }, chart.Indicators.Select(indicator => indicator.Name));
+            Assert.Equal(chart.Indicators, chart.Component.Indicators);
+
+            manager.SelectedIndicator = chart.Indicators[0];
+            manager.OpenIndicatorSettingsCommand.Execute().Subscribe();
+            Assert.Equal("SMA", settings.IndicatorName);
+            Assert.StartsWith("Simple Moving Average", settings.IndicatorInfo);
+            manager.RemoveIndicatorCommand.Execute().Subscribe();
+
+            // The layout as the shell saves and reloads it.
+            var layout = new Platform2SettingsModel();
+            layout.PlatformViewsSettings.ViewsSettings[1] = chart.ExportSettings();
+            var serializer = new DataContractSerializer(typeof(Platform2SettingsModel), new[] { typeof(IndicatorData) });
+            using var stream = new MemoryStream();
+            serializer.WriteObject(stream, layout);
+            stream.Position = 0;
+            var reopened = Get<ChartViewModel<EquityChartAlertService, double, EquityChartDataService>>();
+            reopened.Component = new ComponentStandIn();
+            reopened.ImportSettings(((Platform2SettingsModel)serializer.ReadObject(stream)).PlatformViewsSettings.ViewsSettings[1]);
+
+            Assert.Equal("RSI", Assert.Single(reopened.Component.Indicators).Name);
+        }
+
+        [Fact]
+        public void TheDefaultIndicatorsOfThePreferencesStartANewChart()
+        {
+            var preferences = (PreferencesViewModel)Get<IPreferencesViewModel>();
+            var defaults = new DefaultIndicatorsManagementViewModel();
+            preferences.AddComponent(defaults);
+
+            defaults.SelectedKnownIndicator = "EMA";
+            defaults.AddIndicatorCommand.Execute().Subscribe();
+            preferences.ApplyCommand.Execute().Subscribe();
+            var chart = Get<ChartViewModel<EquityChartAlertService, double, EquityChartDataService>>();
+
+            defaults.SelectedIndicator = Assert.Single(defaults.Indicators);
+            defaults.RemoveIndicatorCommand.Execute().Subscribe();
+            preferences.ApplyCommand.Execute().Subscribe();
+            Assert.Equal("EMA", Assert.Single(chart.Indicators).Name);
+            Assert.Empty(GlobalSettingsManager.Instance.ViewSettings.DefaultIndicators);
         }
 
         [Fact]
@@ -149,6 +264,21 @@ namespace Platform.Tests.Chart
             chart.RemoveAlertsWithConfirmation(true);
             Assert.Equal("TSLA", Assert.Single(manager.Alerts).Symbol);
             Assert.Equal(2, this.confirmation.Asked);
+        }
+
+        /// <summary>
+        /// The chart engine's component without a drawing surface.
+        /// </summary>
+        private sealed class ComponentStandIn : ChartComponent
+        {
+            public ComponentStandIn()
+                : base(new DarkBlueSetting())
+            {
+            }
+
+            protected override void OnDraw()
+            {
+            }
         }
 
         /// <summary>

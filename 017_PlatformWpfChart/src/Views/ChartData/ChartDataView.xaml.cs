@@ -12,6 +12,7 @@ using Platform.ViewModels.Chart.ViewModels.ChartData;
 namespace Platform.Wpf.Chart.Views.ChartData
 {
     [Export(typeof(IViewFor<ChartDataViewModel>))]
+    [PartCreationPolicy(CreationPolicy.NonShared)]
     public partial class ChartDataView : IViewFor<ChartDataViewModel>
     {
         private const int WHeight = 600;

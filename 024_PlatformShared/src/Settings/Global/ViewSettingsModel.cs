@@ -1,10 +1,13 @@
 namespace Platform.Shared.Settings.Global
 {
+    using System.Collections.Generic;
     using System.Runtime.Serialization;
+    using DradaLix.Chart.Models.Serializations.Indicators;
     using Platform.Shared.Colors;
 
     /// <summary>
-    /// The view preferences: the active widget's border and how the symbol pop-up reads keys.
+    /// The view preferences: the active widget's border, how the symbol pop-up reads keys and the
+    /// indicators a new chart starts with.
     /// </summary>
     [DataContract]
     public class ViewSettingsModel
@@ -25,5 +28,8 @@ namespace Platform.Shared.Settings.Global
         /// </summary>
         [DataMember]
         public bool IgnoreKeyboardLayoutForSymbolInput { get; set; }
+
+        [DataMember]
+        public List<IndicatorData> DefaultIndicators { get; set; } = new List<IndicatorData>();
     }
 }

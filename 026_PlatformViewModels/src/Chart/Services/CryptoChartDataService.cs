@@ -92,8 +92,7 @@ namespace Platform.ViewModels.Chart.Services
         }
 
         /// <summary>
-        /// The candle time frame is the CryptoCandleTimeFrame of the period's name; a period the
-        /// enum does not name is sent as its default.
+        /// The candle time frame is the CryptoCandleTimeFrame of the period's name.
         /// </summary>
         protected override void SendHistoryRequest(StockInfo stock, DatePeriodEnum period, DateTime begin, DateTime end)
         {

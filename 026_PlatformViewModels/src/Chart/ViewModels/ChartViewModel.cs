@@ -12,6 +12,7 @@ namespace Platform.ViewModels.Chart.ViewModels
 
     using DradaLix.Chart;
     using DradaLix.Chart.Models;
+    using DradaLix.Chart.Models.Serializations.Indicators;
     using DradaLix.Platform.Models;
     using DradaLix.Platform.Models.ExecutionData;
 
@@ -25,6 +26,7 @@ namespace Platform.ViewModels.Chart.ViewModels
     using Platform.ViewModels.Chart.Models;
     using Platform.ViewModels.Chart.Services;
     using Platform.ViewModels.Chart.ViewModels.Alerts;
+    using Platform.ViewModels.Chart.ViewModels.Indicators;
     using Platform.ViewModels.ViewModels.Base;
 
     using ReactiveUI;
@@ -36,8 +38,9 @@ namespace Platform.ViewModels.Chart.ViewModels
     /// <summary>
     /// A chart of one symbol in one time frame (equity or crypto, after its data service): the
     /// bars the historical data returns, the last bar kept up to date by the prints, and the
-    /// alerts, working orders and positions of the symbol to mark on it. The bars go to the chart
-    /// engine's component once the view's chart control has created it.
+    /// alerts, working orders and positions of the symbol to mark on it, and the indicators added
+    /// to it (at first the default ones of the preferences). The bars and indicators go to the
+    /// chart engine's component once the view's chart control has created it.
     /// </summary>
     /// <typeparam name="TAlertService">The market's alert service.</typeparam>
     /// <typeparam name="TPrice">The market's price type.</typeparam>
@@ -76,6 +79,15 @@ namespace Platform.ViewModels.Chart.ViewModels
 
             Bars = HistoricalBars.Bars;
             Period = DatePeriodEnum.OneMinute;
+            Settings.Indicators = GlobalSettingsManager.Instance.ViewSettings.DefaultIndicators.Select(indicator => new IndicatorData { Name = indicator.Name }).ToList();
+            Indicators = Settings.Indicators.ToList();
+
+            OpenBarsStylesSettingsCommand = ReactiveCommand.Create(OpenBarsStylesSettings);
+            OpenSettingsCommand = ReactiveCommand.Create(OpenSettings);
+            OpenIndicatorsManagementCommand = ReactiveCommand.Create(OpenIndicatorsManagement);
+            OpenDrawingsManagerCommand = ReactiveCommand.Create(OpenDrawingsManager);
+            OpenChartDataCommand = ReactiveCommand.Create(OpenChartData);
+            TakeScreenshotCommand = ReactiveCommand.Create(TakeScreenshot);
 
             Subscriptions.Add(DataService.BarsLoaded.Subscribe(OnBarsLoaded));
             Subscriptions.Add(DataService.BarUpdated.Subscribe(OnBarUpdated));
@@ -144,6 +156,7 @@ namespace Platform.ViewModels.Chart.ViewModels
                 {
                     _component = value;
                     _component?.HistoricalBars.Load(HistoricalBars.Stock, HistoricalBars.Bars);
+                    _component?.Indicators.AddRange(Indicators);
                 }
             }
         }
@@ -162,6 +175,24 @@ namespace Platform.ViewModels.Chart.ViewModels
 
         [Reactive]
         public IReadOnlyList<Bar> Bars { get; private set; }
+
+        /// <summary>
+        /// The indicators added to the chart, as its settings keep them for the layout.
+        /// </summary>
+        [Reactive]
+        public IReadOnlyList<IndicatorData> Indicators { get; private set; }
+
+        public ReactiveCommand<Unit, Unit> OpenBarsStylesSettingsCommand { get; }
+
+        public ReactiveCommand<Unit, Unit> OpenSettingsCommand { get; }
+
+        public ReactiveCommand<Unit, Unit> OpenIndicatorsManagementCommand { get; }
+
+        public ReactiveCommand<Unit, Unit> OpenDrawingsManagerCommand { get; }
+
+        public ReactiveCommand<Unit, Unit> OpenChartDataCommand { get; }
+
+        public ReactiveCommand<Unit, Unit> TakeScreenshotCommand { get; }
 
         public ReadOnlyObservableCollection<AlertModel<TPrice>> Alerts => _alerts;
 
@@ -208,9 +239,29 @@ namespace Platform.ViewModels.Chart.ViewModels
             ShowIndicatorsManagementView?.Invoke();
         }
 
-        public void OpenIndicatorSettings()
+        /// <summary>
+        /// Opens the settings dialog on the indicator.
+        /// </summary>
+        public void OpenIndicatorSettings(IndicatorData indicator)
         {
+            foreach (var settings in Components.OfType<IIndicatorSettingsViewModel>())
+            {
+                settings.ShowIndicator(indicator);
+            }
+
             ShowIndicatorSettings?.Invoke();
+        }
+
+        public void AddIndicator(string name)
+        {
+            Settings.Indicators.Add(new IndicatorData { Name = name });
+            LoadIndicators();
+        }
+
+        public void RemoveIndicator(IndicatorData indicator)
+        {
+            Settings.Indicators.Remove(indicator);
+            LoadIndicators();
         }
 
         public void OpenDrawingsManager()
@@ -305,6 +356,17 @@ namespace Platform.ViewModels.Chart.ViewModels
         protected override void OnSettingsImported()
         {
             ChangeSymbol(Settings.Stock);
+            LoadIndicators();
+        }
+
+        /// <summary>
+        /// Shows the indicators of the settings and hands them to the component.
+        /// </summary>
+        private void LoadIndicators()
+        {
+            Indicators = Settings.Indicators.ToList();
+            _component?.Indicators.Clear();
+            _component?.Indicators.AddRange(Indicators);
         }
 
         private void LoadBars()

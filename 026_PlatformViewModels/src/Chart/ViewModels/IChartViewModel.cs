@@ -5,6 +5,7 @@ namespace Platform.ViewModels.Chart.ViewModels
     using System.ComponentModel;
 
     using DradaLix.Chart.Models;
+    using DradaLix.Chart.Models.Serializations.Indicators;
     using DradaLix.Platform.Models;
 
     using Platform.Shared.Settings.Chart;
@@ -23,6 +24,11 @@ namespace Platform.ViewModels.Chart.ViewModels
         /// </summary>
         IReadOnlyList<Bar> Bars { get; }
 
+        /// <summary>
+        /// The indicators added to the chart.
+        /// </summary>
+        IReadOnlyList<IndicatorData> Indicators { get; }
+
         ObservableCollection<DrawingToolModel> DrawingTools { get; }
 
         /// <summary>
@@ -35,7 +41,14 @@ namespace Platform.ViewModels.Chart.ViewModels
         /// <summary>
         /// Opens the settings dialog of an indicator.
         /// </summary>
-        void OpenIndicatorSettings();
+        void OpenIndicatorSettings(IndicatorData indicator);
+
+        /// <summary>
+        /// Adds the indicator of that name (one the program knows) to the chart.
+        /// </summary>
+        void AddIndicator(string name);
+
+        void RemoveIndicator(IndicatorData indicator);
 
         /// <summary>
         /// Removes the alerts of the chart's symbol, first asking the user when withConfirmation

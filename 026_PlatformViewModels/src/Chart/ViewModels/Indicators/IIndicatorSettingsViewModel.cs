@@ -2,6 +2,8 @@ namespace Platform.ViewModels.Chart.ViewModels.Indicators
 {
     using System;
 
+    using DradaLix.Chart.Models.Serializations.Indicators;
+
     using Platform.Shared.Interfaces;
 
     /// <summary>
@@ -13,5 +15,10 @@ namespace Platform.ViewModels.Chart.ViewModels.Indicators
         /// Asks the view to close the dialog.
         /// </summary>
         event Action OnClosing;
+
+        /// <summary>
+        /// Shows the indicator the dialog opens on.
+        /// </summary>
+        void ShowIndicator(IndicatorData indicator);
     }
 }

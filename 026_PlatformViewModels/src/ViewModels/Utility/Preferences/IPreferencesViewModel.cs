@@ -3,6 +3,7 @@ namespace Platform.ViewModels.ViewModels.Utility.Preferences
     using System;
 
     using Platform.Shared.Interfaces;
+    using Platform.Shared.Settings.Global;
 
     /// <summary>
     /// The preferences window: the view, trading and language settings of the whole program.
@@ -18,5 +19,10 @@ namespace Platform.ViewModels.ViewModels.Utility.Preferences
         /// Asks the view to open the default indicators editor.
         /// </summary>
         event Action OnOpenIndicatorsEditor;
+
+        /// <summary>
+        /// The view settings being edited (with the default indicators).
+        /// </summary>
+        ViewSettingsModel ViewSettings { get; }
     }
 }

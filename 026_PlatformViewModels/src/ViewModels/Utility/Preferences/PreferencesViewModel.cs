@@ -75,7 +75,8 @@ namespace Platform.ViewModels.ViewModels.Utility.Preferences
         public ReactiveCommand<Unit, Unit> OpenIndicatorsEditorCommand { get; }
 
         /// <summary>
-        /// The parts attached to the window (the default indicators editor).
+        /// The parts attached to the window (the default indicators editor, which gets this view
+        /// model in return).
         /// </summary>
         private List<IComponent> Components { get; } = new List<IComponent>();
 
@@ -88,6 +89,7 @@ namespace Platform.ViewModels.ViewModels.Utility.Preferences
             if (component != null && !Components.Contains(component))
             {
                 Components.Add(component);
+                component.AddComponent(this);
             }
         }
 

@@ -6,11 +6,13 @@ namespace DradaLix.Chart.Models.Serializations.Indicators
     #endregion
 
     /// <summary>
-    /// A known type of the layout serializer. The stand-in engine has no indicators, so no
-    /// chart settings hold one.
+    /// A known type of the layout serializer: an indicator of a chart, by the name its text is
+    /// kept under. The stand-in engine holds it but computes no values for it.
     /// </summary>
     [DataContract]
     public class IndicatorData
     {
+        [DataMember]
+        public string Name { get; set; }
     }
 }
