@@ -39,7 +39,7 @@ namespace DradaLix.Chart.SystemDrawing
         {
             _graphicsService = new GraphicsService(dpi);
             var drawingTools = new DrawingTools(_graphicsService, content) { Dpi = dpi };
-            var renderingsService = new RenderingsService(this, drawingTools, content.CommonFonts.DefaultFont);
+            var renderingsService = new RenderingsService(this, drawingTools, content);
             var layerArguments = new Dictionary<Type, object>
             {
                 { typeof(IGraphicsService), _graphicsService },

@@ -3,6 +3,8 @@ namespace DradaLix.Chart.SystemDrawing.Contents
 {
     #region using directives
     using DradaLix.Chart.Contents;
+    using DradaLix.Chart.Contents.Textures.Interfaces;
+    using DradaLix.Chart.SystemDrawing.Contents.Textures;
     #endregion
 
     public class Content : IContent
@@ -10,8 +12,11 @@ namespace DradaLix.Chart.SystemDrawing.Contents
         public Content()
         {
             CommonFonts = new CommonFonts();
+            CommonTextures = new CommonTextures();
         }
 
         public ICommonFonts CommonFonts { get; }
+
+        public ICommonTextures CommonTextures { get; }
     }
 }

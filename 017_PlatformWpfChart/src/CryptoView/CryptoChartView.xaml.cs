@@ -352,7 +352,7 @@ namespace Platform.Wpf.Chart.CryptoView
         private void DropMenuOpen_Click(object sender, RoutedEventArgs e)
         {
             // Only buttons that have a ContextMenu open a menu; any other sender is ignored.
-            if (!(sender is Button button) || button.ContextMenu == null)
+            if (!(sender is ButtonBase button) || button.ContextMenu == null)
             {
                 return;
             }
@@ -360,7 +360,7 @@ namespace Platform.Wpf.Chart.CryptoView
             // The menu is enabled and anchored below the clicked button before it is opened, so it
             // drops down under the button.
             button.ContextMenu.IsEnabled = true;
-            button.ContextMenu.PlacementTarget = (sender as Button);
+            button.ContextMenu.PlacementTarget = (sender as ButtonBase);
             button.ContextMenu.Placement = PlacementMode.Bottom;
             button.ContextMenu.IsOpen = true;
         }

@@ -444,14 +444,14 @@ namespace Platform.Wpf.Chart.Views
         {
             // The handler is shared by several toolbar buttons and opens whichever context menu
             // belongs to the button that was clicked. A button without a menu is ignored.
-            if (!(sender is Button button) || button.ContextMenu == null)
+            if (!(sender is ButtonBase button) || button.ContextMenu == null)
             {
                 return;
             }
 
             // The menu is enabled and anchored below its button each time before it opens.
             button.ContextMenu.IsEnabled = true;
-            button.ContextMenu.PlacementTarget = sender as Button;
+            button.ContextMenu.PlacementTarget = sender as ButtonBase;
             button.ContextMenu.Placement = PlacementMode.Bottom;
             button.ContextMenu.IsOpen = true;
         }

@@ -4,6 +4,8 @@ namespace DradaLix.Chart.Framework
     #region using directives
     using System;
     using System.Collections.Generic;
+    using System.Reactive.Linq;
+    using System.Reactive.Subjects;
     using DradaLix.Chart.Enums;
     using DradaLix.Chart.Graphics;
     using DradaLix.Chart.Models;
@@ -26,6 +28,9 @@ namespace DradaLix.Chart.Framework
         private float _dragStartX;
         private int _dragStartOffset;
         private Point _cursorPosition;
+        private bool _placingPress;
+        private IReadOnlyList<Mark> _marks = new Mark[0];
+        private readonly Subject<DrawingObject> _drawingPlaced = new Subject<DrawingObject>();
 
         #endregion
         #region Constructors
@@ -50,6 +55,25 @@ namespace DradaLix.Chart.Framework
         /// The indicators added to the chart; the stand-in computes and draws no values for them.
         /// </summary>
         public List<IndicatorData> Indicators { get; } = new List<IndicatorData>();
+
+        public List<DrawingObject> DrawingObjects { get; } = new List<DrawingObject>();
+
+        public IObservable<DrawingObject> DrawingPlaced => _drawingPlaced.AsObservable();
+
+        /// <summary>
+        /// The drawing whose points the next clicks place, null when none is being placed.
+        /// </summary>
+        public DrawingObject PlacingDrawing { get; private set; }
+
+        public IReadOnlyList<Mark> Marks
+        {
+            get => _marks;
+            set
+            {
+                _marks = value;
+                ShouldRender = true;
+            }
+        }
 
         public ComponentGraphics Graphics { get; }
 
@@ -89,7 +113,8 @@ namespace DradaLix.Chart.Framework
 
         /// <summary>
         /// Applies the mouse state: the wheel zooms (kept inside the viewport's range), and
-        /// dragging with the main button held scrolls by whole bars, to the right into older bars.
+        /// dragging with the main button held scrolls by whole bars, to the right into older bars;
+        /// while a drawing is being placed, each press of the main button places its next point.
         /// </summary>
         public void Update(RenderingTime renderingTime)
         {
@@ -101,9 +126,14 @@ namespace DradaLix.Chart.Framework
             if (Control.MainButton == ButtonState.Pressed)
             {
                 if (!_dragging)
+                {
                     (_dragging, _dragStartX, _dragStartOffset) = (true, cursor.X, offset);
+                    _placingPress = PlacingDrawing != null;
+                    if (_placingPress)
+                        PlaceDrawingPoint(cursor);
+                }
 
-                var dragged = _dragStartOffset + (int)((cursor.X - _dragStartX) / Viewport.BarSpacing);
+                var dragged = _placingPress ? offset : _dragStartOffset + (int)((cursor.X - _dragStartX) / Viewport.BarSpacing);
                 Viewport.Offset = Math.Max(0, Math.Min(dragged, HistoricalBars.Bars.Count - 1));
             }
             else
@@ -118,11 +148,43 @@ namespace DradaLix.Chart.Framework
             }
         }
 
+        public void PlaceDrawing(DrawingType type)
+        {
+            PlacingDrawing = new DrawingObject(type);
+        }
+
+        public void RemoveDrawing(DrawingObject drawing)
+        {
+            DrawingObjects.Remove(drawing);
+            ShouldRender = true;
+        }
+
         public void Draw(RenderingTime renderingTime)
         {
             Viewport.Arrange(HistoricalBars.Bars);
             OnDraw();
             ShouldRender = false;
+        }
+
+        /// <summary>
+        /// Adds the bar time and price under the cursor to the drawing being placed; with its last
+        /// point the drawing joins the chart's drawings. Nothing is placed on a chart without bars.
+        /// </summary>
+        private void PlaceDrawingPoint(Point cursor)
+        {
+            if (Viewport.LastIndex < Viewport.FirstIndex)
+                return;
+
+            var index = Math.Max(Viewport.FirstIndex, Math.Min(Viewport.LastIndex, Viewport.XToIndex(cursor.X)));
+            PlacingDrawing.Points.Add((Viewport.Bars[index].Time, Viewport.YToPrice(cursor.Y)));
+            ShouldRender = true;
+            if (PlacingDrawing.Points.Count < PlacingDrawing.PointsNeeded)
+                return;
+
+            var placed = PlacingDrawing;
+            PlacingDrawing = null;
+            DrawingObjects.Add(placed);
+            _drawingPlaced.OnNext(placed);
         }
 
         /// <summary>

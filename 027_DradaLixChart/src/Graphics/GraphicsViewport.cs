@@ -101,6 +101,21 @@ namespace DradaLix.Chart.Graphics
         public float PriceToY(double price)
             => TopMargin + (float)((MaxPrice - price) / (MaxPrice - MinPrice) * (Size.Height - TopMargin - BottomMargin));
 
+        public double YToPrice(float y)
+            => MaxPrice - (y - TopMargin) / (Size.Height - TopMargin - BottomMargin) * (MaxPrice - MinPrice);
+
+        /// <summary>
+        /// The x of the first bar at or after the time (past the newest bar, one step after it).
+        /// </summary>
+        public float TimeToX(DateTime time)
+        {
+            var index = 0;
+            while (index < Bars.Count && Bars[index].Time < time)
+                index++;
+
+            return IndexToX(index);
+        }
+
         #endregion
     }
 }

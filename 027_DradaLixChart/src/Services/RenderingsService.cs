@@ -4,8 +4,12 @@ namespace DradaLix.Chart.Services
     #region using directives
     using System;
     using System.Globalization;
+    using System.Linq;
     using DradaLix.Chart.Common;
     using DradaLix.Chart.Common.Fonts;
+    using DradaLix.Chart.Contents;
+    using DradaLix.Chart.Contents.Textures.Interfaces;
+    using DradaLix.Chart.Enums;
     using DradaLix.Chart.Framework;
     using DradaLix.Chart.Graphics;
     using DradaLix.Chart.Graphics.DrawingTools.Interfaces;
@@ -17,8 +21,9 @@ namespace DradaLix.Chart.Services
     #endregion
 
     /// <summary>
-    /// Draws the component's bars as candles, the price and time grid, the symbol watermark, the
-    /// values of the bar under the cursor and the crosshair, all through the drawing tools.
+    /// Draws the component's bars as candles, its drawings and its alert, order and position marks,
+    /// the price and time grid, the symbol watermark, the values of the bar under the cursor and
+    /// the crosshair, all through the drawing tools.
     /// </summary>
     public class RenderingsService : IRenderingsService
     {
@@ -29,6 +34,7 @@ namespace DradaLix.Chart.Services
         private const int GridLines = 6;
         private const int TimeLineSpacingPx = 100;
         private const int TextMarginPx = 6;
+        private const int PointDiameterPx = 8;
 
         #endregion
         #region Fields
@@ -36,15 +42,17 @@ namespace DradaLix.Chart.Services
         private readonly ChartComponent _component;
         private readonly IDrawingTools _drawingTools;
         private readonly IFont _font;
+        private readonly ICommonTextures _textures;
 
         #endregion
         #region Constructors
 
-        public RenderingsService(ChartComponent component, IDrawingTools drawingTools, IFont font)
+        public RenderingsService(ChartComponent component, IDrawingTools drawingTools, IContent content)
         {
             _component = component;
             _drawingTools = drawingTools;
-            _font = font;
+            _font = content.CommonFonts.DefaultFont;
+            _textures = content.CommonTextures;
         }
 
         #endregion
@@ -79,6 +87,8 @@ namespace DradaLix.Chart.Services
                     break;
                 case RenderingType.Chart:
                     DrawCandles(viewport);
+                    DrawDrawings(viewport);
+                    DrawMarks(viewport);
                     break;
             }
         }
@@ -100,6 +110,76 @@ namespace DradaLix.Chart.Services
                 var (openY, closeY) = (viewport.PriceToY(bar.Open), viewport.PriceToY(bar.Close));
                 var height = Math.Max(1, (int)Math.Abs(openY - closeY));
                 _drawingTools.Rectangle.Fill(new Point(x - bodyWidth / 2, Math.Min(openY, closeY)), new Size(bodyWidth, height), color);
+            }
+        }
+
+        /// <summary>
+        /// Each drawing with the tool of its type (the corners of a rectangle or ellipse are its two
+        /// points; a text reads "Text"; a texture is the logo), then the points placed so far of the
+        /// drawing being placed, with the drawing-tool point texture.
+        /// </summary>
+        private void DrawDrawings(IGraphicsViewport viewport)
+        {
+            var color = _component.Setting.Text;
+            var pen = new Pen(color, 1f);
+            foreach (var drawing in _component.DrawingObjects)
+            {
+                var points = drawing.Points.Select(point => new Point(viewport.TimeToX(point.Time), viewport.PriceToY(point.Price))).ToList();
+                var (first, last) = (points[0], points[points.Count - 1]);
+                var corner = new Point(Math.Min(first.X, last.X), Math.Min(first.Y, last.Y));
+                var size = new Size((int)Math.Abs(last.X - first.X), (int)Math.Abs(last.Y - first.Y));
+                switch (drawing.Type)
+                {
+                    case DrawingType.Line:
+                        _drawingTools.Line.Draw(pen, first, last);
+                        break;
+                    case DrawingType.Lines:
+                        _drawingTools.Lines.Draw(pen, points);
+                        break;
+                    case DrawingType.Rectangle:
+                        _drawingTools.Rectangle.Draw(pen, corner, size);
+                        break;
+                    case DrawingType.Ellipse:
+                        _drawingTools.Ellipse.Draw(pen, corner, size);
+                        break;
+                    case DrawingType.Polygon:
+                        // Standard pairs the points into a band: first of each pair forward, second
+                        // backward; this order outlines the four points in the order placed.
+                        _drawingTools.Polygon.Fill(new[] { points[0], points[3], points[1], points[2] }, _component.Setting.Grid, TriangleType.Standard);
+                        break;
+                    case DrawingType.Text:
+                        _drawingTools.Text.Draw(_font, TextPoint, "Text", first, color);
+                        break;
+                    case DrawingType.Point:
+                        _drawingTools.Point.Draw(first, PointDiameterPx, color);
+                        break;
+                    case DrawingType.Texture:
+                        _drawingTools.Texture.Draw(_textures.Logo, first);
+                        break;
+                }
+            }
+
+            var handle = _textures.DrawingToolPoints.Default;
+            foreach (var point in _component.PlacingDrawing?.Points ?? Enumerable.Empty<(DateTime Time, double Price)>())
+            {
+                _drawingTools.Texture.Draw(handle, new Point(viewport.TimeToX(point.Time) - handle.Width / 2f, viewport.PriceToY(point.Price) - handle.Height / 2f));
+            }
+        }
+
+        /// <summary>
+        /// A line at each mark's price and, at its right end, the background and icon of the
+        /// mark's alert texture (default for an alert, order, position).
+        /// </summary>
+        private void DrawMarks(IGraphicsViewport viewport)
+        {
+            foreach (var mark in _component.Marks)
+            {
+                var texture = mark.Type == MarkType.Order ? _textures.Alerts.Order : mark.Type == MarkType.Position ? _textures.Alerts.Position : _textures.Alerts.Default;
+                var y = viewport.PriceToY(mark.Price);
+                var left = viewport.BarsAreaWidth - texture.Background.Width;
+                _drawingTools.Line.Draw(new Pen(_component.Setting.Crosshair, 1f), new Point(0, y), new Point(left, y));
+                _drawingTools.Texture.Draw(texture.Background, new Point(left, y - texture.Background.Height / 2f));
+                _drawingTools.Texture.Draw(texture.Icon, new Point(left + (texture.Background.Width - texture.Icon.Width) / 2f, y - texture.Icon.Height / 2f));
             }
         }
 

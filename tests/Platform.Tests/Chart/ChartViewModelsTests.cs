@@ -6,12 +6,19 @@ namespace Platform.Tests.Chart
     using System.IO;
     using System.Linq;
     using System.Reactive.Linq;
+    using System.Reflection;
     using System.Runtime.Serialization;
     using System.Threading.Tasks;
 
     using DradaLix.Chart.Common.Alerts;
+    using DradaLix.Chart.Contents;
+    using DradaLix.Chart.Enums;
     using DradaLix.Chart.Framework;
+    using DradaLix.Chart.Graphics;
+    using DradaLix.Chart.Graphics.DrawingTools.Interfaces;
     using DradaLix.Chart.Models.Serializations.Indicators;
+    using DradaLix.Chart.Services;
+    using DradaLix.Chart.Services.DataContracts;
     using DradaLix.Chart.Themes.Oles.DarkBlue;
     using DradaLix.Framework.Messages;
     using DradaLix.Platform.Equity.Market;
@@ -26,6 +33,7 @@ namespace Platform.Tests.Chart
     using global::Platform.ViewModels.Chart.ViewModels;
     using global::Platform.ViewModels.Chart.ViewModels.Alerts;
     using global::Platform.ViewModels.Chart.ViewModels.ChartData;
+    using global::Platform.ViewModels.Chart.ViewModels.DrawingTools;
     using global::Platform.ViewModels.Chart.ViewModels.Indicators;
     using global::Platform.ViewModels.ViewModels.Utility.Preferences;
 
@@ -197,6 +205,39 @@ namespace Platform.Tests.Chart
             Assert.Empty(GlobalSettingsManager.Instance.ViewSettings.DefaultIndicators);
         }
 
+        /// <summary>
+        /// GDI+ does not run here, so the component paints through recorders of the painters'
+        /// interfaces, the ones 002's DrawingTools fills with its factory's tools.
+        /// </summary>
+        [Fact]
+        public async Task ADrawingPlacedOnTheChartIsListedByTheDrawingsManagerAndPaintedWithTheToolOfItsType()
+        {
+            await this.LoginAsync();
+            var chart = Get<ChartViewModel<EquityChartAlertService, double, EquityChartDataService>>();
+            var manager = Get<DrawingsManagerViewModel>();
+            chart.AddComponent(manager);
+            var component = new ComponentStandIn();
+            chart.Component = component;
+            chart.ChangeSymbol("SPY");
+            await WaitUntil(() => component.HistoricalBars.Bars.Count > 1);
+            component.Draw(null);
+
+            chart.PlaceDrawingCommand.Execute(DrawingToolType.Ellipse).Subscribe();
+            foreach (var x in new[] { 100f, 200f })
+            {
+                component.Control.CursorPosition = new Point(x, 150);
+                component.Control.MainButton = ButtonState.Pressed;
+                component.Update(null);
+                component.Control.MainButton = ButtonState.Released;
+                component.Update(null);
+            }
+
+            Assert.Equal(DrawingToolType.Ellipse, Assert.Single(manager.DrawingTools).Type);
+            component.Painted.Clear();
+            component.Draw(null);
+            Assert.Contains("IEllipseDrawingTool.Draw", component.Painted);
+        }
+
         [Fact]
         public async Task AnAlertAddedThroughTheAddAlertViewModelIsListedByTheAlertManagerAndRemovedAgain()
         {
@@ -267,17 +308,52 @@ namespace Platform.Tests.Chart
         }
 
         /// <summary>
-        /// The chart engine's component without a drawing surface.
+        /// The chart engine's component without a drawing surface: its chart rendering goes to
+        /// recorders of the painters.
         /// </summary>
         private sealed class ComponentStandIn : ChartComponent
         {
+            private readonly RenderingsService renderings;
+
             public ComponentStandIn()
                 : base(new DarkBlueSetting())
             {
+                this.renderings = new RenderingsService(this, PaintRecorder.Create<IDrawingTools>(Painted), PaintRecorder.Create<IContent>(Painted));
+                Viewport.Size = new Size(800, 600);
             }
+
+            public List<string> Painted { get; } = new List<string>();
 
             protected override void OnDraw()
             {
+                this.renderings.Draw(RenderingType.Chart);
+            }
+        }
+
+        /// <summary>
+        /// Records each call of an interface's methods as "Interface.Method"; a member returning an
+        /// interface returns a recorder of it.
+        /// </summary>
+        public class PaintRecorder : DispatchProxy
+        {
+            private List<string> painted;
+
+            public static T Create<T>(List<string> painted)
+            {
+                var recorder = Create<T, PaintRecorder>();
+                ((PaintRecorder)(object)recorder).painted = painted;
+                return recorder;
+            }
+
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                if (method.ReturnType.IsInterface)
+                {
+                    return typeof(PaintRecorder).GetMethod(nameof(Create)).MakeGenericMethod(method.ReturnType).Invoke(null, new object[] { this.painted });
+                }
+
+                this.painted.Add(method.DeclaringType.Name + "." + method.Name);
+                return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
             }
         }
 

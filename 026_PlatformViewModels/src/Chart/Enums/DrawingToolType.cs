@@ -11,6 +11,7 @@ namespace Platform.ViewModels.Chart.Enums
         Ellipse,
         Polygon,
         Text,
-        Point
+        Point,
+        Texture
     }
 }

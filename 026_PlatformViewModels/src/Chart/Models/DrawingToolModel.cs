@@ -1,19 +1,22 @@
 namespace Platform.ViewModels.Chart.Models
 {
+    using DradaLix.Chart.Models;
+
     using Platform.ViewModels.Chart.Enums;
 
     using ReactiveUI;
 
     /// <summary>
-    /// A drawing placed on a chart.
+    /// A drawing placed on a chart, and the chart component's drawing it stands for.
     /// </summary>
     public class DrawingToolModel : ReactiveObject
     {
         #region Constructors
 
-        public DrawingToolModel(DrawingToolType type)
+        public DrawingToolModel(DrawingToolType type, DrawingObject drawingObject)
         {
             Type = type;
+            DrawingObject = drawingObject;
         }
 
         #endregion
@@ -21,6 +24,8 @@ namespace Platform.ViewModels.Chart.Models
         #region Properties
 
         public DrawingToolType Type { get; }
+
+        public DrawingObject DrawingObject { get; }
 
         /// <summary>
         /// A closed shape, edited with a fill as well as a line.

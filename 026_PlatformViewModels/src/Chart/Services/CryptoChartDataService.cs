@@ -12,6 +12,7 @@ namespace Platform.ViewModels.Chart.Services
     using DradaLix.Platform.Crypto.Execution;
     using DradaLix.Platform.Crypto.Historical;
     using DradaLix.Platform.Crypto.Market;
+    using DradaLix.Platform.Crypto.Models.ExecutionData;
     using DradaLix.Platform.Models;
     using DradaLix.Platform.Models.ExecutionData;
     using DradaLix.Shared;
@@ -75,6 +76,16 @@ namespace Platform.ViewModels.Chart.Services
         #endregion
 
         #region Methods
+
+        public double GetPrice(PendingOrderRecord order)
+        {
+            return (double)((CryptoPendingOrderRecord)order).EntryPrice;
+        }
+
+        public double GetPrice(PositionRecordModel position)
+        {
+            return (double)((CryptoPositionRecordModel)position).Price;
+        }
 
         public void HistoricalDataResponse(CryptoHistoricalDataResponse response)
         {

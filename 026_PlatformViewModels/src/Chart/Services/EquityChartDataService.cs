@@ -12,6 +12,7 @@ namespace Platform.ViewModels.Chart.Services
     using DradaLix.Platform.Equity.Execution;
     using DradaLix.Platform.Equity.Historical;
     using DradaLix.Platform.Equity.Market;
+    using DradaLix.Platform.Equity.Models.ExecutionData;
     using DradaLix.Platform.Models;
     using DradaLix.Platform.Models.ExecutionData;
     using DradaLix.Shared;
@@ -74,6 +75,16 @@ namespace Platform.ViewModels.Chart.Services
         #endregion
 
         #region Methods
+
+        public double GetPrice(PendingOrderRecord order)
+        {
+            return ((EquityPendingOrderRecord)order).EntryPrice;
+        }
+
+        public double GetPrice(PositionRecordModel position)
+        {
+            return ((EquityPositionRecordModel)position).Price;
+        }
 
         public void HistoricalDataResponse(EquityHistoricalDataResponse response)
         {

@@ -41,5 +41,15 @@ namespace Platform.ViewModels.Chart.Services
         /// previous stock.
         /// </summary>
         void Load(StockInfo stock, DatePeriodEnum period);
+
+        /// <summary>
+        /// The price a working order is marked at on the chart: its entry price.
+        /// </summary>
+        double GetPrice(PendingOrderRecord order);
+
+        /// <summary>
+        /// The price a position is marked at on the chart: its average price.
+        /// </summary>
+        double GetPrice(PositionRecordModel position);
     }
 }

@@ -11,6 +11,7 @@ namespace Platform.ViewModels.Chart.ViewModels
     using System.Reactive.Subjects;
 
     using DradaLix.Chart;
+    using DradaLix.Chart.Enums;
     using DradaLix.Chart.Models;
     using DradaLix.Chart.Models.Serializations.Indicators;
     using DradaLix.Platform.Models;
@@ -88,6 +89,7 @@ namespace Platform.ViewModels.Chart.ViewModels
             OpenDrawingsManagerCommand = ReactiveCommand.Create(OpenDrawingsManager);
             OpenChartDataCommand = ReactiveCommand.Create(OpenChartData);
             TakeScreenshotCommand = ReactiveCommand.Create(TakeScreenshot);
+            PlaceDrawingCommand = ReactiveCommand.Create<DrawingToolType>(PlaceDrawing);
 
             Subscriptions.Add(DataService.BarsLoaded.Subscribe(OnBarsLoaded));
             Subscriptions.Add(DataService.BarUpdated.Subscribe(OnBarUpdated));
@@ -99,17 +101,17 @@ namespace Platform.ViewModels.Chart.ViewModels
                                           .Filter(symbol.Select(s => new Func<AlertModel<TPrice>, bool>(alert => alert.Symbol == s)))
                                           .ObserveOn(RxApp.MainThreadScheduler)
                                           .Bind(out _alerts)
-                                          .Subscribe());
+                                          .Subscribe(_ => UpdateMarks()));
             Subscriptions.Add(DataService.PendingOrders
                                          .Filter(symbol.Select(s => new Func<PendingOrderRecord, bool>(order => order.Symbol == s)))
                                          .ObserveOn(RxApp.MainThreadScheduler)
                                          .Bind(out _pendingOrders)
-                                         .Subscribe());
+                                         .Subscribe(_ => UpdateMarks()));
             Subscriptions.Add(DataService.Positions
                                          .Filter(symbol.Select(s => new Func<PositionRecordModel, bool>(position => position.Symbol == s)))
                                          .ObserveOn(RxApp.MainThreadScheduler)
                                          .Bind(out _positions)
-                                         .Subscribe());
+                                         .Subscribe(_ => UpdateMarks()));
         }
 
         #endregion
@@ -145,7 +147,7 @@ namespace Platform.ViewModels.Chart.ViewModels
 
         /// <summary>
         /// The chart engine's component, given by the view once its chart control created it; it
-        /// shows the chart's bars from then on.
+        /// shows the chart's bars, indicators, drawings and marks from then on.
         /// </summary>
         public IChartComponent Component
         {
@@ -158,6 +160,13 @@ namespace Platform.ViewModels.Chart.ViewModels
                     _component?.HistoricalBars.Load(HistoricalBars.Stock, HistoricalBars.Bars);
                     _component?.Indicators.AddRange(Indicators);
                 }
+
+                if (value != null)
+                {
+                    Subscriptions.Add(value.DrawingPlaced.Subscribe(OnDrawingPlaced));
+                }
+
+                UpdateMarks();
             }
         }
 
@@ -193,6 +202,11 @@ namespace Platform.ViewModels.Chart.ViewModels
         public ReactiveCommand<Unit, Unit> OpenChartDataCommand { get; }
 
         public ReactiveCommand<Unit, Unit> TakeScreenshotCommand { get; }
+
+        /// <summary>
+        /// The next clicks on the chart place a drawing of the given type.
+        /// </summary>
+        public ReactiveCommand<DrawingToolType, Unit> PlaceDrawingCommand { get; }
 
         public ReadOnlyObservableCollection<AlertModel<TPrice>> Alerts => _alerts;
 
@@ -314,6 +328,7 @@ namespace Platform.ViewModels.Chart.ViewModels
                 return;
             }
 
+            _component?.RemoveDrawing(ActiveDrawingTool.DrawingObject);
             DrawingTools.Remove(ActiveDrawingTool);
             SelectDrawingTool(null);
         }
@@ -357,6 +372,36 @@ namespace Platform.ViewModels.Chart.ViewModels
         {
             ChangeSymbol(Settings.Stock);
             LoadIndicators();
+        }
+
+        private void PlaceDrawing(DrawingToolType type)
+        {
+            _component?.PlaceDrawing(Enum.Parse<DrawingType>(type.ToString()));
+        }
+
+        /// <summary>
+        /// A drawing placed on the component joins the chart's drawings.
+        /// </summary>
+        private void OnDrawingPlaced(DrawingObject drawing)
+        {
+            DrawingTools.Add(new DrawingToolModel(Enum.Parse<DrawingToolType>(drawing.Type.ToString()), drawing));
+        }
+
+        /// <summary>
+        /// Hands the component a mark for each open alert, working order and position of the
+        /// symbol.
+        /// </summary>
+        private void UpdateMarks()
+        {
+            if (_component == null)
+            {
+                return;
+            }
+
+            _component.Marks = Alerts.Where(alert => !alert.IsClosed).Select(alert => new Mark(MarkType.Alert, double.CreateChecked(alert.Price)))
+                                     .Concat(PendingOrders.Select(order => new Mark(MarkType.Order, DataService.GetPrice(order))))
+                                     .Concat(Positions.Select(position => new Mark(MarkType.Position, DataService.GetPrice(position))))
+                                     .ToList();
         }
 
         /// <summary>

@@ -2,6 +2,7 @@
 namespace DradaLix.Chart.Graphics.Interfaces
 {
     #region using directives
+    using System;
     using System.Collections.Generic;
     using DradaLix.Chart.Models;
     #endregion
@@ -34,5 +35,7 @@ namespace DradaLix.Chart.Graphics.Interfaces
         int XToIndex(float x);
 
         float PriceToY(double price);
+
+        float TimeToX(DateTime time);
     }
 }
