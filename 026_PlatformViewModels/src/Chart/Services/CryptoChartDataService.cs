@@ -12,6 +12,7 @@ namespace Platform.ViewModels.Chart.Services
     using DradaLix.Platform.Crypto.Execution;
     using DradaLix.Platform.Crypto.Historical;
     using DradaLix.Platform.Crypto.Market;
+    using DradaLix.Platform.Crypto.Models.ExecutionData;
     using DradaLix.Platform.Models;
     using DradaLix.Platform.Models.ExecutionData;
     using DradaLix.Shared;
@@ -76,6 +77,16 @@ namespace Platform.ViewModels.Chart.Services
 
         #region Methods
 
+        public double GetPrice(PendingOrderRecord order)
+        {
+            return (double)((CryptoPendingOrderRecord)order).EntryPrice;
+        }
+
+        public double GetPrice(PositionRecordModel position)
+        {
+            return (double)((CryptoPositionRecordModel)position).Price;
+        }
+
         public void HistoricalDataResponse(CryptoHistoricalDataResponse response)
         {
             var bars = response.ResponseCode == CryptoHistoricalResponseCode.Success && response.BarList != null
@@ -92,8 +103,7 @@ namespace Platform.ViewModels.Chart.Services
         }
 
         /// <summary>
-        /// The candle time frame is the CryptoCandleTimeFrame of the period's name; a period the
-        /// enum does not name is sent as its default.
+        /// The candle time frame is the CryptoCandleTimeFrame of the period's name.
         /// </summary>
         protected override void SendHistoryRequest(StockInfo stock, DatePeriodEnum period, DateTime begin, DateTime end)
         {

@@ -11,7 +11,9 @@ namespace Platform.ViewModels.Chart.ViewModels
     using System.Reactive.Subjects;
 
     using DradaLix.Chart;
+    using DradaLix.Chart.Enums;
     using DradaLix.Chart.Models;
+    using DradaLix.Chart.Models.Serializations.Indicators;
     using DradaLix.Platform.Models;
     using DradaLix.Platform.Models.ExecutionData;
 
@@ -25,6 +27,7 @@ namespace Platform.ViewModels.Chart.ViewModels
     using Platform.ViewModels.Chart.Models;
     using Platform.ViewModels.Chart.Services;
     using Platform.ViewModels.Chart.ViewModels.Alerts;
+    using Platform.ViewModels.Chart.ViewModels.Indicators;
     using Platform.ViewModels.ViewModels.Base;
 
     using ReactiveUI;
@@ -36,8 +39,9 @@ namespace Platform.ViewModels.Chart.ViewModels
     /// <summary>
     /// A chart of one symbol in one time frame (equity or crypto, after its data service): the
     /// bars the historical data returns, the last bar kept up to date by the prints, and the
-    /// alerts, working orders and positions of the symbol to mark on it. The bars go to the chart
-    /// engine's component once the view's chart control has created it.
+    /// alerts, working orders and positions of the symbol to mark on it, and the indicators added
+    /// to it (at first the default ones of the preferences). The bars and indicators go to the
+    /// chart engine's component once the view's chart control has created it.
     /// </summary>
     /// <typeparam name="TAlertService">The market's alert service.</typeparam>
     /// <typeparam name="TPrice">The market's price type.</typeparam>
@@ -76,6 +80,16 @@ namespace Platform.ViewModels.Chart.ViewModels
 
             Bars = HistoricalBars.Bars;
             Period = DatePeriodEnum.OneMinute;
+            Settings.Indicators = GlobalSettingsManager.Instance.ViewSettings.DefaultIndicators.Select(indicator => new IndicatorData { Name = indicator.Name }).ToList();
+            Indicators = Settings.Indicators.ToList();
+
+            OpenBarsStylesSettingsCommand = ReactiveCommand.Create(OpenBarsStylesSettings);
+            OpenSettingsCommand = ReactiveCommand.Create(OpenSettings);
+            OpenIndicatorsManagementCommand = ReactiveCommand.Create(OpenIndicatorsManagement);
+            OpenDrawingsManagerCommand = ReactiveCommand.Create(OpenDrawingsManager);
+            OpenChartDataCommand = ReactiveCommand.Create(OpenChartData);
+            TakeScreenshotCommand = ReactiveCommand.Create(TakeScreenshot);
+            PlaceDrawingCommand = ReactiveCommand.Create<DrawingToolType>(PlaceDrawing);
 
             Subscriptions.Add(DataService.BarsLoaded.Subscribe(OnBarsLoaded));
             Subscriptions.Add(DataService.BarUpdated.Subscribe(OnBarUpdated));
@@ -87,17 +101,17 @@ namespace Platform.ViewModels.Chart.ViewModels
                                           .Filter(symbol.Select(s => new Func<AlertModel<TPrice>, bool>(alert => alert.Symbol == s)))
                                           .ObserveOn(RxApp.MainThreadScheduler)
                                           .Bind(out _alerts)
-                                          .Subscribe());
+                                          .Subscribe(_ => UpdateMarks()));
             Subscriptions.Add(DataService.PendingOrders
                                          .Filter(symbol.Select(s => new Func<PendingOrderRecord, bool>(order => order.Symbol == s)))
                                          .ObserveOn(RxApp.MainThreadScheduler)
                                          .Bind(out _pendingOrders)
-                                         .Subscribe());
+                                         .Subscribe(_ => UpdateMarks()));
             Subscriptions.Add(DataService.Positions
                                          .Filter(symbol.Select(s => new Func<PositionRecordModel, bool>(position => position.Symbol == s)))
                                          .ObserveOn(RxApp.MainThreadScheduler)
                                          .Bind(out _positions)
-                                         .Subscribe());
+                                         .Subscribe(_ => UpdateMarks()));
         }
 
         #endregion
@@ -133,7 +147,7 @@ namespace Platform.ViewModels.Chart.ViewModels
 
         /// <summary>
         /// The chart engine's component, given by the view once its chart control created it; it
-        /// shows the chart's bars from then on.
+        /// shows the chart's bars, indicators, drawings and marks from then on.
         /// </summary>
         public IChartComponent Component
         {
@@ -144,7 +158,15 @@ namespace Platform.ViewModels.Chart.ViewModels
                 {
                     _component = value;
                     _component?.HistoricalBars.Load(HistoricalBars.Stock, HistoricalBars.Bars);
+                    _component?.Indicators.AddRange(Indicators);
                 }
+
+                if (value != null)
+                {
+                    Subscriptions.Add(value.DrawingPlaced.Subscribe(OnDrawingPlaced));
+                }
+
+                UpdateMarks();
             }
         }
 
@@ -162,6 +184,29 @@ namespace Platform.ViewModels.Chart.ViewModels
 
         [Reactive]
         public IReadOnlyList<Bar> Bars { get; private set; }
+
+        /// <summary>
+        /// The indicators added to the chart, as its settings keep them for the layout.
+        /// </summary>
+        [Reactive]
+        public IReadOnlyList<IndicatorData> Indicators { get; private set; }
+
+        public ReactiveCommand<Unit, Unit> OpenBarsStylesSettingsCommand { get; }
+
+        public ReactiveCommand<Unit, Unit> OpenSettingsCommand { get; }
+
+        public ReactiveCommand<Unit, Unit> OpenIndicatorsManagementCommand { get; }
+
+        public ReactiveCommand<Unit, Unit> OpenDrawingsManagerCommand { get; }
+
+        public ReactiveCommand<Unit, Unit> OpenChartDataCommand { get; }
+
+        public ReactiveCommand<Unit, Unit> TakeScreenshotCommand { get; }
+
+        /// <summary>
+        /// The next clicks on the chart place a drawing of the given type.
+        /// </summary>
+        public ReactiveCommand<DrawingToolType, Unit> PlaceDrawingCommand { get; }
 
         public ReadOnlyObservableCollection<AlertModel<TPrice>> Alerts => _alerts;
 
@@ -208,9 +253,29 @@ namespace Platform.ViewModels.Chart.ViewModels
             ShowIndicatorsManagementView?.Invoke();
         }
 
-        public void OpenIndicatorSettings()
+        /// <summary>
+        /// Opens the settings dialog on the indicator.
+        /// </summary>
+        public void OpenIndicatorSettings(IndicatorData indicator)
         {
+            foreach (var settings in Components.OfType<IIndicatorSettingsViewModel>())
+            {
+                settings.ShowIndicator(indicator);
+            }
+
             ShowIndicatorSettings?.Invoke();
+        }
+
+        public void AddIndicator(string name)
+        {
+            Settings.Indicators.Add(new IndicatorData { Name = name });
+            LoadIndicators();
+        }
+
+        public void RemoveIndicator(IndicatorData indicator)
+        {
+            Settings.Indicators.Remove(indicator);
+            LoadIndicators();
         }
 
         public void OpenDrawingsManager()
@@ -263,6 +328,7 @@ namespace Platform.ViewModels.Chart.ViewModels
                 return;
             }
 
+            _component?.RemoveDrawing(ActiveDrawingTool.DrawingObject);
             DrawingTools.Remove(ActiveDrawingTool);
             SelectDrawingTool(null);
         }
@@ -305,6 +371,47 @@ namespace Platform.ViewModels.Chart.ViewModels
         protected override void OnSettingsImported()
         {
             ChangeSymbol(Settings.Stock);
+            LoadIndicators();
+        }
+
+        private void PlaceDrawing(DrawingToolType type)
+        {
+            _component?.PlaceDrawing(Enum.Parse<DrawingType>(type.ToString()));
+        }
+
+        /// <summary>
+        /// A drawing placed on the component joins the chart's drawings.
+        /// </summary>
+        private void OnDrawingPlaced(DrawingObject drawing)
+        {
+            DrawingTools.Add(new DrawingToolModel(Enum.Parse<DrawingToolType>(drawing.Type.ToString()), drawing));
+        }
+
+        /// <summary>
+        /// Hands the component a mark for each open alert, working order and position of the
+        /// symbol.
+        /// </summary>
+        private void UpdateMarks()
+        {
+            if (_component == null)
+            {
+                return;
+            }
+
+            _component.Marks = Alerts.Where(alert => !alert.IsClosed).Select(alert => new Mark(MarkType.Alert, double.CreateChecked(alert.Price)))
+                                     .Concat(PendingOrders.Select(order => new Mark(MarkType.Order, DataService.GetPrice(order))))
+                                     .Concat(Positions.Select(position => new Mark(MarkType.Position, DataService.GetPrice(position))))
+                                     .ToList();
+        }
+
+        /// <summary>
+        /// Shows the indicators of the settings and hands them to the component.
+        /// </summary>
+        private void LoadIndicators()
+        {
+            Indicators = Settings.Indicators.ToList();
+            _component?.Indicators.Clear();
+            _component?.Indicators.AddRange(Indicators);
         }
 
         private void LoadBars()
