@@ -206,6 +206,7 @@ namespace Platform.Tests.ViewModels
             var level2 = Get<ILevel2ViewModel>();
             level2.ChangeSymbol("TSLA");
             var locates = Get<ILocateOrdersViewModel>();
+            await this.WaitForRoutesAsync();
 
             locates.RequestLocateQuote("TSLA", 500);
             await WaitUntil(() => locates.Records.Count == 1);
