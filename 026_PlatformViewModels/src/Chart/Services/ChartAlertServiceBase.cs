@@ -39,9 +39,16 @@ namespace Platform.ViewModels.Chart.Services
 
         #region Constructors
 
-        protected ChartAlertServiceBase(INotificationService notificationService)
+        /// <param name="subscribePrints">Follows the print prices of the stock for the subscriber.</param>
+        protected ChartAlertServiceBase(INotificationService notificationService,
+                                        Func<object, StockInfo, IObservable<TPrice>> subscribePrints,
+                                        Action<object, StockInfo> unsubscribePrints,
+                                        IObservableList<string> destinations)
         {
             NotificationService = notificationService;
+            SubscribePrints = subscribePrints;
+            UnsubscribePrints = unsubscribePrints;
+            Destinations = destinations;
             Alerts = _alerts.AsObservableCache();
         }
 
@@ -54,9 +61,13 @@ namespace Platform.ViewModels.Chart.Services
         /// <summary>
         /// The routes an alert's order can go to (those of the current account).
         /// </summary>
-        public abstract IObservableList<string> Destinations { get; }
+        public IObservableList<string> Destinations { get; }
 
         private INotificationService NotificationService { get; }
+
+        private Func<object, StockInfo, IObservable<TPrice>> SubscribePrints { get; }
+
+        private Action<object, StockInfo> UnsubscribePrints { get; }
 
         #endregion
 
@@ -99,13 +110,6 @@ namespace Platform.ViewModels.Chart.Services
         }
 
         /// <summary>
-        /// Follows the prints of the symbol.
-        /// </summary>
-        protected abstract IObservable<TPrice> SubscribePrints(StockInfo stock);
-
-        protected abstract void UnsubscribePrints(StockInfo stock);
-
-        /// <summary>
         /// Sends the order of a Buy or Sell alert.
         /// </summary>
         protected abstract void SendOrder(AlertModel<TPrice> alert, TPrice price);
@@ -120,7 +124,7 @@ namespace Platform.ViewModels.Chart.Services
             foreach (var symbol in _symbols.Keys.Where(symbol => !watched.Contains(symbol)).ToList())
             {
                 _symbols[symbol].Subscription.Dispose();
-                UnsubscribePrints(_symbols[symbol].Stock);
+                UnsubscribePrints(this, _symbols[symbol].Stock);
                 _symbols.Remove(symbol);
             }
 
@@ -128,7 +132,7 @@ namespace Platform.ViewModels.Chart.Services
             {
                 var prints = new SymbolPrints(new StockInfo(symbol, string.Empty));
                 _symbols[symbol] = prints;
-                prints.Subscription = SubscribePrints(prints.Stock).Subscribe(price => OnPrint(prints, price));
+                prints.Subscription = SubscribePrints(this, prints.Stock).Subscribe(price => OnPrint(prints, price));
             }
         }
 

@@ -7,16 +7,28 @@ namespace Platform.ViewModels.Chart.Services
     using System.Reactive.Subjects;
 
     using DradaLix.Chart.Models;
+    using DradaLix.Platform;
+    using DradaLix.Platform.Common.Interfaces;
     using DradaLix.Platform.Models;
+    using DradaLix.Platform.Models.ExecutionData;
+    using DradaLix.Platform.Shared;
+
+    using DynamicData;
 
     using Platform.ViewModels.Chart.Enums;
 
     /// <summary>
     /// What the equity and crypto chart data services share: a request for the bars of the last
     /// <see cref="HistoryBarsCount"/> periods up to now, then the live bar built from the prints
-    /// that come after the bars arrived.
+    /// that come after the bars arrived; the market's working orders and positions.
     /// </summary>
-    public abstract class ChartDataServiceBase : IDisposable
+    /// <typeparam name="TRequest">The market's historical data request.</typeparam>
+    /// <typeparam name="TResponse">The market's historical data response.</typeparam>
+    /// <typeparam name="TPendingRecord">The market's working order record.</typeparam>
+    /// <typeparam name="TPositionRecord">The market's position record.</typeparam>
+    public abstract class ChartDataServiceBase<TRequest, TResponse, TPendingRecord, TPositionRecord> : IHistoricalDataSubscriber<TResponse>, IDisposable
+        where TPendingRecord : PendingOrderRecord
+        where TPositionRecord : PositionRecordModel
     {
         #region Constants
 
@@ -44,11 +56,55 @@ namespace Platform.ViewModels.Chart.Services
 
         #endregion
 
+        #region Constructors
+
+        /// <param name="subscribePrints">Follows the prints of the stock for the subscriber.</param>
+        protected ChartDataServiceBase(HistoricalStockManagerBase<TRequest, TResponse> historicalStockManager,
+                                       Func<object, StockInfo, IObservable<(DateTime Time, double Price, double Size)>> subscribePrints,
+                                       Action<object, StockInfo> unsubscribePrints,
+                                       IObservableCache<TPendingRecord, long> pendingOrders,
+                                       IObservableCache<TPositionRecord, string> positions,
+                                       Func<TPendingRecord, double> orderPrice,
+                                       Func<TPositionRecord, double> positionPrice)
+        {
+            HistoricalStockManager = historicalStockManager;
+            SubscribePrints = subscribePrints;
+            UnsubscribePrints = unsubscribePrints;
+            PendingOrders = pendingOrders.Connect().Transform(record => (PendingOrderRecord)record);
+            Positions = positions.Connect().Transform(record => (PositionRecordModel)record);
+            OrderPrice = orderPrice;
+            PositionPrice = positionPrice;
+
+            Id = IdGenerator.GenerateInt();
+            HistoricalStockManager.AddToSubscribers(this);
+        }
+
+        #endregion
+
         #region Properties
 
         public IObservable<IReadOnlyList<Bar>> BarsLoaded => _barsLoaded.AsObservable();
 
         public IObservable<Bar> BarUpdated => _barUpdated.AsObservable();
+
+        /// <summary>
+        /// The request id of this chart's historical requests.
+        /// </summary>
+        public long Id { get; }
+
+        public IObservable<IChangeSet<PendingOrderRecord, long>> PendingOrders { get; }
+
+        public IObservable<IChangeSet<PositionRecordModel, string>> Positions { get; }
+
+        private HistoricalStockManagerBase<TRequest, TResponse> HistoricalStockManager { get; }
+
+        private Func<object, StockInfo, IObservable<(DateTime Time, double Price, double Size)>> SubscribePrints { get; }
+
+        private Action<object, StockInfo> UnsubscribePrints { get; }
+
+        private Func<TPendingRecord, double> OrderPrice { get; }
+
+        private Func<TPositionRecord, double> PositionPrice { get; }
 
         #endregion
 
@@ -64,19 +120,33 @@ namespace Platform.ViewModels.Chart.Services
                 _period = period;
                 _lastBar = null;
                 _isLoaded = false;
-                _printsSubscription = SubscribePrints(stock).Subscribe(print => OnPrint(print.Time, print.Price, print.Size));
+                _printsSubscription = SubscribePrints(this, stock).Subscribe(print => OnPrint(print.Time, print.Price, print.Size));
             }
 
             var end = DateTime.Now;
-            SendHistoryRequest(stock, period, end - TimeSpan.FromTicks(GetLength(period).Ticks * HistoryBarsCount), end);
+            HistoricalStockManager.SendHistoricalDataRequest(CreateHistoryRequest(stock, period, end - TimeSpan.FromTicks(GetLength(period).Ticks * HistoryBarsCount), end), false);
         }
 
-        public virtual void Dispose()
+        public double GetPrice(PendingOrderRecord order)
+        {
+            return OrderPrice((TPendingRecord)order);
+        }
+
+        public double GetPrice(PositionRecordModel position)
+        {
+            return PositionPrice((TPositionRecord)position);
+        }
+
+        public abstract void HistoricalDataResponse(TResponse response);
+
+        public void Dispose()
         {
             lock (_sync)
             {
                 LeaveStock();
             }
+
+            HistoricalStockManager.RemoveFromSubscribers(this);
         }
 
         /// <summary>
@@ -142,14 +212,10 @@ namespace Platform.ViewModels.Chart.Services
             }
         }
 
-        protected abstract void SendHistoryRequest(StockInfo stock, DatePeriodEnum period, DateTime begin, DateTime end);
-
         /// <summary>
-        /// Follows the prints of the stock.
+        /// The request of this chart (<see cref="Id"/>) for the bars of the stock in the time frame.
         /// </summary>
-        protected abstract IObservable<(DateTime Time, double Price, double Size)> SubscribePrints(StockInfo stock);
-
-        protected abstract void UnsubscribePrints(StockInfo stock);
+        protected abstract TRequest CreateHistoryRequest(StockInfo stock, DatePeriodEnum period, DateTime begin, DateTime end);
 
         /// <summary>
         /// A print in the last bar's period updates it; a print of a later period opens a new bar.
@@ -192,7 +258,7 @@ namespace Platform.ViewModels.Chart.Services
             }
 
             _printsSubscription?.Dispose();
-            UnsubscribePrints(_stock);
+            UnsubscribePrints(this, _stock);
             _stock = null;
         }
 

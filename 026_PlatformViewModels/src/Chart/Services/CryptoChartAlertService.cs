@@ -1,6 +1,5 @@
 namespace Platform.ViewModels.Chart.Services
 {
-    using System;
     using System.ComponentModel.Composition;
     using System.Reactive.Linq;
 
@@ -10,10 +9,7 @@ namespace Platform.ViewModels.Chart.Services
     using DradaLix.Platform.Crypto.Market;
     using DradaLix.Platform.Crypto.Models.ExecutionData;
     using DradaLix.Platform.Crypto.Utility;
-    using DradaLix.Platform.Models;
     using DradaLix.Shared;
-
-    using DynamicData;
 
     using Platform.Shared.Services;
     using Platform.ViewModels.Chart.Models;
@@ -35,41 +31,26 @@ namespace Platform.ViewModels.Chart.Services
                                        CryptoOrderExecutionService orderExecutionService,
                                        CryptoAccountService accountService,
                                        CryptoRoutesManager routesManager)
-            : base(notificationService)
+            : base(notificationService,
+                   (subscriber, stock) => marketStockManager.Subscribe(subscriber, stock, CryptoOrderBookViewModel.AllData).Print.Select(print => print.Price),
+                   (subscriber, stock) => marketStockManager.Unsubscribe(subscriber, stock, CryptoOrderBookViewModel.AllData),
+                   routesManager.CurrentAccountAvailableRoutes)
         {
-            MarketStockManager = marketStockManager;
             OrderExecutionService = orderExecutionService;
             AccountService = accountService;
-            RoutesManager = routesManager;
         }
 
         #endregion
 
         #region Properties
 
-        public override IObservableList<string> Destinations => RoutesManager.CurrentAccountAvailableRoutes;
-
-        private CryptoMarketStockManager MarketStockManager { get; }
-
         private CryptoOrderExecutionService OrderExecutionService { get; }
 
         private CryptoAccountService AccountService { get; }
 
-        private CryptoRoutesManager RoutesManager { get; }
-
         #endregion
 
         #region Methods
-
-        protected override IObservable<decimal> SubscribePrints(StockInfo stock)
-        {
-            return MarketStockManager.Subscribe(this, stock, CryptoOrderBookViewModel.AllData).Print.Select(print => print.Price);
-        }
-
-        protected override void UnsubscribePrints(StockInfo stock)
-        {
-            MarketStockManager.Unsubscribe(this, stock, CryptoOrderBookViewModel.AllData);
-        }
 
         /// <summary>
         /// A day limit order of the alert's quantity at the price.

@@ -1,6 +1,5 @@
 namespace Platform.ViewModels.Chart.Services
 {
-    using System;
     using System.ComponentModel.Composition;
     using System.Reactive.Linq;
 
@@ -10,10 +9,7 @@ namespace Platform.ViewModels.Chart.Services
     using DradaLix.Platform.Equity.Market;
     using DradaLix.Platform.Equity.Models.ExecutionData;
     using DradaLix.Platform.Equity.Utility;
-    using DradaLix.Platform.Models;
     using DradaLix.Shared;
-
-    using DynamicData;
 
     using Platform.Shared.Services;
     using Platform.ViewModels.Chart.Models;
@@ -34,41 +30,26 @@ namespace Platform.ViewModels.Chart.Services
                                        EquityOrderExecutionService orderExecutionService,
                                        AccountService accountService,
                                        RoutesManager routesManager)
-            : base(notificationService)
+            : base(notificationService,
+                   (subscriber, stock) => marketStockManager.Subscribe(subscriber, stock, EquitySubscriptionDataType.Print).Print.Select(print => print.Price),
+                   (subscriber, stock) => marketStockManager.Unsubscribe(subscriber, stock, EquitySubscriptionDataType.Print),
+                   routesManager.CurrentAccountAvailableRoutes)
         {
-            MarketStockManager = marketStockManager;
             OrderExecutionService = orderExecutionService;
             AccountService = accountService;
-            RoutesManager = routesManager;
         }
 
         #endregion
 
         #region Properties
 
-        public override IObservableList<string> Destinations => RoutesManager.CurrentAccountAvailableRoutes;
-
-        private EquityMarketStockManager MarketStockManager { get; }
-
         private EquityOrderExecutionService OrderExecutionService { get; }
 
         private AccountService AccountService { get; }
 
-        private RoutesManager RoutesManager { get; }
-
         #endregion
 
         #region Methods
-
-        protected override IObservable<double> SubscribePrints(StockInfo stock)
-        {
-            return MarketStockManager.Subscribe(this, stock, EquitySubscriptionDataType.Print).Print.Select(print => print.Price);
-        }
-
-        protected override void UnsubscribePrints(StockInfo stock)
-        {
-            MarketStockManager.Unsubscribe(this, stock, EquitySubscriptionDataType.Print);
-        }
 
         /// <summary>
         /// A day limit order of the alert's shares at the price.

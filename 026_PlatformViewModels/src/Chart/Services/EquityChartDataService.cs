@@ -7,17 +7,12 @@ namespace Platform.ViewModels.Chart.Services
 
     using DradaLix.Chart.Models;
     using DradaLix.Framework.Messages;
-    using DradaLix.Platform;
-    using DradaLix.Platform.Common.Interfaces;
     using DradaLix.Platform.Equity.Execution;
     using DradaLix.Platform.Equity.Historical;
     using DradaLix.Platform.Equity.Market;
     using DradaLix.Platform.Equity.Models.ExecutionData;
     using DradaLix.Platform.Models;
-    using DradaLix.Platform.Models.ExecutionData;
     using DradaLix.Shared;
-
-    using DynamicData;
 
     using Platform.Shared.Enums;
     using Platform.ViewModels.Chart.Enums;
@@ -28,7 +23,7 @@ namespace Platform.ViewModels.Chart.Services
     /// </summary>
     [Export]
     [PartCreationPolicy(CreationPolicy.NonShared)]
-    public class EquityChartDataService : ChartDataServiceBase, IChartDataService, IHistoricalDataSubscriber<EquityHistoricalDataResponse>
+    public class EquityChartDataService : ChartDataServiceBase<EquityHistoricalDataRequest, EquityHistoricalDataResponse, EquityPendingOrderRecord, EquityPositionRecordModel>, IChartDataService
     {
         #region Constructors
 
@@ -37,14 +32,16 @@ namespace Platform.ViewModels.Chart.Services
                                       EquityMarketStockManager marketStockManager,
                                       EquityPendingService pendingService,
                                       EquityPositionService positionService)
+            : base(historicalStockManager,
+                   (subscriber, stock) => marketStockManager.Subscribe(subscriber, stock, EquitySubscriptionDataType.Print)
+                                                            .Print
+                                                            .Select(print => (print.Time, print.Price, (double)print.Shares)),
+                   (subscriber, stock) => marketStockManager.Unsubscribe(subscriber, stock, EquitySubscriptionDataType.Print),
+                   pendingService.Records,
+                   positionService.Records,
+                   order => order.EntryPrice,
+                   position => position.Price)
         {
-            HistoricalStockManager = historicalStockManager;
-            MarketStockManager = marketStockManager;
-            PendingService = pendingService;
-            PositionService = positionService;
-
-            Id = IdGenerator.GenerateInt();
-            HistoricalStockManager.AddToSubscribers(this);
         }
 
         #endregion
@@ -53,40 +50,11 @@ namespace Platform.ViewModels.Chart.Services
 
         public static TradingType TradingType => TradingType.Equity;
 
-        /// <summary>
-        /// The request id of this chart's historical requests.
-        /// </summary>
-        public long Id { get; }
-
-        public IObservable<IChangeSet<PendingOrderRecord, long>> PendingOrders =>
-            PendingService.Records.Connect().Transform(record => (PendingOrderRecord)record);
-
-        public IObservable<IChangeSet<PositionRecordModel, string>> Positions =>
-            PositionService.Records.Connect().Transform(record => (PositionRecordModel)record);
-
-        private EquityHistoricalStockManager HistoricalStockManager { get; }
-
-        private EquityMarketStockManager MarketStockManager { get; }
-
-        private EquityPendingService PendingService { get; }
-
-        private EquityPositionService PositionService { get; }
-
         #endregion
 
         #region Methods
 
-        public double GetPrice(PendingOrderRecord order)
-        {
-            return ((EquityPendingOrderRecord)order).EntryPrice;
-        }
-
-        public double GetPrice(PositionRecordModel position)
-        {
-            return ((EquityPositionRecordModel)position).Price;
-        }
-
-        public void HistoricalDataResponse(EquityHistoricalDataResponse response)
+        public override void HistoricalDataResponse(EquityHistoricalDataResponse response)
         {
             var bars = response.ResponseCode == EquityHistoricalResponseCode.Success && response.BarList != null
                            ? response.BarList.Select(bar => new Bar(bar.Time, bar.Open, bar.High, bar.Low, bar.Close, bar.Volume))
@@ -95,17 +63,11 @@ namespace Platform.ViewModels.Chart.Services
             OnHistory(bars);
         }
 
-        public override void Dispose()
-        {
-            base.Dispose();
-            HistoricalStockManager.RemoveFromSubscribers(this);
-        }
-
         /// <summary>
         /// Minutes and the hour are intraday requests with their bar length; days, weeks and
         /// months have request types of their own.
         /// </summary>
-        protected override void SendHistoryRequest(StockInfo stock, DatePeriodEnum period, DateTime begin, DateTime end)
+        protected override EquityHistoricalDataRequest CreateHistoryRequest(StockInfo stock, DatePeriodEnum period, DateTime begin, DateTime end)
         {
             var request = new EquityHistoricalDataRequest
             {
@@ -147,19 +109,7 @@ namespace Platform.ViewModels.Chart.Services
                     break;
             }
 
-            HistoricalStockManager.SendHistoricalDataRequest(request, false);
-        }
-
-        protected override IObservable<(DateTime Time, double Price, double Size)> SubscribePrints(StockInfo stock)
-        {
-            return MarketStockManager.Subscribe(this, stock, EquitySubscriptionDataType.Print)
-                                     .Print
-                                     .Select(print => (print.Time, print.Price, (double)print.Shares));
-        }
-
-        protected override void UnsubscribePrints(StockInfo stock)
-        {
-            MarketStockManager.Unsubscribe(this, stock, EquitySubscriptionDataType.Print);
+            return request;
         }
 
         #endregion
