@@ -1,25 +1,26 @@
 // Stands in for the chart engine (DradaLix.Chart): the chart component drawn with GDI+.
+
+#region using directives
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using DradaLix.Chart.Attributes.Exports;
+using DradaLix.Chart.Contents;
+using DradaLix.Chart.Framework;
+using DradaLix.Chart.Graphics.Interfaces;
+using DradaLix.Chart.Services;
+using DradaLix.Chart.Services.Interfaces;
+using DradaLix.Chart.SystemDrawing.Buffers;
+using DradaLix.Chart.SystemDrawing.Extensions;
+using DradaLix.Chart.SystemDrawing.Services;
+using DradaLix.Chart.Themes.Oles.DarkBlue;
+using Bitmap = System.Drawing.Bitmap;
+using Size = DradaLix.Chart.Graphics.Size;
+#endregion
+
 namespace DradaLix.Chart.SystemDrawing
 {
-    #region using directives
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Reflection;
-    using DradaLix.Chart.Attributes.Exports;
-    using DradaLix.Chart.Contents;
-    using DradaLix.Chart.Framework;
-    using DradaLix.Chart.Graphics.Interfaces;
-    using DradaLix.Chart.Services;
-    using DradaLix.Chart.Services.Interfaces;
-    using DradaLix.Chart.SystemDrawing.Buffers;
-    using DradaLix.Chart.SystemDrawing.Extensions;
-    using DradaLix.Chart.SystemDrawing.Services;
-    using DradaLix.Chart.Themes.Oles.DarkBlue;
-    using Bitmap = System.Drawing.Bitmap;
-    using Size = DradaLix.Chart.Graphics.Size;
-    #endregion
-
     /// <summary>
     /// Draws the chart into the host's bitmap: the background, then every layer of this assembly
     /// that carries LayerExport, in LayerType order, through the painters of DrawingTools.

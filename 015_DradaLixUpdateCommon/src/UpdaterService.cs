@@ -1,18 +1,18 @@
+using System;
+using System.ComponentModel.Composition;
+using System.IO;
+
+using DradaLix.Manifest.Common;
+using DradaLix.Update.Common.Enums;
+using DradaLix.Update.Common.Settings;
+using DradaLix.Update.Common.UpdateDownloaders;
+
+using Newtonsoft.Json.Linq;
+
+using global::Platform.Shared.Services;
+
 namespace DradaLix.Update.Common
 {
-    using System;
-    using System.ComponentModel.Composition;
-    using System.IO;
-
-    using DradaLix.Manifest.Common;
-    using DradaLix.Update.Common.Enums;
-    using DradaLix.Update.Common.Settings;
-    using DradaLix.Update.Common.UpdateDownloaders;
-
-    using Newtonsoft.Json.Linq;
-
-    using global::Platform.Shared.Services;
-
     /// <summary>
     /// Runs the <see cref="Updater"/> at the program's start with the update settings file shipped
     /// beside the program: the manifest URL and the credentials under "Credentials", the

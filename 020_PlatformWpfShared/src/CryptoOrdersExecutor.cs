@@ -1,16 +1,16 @@
+using System.ComponentModel.Composition;
+using System.Linq;
+using DradaLix.Platform.Crypto.Execution;
+using DradaLix.Platform.Crypto.Extensions;
+using DradaLix.Platform.Crypto.Management;
+using DradaLix.Platform.Crypto.Market;
+using DradaLix.Platform.Crypto.Models.ExecutionData;
+using DradaLix.Platform.Crypto.Utility;
+using DradaLix.Platform.Models;
+using DradaLix.Shared;
+
 namespace Platform.Wpf.Shared
 {
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using DradaLix.Platform.Crypto.Execution;
-    using DradaLix.Platform.Crypto.Extensions;
-    using DradaLix.Platform.Crypto.Management;
-    using DradaLix.Platform.Crypto.Market;
-    using DradaLix.Platform.Crypto.Models.ExecutionData;
-    using DradaLix.Platform.Crypto.Utility;
-    using DradaLix.Platform.Models;
-    using DradaLix.Shared;
-
     /// <summary>
     /// The crypto orders that hotkeys and the shell send, as <see cref="OrdersExecutor"/> does for
     /// equities, through CryptoOrderExecutionService.

@@ -1,19 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
+using DynamicData;
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Extensions;
+using DradaLix.Platform.Equity.Management;
+using DradaLix.Platform.Equity.Market;
+using DradaLix.Platform.Equity.Models.ExecutionData;
+using DradaLix.Platform.Equity.Utility;
+using DradaLix.Platform.Models.ExecutionData;
+using DradaLix.Shared;
+
 namespace Platform.Wpf.Shared
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using DynamicData;
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Extensions;
-    using DradaLix.Platform.Equity.Management;
-    using DradaLix.Platform.Equity.Market;
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-    using DradaLix.Platform.Equity.Utility;
-    using DradaLix.Platform.Models.ExecutionData;
-    using DradaLix.Shared;
-
     /// <summary>
     /// The equity orders that hotkeys and the shell send: an order made from a few parameters,
     /// closing positions and cancelling pending orders. Orders go through

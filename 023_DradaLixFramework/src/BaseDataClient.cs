@@ -1,14 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using DradaLix.Framework.Messages;
+using DradaLix.Interfaces;
+using DradaLix.NetworkCommunication.Interfaces;
+using DradaLix.Shared;
+
 namespace DradaLix.Framework
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Reactive.Linq;
-    using System.Reactive.Subjects;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Interfaces;
-    using DradaLix.NetworkCommunication.Interfaces;
-    using DradaLix.Shared;
-
     /// <summary>
     /// A client of one channel: sends its requests on the channel and hands the messages that
     /// arrive on it to its listeners.

@@ -1,9 +1,9 @@
+using System;
+using System.Collections.Generic;
+using DradaLix.Interfaces;
+
 namespace DradaLix.Framework
 {
-    using System;
-    using System.Collections.Generic;
-    using DradaLix.Interfaces;
-
     /// <summary>
     /// Turns the messages of a channel into typed streams. Each listener maps the exact runtime
     /// types it handles to an action in FillActionsMap; a message whose type is not a key (a

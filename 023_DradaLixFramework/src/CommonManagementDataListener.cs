@@ -1,11 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using DradaLix.Framework.Messages;
+
 namespace DradaLix.Framework
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Reactive.Linq;
-    using System.Reactive.Subjects;
-    using DradaLix.Framework.Messages;
-
     /// <summary>
     /// The user-management streams of the management channel, shared by every market.
     /// </summary>

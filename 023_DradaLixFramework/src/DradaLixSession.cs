@@ -1,24 +1,24 @@
+using System;
+using System.Collections.Generic;
+using System.Composition;
+using System.Linq;
+using System.Reactive.Disposables;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using System.Reflection;
+using DradaLix.Framework.Messages;
+using DradaLix.Framework.Shared.Enums;
+using DradaLix.NetworkCommunication;
+using DradaLix.NetworkCommunication.Interfaces;
+using DradaLix.NetworkCommunication.Messages;
+using DradaLix.Session;
+using DradaLix.Shared;
+using DradaLix.Shared.Enums;
+using DradaLix.Shared.Logger;
+using DradaLix.Utilities.PackageRegistration;
+
 namespace DradaLix.Framework
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Composition;
-    using System.Linq;
-    using System.Reactive.Disposables;
-    using System.Reactive.Linq;
-    using System.Reactive.Subjects;
-    using System.Reflection;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Framework.Shared.Enums;
-    using DradaLix.NetworkCommunication;
-    using DradaLix.NetworkCommunication.Interfaces;
-    using DradaLix.NetworkCommunication.Messages;
-    using DradaLix.Session;
-    using DradaLix.Shared;
-    using DradaLix.Shared.Enums;
-    using DradaLix.Shared.Logger;
-    using DradaLix.Utilities.PackageRegistration;
-
     /// <summary>
     /// The user's session with the trading server: one connection that carries every channel, one
     /// data client per channel. TryConnect opens the connection to the given host and port and

@@ -1,7 +1,7 @@
+using DradaLix.Interfaces;
+
 namespace DradaLix.Framework
 {
-    using DradaLix.Interfaces;
-
     /// <summary>
     /// A part that receives the messages a server sends on a channel.
     /// </summary>

@@ -1,17 +1,17 @@
+using System;
+using System.Collections.Generic;
+using System.Composition;
+using System.Composition.Hosting;
+using System.Linq;
+using System.Reflection;
+using DradaLix.Framework.Messages;
+using DradaLix.Interfaces;
+using DradaLix.NetworkCommunication.Interfaces;
+using DradaLix.Shared;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Composition;
-    using System.Composition.Hosting;
-    using System.Linq;
-    using System.Reflection;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Interfaces;
-    using DradaLix.NetworkCommunication.Interfaces;
-    using DradaLix.Shared;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// The client of the management channel (9): account and user administration. Its account
     /// listeners are the [DradaLixManagementDataListener] parts, composed once per client.

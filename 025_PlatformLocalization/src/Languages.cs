@@ -1,9 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
 namespace Platform.Localization
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Globalization;
-
     /// <summary>
     /// Maps the UI languages to their cultures and reads them back from the stored setting.
     /// </summary>

@@ -1,7 +1,7 @@
+using System.Collections.Generic;
+
 namespace Platform.Localization
 {
-    using System.Collections.Generic;
-
     /// <summary>
     /// Keeps the views that show localized texts, so that a language switch reaches all of them
     /// at once.

@@ -1,15 +1,16 @@
 // Stands in for the chart engine (DradaLix.Chart): the component a chart host drives.
+
+#region using directives
+using System;
+using System.Collections.Generic;
+using DradaLix.Chart.Enums;
+using DradaLix.Chart.Framework;
+using DradaLix.Chart.Models;
+using DradaLix.Chart.Models.Serializations.Indicators;
+#endregion
+
 namespace DradaLix.Chart
 {
-    #region using directives
-    using System;
-    using System.Collections.Generic;
-    using DradaLix.Chart.Enums;
-    using DradaLix.Chart.Framework;
-    using DradaLix.Chart.Models;
-    using DradaLix.Chart.Models.Serializations.Indicators;
-    #endregion
-
     /// <summary>
     /// A chart component: the bars it shows, the indicators added to it and the input state the
     /// host control writes.

@@ -1,8 +1,8 @@
+using System;
+using System.Threading.Tasks;
+
 namespace DradaLix.Update.UI
 {
-    using System;
-    using System.Threading.Tasks;
-
     /// <summary>
     /// Shows a header, a progress bar and a status line while the work it was given runs on a
     /// background thread.

@@ -2,11 +2,12 @@
 // on 127.0.0.1 at the port given as its first argument and answers the chat's actions (login, join_room,
 // new_message, kick_user) and uploads at /api/service/upload from its own state: users and rooms from
 // chat.json (or the file given as the second argument), messages and files kept in memory.
+
+using System;
+using System.IO;
+
 namespace ChatServer
 {
-    using System;
-    using System.IO;
-
     public static class Program
     {
         public static int Main(string[] args)

@@ -3,12 +3,13 @@
 // framework's message catalogue from its own state: users and accounts from
 // TradingServer.users.json (or the file given as the second argument), orders, fills, positions,
 // market data and history from a per-symbol price generator.
+
+using System;
+using System.IO;
+using System.Threading;
+
 namespace TradingServer
 {
-    using System;
-    using System.IO;
-    using System.Threading;
-
     internal static class Program
     {
         public static int Main(string[] args)

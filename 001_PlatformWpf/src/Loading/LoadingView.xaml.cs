@@ -1,7 +1,7 @@
+using Platform.Wpf.Resources.Resources;
+
 namespace Platform.Wpf.Loading
 {
-    using Platform.Wpf.Resources.Resources;
-
     /// <summary>
     /// The window shown while the program starts: the brand's loading image and the step the start
     /// has reached.

@@ -1,18 +1,18 @@
+using System;
+using System.Reactive.Linq;
+using System.Windows;
+
+using DradaLix.Platform.Shared.Services;
+
+using Platform.Shared.Managers;
+using Platform.ViewModels.Shell;
+using Platform.ViewModels.ViewModels.Login;
+using Platform.Wpf.Loading;
+
+using ReactiveUI;
+
 namespace Platform.Wpf.Managers
 {
-    using System;
-    using System.Reactive.Linq;
-    using System.Windows;
-
-    using DradaLix.Platform.Shared.Services;
-
-    using Platform.Shared.Managers;
-    using Platform.ViewModels.Shell;
-    using Platform.ViewModels.ViewModels.Login;
-    using Platform.Wpf.Loading;
-
-    using ReactiveUI;
-
     /// <summary>
     /// Opens the program's main windows in turn: the loading view at start, the login view when the
     /// user session is ready, and the shell once the server accepts the login. Each window is shown

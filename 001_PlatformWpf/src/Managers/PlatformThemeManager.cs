@@ -1,8 +1,8 @@
+using System;
+using System.Windows;
+
 namespace Platform.Wpf.Managers
 {
-    using System;
-    using System.Windows;
-
     /// <summary>
     /// The program's look: the default theme is the shared style dictionary of Platform.Wpf.Shared,
     /// merged into the application's resources so every window finds its styles.

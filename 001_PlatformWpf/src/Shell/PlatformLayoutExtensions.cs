@@ -1,10 +1,10 @@
+using System.IO;
+using System.Text;
+
+using DevExpress.Xpf.Docking;
+
 namespace Platform.Models
 {
-    using System.IO;
-    using System.Text;
-
-    using DevExpress.Xpf.Docking;
-
     /// <summary>
     /// Moves the dock manager's layout into and out of a layout's JSON form (PlatformLayout.DockLayout).
     /// </summary>

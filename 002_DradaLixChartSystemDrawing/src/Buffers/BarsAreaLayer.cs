@@ -1,11 +1,12 @@
 // Stands in for the chart engine (DradaLix.Chart): the base of layers drawn over the bars area.
+
+#region using directives
+using DradaLix.Chart.Graphics.Interfaces;
+using DradaLix.Chart.Services.Interfaces;
+#endregion
+
 namespace DradaLix.Chart.SystemDrawing.Buffers
 {
-    #region using directives
-    using DradaLix.Chart.Graphics.Interfaces;
-    using DradaLix.Chart.Services.Interfaces;
-    #endregion
-
     /// <summary>
     /// A layer that is given the viewport; here it draws like any other layer.
     /// </summary>

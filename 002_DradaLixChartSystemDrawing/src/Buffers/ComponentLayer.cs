@@ -1,11 +1,12 @@
 // Stands in for the chart engine (DradaLix.Chart): the base of the chart's layers.
+
+#region using directives
+using DradaLix.Chart.Services.DataContracts;
+using DradaLix.Chart.Services.Interfaces;
+#endregion
+
 namespace DradaLix.Chart.SystemDrawing.Buffers
 {
-    #region using directives
-    using DradaLix.Chart.Services.DataContracts;
-    using DradaLix.Chart.Services.Interfaces;
-    #endregion
-
     /// <summary>
     /// A layer draws its rendering types, in order, through the renderings service.
     /// </summary>

@@ -1,13 +1,14 @@
 // Stands in for the chart engine (DradaLix.Chart): the GDI+ font table of the chart.
+
+#region using directives
+using System.Collections.Generic;
+using DradaLix.Chart.Common.Fonts;
+using DradaLix.Chart.Contents;
+using FontFamily = System.Drawing.FontFamily;
+#endregion
+
 namespace DradaLix.Chart.SystemDrawing.Contents
 {
-    #region using directives
-    using System.Collections.Generic;
-    using DradaLix.Chart.Common.Fonts;
-    using DradaLix.Chart.Contents;
-    using FontFamily = System.Drawing.FontFamily;
-    #endregion
-
     /// <summary>
     /// One font, the default, drawn in the system's sans-serif family.
     /// </summary>

@@ -1,11 +1,12 @@
 // Stands in for the chart engine (DradaLix.Chart): loads the textures shipped with this assembly.
+
+#region using directives
+using DradaLix.Chart.Graphics.Interfaces;
+using Bitmap = System.Drawing.Bitmap;
+#endregion
+
 namespace DradaLix.Chart.SystemDrawing.Contents
 {
-    #region using directives
-    using DradaLix.Chart.Graphics.Interfaces;
-    using Bitmap = System.Drawing.Bitmap;
-    #endregion
-
     public static class ContentLoader
     {
         private const string ResourceExtension = ".png";

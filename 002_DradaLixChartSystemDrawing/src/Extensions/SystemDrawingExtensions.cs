@@ -1,17 +1,18 @@
 // Stands in for the chart engine (DradaLix.Chart): conversions from chart types to GDI+ types.
+
+#region using directives
+using DradaLix.Chart.Common.Interfaces;
+using Brush = System.Drawing.Brush;
+using Color = DradaLix.Chart.Common.Color;
+using DrawingColor = System.Drawing.Color;
+using DrawingPen = System.Drawing.Pen;
+using DrawingPoint = System.Drawing.Point;
+using Point = DradaLix.Chart.Graphics.Point;
+using SolidBrush = System.Drawing.SolidBrush;
+#endregion
+
 namespace DradaLix.Chart.SystemDrawing.Extensions
 {
-    #region using directives
-    using DradaLix.Chart.Common.Interfaces;
-    using Brush = System.Drawing.Brush;
-    using Color = DradaLix.Chart.Common.Color;
-    using DrawingColor = System.Drawing.Color;
-    using DrawingPen = System.Drawing.Pen;
-    using DrawingPoint = System.Drawing.Point;
-    using Point = DradaLix.Chart.Graphics.Point;
-    using SolidBrush = System.Drawing.SolidBrush;
-    #endregion
-
     public static class SystemDrawingExtensions
     {
         public static DrawingPen ToPen(this IPen pen) => new DrawingPen(pen.Color.ToColor(), pen.Width);

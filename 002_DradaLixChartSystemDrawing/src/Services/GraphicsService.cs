@@ -1,13 +1,14 @@
 // Stands in for the chart engine (DradaLix.Chart): the GDI+ surface the painters draw on.
+
+#region using directives
+using System.Drawing.Drawing2D;
+using DradaLix.Chart.Services.Interfaces;
+using Bitmap = System.Drawing.Bitmap;
+using DrawingGraphics = System.Drawing.Graphics;
+#endregion
+
 namespace DradaLix.Chart.SystemDrawing.Services
 {
-    #region using directives
-    using System.Drawing.Drawing2D;
-    using DradaLix.Chart.Services.Interfaces;
-    using Bitmap = System.Drawing.Bitmap;
-    using DrawingGraphics = System.Drawing.Graphics;
-    #endregion
-
     /// <summary>
     /// Holds the GDI+ graphics of the bitmap the chart is drawn into. The painters read Graphics
     /// on every call, so a new bitmap takes effect at once.

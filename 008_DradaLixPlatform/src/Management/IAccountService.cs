@@ -1,11 +1,11 @@
+using System;
+using System.Collections.Generic;
+using DynamicData;
+using DradaLix.Framework.Messages;
+using DradaLix.Platform.Models.UserInformation;
+
 namespace DradaLix.Platform.Management
 {
-    using System;
-    using System.Collections.Generic;
-    using DynamicData;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Platform.Models.UserInformation;
-
     /// <summary>
     /// The signed-in user, the accounts linked to them and the account they trade on, for one
     /// market.

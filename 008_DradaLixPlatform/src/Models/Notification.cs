@@ -1,7 +1,7 @@
+using System;
+
 namespace DradaLix.Platform.Models
 {
-    using System;
-
     /// <summary>
     /// A message shown to the user as a toast.
     /// </summary>

@@ -1,9 +1,9 @@
+using System;
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace DradaLix.Platform.Models
 {
-    using System;
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The market clock the views show; MarketTimeService moves it every second.
     /// </summary>

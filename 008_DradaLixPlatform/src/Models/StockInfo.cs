@@ -1,7 +1,7 @@
+using System;
+
 namespace DradaLix.Platform.Models
 {
-    using System;
-
     /// <summary>
     /// A symbol on an exchange; an empty exchange means the symbol on every exchange. Two instances
     /// with the same symbol and exchange are equal, so a new instance finds the stock kept under an

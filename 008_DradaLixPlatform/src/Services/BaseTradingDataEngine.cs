@@ -1,11 +1,11 @@
+using System;
+using System.Reactive.Disposables;
+using DradaLix.Framework;
+using DradaLix.Platform.Shared.Interfaces;
+using DradaLix.Shared;
+
 namespace DradaLix.Platform.Services
 {
-    using System;
-    using System.Reactive.Disposables;
-    using DradaLix.Framework;
-    using DradaLix.Platform.Shared.Interfaces;
-    using DradaLix.Shared;
-
     /// <summary>
     /// Joins one channel's client and listener to the services that keep its data. Initialize
     /// subscribes to the listener's streams, then to the channel's server state; it must run before

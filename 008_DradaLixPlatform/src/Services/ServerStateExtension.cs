@@ -1,7 +1,7 @@
+using DradaLix.Shared;
+
 namespace DradaLix.Platform.Services
 {
-    using DradaLix.Shared;
-
     /// <summary>
     /// Which channel states let requests through.
     /// </summary>

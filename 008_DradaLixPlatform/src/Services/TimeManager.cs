@@ -1,8 +1,8 @@
+using System;
+using DradaLix.Framework.Messages;
+
 namespace DradaLix.Platform.Services
 {
-    using System;
-    using DradaLix.Framework.Messages;
-
     /// <summary>
     /// Server and market clocks. Each time response fixes how far each clock is from the local one;
     /// between responses both run on with the local clock. Before the first response both read the

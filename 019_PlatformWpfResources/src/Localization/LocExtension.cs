@@ -1,12 +1,12 @@
+using System;
+using System.Windows.Markup;
+using LocalizationResources = Platform.Localization.Properties.Resources;
+
 [assembly: System.Windows.Markup.XmlnsDefinition("http://platform.dradalix.com/xaml/localization", "Platform.Localization.Extensions")]
 [assembly: System.Windows.Markup.XmlnsPrefix("http://platform.dradalix.com/xaml/localization", "localization")]
 
 namespace Platform.Localization.Extensions
 {
-    using System;
-    using System.Windows.Markup;
-    using LocalizationResources = Platform.Localization.Properties.Resources;
-
     /// <summary>
     /// XAML markup extension that gives a string of the localization resources:
     /// {localization:Loc id:View} or {localization:Loc View} gives Resources.View. The part before

@@ -1,8 +1,8 @@
+using System.Windows.Media;
+using Platform.Shared.Models;
+
 namespace Platform.Wpf.Shared.Extensions
 {
-    using System.Windows.Media;
-    using Platform.Shared.Models;
-
     /// <summary>
     /// Turns a stored colour into a WPF brush.
     /// </summary>

@@ -1,8 +1,8 @@
+using System.Windows;
+using System.Windows.Input;
+
 namespace Platform.Wpf.Shared.Utils
 {
-    using System.Windows;
-    using System.Windows.Input;
-
     /// <summary>
     /// An attached command run on a double click inside the element, with the data of what was
     /// clicked (the row's record in a grid) as its parameter.

@@ -1,10 +1,10 @@
+using System;
+using System.Windows.Markup;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+
 namespace Platform.Wpf.Shared.Utils
 {
-    using System;
-    using System.Windows.Markup;
-    using System.Windows.Media;
-    using System.Windows.Media.Imaging;
-
     /// <summary>
     /// XAML markup for an image by its path, e.g. one of the icon paths of PlatformConstants:
     /// <c>Source="{utils:ThemedImage {x:Static const:PlatformConstants.SettingsIconPath}}"</c>.

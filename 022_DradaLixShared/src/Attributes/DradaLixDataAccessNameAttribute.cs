@@ -1,7 +1,7 @@
+using System;
+
 namespace DradaLix.Shared.Attributes
 {
-    using System;
-
     /// <summary>
     /// Names the data access and the market group a data client needs; both are keys of the
     /// user's DataAccess list.

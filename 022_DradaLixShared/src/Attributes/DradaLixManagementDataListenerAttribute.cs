@@ -1,7 +1,7 @@
+using System;
+
 namespace DradaLix.Shared.Attributes
 {
-    using System;
-
     /// <summary>
     /// Marks a listener part that the management data client collects and hands out through
     /// GetDataListener.

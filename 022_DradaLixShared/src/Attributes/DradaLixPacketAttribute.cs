@@ -1,7 +1,7 @@
+using System;
+
 namespace DradaLix.Shared.Attributes
 {
-    using System;
-
     /// <summary>
     /// Marks a message class that travels over the wire; the packet codec discovers the marked
     /// classes (they are also MEF exports) and decodes each packet to its exact class.

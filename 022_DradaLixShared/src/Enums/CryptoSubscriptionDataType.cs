@@ -1,7 +1,7 @@
+using System;
+
 namespace DradaLix.Shared
 {
-    using System;
-
     /// <summary>
     /// Crypto market data kinds a subscription asks for.
     /// </summary>

@@ -1,7 +1,7 @@
+using System;
+
 namespace DradaLix.Shared
 {
-    using System;
-
     /// <summary>
     /// Book levels an equity level belongs to.
     /// </summary>

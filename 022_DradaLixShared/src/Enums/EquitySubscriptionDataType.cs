@@ -1,7 +1,7 @@
+using System;
+
 namespace DradaLix.Shared
 {
-    using System;
-
     /// <summary>
     /// Equity market data kinds a subscription asks for.
     /// </summary>

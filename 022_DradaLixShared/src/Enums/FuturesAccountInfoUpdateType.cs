@@ -1,7 +1,7 @@
+using System;
+
 namespace DradaLix.Shared
 {
-    using System;
-
     /// <summary>
     /// Which parts of a futures account an update carries.
     /// </summary>

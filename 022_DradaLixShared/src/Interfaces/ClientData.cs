@@ -1,7 +1,7 @@
+using DradaLix.Interfaces;
+
 namespace DradaLix.Framework.Messages
 {
-    using DradaLix.Interfaces;
-
     /// <summary>
     /// Base of the account-side data (account info, risk info, open updates).
     /// </summary>

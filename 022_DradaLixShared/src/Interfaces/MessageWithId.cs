@@ -1,8 +1,8 @@
+using DradaLix.Interfaces;
+using DradaLix.Interfaces.Messages;
+
 namespace DradaLix.Framework.Messages
 {
-    using DradaLix.Interfaces;
-    using DradaLix.Interfaces.Messages;
-
     /// <summary>
     /// A request or a reply; the reply echoes the request's id.
     /// </summary>

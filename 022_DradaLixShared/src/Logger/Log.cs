@@ -1,8 +1,8 @@
+using System;
+using System.Diagnostics;
+
 namespace DradaLix.Shared.Logger
 {
-    using System;
-    using System.Diagnostics;
-
     /// <summary>
     /// Writes the faults that are handled without reaching a caller to the trace listeners.
     /// </summary>

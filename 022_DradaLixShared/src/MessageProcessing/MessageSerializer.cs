@@ -1,11 +1,11 @@
+using System;
+using System.IO;
+using DradaLix.Interfaces;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
 namespace DradaLix.Shared.MessageProcessing
 {
-    using System;
-    using System.IO;
-    using DradaLix.Interfaces;
-    using Newtonsoft.Json;
-    using Newtonsoft.Json.Linq;
-
     /// <summary>
     /// Turns a message into JSON and back, with the settings every packet uses.
     /// </summary>

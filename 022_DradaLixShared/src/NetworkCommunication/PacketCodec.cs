@@ -1,14 +1,14 @@
+using System;
+using System.IO;
+using DradaLix.Interfaces;
+using DradaLix.NetworkCommunication.Messages;
+using DradaLix.Shared.MessageProcessing;
+using DradaLix.Utilities.PackageRegistration;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
 namespace DradaLix.NetworkCommunication
 {
-    using System;
-    using System.IO;
-    using DradaLix.Interfaces;
-    using DradaLix.NetworkCommunication.Messages;
-    using DradaLix.Shared.MessageProcessing;
-    using DradaLix.Utilities.PackageRegistration;
-    using Newtonsoft.Json;
-    using Newtonsoft.Json.Linq;
-
     /// <summary>
     /// Encodes a message with its channel into one JSON text and decodes such a text back to the
     /// exact message class it was made from. The same codec serves the client and a server:

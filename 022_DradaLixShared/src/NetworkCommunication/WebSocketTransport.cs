@@ -1,19 +1,19 @@
+using System;
+using System.IO;
+using System.Net.WebSockets;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using DradaLix.Interfaces;
+using DradaLix.NetworkCommunication.Interfaces;
+using DradaLix.NetworkCommunication.Messages;
+using DradaLix.Shared.Enums;
+using DradaLix.Shared.Logger;
+
 namespace DradaLix.NetworkCommunication
 {
-    using System;
-    using System.IO;
-    using System.Net.WebSockets;
-    using System.Reactive.Linq;
-    using System.Reactive.Subjects;
-    using System.Text;
-    using System.Threading;
-    using System.Threading.Tasks;
-    using DradaLix.Interfaces;
-    using DradaLix.NetworkCommunication.Interfaces;
-    using DradaLix.NetworkCommunication.Messages;
-    using DradaLix.Shared.Enums;
-    using DradaLix.Shared.Logger;
-
     /// <summary>
     /// A WebSocket connection that carries the JSON packets of every channel as text messages.
     /// The scheme follows the connection protocol: WebSocketSsl connects with wss (the server's

@@ -1,9 +1,9 @@
+using System;
+using DradaLix.NetworkCommunication.Interfaces;
+using DradaLix.Shared.Enums;
+
 namespace DradaLix.NetworkCommunication
 {
-    using System;
-    using DradaLix.NetworkCommunication.Interfaces;
-    using DradaLix.Shared.Enums;
-
     /// <summary>
     /// Makes WebSocket transports that carry JSON packets.
     /// </summary>

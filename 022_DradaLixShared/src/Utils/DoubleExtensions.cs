@@ -1,7 +1,7 @@
+using System;
+
 namespace DradaLix.Shared.Utils
 {
-    using System;
-
     /// <summary>
     /// Price comparisons with a tolerance, since exact double equality can fail after arithmetic.
     /// </summary>

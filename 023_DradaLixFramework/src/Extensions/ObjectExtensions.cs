@@ -1,7 +1,7 @@
+using Newtonsoft.Json;
+
 namespace DradaLix.Framework.Extensions
 {
-    using Newtonsoft.Json;
-
     public static class ObjectExtensions
     {
         /// <summary>

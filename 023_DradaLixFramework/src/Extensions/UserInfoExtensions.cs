@@ -1,10 +1,10 @@
+using System.Collections.Generic;
+using System.Linq;
+using DradaLix.Framework.Messages;
+using DradaLix.Shared.Enums;
+
 namespace DradaLix.Framework.Extensions
 {
-    using System.Collections.Generic;
-    using System.Linq;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Shared.Enums;
-
     /// <summary>
     /// Look-ups in the keyed lists of a UserInfo.
     /// </summary>

@@ -1,9 +1,9 @@
+using System.Composition;
+using DradaLix.Interfaces;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Composition;
-    using DradaLix.Interfaces;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// The user could not be signed in.
     /// </summary>

@@ -1,10 +1,10 @@
+using System.Composition;
+using DradaLix.Interfaces;
+using DradaLix.Shared;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Composition;
-    using DradaLix.Interfaces;
-    using DradaLix.Shared;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// Sent by TryConnect on the session channel to sign the user in.
     /// </summary>

@@ -1,9 +1,9 @@
+using System.Composition;
+using DradaLix.Interfaces;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Composition;
-    using DradaLix.Interfaces;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// The user is signed in; sent on the session channel and on each channel the user may use.
     /// </summary>

@@ -1,7 +1,7 @@
+using DradaLix.Shared;
+
 namespace DradaLix.Framework.Messages
 {
-    using DradaLix.Shared;
-
     /// <summary>
     /// Base of the equity and commodity trades: what was executed, at which price and how much remains.
     /// </summary>

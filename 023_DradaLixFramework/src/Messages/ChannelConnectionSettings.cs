@@ -1,7 +1,7 @@
+using DradaLix.Shared.Enums;
+
 namespace DradaLix.Framework.Messages
 {
-    using DradaLix.Shared.Enums;
-
     /// <summary>
     /// Where a channel connects: "host:port", or a URL for the web protocols.
     /// </summary>

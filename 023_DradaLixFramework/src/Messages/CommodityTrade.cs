@@ -1,9 +1,9 @@
+using System;
+using System.Composition;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System;
-    using System.Composition;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// A commodity transfer between two accounts, executed as a trade.
     /// </summary>

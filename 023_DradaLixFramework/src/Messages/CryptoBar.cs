@@ -1,7 +1,7 @@
+using System;
+
 namespace DradaLix.Framework.Messages
 {
-    using System;
-
     /// <summary>
     /// One candle of a crypto historical data response.
     /// </summary>

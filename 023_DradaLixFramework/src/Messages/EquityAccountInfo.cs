@@ -1,10 +1,10 @@
+using System.Composition;
+using DradaLix.Interfaces;
+using DradaLix.Shared;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Composition;
-    using DradaLix.Interfaces;
-    using DradaLix.Shared;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// An equity account with its risk limits and trading figures.
     /// </summary>

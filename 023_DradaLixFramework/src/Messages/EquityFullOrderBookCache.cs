@@ -1,12 +1,12 @@
+using System.Collections.Generic;
+using System.Composition;
+using System.Linq;
+using DradaLix.Interfaces;
+using DradaLix.Shared;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Collections.Generic;
-    using System.Composition;
-    using System.Linq;
-    using DradaLix.Interfaces;
-    using DradaLix.Shared;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// Snapshot of the whole equity book of a symbol, best level first on each side.
     /// </summary>

@@ -1,10 +1,10 @@
+using System.Collections.Generic;
+using System.Composition;
+using DradaLix.Shared;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Collections.Generic;
-    using System.Composition;
-    using DradaLix.Shared;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// The bars of an equity historical data request.
     /// </summary>

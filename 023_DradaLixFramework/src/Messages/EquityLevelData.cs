@@ -1,11 +1,11 @@
+using System;
+using System.Composition;
+using DradaLix.Interfaces;
+using DradaLix.Shared;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System;
-    using System.Composition;
-    using DradaLix.Interfaces;
-    using DradaLix.Shared;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// One price level of an equity book, quoted by one market maker.
     /// </summary>

@@ -1,9 +1,9 @@
+using System.Collections.Generic;
+using System.Composition;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Collections.Generic;
-    using System.Composition;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// The risk limits of an equity account.
     /// </summary>

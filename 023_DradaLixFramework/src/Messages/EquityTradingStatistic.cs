@@ -1,7 +1,7 @@
+using DradaLix.Interfaces;
+
 namespace DradaLix.Framework.Messages
 {
-    using DradaLix.Interfaces;
-
     /// <summary>
     /// The day, month and open figures of an equity account.
     /// </summary>

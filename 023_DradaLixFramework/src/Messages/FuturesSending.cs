@@ -1,9 +1,9 @@
+using System.Composition;
+using DradaLix.Shared;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Composition;
-    using DradaLix.Shared;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// The server took a new futures order and is sending it on.
     /// </summary>

@@ -1,8 +1,8 @@
+using System.Composition;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Composition;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// Asks for a manager list: 1 all users, 2 all account names, 3 all account links.
     /// </summary>

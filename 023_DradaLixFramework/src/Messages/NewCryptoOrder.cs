@@ -1,9 +1,9 @@
+using System.Composition;
+using DradaLix.Shared;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Composition;
-    using DradaLix.Shared;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// A crypto order the user places; answered by CryptoSending, then CryptoPending or a reject.
     /// </summary>

@@ -1,9 +1,9 @@
+using System.Composition;
+using DradaLix.Shared;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Composition;
-    using DradaLix.Shared;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// A futures order the user places; answered by FuturesSending, then FuturesPending or a reject.
     /// </summary>

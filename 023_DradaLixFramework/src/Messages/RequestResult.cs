@@ -1,9 +1,9 @@
+using System.Composition;
+using DradaLix.Shared;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Composition;
-    using DradaLix.Shared;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// The outcome of a request that has no reply of its own.
     /// </summary>

@@ -1,7 +1,7 @@
+using System.Collections.Generic;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Collections.Generic;
-
     /// <summary>
     /// The routes an order may take: the default ones, the smart route and the per-symbol ones.
     /// </summary>

@@ -1,10 +1,10 @@
+using System.Composition;
+using DradaLix.Interfaces;
+using DradaLix.Shared;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Composition;
-    using DradaLix.Interfaces;
-    using DradaLix.Shared;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// The state of the server behind the channel it arrives on.
     /// </summary>

@@ -1,9 +1,9 @@
+using System.Composition;
+using DradaLix.Interfaces;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Composition;
-    using DradaLix.Interfaces;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// A notice from the server to the user.
     /// </summary>

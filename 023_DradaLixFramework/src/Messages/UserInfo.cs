@@ -1,11 +1,11 @@
+using System.Collections.Generic;
+using System.Composition;
+using DradaLix.Interfaces;
+using DradaLix.Shared;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Collections.Generic;
-    using System.Composition;
-    using DradaLix.Interfaces;
-    using DradaLix.Shared;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// A user with the rights, connections and limits the server keeps for it; pushed when it changes.
     /// </summary>

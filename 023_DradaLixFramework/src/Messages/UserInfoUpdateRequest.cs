@@ -1,8 +1,8 @@
+using System.Composition;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Composition;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// Changes a user; answered by RequestResult.
     /// </summary>

@@ -1,9 +1,9 @@
+using System.Collections.Generic;
+using System.Composition;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Framework.Messages
 {
-    using System.Collections.Generic;
-    using System.Composition;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// Every user the manager may see.
     /// </summary>

@@ -1,10 +1,10 @@
+using System.Collections.Generic;
+using System.Linq;
+using DradaLix.Framework;
+using DradaLix.NetworkCommunication.Messages;
+
 namespace DradaLix.Session
 {
-    using System.Collections.Generic;
-    using System.Linq;
-    using DradaLix.Framework;
-    using DradaLix.NetworkCommunication.Messages;
-
     /// <summary>
     /// Hands each received packet to the client of the packet's channel, and to no other.
     /// </summary>

@@ -1,8 +1,8 @@
+using System.Runtime.Serialization;
+using Platform.Shared.Models;
+
 namespace Platform.Shared.Colors
 {
-    using System.Runtime.Serialization;
-    using Platform.Shared.Models;
-
     /// <summary>
     /// A colour setting (widget borders, record colours).
     /// </summary>

@@ -1,7 +1,7 @@
+using Platform.Shared.Models;
+
 namespace Platform.Shared.Colors
 {
-    using Platform.Shared.Models;
-
     /// <summary>
     /// The colours used where the settings hold none.
     /// </summary>

@@ -1,8 +1,8 @@
+using System;
+using System.Collections.Generic;
+
 namespace Platform.Shared.Interfaces
 {
-    using System;
-    using System.Collections.Generic;
-
     /// <summary>
     /// Saves and loads settings files.
     /// </summary>

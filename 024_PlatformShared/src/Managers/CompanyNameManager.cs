@@ -1,8 +1,8 @@
+using System;
+using System.Collections.Generic;
+
 namespace Platform.Shared.Managers
 {
-    using System;
-    using System.Collections.Generic;
-
     /// <summary>
     /// The company name of each symbol, loaded once at start from the shipped list.
     /// </summary>

@@ -1,14 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition.Hosting;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DradaLix.Platform.Shared;
+using Newtonsoft.Json;
+
 namespace Platform.Shared.Managers
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel.Composition.Hosting;
-    using System.IO;
-    using System.Linq;
-    using System.Reflection;
-    using DradaLix.Platform.Shared;
-    using Newtonsoft.Json;
-
     /// <summary>
     /// The program's one MEF container, over its own assemblies: the DradaLix.* and Platform.*
     /// assemblies already loaded and those in the program's folder. PlatformApplication builds it

@@ -1,9 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Platform.Shared.Managers
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-
     /// <summary>
     /// The description of each chart indicator, loaded once at start from the shipped texts.
     /// </summary>

@@ -1,8 +1,8 @@
+using System;
+using System.Threading;
+
 namespace Platform.Shared.Managers
 {
-    using System;
-    using System.Threading;
-
     /// <summary>
     /// Keeps the platform to one running instance per user session.
     /// </summary>

@@ -1,9 +1,9 @@
+using System;
+using System.IO;
+using System.Reflection;
+
 namespace Platform.Shared.Managers
 {
-    using System;
-    using System.IO;
-    using System.Reflection;
-
     /// <summary>
     /// Stands in for the program's NBug crash reporter (NBug, not served on NuGet): made at start, it
     /// writes a report of each unhandled exception (time, program version, exception) to a file of

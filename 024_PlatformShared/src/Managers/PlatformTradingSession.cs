@@ -1,23 +1,23 @@
+using DradaLix.Framework.Shared.Enums;
+using DradaLix.Platform;
+using DradaLix.Platform.Crypto.Execution;
+using DradaLix.Platform.Crypto.Historical;
+using DradaLix.Platform.Crypto.Management;
+using DradaLix.Platform.Crypto.Market;
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Historical;
+using DradaLix.Platform.Equity.Management;
+using DradaLix.Platform.Equity.Market;
+using DradaLix.Platform.Futures.Execution;
+using DradaLix.Platform.Futures.Historical;
+using DradaLix.Platform.Futures.Management;
+using DradaLix.Platform.Futures.Market;
+using DradaLix.Platform.Shared.Interfaces;
+using DradaLix.Platform.Shared.Services;
+using DradaLix.Shared;
+
 namespace Platform.Shared.Managers
 {
-    using DradaLix.Framework.Shared.Enums;
-    using DradaLix.Platform;
-    using DradaLix.Platform.Crypto.Execution;
-    using DradaLix.Platform.Crypto.Historical;
-    using DradaLix.Platform.Crypto.Management;
-    using DradaLix.Platform.Crypto.Market;
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Historical;
-    using DradaLix.Platform.Equity.Management;
-    using DradaLix.Platform.Equity.Market;
-    using DradaLix.Platform.Futures.Execution;
-    using DradaLix.Platform.Futures.Historical;
-    using DradaLix.Platform.Futures.Management;
-    using DradaLix.Platform.Futures.Market;
-    using DradaLix.Platform.Shared.Interfaces;
-    using DradaLix.Platform.Shared.Services;
-    using DradaLix.Shared;
-
     /// <summary>
     /// The trading side of the program's start, created by PlatformApplication. StartSession runs
     /// once the container is built and before anyone logs in: it initializes the SessionManager,

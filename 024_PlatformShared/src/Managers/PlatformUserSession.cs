@@ -1,15 +1,15 @@
+using System;
+using System.IO;
+
+using DradaLix.Framework.Shared.Enums;
+using DradaLix.Platform;
+using DradaLix.Platform.Shared;
+using DradaLix.Shared;
+
+using Newtonsoft.Json;
+
 namespace Platform.Shared.Managers
 {
-    using System;
-    using System.IO;
-
-    using DradaLix.Framework.Shared.Enums;
-    using DradaLix.Platform;
-    using DradaLix.Platform.Shared;
-    using DradaLix.Shared;
-
-    using Newtonsoft.Json;
-
     /// <summary>
     /// The user side of the program's start, created by PlatformApplication. StartSession runs once
     /// the container is built: it readies what the login view needs, telling each step to the

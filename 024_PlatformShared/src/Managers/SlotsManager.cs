@@ -1,7 +1,7 @@
+using Platform.Shared.Models;
+
 namespace Platform.Shared.Managers
 {
-    using Platform.Shared.Models;
-
     /// <summary>
     /// The link slots widgets can share.
     /// </summary>

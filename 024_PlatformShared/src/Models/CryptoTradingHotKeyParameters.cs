@@ -1,7 +1,7 @@
+using DradaLix.Shared;
+
 namespace Platform.Shared.Models
 {
-    using DradaLix.Shared;
-
     /// <summary>
     /// The crypto order a trading hotkey sends: side, type and time in force.
     /// </summary>

@@ -1,7 +1,7 @@
+using System.Runtime.Serialization;
+
 namespace Platform.Shared.Models
 {
-    using System.Runtime.Serialization;
-
     /// <summary>
     /// The font setting an order-entry strip or a data panel is given. The views only pass it on,
     /// so it carries no members yet.

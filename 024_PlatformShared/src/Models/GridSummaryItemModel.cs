@@ -1,7 +1,7 @@
+using System.Runtime.Serialization;
+
 namespace Platform.Shared.Models
 {
-    using System.Runtime.Serialization;
-
     /// <summary>
     /// A saved grid total (summary) item: the column, its display format and the summary kind by
     /// name.

@@ -1,7 +1,7 @@
+using System.Runtime.Serialization;
+
 namespace Platform.Shared.Models
 {
-    using System.Runtime.Serialization;
-
     /// <summary>
     /// One entry of the Level2 market-maker (MMID) colour list. The settings view only removes
     /// entries, so it carries no members yet.

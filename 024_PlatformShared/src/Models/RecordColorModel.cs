@@ -1,8 +1,8 @@
+using System.Runtime.Serialization;
+using Platform.Shared.Colors;
+
 namespace Platform.Shared.Models
 {
-    using System.Runtime.Serialization;
-    using Platform.Shared.Colors;
-
     /// <summary>
     /// The background and foreground colour of grid rows of one record type.
     /// </summary>

@@ -1,7 +1,7 @@
+using System.Runtime.Serialization;
+
 namespace Platform.Shared.Models
 {
-    using System.Runtime.Serialization;
-
     /// <summary>
     /// A colour as its three 8-bit channels, in a form the settings files can store.
     /// </summary>

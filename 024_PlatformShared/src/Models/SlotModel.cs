@@ -1,7 +1,7 @@
+using System.Runtime.Serialization;
+
 namespace Platform.Shared.Models
 {
-    using System.Runtime.Serialization;
-
     /// <summary>
     /// A link slot: widgets in the same slot follow each other's symbol. Id 0 is no slot.
     /// </summary>

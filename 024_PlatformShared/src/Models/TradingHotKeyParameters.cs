@@ -1,13 +1,13 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Runtime.Serialization;
+using DradaLix.Shared;
+using Platform.Shared.Enums;
+using ReactiveUI;
+
 namespace Platform.Shared.Models
 {
-    using System;
-    using System.Collections.ObjectModel;
-    using System.Linq;
-    using System.Runtime.Serialization;
-    using DradaLix.Shared;
-    using Platform.Shared.Enums;
-    using ReactiveUI;
-
     /// <summary>
     /// The equity order a trading hotkey sends: side, type, time in force, size, price,
     /// destination and the routes it cycles through. The two exclusive options (set-up size,

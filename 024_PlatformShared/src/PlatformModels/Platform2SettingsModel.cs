@@ -1,8 +1,8 @@
+using System.Drawing;
+using System.Runtime.Serialization;
+
 namespace Platform.Models
 {
-    using System.Drawing;
-    using System.Runtime.Serialization;
-
     /// <summary>
     /// The settings part of a layout (.lay) file: the main window's place and size and the
     /// widgets of the layout.

@@ -1,10 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Serialization;
+
 namespace Platform.Models
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Runtime.Serialization;
-
     /// <summary>
     /// The widgets of a layout: the instance ids in use and, while a layout is saved or loaded,
     /// each widget's settings by its id.

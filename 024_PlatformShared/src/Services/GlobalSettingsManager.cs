@@ -1,10 +1,10 @@
+using System;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using Platform.Shared.Settings.Global;
+
 namespace Platform.Shared.Services
 {
-    using System;
-    using System.Reactive.Linq;
-    using System.Reactive.Subjects;
-    using Platform.Shared.Settings.Global;
-
     /// <summary>
     /// Holds the application-wide settings (language, view, trading) and tells the open views when
     /// one of them changes. Each update stream gives the current settings at once on subscription

@@ -1,7 +1,7 @@
+using System;
+
 namespace Platform.Shared.Services
 {
-    using System;
-
     /// <summary>
     /// Asks the user to confirm an action.
     /// </summary>

@@ -1,9 +1,9 @@
+using System.Threading.Tasks;
+
+using DradaLix.Platform.Models;
+
 namespace Platform.Shared.Services
 {
-    using System.Threading.Tasks;
-
-    using DradaLix.Platform.Models;
-
     /// <summary>
     /// Shows notifications (toasts) to the user.
     /// </summary>

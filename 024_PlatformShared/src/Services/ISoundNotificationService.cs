@@ -1,10 +1,10 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+using DradaLix.Platform.Enums;
+
 namespace Platform.Shared.Services
 {
-    using System.Collections.Generic;
-    using System.Threading.Tasks;
-
-    using DradaLix.Platform.Enums;
-
     /// <summary>
     /// Plays the notification sounds.
     /// </summary>

@@ -1,10 +1,10 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using Platform.Shared.Models;
+using Platform.Shared.Models.Grid;
+
 namespace Platform.Shared.Settings
 {
-    using System.Collections.Generic;
-    using System.Runtime.Serialization;
-    using Platform.Shared.Models;
-    using Platform.Shared.Models.Grid;
-
     /// <summary>
     /// The settings of a grid widget (orders, pendings, positions, trades, activity, board, admin
     /// panel ...): its columns, its totals and its row filter.

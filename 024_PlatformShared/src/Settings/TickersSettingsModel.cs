@@ -1,8 +1,8 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
 namespace Platform.Shared.Settings
 {
-    using System.Collections.Generic;
-    using System.Runtime.Serialization;
-
     /// <summary>
     /// The settings of the tickers widget: its grid and the coins the user marked as favorites.
     /// </summary>

@@ -1,15 +1,15 @@
+using System;
+
+using DradaLix.Platform.Models.UserInformation;
+
+using Platform.Models;
+using Platform.Shared.Constants;
+using Platform.Shared.Enums;
+using Platform.Shared.Models.ViewModels;
+using Platform.ViewModels.ViewModels.Utility.StatusBar;
+
 namespace Platform.ViewModels.Shell
 {
-    using System;
-
-    using DradaLix.Platform.Models.UserInformation;
-
-    using Platform.Models;
-    using Platform.Shared.Constants;
-    using Platform.Shared.Enums;
-    using Platform.Shared.Models.ViewModels;
-    using Platform.ViewModels.ViewModels.Utility.StatusBar;
-
     /// <summary>
     /// The main window's view model: it opens the widgets (CreateAddView), keeps the open widgets'
     /// view models and the layout's settings, and passes a typed symbol to the selected widget.

@@ -1,68 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
+
+using DradaLix.Platform.Crypto.Execution;
+using DradaLix.Platform.Crypto.Models.AccountInformation;
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Management;
+using DradaLix.Platform.Equity.Models.AccountInformation;
+using DradaLix.Platform.Futures.Execution;
+using DradaLix.Platform.Models.UserInformation;
+using DradaLix.Platform.Unified.Execution;
+
+using Platform.Models;
+using Platform.Shared.Constants;
+using Platform.Shared.Enums;
+using Platform.Shared.Managers;
+using Platform.Shared.Messages;
+using Platform.Shared.Models.ViewModels;
+using Platform.ViewModels.Chart.Services;
+using Platform.ViewModels.Chart.ViewModels;
+using Platform.ViewModels.Chart.ViewModels.Alerts;
+using Platform.ViewModels.ViewModels.AccountInfo.AccountSummary.Extended;
+using Platform.ViewModels.ViewModels.AccountInfo.RiskInfo;
+using Platform.ViewModels.ViewModels.Base;
+using Platform.ViewModels.ViewModels.Execution.Activity;
+using Platform.ViewModels.ViewModels.Execution.Locate;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryPlusView;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryView;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.OrderEntryView;
+using Platform.ViewModels.ViewModels.Execution.Orders;
+using Platform.ViewModels.ViewModels.Execution.Pendings;
+using Platform.ViewModels.ViewModels.Execution.Positions;
+using Platform.ViewModels.ViewModels.Execution.RiskPerSymbol;
+using Platform.ViewModels.ViewModels.Execution.Trades;
+using Platform.ViewModels.ViewModels.Market.Crypto.AdvancedOrderBook;
+using Platform.ViewModels.ViewModels.Market.Crypto.CryptoBoardView;
+using Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
+using Platform.ViewModels.ViewModels.Market.Crypto.TimeAndSale;
+using Platform.ViewModels.ViewModels.Market.Equity.BoardView;
+using Platform.ViewModels.ViewModels.Market.Equity.FundamentalData;
+using Platform.ViewModels.ViewModels.Market.Equity.Level2;
+using Platform.ViewModels.ViewModels.Management.AccountLinking.Crypto;
+using Platform.ViewModels.ViewModels.Management.AccountLinking.Equity;
+using Platform.ViewModels.ViewModels.Management.AccountLinking.Futures;
+using Platform.ViewModels.ViewModels.Management.AdminPanel.Crypto;
+using Platform.ViewModels.ViewModels.Management.AdminPanel.Equity;
+using Platform.ViewModels.ViewModels.Management.AdminPanel.Futures;
+using Platform.ViewModels.ViewModels.Management.Exposure;
+using Platform.ViewModels.ViewModels.Management.UserManagement;
+using Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale.Default;
+using Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale.Plus;
+using Platform.ViewModels.ViewModels.Utility.Chat;
+using Platform.ViewModels.ViewModels.Utility.News;
+using Platform.ViewModels.ViewModels.Utility.StatusBar;
+using Platform.ViewModels.ViewModels.Utility.Tickers;
+using Platform.ViewModels.ViewModels.Utility.Time;
+using Platform.ViewModels.ViewModels.Utility.WatchList;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.Shell
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-
-    using DradaLix.Platform.Crypto.Execution;
-    using DradaLix.Platform.Crypto.Models.AccountInformation;
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Management;
-    using DradaLix.Platform.Equity.Models.AccountInformation;
-    using DradaLix.Platform.Futures.Execution;
-    using DradaLix.Platform.Models.UserInformation;
-    using DradaLix.Platform.Unified.Execution;
-
-    using Platform.Models;
-    using Platform.Shared.Constants;
-    using Platform.Shared.Enums;
-    using Platform.Shared.Managers;
-    using Platform.Shared.Messages;
-    using Platform.Shared.Models.ViewModels;
-    using Platform.ViewModels.Chart.Services;
-    using Platform.ViewModels.Chart.ViewModels;
-    using Platform.ViewModels.Chart.ViewModels.Alerts;
-    using Platform.ViewModels.ViewModels.AccountInfo.AccountSummary.Extended;
-    using Platform.ViewModels.ViewModels.AccountInfo.RiskInfo;
-    using Platform.ViewModels.ViewModels.Base;
-    using Platform.ViewModels.ViewModels.Execution.Activity;
-    using Platform.ViewModels.ViewModels.Execution.Locate;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryPlusView;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryView;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.OrderEntryView;
-    using Platform.ViewModels.ViewModels.Execution.Orders;
-    using Platform.ViewModels.ViewModels.Execution.Pendings;
-    using Platform.ViewModels.ViewModels.Execution.Positions;
-    using Platform.ViewModels.ViewModels.Execution.RiskPerSymbol;
-    using Platform.ViewModels.ViewModels.Execution.Trades;
-    using Platform.ViewModels.ViewModels.Market.Crypto.AdvancedOrderBook;
-    using Platform.ViewModels.ViewModels.Market.Crypto.CryptoBoardView;
-    using Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
-    using Platform.ViewModels.ViewModels.Market.Crypto.TimeAndSale;
-    using Platform.ViewModels.ViewModels.Market.Equity.BoardView;
-    using Platform.ViewModels.ViewModels.Market.Equity.FundamentalData;
-    using Platform.ViewModels.ViewModels.Market.Equity.Level2;
-    using Platform.ViewModels.ViewModels.Management.AccountLinking.Crypto;
-    using Platform.ViewModels.ViewModels.Management.AccountLinking.Equity;
-    using Platform.ViewModels.ViewModels.Management.AccountLinking.Futures;
-    using Platform.ViewModels.ViewModels.Management.AdminPanel.Crypto;
-    using Platform.ViewModels.ViewModels.Management.AdminPanel.Equity;
-    using Platform.ViewModels.ViewModels.Management.AdminPanel.Futures;
-    using Platform.ViewModels.ViewModels.Management.Exposure;
-    using Platform.ViewModels.ViewModels.Management.UserManagement;
-    using Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale.Default;
-    using Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale.Plus;
-    using Platform.ViewModels.ViewModels.Utility.Chat;
-    using Platform.ViewModels.ViewModels.Utility.News;
-    using Platform.ViewModels.ViewModels.Utility.StatusBar;
-    using Platform.ViewModels.ViewModels.Utility.Tickers;
-    using Platform.ViewModels.ViewModels.Utility.Time;
-    using Platform.ViewModels.ViewModels.Utility.WatchList;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The main window's view model. A widget's view is taken from the program's container by the
     /// widget's name and market; its view model gets the panel's id, by which the layout keeps its

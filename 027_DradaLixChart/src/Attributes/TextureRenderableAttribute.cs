@@ -1,10 +1,11 @@
 // Stands in for the chart engine (DradaLix.Chart): marks a layer that may draw textures.
+
+#region using directives
+using System;
+#endregion
+
 namespace DradaLix.Chart.Attributes
 {
-    #region using directives
-    using System;
-    #endregion
-
     [AttributeUsage(AttributeTargets.Class)]
     public class TextureRenderableAttribute : Attribute
     {

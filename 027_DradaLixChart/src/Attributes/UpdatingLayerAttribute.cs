@@ -1,11 +1,12 @@
 // Stands in for the chart engine (DradaLix.Chart): the update events a layer is redrawn on.
+
+#region using directives
+using System;
+using DradaLix.Chart.Enums;
+#endregion
+
 namespace DradaLix.Chart.Attributes
 {
-    #region using directives
-    using System;
-    using DradaLix.Chart.Enums;
-    #endregion
-
     [AttributeUsage(AttributeTargets.Class)]
     public class UpdatingLayerAttribute : Attribute
     {

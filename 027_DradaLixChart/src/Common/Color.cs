@@ -1,11 +1,12 @@
 // Stands in for the chart engine (DradaLix.Chart): an opaque RGB colour.
+
+#region using directives
+using System;
+using System.Globalization;
+#endregion
+
 namespace DradaLix.Chart.Common
 {
-    #region using directives
-    using System;
-    using System.Globalization;
-    #endregion
-
     /// <summary>
     /// An opaque colour read from "#rrggbb". Equal colours give equal hash codes, which the
     /// texture cache uses as its key.

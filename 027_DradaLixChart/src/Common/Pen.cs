@@ -1,10 +1,11 @@
 // Stands in for the chart engine (DradaLix.Chart): a line colour and width.
+
+#region using directives
+using DradaLix.Chart.Common.Interfaces;
+#endregion
+
 namespace DradaLix.Chart.Common
 {
-    #region using directives
-    using DradaLix.Chart.Common.Interfaces;
-    #endregion
-
     public class Pen : IPen
     {
         public Pen(Color color, float width)

@@ -1,10 +1,11 @@
 // Stands in for the chart engine (DradaLix.Chart): the content (fonts, textures) a chart draws with.
+
+#region using directives
+using DradaLix.Chart.Contents.Textures.Interfaces;
+#endregion
+
 namespace DradaLix.Chart.Contents
 {
-    #region using directives
-    using DradaLix.Chart.Contents.Textures.Interfaces;
-    #endregion
-
     public interface IContent
     {
         ICommonFonts CommonFonts { get; }

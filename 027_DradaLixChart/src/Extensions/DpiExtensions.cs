@@ -1,10 +1,11 @@
 // Stands in for the chart engine (DradaLix.Chart): conversions between points and pixels.
+
+#region using directives
+using System;
+#endregion
+
 namespace DradaLix.Chart.Extensions
 {
-    #region using directives
-    using System;
-    #endregion
-
     public static class DpiExtensions
     {
         private const float PointsPerInch = 72f;

@@ -1,18 +1,19 @@
 // Stands in for the chart engine (DradaLix.Chart): the chart component without its drawing surface.
+
+#region using directives
+using System;
+using System.Collections.Generic;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using DradaLix.Chart.Enums;
+using DradaLix.Chart.Graphics;
+using DradaLix.Chart.Models;
+using DradaLix.Chart.Models.Serializations.Indicators;
+using DradaLix.Chart.Themes.Oles.DarkBlue;
+#endregion
+
 namespace DradaLix.Chart.Framework
 {
-    #region using directives
-    using System;
-    using System.Collections.Generic;
-    using System.Reactive.Linq;
-    using System.Reactive.Subjects;
-    using DradaLix.Chart.Enums;
-    using DradaLix.Chart.Graphics;
-    using DradaLix.Chart.Models;
-    using DradaLix.Chart.Models.Serializations.Indicators;
-    using DradaLix.Chart.Themes.Oles.DarkBlue;
-    #endregion
-
     /// <summary>
     /// Holds the bars it is given and maps them to pixels through its viewport. The host calls
     /// UpdateData, then Update, then Draw when ShouldRender is set; a surface-specific subclass

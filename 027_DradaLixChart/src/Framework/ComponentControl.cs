@@ -1,11 +1,12 @@
 // Stands in for the chart engine (DradaLix.Chart): the mouse state a host writes to a component.
+
+#region using directives
+using DradaLix.Chart.Enums;
+using DradaLix.Chart.Graphics;
+#endregion
+
 namespace DradaLix.Chart.Framework
 {
-    #region using directives
-    using DradaLix.Chart.Enums;
-    using DradaLix.Chart.Graphics;
-    #endregion
-
     /// <summary>
     /// Written by the host control; the component reads it on every Update.
     /// </summary>

@@ -1,13 +1,14 @@
 // Stands in for the chart engine (DradaLix.Chart): the frame-rate settings of a component.
+
+#region using directives
+using System;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+using DradaLix.Chart.Arguments;
+#endregion
+
 namespace DradaLix.Chart.Framework
 {
-    #region using directives
-    using System;
-    using System.Reactive.Linq;
-    using System.Reactive.Subjects;
-    using DradaLix.Chart.Arguments;
-    #endregion
-
     public class ComponentGraphics
     {
         #region Constants

@@ -1,13 +1,14 @@
 // Stands in for the chart engine (DradaLix.Chart): the mapping of bars and prices to pixels.
+
+#region using directives
+using System;
+using System.Collections.Generic;
+using DradaLix.Chart.Graphics.Interfaces;
+using DradaLix.Chart.Models;
+#endregion
+
 namespace DradaLix.Chart.Graphics
 {
-    #region using directives
-    using System;
-    using System.Collections.Generic;
-    using DradaLix.Chart.Graphics.Interfaces;
-    using DradaLix.Chart.Models;
-    #endregion
-
     /// <summary>
     /// The newest bar stands at the right edge of the bars area, Offset bars scrolled back; the
     /// price scale takes the strip to its right. Zoom widens or narrows the step between bars.

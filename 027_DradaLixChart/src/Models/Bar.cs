@@ -1,10 +1,11 @@
 // Stands in for the chart engine (DradaLix.Chart): one price bar.
+
+#region using directives
+using System;
+#endregion
+
 namespace DradaLix.Chart.Models
 {
-    #region using directives
-    using System;
-    #endregion
-
     public class Bar
     {
         public Bar(DateTime time, double open, double high, double low, double close, double volume)

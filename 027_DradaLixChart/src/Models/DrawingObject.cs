@@ -1,12 +1,13 @@
 // Stands in for the chart engine (DradaLix.Chart): a drawing placed on a chart.
+
+#region using directives
+using System;
+using System.Collections.Generic;
+using DradaLix.Chart.Enums;
+#endregion
+
 namespace DradaLix.Chart.Models
 {
-    #region using directives
-    using System;
-    using System.Collections.Generic;
-    using DradaLix.Chart.Enums;
-    #endregion
-
     /// <summary>
     /// A drawing by the bar times and prices of its points: one for a text, a point or a texture,
     /// two for a line, a rectangle or an ellipse (opposite corners), three for lines, four for a

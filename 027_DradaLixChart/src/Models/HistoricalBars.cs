@@ -1,12 +1,13 @@
 // Stands in for the chart engine (DradaLix.Chart): the bars a chart component holds.
+
+#region using directives
+using System.Collections.Generic;
+using System.Linq;
+using DradaLix.Chart.Common.Models.Instruments;
+#endregion
+
 namespace DradaLix.Chart.Models
 {
-    #region using directives
-    using System.Collections.Generic;
-    using System.Linq;
-    using DradaLix.Chart.Common.Models.Instruments;
-    #endregion
-
     /// <summary>
     /// The instrument and its bars, oldest first. Each change swaps in a new array and raises
     /// Version, so the render loop can read Bars on its own thread while a feed writes.

@@ -1,10 +1,11 @@
 // Stands in for the chart engine (DradaLix.Chart): a price mark on a chart.
+
+#region using directives
+using DradaLix.Chart.Enums;
+#endregion
+
 namespace DradaLix.Chart.Models
 {
-    #region using directives
-    using DradaLix.Chart.Enums;
-    #endregion
-
     public class Mark
     {
         public Mark(MarkType type, double price)

@@ -1,10 +1,11 @@
 // Stands in for the chart engine (DradaLix.Chart): a pixel rectangle on the chart surface.
+
+#region using directives
+using DradaLix.Chart.Graphics;
+#endregion
+
 namespace DradaLix.Chart.Models
 {
-    #region using directives
-    using DradaLix.Chart.Graphics;
-    #endregion
-
     /// <summary>
     /// The corner is truncated to whole pixels.
     /// </summary>

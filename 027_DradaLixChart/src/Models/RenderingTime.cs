@@ -1,10 +1,11 @@
 // Stands in for the chart engine (DradaLix.Chart): the timing of one render tick.
+
+#region using directives
+using System;
+#endregion
+
 namespace DradaLix.Chart.Models
 {
-    #region using directives
-    using System;
-    #endregion
-
     public class RenderingTime
     {
         public RenderingTime(TimeSpan drawnAt, TimeSpan elapsed)

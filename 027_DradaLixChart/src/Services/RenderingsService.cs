@@ -1,25 +1,26 @@
 // Stands in for the chart engine (DradaLix.Chart): the renderers the layers call by rendering type.
+
+#region using directives
+using System;
+using System.Globalization;
+using System.Linq;
+using DradaLix.Chart.Common;
+using DradaLix.Chart.Common.Fonts;
+using DradaLix.Chart.Contents;
+using DradaLix.Chart.Contents.Textures.Interfaces;
+using DradaLix.Chart.Enums;
+using DradaLix.Chart.Framework;
+using DradaLix.Chart.Graphics;
+using DradaLix.Chart.Graphics.DrawingTools.Interfaces;
+using DradaLix.Chart.Graphics.Interfaces;
+using DradaLix.Chart.Models;
+using DradaLix.Chart.Services.DataContracts;
+using DradaLix.Chart.Services.Interfaces;
+using DradaLix.Chart.TextAligns;
+#endregion
+
 namespace DradaLix.Chart.Services
 {
-    #region using directives
-    using System;
-    using System.Globalization;
-    using System.Linq;
-    using DradaLix.Chart.Common;
-    using DradaLix.Chart.Common.Fonts;
-    using DradaLix.Chart.Contents;
-    using DradaLix.Chart.Contents.Textures.Interfaces;
-    using DradaLix.Chart.Enums;
-    using DradaLix.Chart.Framework;
-    using DradaLix.Chart.Graphics;
-    using DradaLix.Chart.Graphics.DrawingTools.Interfaces;
-    using DradaLix.Chart.Graphics.Interfaces;
-    using DradaLix.Chart.Models;
-    using DradaLix.Chart.Services.DataContracts;
-    using DradaLix.Chart.Services.Interfaces;
-    using DradaLix.Chart.TextAligns;
-    #endregion
-
     /// <summary>
     /// Draws the component's bars as candles, its drawings and its alert, order and position marks,
     /// the price and time grid, the symbol watermark, the values of the bar under the cursor and

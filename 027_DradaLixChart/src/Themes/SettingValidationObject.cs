@@ -1,11 +1,12 @@
 // Stands in for the chart engine (DradaLix.Chart): the result of checking a theme setting.
+
+#region using directives
+using System;
+using System.Collections.Generic;
+#endregion
+
 namespace DradaLix.Chart.Themes
 {
-    #region using directives
-    using System;
-    using System.Collections.Generic;
-    #endregion
-
     public class SettingValidationObject
     {
         private readonly IReadOnlyList<string> _missingSettings;

@@ -1,12 +1,13 @@
 // Stands in for the chart engine (DradaLix.Chart): the control that hosts a chart component.
+
+#region using directives
+using System;
+using DradaLix.Chart.Arguments;
+using DradaLix.Chart.Interfaces;
+#endregion
+
 namespace DradaLix.Chart.Windows
 {
-    #region using directives
-    using System;
-    using DradaLix.Chart.Arguments;
-    using DradaLix.Chart.Interfaces;
-    #endregion
-
     public interface IChartControl
     {
         IChartComponent Component { get; }

@@ -1,10 +1,11 @@
 // Stand-in for the chat server: its users and rooms, read from chat.json.
+
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
 namespace ChatServer
 {
-    using System.Collections.Generic;
-    using System.IO;
-    using Newtonsoft.Json;
-
     /// <summary>
     /// A chat user: a nick name with its password; moderators may kick other users.
     /// </summary>

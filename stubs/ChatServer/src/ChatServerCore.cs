@@ -1,13 +1,14 @@
 // Stand-in for the chat server: what it answers. Every frame it sends is {"Response":{"Action":...}};
 // refusals go out as the action "error", which the chat client ignores.
+
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Newtonsoft.Json;
+
 namespace ChatServer
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Globalization;
-    using System.Linq;
-    using Newtonsoft.Json;
-
     /// <summary>
     /// The chat's state and rules: logins checked against the users, the rooms with their message
     /// history, joined sessions, kicks by moderators and uploaded files, which are announced in the

@@ -1,8 +1,9 @@
 // Stand-in for the chat server: one client connection.
+
+using System;
+
 namespace ChatServer
 {
-    using System;
-
     /// <summary>
     /// One web socket connection: its token (used by uploads), the user once logged
     /// in, and the room it joined last. Frames go out through <see cref="Send"/>; <see cref="Close"/>

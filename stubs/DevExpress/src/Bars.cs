@@ -1,12 +1,13 @@
 // Stands in for DevExpress.Xpf.Bars (DevExpress, not served on NuGet): the bar manager, bars,
 // bar container, dock info and button items the views declare in XAML.
+
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+
 namespace DevExpress.Xpf.Bars
 {
-    using System.Collections.ObjectModel;
-    using System.Windows;
-    using System.Windows.Controls;
-    using System.Windows.Markup;
-
     /// <summary>
     /// Hosts its content and owns the bars and bar items declared on it.
     /// </summary>

@@ -1,10 +1,14 @@
 // Stands in for DevExpress.Xpf.Core (DevExpress, not served on NuGet): the expander, the grid
 // data-controller switch, the column chooser contracts and the tree/screen helpers the views call.
+
+using System.Windows;
+using System.Windows.Controls;
+
+using System.Windows.Media;
+using System.Windows.Media.Media3D;
+
 namespace DevExpress.Xpf.Core
 {
-    using System.Windows;
-    using System.Windows.Controls;
-
     /// <summary>
     /// Collapsible section; the WPF expander with its IsExpanded.
     /// </summary>
@@ -42,10 +46,6 @@ namespace DevExpress.Xpf.Core
 
 namespace DevExpress.Xpf.Core.Native
 {
-    using System.Windows;
-    using System.Windows.Media;
-    using System.Windows.Media.Media3D;
-
     /// <summary>
     /// Walks up the element tree.
     /// </summary>

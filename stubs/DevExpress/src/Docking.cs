@@ -1,24 +1,27 @@
 // Stands in for DevExpress.Xpf.Docking (DevExpress, not served on NuGet): the dock layout
 // manager with its layout root and float groups, the panels and groups, the dock controller,
 // activation, and saving/restoring the layout (as plain XML) through a serialization controller.
+
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Markup;
+using System.Windows.Media;
+using System.Xml;
+using System.Xml.Linq;
+using DevExpress.Utils.Serializing.Helpers;
+using DevExpress.Xpf.Docking.Base;
+
+using System;
+
 namespace DevExpress.Xpf.Docking
 {
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.Globalization;
-    using System.IO;
-    using System.Linq;
-    using System.Text;
-    using System.Windows;
-    using System.Windows.Controls;
-    using System.Windows.Input;
-    using System.Windows.Markup;
-    using System.Windows.Media;
-    using System.Xml;
-    using System.Xml.Linq;
-    using DevExpress.Utils.Serializing.Helpers;
-    using DevExpress.Xpf.Docking.Base;
-
     #region Enums
 
     public enum ClosingBehavior
@@ -621,8 +624,6 @@ namespace DevExpress.Xpf.Docking
 
 namespace DevExpress.Xpf.Docking.Base
 {
-    using System;
-
     public delegate void DockItemActivatedEventHandler(object sender, DockItemActivatedEventArgs e);
 
     /// <summary>
@@ -659,8 +660,6 @@ namespace DevExpress.Xpf.Docking.Base
 
 namespace DevExpress.Xpf.Docking.Platform
 {
-    using System.Windows;
-
     /// <summary>
     /// The window that shows a float group.
     /// </summary>

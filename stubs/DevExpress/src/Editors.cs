@@ -1,13 +1,16 @@
 // Stands in for DevExpress.Xpf.Editors (DevExpress, not served on NuGet): text and spin editors
 // over the WPF TextBox, the colour editor and the flyout, as far as the views set and read them.
+
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+
+using System.Windows.Controls.Primitives;
+
 namespace DevExpress.Xpf.Editors
 {
-    using System;
-    using System.Globalization;
-    using System.Windows;
-    using System.Windows.Controls;
-    using System.Windows.Media;
-
     #region Text editors
 
     /// <summary>
@@ -269,8 +272,6 @@ namespace DevExpress.Xpf.Editors
 
 namespace DevExpress.Xpf.Editors.Flyout
 {
-    using System.Windows.Controls.Primitives;
-
     /// <summary>
     /// Pop-up content placed beside PlacementTarget while IsOpen.
     /// </summary>

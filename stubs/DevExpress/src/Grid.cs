@@ -1,23 +1,24 @@
 // Stands in for DevExpress.Xpf.Grid (DevExpress, not served on NuGet): the grid control, its
 // columns, table view, summaries and hit information, as far as the views set and read them.
 // Rows are the grid's items; a row handle is the item's index.
+
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Input;
+using System.Windows.Markup;
+using DevExpress.Data;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Core.Native;
+
 namespace DevExpress.Xpf.Grid
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.ComponentModel;
-    using System.IO;
-    using System.Linq;
-    using System.Windows;
-    using System.Windows.Controls;
-    using System.Windows.Data;
-    using System.Windows.Input;
-    using System.Windows.Markup;
-    using DevExpress.Data;
-    using DevExpress.Xpf.Core;
-    using DevExpress.Xpf.Core.Native;
-
     #region Grid control
 
     /// <summary>

@@ -1,10 +1,19 @@
 // Stands in for DevExpress.Mvvm (DevExpress, not served on NuGet): the notification service
 // the shell declares as a behaviour, its notifications, the behaviours collection and the
 // visual-tree helper. It shows no toasts: the stand-in has no notification window.
+
+using System.Threading.Tasks;
+
+using System.Collections.ObjectModel;
+using System.Windows;
+
+using System.Collections.Generic;
+using System.Windows.Media;
+using DevExpress.Mvvm.UI.Interactivity;
+using DevExpress.Xpf.Core.Native;
+
 namespace DevExpress.Mvvm
 {
-    using System.Threading.Tasks;
-
     public enum NotificationResult
     {
         Dropped
@@ -31,9 +40,6 @@ namespace DevExpress.Mvvm.POCO
 
 namespace DevExpress.Mvvm.UI.Interactivity
 {
-    using System.Collections.ObjectModel;
-    using System.Windows;
-
     /// <summary>
     /// Something attached to an element through Interaction.Behaviors.
     /// </summary>
@@ -81,13 +87,6 @@ namespace DevExpress.Mvvm.UI.Interactivity
 
 namespace DevExpress.Mvvm.UI
 {
-    using System.Collections.Generic;
-    using System.Threading.Tasks;
-    using System.Windows;
-    using System.Windows.Media;
-    using DevExpress.Mvvm.UI.Interactivity;
-    using DevExpress.Xpf.Core.Native;
-
     /// <summary>
     /// Creates toast notifications, predefined (caption and text lines) or custom (a view model).
     /// </summary>

@@ -1,13 +1,14 @@
 // Stands in for DevExpress.Data.ShellHelper (DevExpress, not served on NuGet): the Start menu
 // shortcut of the running program, through the Windows Script Host's shell object. It does not set
 // the shortcut's application id (DevExpress stores it for toast notifications).
+
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+
 namespace DevExpress.Data
 {
-    using System;
-    using System.Diagnostics;
-    using System.IO;
-    using System.Reflection;
-
     public static class ShellHelper
     {
         /// <summary>

@@ -1,12 +1,13 @@
 // Stand-in for the trading server: what it knows of one trading account — its account info as the
 // framework describes it, its working orders, its positions and the day's messages.
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DradaLix.Interfaces;
+
 namespace TradingServer
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using DradaLix.Interfaces;
-
     /// <summary>
     /// One account of one market. <see cref="Info"/> is the market's account info message; its
     /// statistics are recomputed from the fills by <see cref="Statistics"/>.

@@ -1,11 +1,12 @@
 // Stand-in for the trading server: one connected client (one DradaLixSession) as the server sees it.
+
+using System;
+using System.Collections.Generic;
+using DradaLix.Interfaces;
+using DradaLix.Shared;
+
 namespace TradingServer
 {
-    using System;
-    using System.Collections.Generic;
-    using DradaLix.Interfaces;
-    using DradaLix.Shared;
-
     /// <summary>
     /// A connected client: who logged in on it, which channels it was granted, what it subscribed,
     /// and how to send it a message or a channel's server state.

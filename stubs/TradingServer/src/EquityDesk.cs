@@ -1,16 +1,17 @@
 // Stand-in for the trading server: the equity-only execution requests of channel 3 — replace,
 // delivery, short locates and position insert.
+
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using DradaLix.Framework.Messages;
+using DradaLix.Framework.Messages.ExecutionData;
+using DradaLix.Interfaces;
+using DradaLix.Shared;
+
 namespace TradingServer
 {
-    using System;
-    using System.Collections;
-    using System.Collections.Generic;
-    using System.Linq;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Framework.Messages.ExecutionData;
-    using DradaLix.Interfaces;
-    using DradaLix.Shared;
-
     internal sealed class EquityDesk
     {
         #region Fields

@@ -1,16 +1,17 @@
 // Stand-in for the trading server: the execution channels (3 equity, 8 crypto, 23 futures) —
 // orders, cancels, fills, positions, open updates and account statistics computed from the fills,
 // execution history, order status and supported routes.
+
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using DradaLix.Framework.Messages;
+using DradaLix.Interfaces;
+
 namespace TradingServer
 {
-    using System;
-    using System.Collections;
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Reflection;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Interfaces;
-
     internal sealed class ExecutionDesk
     {
         #region Fields

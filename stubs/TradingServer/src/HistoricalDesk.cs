@@ -1,15 +1,16 @@
 // Stand-in for the trading server: the historical channels (4 equity, 7 crypto, 22 futures) —
 // bars over the requested range and time frame from the symbol's price generator.
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using DradaLix.Framework.Messages;
+using DradaLix.Interfaces;
+using DradaLix.Shared;
+
 namespace TradingServer
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Text.RegularExpressions;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Interfaces;
-    using DradaLix.Shared;
-
     internal sealed class HistoricalDesk
     {
         #region Constants

@@ -1,14 +1,15 @@
 // Stand-in for the trading server: the management channel (9) — accounts, users and account links
 // from its state; updates, creations, balance reloads, link updates, user updates and password
 // changes change that state, answer RequestResult with the request id and push the matching updates.
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DradaLix.Framework.Messages;
+using DradaLix.Interfaces;
+
 namespace TradingServer
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Interfaces;
-
     internal sealed class ManagementDesk
     {
         #region Constants

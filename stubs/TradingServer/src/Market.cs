@@ -1,15 +1,16 @@
 // Stand-in for the trading server: the three markets it serves (equity, crypto, futures), each
 // with its channels, data accesses and the framework message classes it speaks.
+
+using System;
+using System.Linq;
+using DradaLix.Framework;
+using DradaLix.Framework.Extensions;
+using DradaLix.Framework.Messages;
+using DradaLix.Interfaces;
+using DradaLix.Shared;
+
 namespace TradingServer
 {
-    using System;
-    using System.Linq;
-    using DradaLix.Framework;
-    using DradaLix.Framework.Extensions;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Interfaces;
-    using DradaLix.Shared;
-
     /// <summary>
     /// One market: the channel and access names of its execution, market data and historical
     /// clients, and its twin of each execution and account message.

@@ -1,15 +1,16 @@
 // Stand-in for the trading server: the market data channels (2 equity, 6 crypto, 21 futures) —
 // per-symbol subscriptions and the quotes, prints, books, level data, today info and time they
 // bring, all from the symbol's price generator.
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DradaLix.Framework.Messages;
+using DradaLix.Interfaces;
+using DradaLix.Shared;
+
 namespace TradingServer
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Interfaces;
-    using DradaLix.Shared;
-
     internal sealed class MarketDataDesk
     {
         #region Constants

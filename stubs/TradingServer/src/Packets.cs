@@ -1,14 +1,15 @@
 // Stand-in for the trading server: fills and reads the framework's message classes by property
 // name, so that one order book serves the equity, crypto and futures twins of each message.
+
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+
 namespace TradingServer
 {
-    using System;
-    using System.Collections;
-    using System.Collections.Generic;
-    using System.Globalization;
-    using System.Linq;
-    using System.Reflection;
-
     /// <summary>
     /// Builds and reads messages by property name. A value is converted to the target property's
     /// type: numbers by <see cref="Convert"/>, enums by member name, sequences into a list of the

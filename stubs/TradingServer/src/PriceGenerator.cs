@@ -1,11 +1,12 @@
 // Stand-in for the trading server: the price source of one symbol. Quotes, prints, books, today
 // info and historical bars all come from here, seeded by the symbol, so a symbol always tells the
 // same story.
+
+using System;
+using System.Collections.Generic;
+
 namespace TradingServer
 {
-    using System;
-    using System.Collections.Generic;
-
     /// <summary>
     /// A per-symbol price generator. <see cref="PriceAt"/> is a deterministic curve of time (used
     /// for history and the starting price); <see cref="Next"/> walks the live last price from there

@@ -1,11 +1,12 @@
 // Stand-in for the trading server: the shape of TradingServer.users.json, the file the stand-in
 // ships with its users, passwords, rights, accounts, routes and symbols.
+
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
 namespace TradingServer
 {
-    using System.Collections.Generic;
-    using System.IO;
-    using Newtonsoft.Json;
-
     /// <summary>
     /// The users/accounts file. Markets are named "Equity", "Crypto" and "Futures".
     /// </summary>

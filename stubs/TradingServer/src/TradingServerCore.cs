@@ -1,17 +1,18 @@
 // Stand-in for the trading server: its state (users, accounts, prices, connected clients), the
 // login, the routing of each received message to its desk, and the price ticker.
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using DradaLix.Framework;
+using DradaLix.Framework.Messages;
+using DradaLix.Interfaces;
+using DradaLix.Shared;
+using DradaLix.Shared.Enums;
+
 namespace TradingServer
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Threading;
-    using DradaLix.Framework;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Interfaces;
-    using DradaLix.Shared;
-    using DradaLix.Shared.Enums;
-
     /// <summary>
     /// The server without its network: everything it knows and does. All state is changed under
     /// <see cref="Sync"/>, from the connections' receive loops and from the ticker.

@@ -1,27 +1,28 @@
 // Stand-in for the trading server: its network side. A WebSocket server on loopback that speaks
 // the DradaLix transport (one socket per session, every channel on it, JSON packets of the
 // framework's PacketCodec), plain ws:// or, when the client opens with TLS, wss://.
+
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
+using System.Net.WebSockets;
+using System.Security.Authentication;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Channels;
+using System.Threading.Tasks;
+using DradaLix.Framework;
+using DradaLix.Framework.Messages;
+using DradaLix.NetworkCommunication;
+using DradaLix.Utilities.PackageRegistration;
+
 namespace TradingServer
 {
-    using System;
-    using System.IO;
-    using System.Net;
-    using System.Net.Security;
-    using System.Net.Sockets;
-    using System.Net.WebSockets;
-    using System.Security.Authentication;
-    using System.Security.Cryptography;
-    using System.Security.Cryptography.X509Certificates;
-    using System.Text;
-    using System.Text.RegularExpressions;
-    using System.Threading;
-    using System.Threading.Channels;
-    using System.Threading.Tasks;
-    using DradaLix.Framework;
-    using DradaLix.Framework.Messages;
-    using DradaLix.NetworkCommunication;
-    using DradaLix.Utilities.PackageRegistration;
-
     /// <summary>
     /// The trading server stand-in, startable in-process: <c>new TradingServerHost(usersFile, 0)</c>
     /// listens on a free loopback port (see <see cref="Port"/>) until disposed.

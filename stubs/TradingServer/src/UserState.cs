@@ -1,13 +1,14 @@
 // Stand-in for the trading server: one user of TradingServer.users.json — password, rights (in
 // its UserInfo) and linked accounts.
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DradaLix.Framework.Messages;
+using DradaLix.Shared;
+
 namespace TradingServer
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Shared;
-
     internal sealed class UserState
     {
         #region Properties

@@ -1,44 +1,44 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.IO;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Threading.Tasks;
+
+using DradaLix.Chart.Common.Alerts;
+using DradaLix.Chart.Contents;
+using DradaLix.Chart.Enums;
+using DradaLix.Chart.Framework;
+using DradaLix.Chart.Graphics;
+using DradaLix.Chart.Graphics.DrawingTools.Interfaces;
+using DradaLix.Chart.Models.Serializations.Indicators;
+using DradaLix.Chart.Services;
+using DradaLix.Chart.Services.DataContracts;
+using DradaLix.Chart.Themes.Oles.DarkBlue;
+using DradaLix.Framework.Messages;
+using DradaLix.Platform.Equity.Market;
+
+using global::Platform.Models;
+using global::Platform.Shared.Enums;
+using global::Platform.Shared.Managers;
+using global::Platform.Shared.Services;
+using global::Platform.Tests.PlatformCore;
+using global::Platform.ViewModels.Chart.Enums;
+using global::Platform.ViewModels.Chart.Services;
+using global::Platform.ViewModels.Chart.ViewModels;
+using global::Platform.ViewModels.Chart.ViewModels.Alerts;
+using global::Platform.ViewModels.Chart.ViewModels.ChartData;
+using global::Platform.ViewModels.Chart.ViewModels.DrawingTools;
+using global::Platform.ViewModels.Chart.ViewModels.Indicators;
+using global::Platform.ViewModels.ViewModels.Utility.Preferences;
+
+using Xunit;
+
 namespace Platform.Tests.Chart
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel.Composition;
-    using System.IO;
-    using System.Linq;
-    using System.Reactive.Linq;
-    using System.Reflection;
-    using System.Runtime.Serialization;
-    using System.Threading.Tasks;
-
-    using DradaLix.Chart.Common.Alerts;
-    using DradaLix.Chart.Contents;
-    using DradaLix.Chart.Enums;
-    using DradaLix.Chart.Framework;
-    using DradaLix.Chart.Graphics;
-    using DradaLix.Chart.Graphics.DrawingTools.Interfaces;
-    using DradaLix.Chart.Models.Serializations.Indicators;
-    using DradaLix.Chart.Services;
-    using DradaLix.Chart.Services.DataContracts;
-    using DradaLix.Chart.Themes.Oles.DarkBlue;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Platform.Equity.Market;
-
-    using global::Platform.Models;
-    using global::Platform.Shared.Enums;
-    using global::Platform.Shared.Managers;
-    using global::Platform.Shared.Services;
-    using global::Platform.Tests.PlatformCore;
-    using global::Platform.ViewModels.Chart.Enums;
-    using global::Platform.ViewModels.Chart.Services;
-    using global::Platform.ViewModels.Chart.ViewModels;
-    using global::Platform.ViewModels.Chart.ViewModels.Alerts;
-    using global::Platform.ViewModels.Chart.ViewModels.ChartData;
-    using global::Platform.ViewModels.Chart.ViewModels.DrawingTools;
-    using global::Platform.ViewModels.Chart.ViewModels.Indicators;
-    using global::Platform.ViewModels.ViewModels.Utility.Preferences;
-
-    using Xunit;
-
     /// <summary>
     /// The equity chart and alert view models as the chart views get them: from the program's
     /// container (CompositionContainerManager), after PlatformTradingSession.StartSession and a

@@ -1,23 +1,23 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using ChatServer;
+using DradaLix.Platform.Models;
+using Platform.Localization.Properties;
+using Platform.Shared.Services;
+using Platform.Wpf.Chat.APIMessages.Requests;
+using Platform.Wpf.Chat.APIMessages.Responces.Models;
+using Platform.Wpf.Chat.Models;
+using Platform.Wpf.Chat.Services;
+using Xunit;
+using ChatSettings = Platform.Wpf.Chat.Properties.Settings;
+
 namespace Platform.Tests.Chat
 {
-    using System;
-    using System.Collections.Generic;
-    using System.IO;
-    using System.Linq;
-    using System.Net;
-    using System.Net.Sockets;
-    using System.Threading.Tasks;
-    using ChatServer;
-    using DradaLix.Platform.Models;
-    using Platform.Localization.Properties;
-    using Platform.Shared.Services;
-    using Platform.Wpf.Chat.APIMessages.Requests;
-    using Platform.Wpf.Chat.APIMessages.Responces.Models;
-    using Platform.Wpf.Chat.Models;
-    using Platform.Wpf.Chat.Services;
-    using Xunit;
-    using ChatSettings = Platform.Wpf.Chat.Properties.Settings;
-
     /// <summary>
     /// The chat (018's ChatManagementModel and ChatService) against the chat server stand-in on a free
     /// loopback port. The model's room updates go through the WPF dispatcher, which does not run here,

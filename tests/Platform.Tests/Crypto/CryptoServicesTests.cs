@@ -1,30 +1,30 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+
+using DradaLix.Framework.Messages;
+using DradaLix.Platform;
+using DradaLix.Platform.Crypto.Execution;
+using DradaLix.Platform.Crypto.Extensions;
+using DradaLix.Platform.Crypto.Historical;
+using DradaLix.Platform.Crypto.Management;
+using DradaLix.Platform.Crypto.Market;
+using DradaLix.Platform.Crypto.Models.ExecutionData;
+using DradaLix.Platform.Crypto.Utility;
+using DradaLix.Platform.Enums;
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Models.ExecutionData;
+using DradaLix.Platform.Equity.Utility;
+using DradaLix.Platform.Models;
+using DradaLix.Platform.Unified.Execution;
+using DradaLix.Shared;
+
+using global::Platform.Tests.PlatformCore;
+
+using Xunit;
+
 namespace Platform.Tests.Crypto
 {
-    using System;
-    using System.Linq;
-    using System.Threading.Tasks;
-
-    using DradaLix.Framework.Messages;
-    using DradaLix.Platform;
-    using DradaLix.Platform.Crypto.Execution;
-    using DradaLix.Platform.Crypto.Extensions;
-    using DradaLix.Platform.Crypto.Historical;
-    using DradaLix.Platform.Crypto.Management;
-    using DradaLix.Platform.Crypto.Market;
-    using DradaLix.Platform.Crypto.Models.ExecutionData;
-    using DradaLix.Platform.Crypto.Utility;
-    using DradaLix.Platform.Enums;
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-    using DradaLix.Platform.Equity.Utility;
-    using DradaLix.Platform.Models;
-    using DradaLix.Platform.Unified.Execution;
-    using DradaLix.Shared;
-
-    using global::Platform.Tests.PlatformCore;
-
-    using Xunit;
-
     /// <summary>
     /// The crypto and unified services as the program starts them: the container of
     /// CompositionContainerManager, PlatformTradingSession.StartSession, then a login of "trader"

@@ -1,26 +1,26 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+
+using DradaLix.Framework.Messages;
+using DradaLix.Platform;
+using DradaLix.Platform.Enums;
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Historical;
+using DradaLix.Platform.Equity.Management;
+using DradaLix.Platform.Equity.Market;
+using DradaLix.Platform.Equity.Models.ExecutionData;
+using DradaLix.Platform.Equity.Utility;
+using DradaLix.Platform.Models;
+using DradaLix.Platform.Services;
+using DradaLix.Shared;
+
+using global::Platform.Tests.PlatformCore;
+
+using Xunit;
+
 namespace Platform.Tests.Equity
 {
-    using System;
-    using System.Linq;
-    using System.Threading.Tasks;
-
-    using DradaLix.Framework.Messages;
-    using DradaLix.Platform;
-    using DradaLix.Platform.Enums;
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Historical;
-    using DradaLix.Platform.Equity.Management;
-    using DradaLix.Platform.Equity.Market;
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-    using DradaLix.Platform.Equity.Utility;
-    using DradaLix.Platform.Models;
-    using DradaLix.Platform.Services;
-    using DradaLix.Shared;
-
-    using global::Platform.Tests.PlatformCore;
-
-    using Xunit;
-
     /// <summary>
     /// The equity services as the program starts them: the container of CompositionContainerManager,
     /// PlatformTradingSession.StartSession, then a login against the trading server stand-in,

@@ -1,20 +1,20 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
+using System.Threading.Tasks;
+using DradaLix.Framework;
+using DradaLix.Framework.DataClients;
+using DradaLix.Framework.Messages;
+using DradaLix.Interfaces;
+using DradaLix.NetworkCommunication;
+using DradaLix.Shared;
+using DradaLix.Shared.Enums;
+using Xunit;
+
 namespace Platform.Tests.Framework
 {
-    using System;
-    using System.Collections.Generic;
-    using System.IO;
-    using System.Reactive.Linq;
-    using System.Reactive.Threading.Tasks;
-    using System.Threading.Tasks;
-    using DradaLix.Framework;
-    using DradaLix.Framework.DataClients;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Interfaces;
-    using DradaLix.NetworkCommunication;
-    using DradaLix.Shared;
-    using DradaLix.Shared.Enums;
-    using Xunit;
-
     public class FrameworkCoreTests
     {
         private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);

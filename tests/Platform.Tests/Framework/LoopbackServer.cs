@@ -1,20 +1,20 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using DradaLix.Framework;
+using DradaLix.Interfaces;
+using DradaLix.NetworkCommunication;
+using DradaLix.NetworkCommunication.Messages;
+using DradaLix.Utilities.PackageRegistration;
+
 namespace Platform.Tests.Framework
 {
-    using System;
-    using System.Collections.Concurrent;
-    using System.IO;
-    using System.Net;
-    using System.Net.Sockets;
-    using System.Net.WebSockets;
-    using System.Text;
-    using System.Threading;
-    using System.Threading.Tasks;
-    using DradaLix.Framework;
-    using DradaLix.Interfaces;
-    using DradaLix.NetworkCommunication;
-    using DradaLix.NetworkCommunication.Messages;
-    using DradaLix.Utilities.PackageRegistration;
-
     /// <summary>
     /// A WebSocket server on a free loopback port for one client: it decodes every packet it
     /// receives with the framework's codec and lets the test answer on any channel.

@@ -1,27 +1,27 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Threading.Tasks;
+
+using DradaLix.Framework.Messages;
+using DradaLix.Platform;
+using DradaLix.Platform.Enums;
+using DradaLix.Platform.Futures.Execution;
+using DradaLix.Platform.Futures.Historical;
+using DradaLix.Platform.Futures.Management;
+using DradaLix.Platform.Futures.Market;
+using DradaLix.Platform.Futures.Models.ExecutionData;
+using DradaLix.Platform.Models;
+using DradaLix.Platform.Shared.Services;
+using DradaLix.Shared;
+
+using global::Platform.Shared.Managers;
+using global::Platform.Tests.PlatformCore;
+
+using Xunit;
+
 namespace Platform.Tests.Futures
 {
-    using System;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using System.Threading.Tasks;
-
-    using DradaLix.Framework.Messages;
-    using DradaLix.Platform;
-    using DradaLix.Platform.Enums;
-    using DradaLix.Platform.Futures.Execution;
-    using DradaLix.Platform.Futures.Historical;
-    using DradaLix.Platform.Futures.Management;
-    using DradaLix.Platform.Futures.Market;
-    using DradaLix.Platform.Futures.Models.ExecutionData;
-    using DradaLix.Platform.Models;
-    using DradaLix.Platform.Shared.Services;
-    using DradaLix.Shared;
-
-    using global::Platform.Shared.Managers;
-    using global::Platform.Tests.PlatformCore;
-
-    using Xunit;
-
     /// <summary>
     /// The futures services as the program's MEF container gives them, against the trading server
     /// stand-in started here on a free loopback port: the futures engines are started before the

@@ -1,30 +1,30 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
+
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Models.AccountInformation;
+using DradaLix.Platform.Equity.Models.ExecutionData;
+using DradaLix.Shared;
+
+using global::Platform.Shared.Interfaces;
+using global::Platform.Shared.Managers;
+using global::Platform.Shared.Services;
+using global::Platform.Tests.PlatformCore;
+using global::Platform.ViewModels.ViewModels.AccountInfo.AccountSummary.Extended;
+using global::Platform.ViewModels.ViewModels.Management.AccountLinking.Equity;
+using global::Platform.ViewModels.ViewModels.Management.AdminPanel.Equity;
+using global::Platform.ViewModels.ViewModels.Management.Exposure;
+using global::Platform.ViewModels.ViewModels.Management.UserManagement;
+using global::Platform.ViewModels.ViewModels.Management.UserManagement.PasswordChange;
+using global::Platform.ViewModels.ViewModels.Utility.Notifications;
+
+using Xunit;
+
 namespace Platform.Tests.ManagementViewModels
 {
-    using System;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using System.Threading.Tasks;
-    using System.Windows.Input;
-
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Models.AccountInformation;
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-    using DradaLix.Shared;
-
-    using global::Platform.Shared.Interfaces;
-    using global::Platform.Shared.Managers;
-    using global::Platform.Shared.Services;
-    using global::Platform.Tests.PlatformCore;
-    using global::Platform.ViewModels.ViewModels.AccountInfo.AccountSummary.Extended;
-    using global::Platform.ViewModels.ViewModels.Management.AccountLinking.Equity;
-    using global::Platform.ViewModels.ViewModels.Management.AdminPanel.Equity;
-    using global::Platform.ViewModels.ViewModels.Management.Exposure;
-    using global::Platform.ViewModels.ViewModels.Management.UserManagement;
-    using global::Platform.ViewModels.ViewModels.Management.UserManagement.PasswordChange;
-    using global::Platform.ViewModels.ViewModels.Utility.Notifications;
-
-    using Xunit;
-
     /// <summary>
     /// The admin panel, account linking and user management view models as their views get them:
     /// from the program's container (CompositionContainerManager), after

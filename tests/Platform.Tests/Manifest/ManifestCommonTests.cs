@@ -1,19 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Security.Cryptography;
+
+using DradaLix.Manifest.Common;
+using DradaLix.Manifest.Common.Extensions;
+
+using Xunit;
+
 namespace Platform.Tests.Manifest
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Diagnostics;
-    using System.IO;
-    using System.Linq;
-    using System.Reflection;
-    using System.Reflection.Emit;
-    using System.Security.Cryptography;
-
-    using DradaLix.Manifest.Common;
-    using DradaLix.Manifest.Common.Extensions;
-
-    using Xunit;
-
     public class ManifestCommonTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "manifest-" + Guid.NewGuid().ToString("N"));

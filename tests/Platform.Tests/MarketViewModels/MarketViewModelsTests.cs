@@ -1,29 +1,29 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Threading.Tasks;
+
+using DradaLix.Platform.Crypto.Market;
+using DradaLix.Platform.Equity.Enums;
+using DradaLix.Platform.Equity.Market;
+using DradaLix.Platform.Models;
+
+using global::Platform.Shared.Managers;
+using global::Platform.Shared.Services;
+using global::Platform.Shared.Settings.Market;
+using global::Platform.Tests.PlatformCore;
+using global::Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
+using global::Platform.ViewModels.ViewModels.Market.Equity.BoardView;
+using global::Platform.ViewModels.ViewModels.Market.Equity.Level2;
+using global::Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale.Default;
+
+using Xunit;
+
 namespace Platform.Tests.MarketViewModels
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel.Composition;
-    using System.IO;
-    using System.Linq;
-    using System.Runtime.Serialization;
-    using System.Threading.Tasks;
-
-    using DradaLix.Platform.Crypto.Market;
-    using DradaLix.Platform.Equity.Enums;
-    using DradaLix.Platform.Equity.Market;
-    using DradaLix.Platform.Models;
-
-    using global::Platform.Shared.Managers;
-    using global::Platform.Shared.Services;
-    using global::Platform.Shared.Settings.Market;
-    using global::Platform.Tests.PlatformCore;
-    using global::Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
-    using global::Platform.ViewModels.ViewModels.Market.Equity.BoardView;
-    using global::Platform.ViewModels.ViewModels.Market.Equity.Level2;
-    using global::Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale.Default;
-
-    using Xunit;
-
     /// <summary>
     /// The market data view models as the views get them: from the program's container
     /// (CompositionContainerManager), after PlatformTradingSession.StartSession and a login against

@@ -1,19 +1,19 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Threading.Tasks;
+
+using DradaLix.Platform;
+using DradaLix.Platform.Shared.Services;
+
+using Xunit;
+
+using TradingServerHost = global::TradingServer.TradingServerHost;
+
 namespace Platform.Tests.PlatformCore
 {
-    using System;
-    using System.IO;
-    using System.Net;
-    using System.Security.Cryptography;
-    using System.Security.Cryptography.X509Certificates;
-    using System.Threading.Tasks;
-
-    using DradaLix.Platform;
-    using DradaLix.Platform.Shared.Services;
-
-    using Xunit;
-
-    using TradingServerHost = global::TradingServer.TradingServerHost;
-
     /// <summary>
     /// Sign-in through the platform's SessionManager and AuthenticationService against the trading
     /// server stand-in, started here on a free loopback port. The session always connects with

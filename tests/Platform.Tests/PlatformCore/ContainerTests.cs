@@ -1,17 +1,17 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+
+using DradaLix.Platform.Shared.Services;
+
+using global::Platform.Shared.Managers;
+
+using Xunit;
+
+using TradingServerHost = global::TradingServer.TradingServerHost;
+
 namespace Platform.Tests.PlatformCore
 {
-    using System;
-    using System.IO;
-    using System.Threading.Tasks;
-
-    using DradaLix.Platform.Shared.Services;
-
-    using global::Platform.Shared.Managers;
-
-    using Xunit;
-
-    using TradingServerHost = global::TradingServer.TradingServerHost;
-
     /// <summary>
     /// The base of the tests that take the program's parts as it makes them: the trading server
     /// stand-in, started on a free loopback port with its certificate trusted, then the container of

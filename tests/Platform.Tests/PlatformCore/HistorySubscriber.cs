@@ -1,9 +1,9 @@
+using System.Threading.Tasks;
+
+using DradaLix.Platform.Common.Interfaces;
+
 namespace Platform.Tests.PlatformCore
 {
-    using System.Threading.Tasks;
-
-    using DradaLix.Platform.Common.Interfaces;
-
     /// <summary>
     /// A chart's place: the owner of historical requests with its id.
     /// </summary>

@@ -1,13 +1,13 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+using DradaLix.Platform.Enums;
+using DradaLix.Platform.Models;
+
+using global::Platform.Shared.Services;
+
 namespace Platform.Tests.PlatformCore
 {
-    using System.Collections.Generic;
-    using System.Threading.Tasks;
-
-    using DradaLix.Platform.Enums;
-    using DradaLix.Platform.Models;
-
-    using global::Platform.Shared.Services;
-
     /// <summary>
     /// The notifications and sounds the program gives the user, kept instead of shown.
     /// </summary>

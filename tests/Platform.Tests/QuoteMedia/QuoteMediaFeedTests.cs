@@ -1,26 +1,26 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+
+using DradaLix.Framework.Messages;
+using DradaLix.Platform;
+using DradaLix.Platform.Equity.Historical;
+using DradaLix.Platform.Equity.Market;
+using DradaLix.Platform.Equity.QuoteMedia;
+using DradaLix.Platform.Models;
+using DradaLix.Platform.Shared.Services;
+using DradaLix.Shared;
+
+using global::Platform.Tests.PlatformCore;
+
+using Xunit;
+
+using FeedServer = global::QuoteMedia.Feed.FeedServer;
+
 namespace Platform.Tests.QuoteMedia
 {
-    using System;
-    using System.Collections.Concurrent;
-    using System.IO;
-    using System.Linq;
-    using System.Threading.Tasks;
-
-    using DradaLix.Framework.Messages;
-    using DradaLix.Platform;
-    using DradaLix.Platform.Equity.Historical;
-    using DradaLix.Platform.Equity.Market;
-    using DradaLix.Platform.Equity.QuoteMedia;
-    using DradaLix.Platform.Models;
-    using DradaLix.Platform.Shared.Services;
-    using DradaLix.Shared;
-
-    using global::Platform.Tests.PlatformCore;
-
-    using Xunit;
-
-    using FeedServer = global::QuoteMedia.Feed.FeedServer;
-
     /// <summary>
     /// The QuoteMedia feed (011, 014) as the program joins it when servers.json names the feed: the
     /// container of CompositionContainerManager, PlatformTradingSession.StartSession, then a login

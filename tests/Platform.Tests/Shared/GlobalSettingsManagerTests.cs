@@ -1,17 +1,17 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reactive.Linq;
+
+using Platform.Localization;
+using Platform.Shared.Colors;
+using Platform.Shared.Services;
+using Platform.Shared.Settings.Global;
+
+using Xunit;
+
 namespace Platform.Tests.Shared
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Reactive.Linq;
-
-    using Platform.Localization;
-    using Platform.Shared.Colors;
-    using Platform.Shared.Services;
-    using Platform.Shared.Settings.Global;
-
-    using Xunit;
-
     public class GlobalSettingsManagerTests
     {
         [Fact]

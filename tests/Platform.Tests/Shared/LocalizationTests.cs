@@ -1,15 +1,15 @@
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+
+using Platform.Localization;
+
+using Xunit;
+
+using LocalizationResources = Platform.Localization.Properties.Resources;
+
 namespace Platform.Tests.Shared
 {
-    using System.Globalization;
-    using System.Linq;
-    using System.Reflection;
-
-    using Platform.Localization;
-
-    using Xunit;
-
-    using LocalizationResources = Platform.Localization.Properties.Resources;
-
     public class LocalizationTests
     {
         [Fact]

@@ -1,16 +1,16 @@
+using System.Collections.Generic;
+using System.Resources.Extensions;
+using System.Text;
+
+using Newtonsoft.Json;
+
+using Platform.Shared.Managers;
+using Platform.Wpf.Resources.Properties;
+
+using Xunit;
+
 namespace Platform.Tests.Shared
 {
-    using System.Collections.Generic;
-    using System.Resources.Extensions;
-    using System.Text;
-
-    using Newtonsoft.Json;
-
-    using Platform.Shared.Managers;
-    using Platform.Wpf.Resources.Properties;
-
-    using Xunit;
-
     /// <summary>
     /// The company names and indicator texts as built into Platform.Wpf.Resources, decoded the way
     /// PlatformApplication decodes them at start. Neither PlatformApplication (a WPF Application)

@@ -1,42 +1,42 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.ComponentModel.Composition.Primitives;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+
+using DradaLix.Platform;
+using DradaLix.Platform.Crypto.Historical;
+using DradaLix.Platform.Crypto.Management;
+using DradaLix.Platform.Crypto.Market;
+using DradaLix.Platform.Crypto.Utility;
+using DradaLix.Platform.Equity.Historical;
+using DradaLix.Platform.Equity.Management;
+using DradaLix.Platform.Equity.Market;
+using DradaLix.Platform.Equity.Utility;
+using DradaLix.Platform.Futures.Historical;
+using DradaLix.Platform.Futures.Management;
+using DradaLix.Platform.Futures.Market;
+using DradaLix.Platform.Futures.Utility;
+using DradaLix.Platform.Shared;
+
+using global::Platform.Shared.Constants;
+using global::Platform.Shared.Enums;
+using global::Platform.Shared.Managers;
+using global::Platform.Shared.Models.ViewModels;
+using global::Platform.Shared.Services;
+using global::Platform.Tests.PlatformCore;
+using global::Platform.ViewModels.Shell;
+
+using ReactiveUI;
+
+using Xunit;
+
 namespace Platform.Tests.Shell
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel.Composition;
-    using System.ComponentModel.Composition.Hosting;
-    using System.ComponentModel.Composition.Primitives;
-    using System.IO;
-    using System.Linq;
-    using System.Threading.Tasks;
-    using System.Xml.Linq;
-
-    using DradaLix.Platform;
-    using DradaLix.Platform.Crypto.Historical;
-    using DradaLix.Platform.Crypto.Management;
-    using DradaLix.Platform.Crypto.Market;
-    using DradaLix.Platform.Crypto.Utility;
-    using DradaLix.Platform.Equity.Historical;
-    using DradaLix.Platform.Equity.Management;
-    using DradaLix.Platform.Equity.Market;
-    using DradaLix.Platform.Equity.Utility;
-    using DradaLix.Platform.Futures.Historical;
-    using DradaLix.Platform.Futures.Management;
-    using DradaLix.Platform.Futures.Market;
-    using DradaLix.Platform.Futures.Utility;
-    using DradaLix.Platform.Shared;
-
-    using global::Platform.Shared.Constants;
-    using global::Platform.Shared.Enums;
-    using global::Platform.Shared.Managers;
-    using global::Platform.Shared.Models.ViewModels;
-    using global::Platform.Shared.Services;
-    using global::Platform.Tests.PlatformCore;
-    using global::Platform.ViewModels.Shell;
-
-    using ReactiveUI;
-
-    using Xunit;
-
     /// <summary>
     /// The program's start as PlatformApplication runs it, without its windows: the container
     /// (CompositionContainerManager), the user session and the trading session against the trading

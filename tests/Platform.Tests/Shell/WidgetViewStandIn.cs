@@ -1,11 +1,11 @@
+using System.ComponentModel.Composition;
+
+using global::Platform.Shared.Managers;
+
+using ReactiveUI;
+
 namespace Platform.Tests.Shell
 {
-    using System.ComponentModel.Composition;
-
-    using global::Platform.Shared.Managers;
-
-    using ReactiveUI;
-
     /// <summary>
     /// Stands in for the WPF views (021, 017), which do not load here: the container's view of every
     /// widget, holding the widget's view model from the container as the real view's constructor

@@ -1,15 +1,15 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+using DradaLix.Update.Common;
+using DradaLix.Update.Common.Settings;
+
+using Xunit;
+
 namespace Platform.Tests.Update
 {
-    using System;
-    using System.Collections.Generic;
-    using System.IO;
-    using System.Linq;
-
-    using DradaLix.Update.Common;
-    using DradaLix.Update.Common.Settings;
-
-    using Xunit;
-
     /// <summary>
     /// The installer's folder steps, in the order its Program runs them for each installation type.
     /// </summary>

@@ -1,12 +1,12 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+
 namespace Platform.Tests.Update
 {
-    using System;
-    using System.IO;
-    using System.Net;
-    using System.Net.Sockets;
-    using System.Text;
-    using System.Threading.Tasks;
-
     /// <summary>
     /// Test stand-in for the update server: serves a folder's files over HTTP on a free loopback
     /// port and, when given a login, answers requests without it with a Basic challenge.

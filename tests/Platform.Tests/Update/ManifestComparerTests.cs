@@ -1,13 +1,13 @@
+using System.Collections.Generic;
+using System.Linq;
+
+using DradaLix.Manifest.Common;
+using DradaLix.Update.Common;
+
+using Xunit;
+
 namespace Platform.Tests.Update
 {
-    using System.Collections.Generic;
-    using System.Linq;
-
-    using DradaLix.Manifest.Common;
-    using DradaLix.Update.Common;
-
-    using Xunit;
-
     public class ManifestComparerTests
     {
         [Fact]

@@ -1,20 +1,20 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+
+using DradaLix.Manifest.Common;
+using DradaLix.Manifest.Common.Extensions;
+using DradaLix.Update.Common;
+using DradaLix.Update.Common.Enums;
+using DradaLix.Update.Common.Settings;
+using DradaLix.Update.Common.UpdateDownloaders;
+
+using Xunit;
+
 namespace Platform.Tests.Update
 {
-    using System;
-    using System.Collections.Generic;
-    using System.IO;
-    using System.Linq;
-    using System.Net;
-
-    using DradaLix.Manifest.Common;
-    using DradaLix.Manifest.Common.Extensions;
-    using DradaLix.Update.Common;
-    using DradaLix.Update.Common.Enums;
-    using DradaLix.Update.Common.Settings;
-    using DradaLix.Update.Common.UpdateDownloaders;
-
-    using Xunit;
-
     /// <summary>
     /// The update folder is served on loopback as the README tells: the files under files/ and a
     /// manifest made with FilesLoader and ManifestXmlSerializationExtension beside them.

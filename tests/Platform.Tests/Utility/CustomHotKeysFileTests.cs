@@ -1,20 +1,20 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+using DradaLix.Platform.Equity.Utility;
+using DradaLix.Shared;
+
+using global::Platform.Shared.Models;
+using global::Platform.Tests.PlatformCore;
+using global::Platform.Wpf.Shared.HotKeys;
+using global::Platform.Wpf.Shared.HotKeys.Models;
+using global::Platform.Wpf.Shared.HotKeys.ViewModels;
+
+using Xunit;
+
 namespace Platform.Tests.Utility
 {
-    using System;
-    using System.Collections.Generic;
-    using System.IO;
-
-    using DradaLix.Platform.Equity.Utility;
-    using DradaLix.Shared;
-
-    using global::Platform.Shared.Models;
-    using global::Platform.Tests.PlatformCore;
-    using global::Platform.Wpf.Shared.HotKeys;
-    using global::Platform.Wpf.Shared.HotKeys.Models;
-    using global::Platform.Wpf.Shared.HotKeys.ViewModels;
-
-    using Xunit;
-
     /// <summary>
     /// The custom hotkeys window's export and import (.htk, HotKeyManager's own file). HotKeyManager
     /// is one per process, so this runs apart from the other tests.

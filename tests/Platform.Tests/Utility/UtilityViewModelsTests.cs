@@ -1,29 +1,29 @@
+using System;
+using System.ComponentModel.Composition;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+
+using DradaLix.Platform.Enums;
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Models.ExecutionData;
+using DradaLix.Platform.Shared;
+using DradaLix.Shared;
+
+using global::Platform.Shared.Managers;
+using global::Platform.Shared.Services;
+using global::Platform.Shared.Settings.Global;
+using global::Platform.Tests.PlatformCore;
+using global::Platform.Tests.Update;
+using global::Platform.ViewModels.ViewModels.Login;
+using global::Platform.ViewModels.ViewModels.Utility.News;
+using global::Platform.ViewModels.ViewModels.Utility.Preferences;
+using global::Platform.ViewModels.ViewModels.Utility.StatusBar;
+
+using Xunit;
+
 namespace Platform.Tests.Utility
 {
-    using System;
-    using System.ComponentModel.Composition;
-    using System.IO;
-    using System.Linq;
-    using System.Threading.Tasks;
-
-    using DradaLix.Platform.Enums;
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-    using DradaLix.Platform.Shared;
-    using DradaLix.Shared;
-
-    using global::Platform.Shared.Managers;
-    using global::Platform.Shared.Services;
-    using global::Platform.Shared.Settings.Global;
-    using global::Platform.Tests.PlatformCore;
-    using global::Platform.Tests.Update;
-    using global::Platform.ViewModels.ViewModels.Login;
-    using global::Platform.ViewModels.ViewModels.Utility.News;
-    using global::Platform.ViewModels.ViewModels.Utility.Preferences;
-    using global::Platform.ViewModels.ViewModels.Utility.StatusBar;
-
-    using Xunit;
-
     /// <summary>
     /// The login, preferences, news and status bar view models as their views get them: from the
     /// program's container (CompositionContainerManager), after PlatformTradingSession.StartSession,

@@ -1,37 +1,37 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Threading.Tasks;
+
+using DradaLix.Platform.Crypto.Execution;
+using DradaLix.Platform.Crypto.Management;
+using DradaLix.Platform.Enums;
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Models.ExecutionData;
+using DradaLix.Shared;
+
+using global::Platform.Shared.Managers;
+using global::Platform.Shared.Services;
+using global::Platform.Tests.PlatformCore;
+using global::Platform.Tests.Shell;
+using global::Platform.ViewModels.ViewModels.Execution.Activity;
+using global::Platform.ViewModels.ViewModels.Execution.Locate;
+using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastReplaceView;
+using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryPlusView;
+using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryView;
+using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastOrderView;
+using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastReplaceView;
+using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.OrderEntryView;
+using global::Platform.ViewModels.ViewModels.Execution.Orders;
+using global::Platform.ViewModels.ViewModels.Execution.Pendings;
+using global::Platform.ViewModels.ViewModels.Execution.Positions;
+using global::Platform.ViewModels.ViewModels.Market.Equity.Level2;
+
+using Xunit;
+
 namespace Platform.Tests.ViewModels
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using System.Threading.Tasks;
-
-    using DradaLix.Platform.Crypto.Execution;
-    using DradaLix.Platform.Crypto.Management;
-    using DradaLix.Platform.Enums;
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-    using DradaLix.Shared;
-
-    using global::Platform.Shared.Managers;
-    using global::Platform.Shared.Services;
-    using global::Platform.Tests.PlatformCore;
-    using global::Platform.Tests.Shell;
-    using global::Platform.ViewModels.ViewModels.Execution.Activity;
-    using global::Platform.ViewModels.ViewModels.Execution.Locate;
-    using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastReplaceView;
-    using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryPlusView;
-    using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryView;
-    using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastOrderView;
-    using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastReplaceView;
-    using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.OrderEntryView;
-    using global::Platform.ViewModels.ViewModels.Execution.Orders;
-    using global::Platform.ViewModels.ViewModels.Execution.Pendings;
-    using global::Platform.ViewModels.ViewModels.Execution.Positions;
-    using global::Platform.ViewModels.ViewModels.Market.Equity.Level2;
-
-    using Xunit;
-
     /// <summary>
     /// The order entry and blotter view models as the views get them: from the program's container
     /// (CompositionContainerManager), after PlatformTradingSession.StartSession and a login against

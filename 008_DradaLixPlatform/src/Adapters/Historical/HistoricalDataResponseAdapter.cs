@@ -1,7 +1,7 @@
+using DradaLix.Framework.Messages;
+
 namespace DradaLix.Platform.Adapters.Historical
 {
-    using DradaLix.Framework.Messages;
-
     /// <summary>
     /// Every market's historical response carries the RequestId of its request, so one adapter
     /// serves them all.

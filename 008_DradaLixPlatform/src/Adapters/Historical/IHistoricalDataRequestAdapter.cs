@@ -1,7 +1,7 @@
+using System;
+
 namespace DradaLix.Platform.Adapters.Historical
 {
-    using System;
-
     /// <summary>
     /// One market's historical request seen through the fields every market's request has.
     /// </summary>

@@ -1,12 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DynamicData;
+using DradaLix.Platform.Extensions;
+using DradaLix.Platform.Models.ExecutionData;
+
 namespace DradaLix.Platform.Base.Execution
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using DynamicData;
-    using DradaLix.Platform.Extensions;
-    using DradaLix.Platform.Models.ExecutionData;
-
     /// <summary>
     /// The activity log of one market, newest first: each message is handed to the handler
     /// registered in TypesResolver for its exact runtime type, which puts its entry on top.

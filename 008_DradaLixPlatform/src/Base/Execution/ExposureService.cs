@@ -1,10 +1,10 @@
+using System.Collections.Generic;
+using DynamicData;
+using DynamicData.Kernel;
+using DradaLix.Platform.Models.ExecutionData;
+
 namespace DradaLix.Platform.Base.Execution
 {
-    using System.Collections.Generic;
-    using DynamicData;
-    using DynamicData.Kernel;
-    using DradaLix.Platform.Models.ExecutionData;
-
     /// <summary>
     /// The exposure rows of one market: one per account and symbol. Grouping Records by symbol
     /// gives the rows of one symbol across accounts.

@@ -1,9 +1,9 @@
+using System.Collections.Generic;
+using DradaLix.Platform.Services;
+using DradaLix.Shared;
+
 namespace DradaLix.Platform.Base.Execution
 {
-    using System.Collections.Generic;
-    using DradaLix.Platform.Services;
-    using DradaLix.Shared;
-
     /// <summary>
     /// Sends the orders, cancels and replaces of one market while its execution server is
     /// connected.

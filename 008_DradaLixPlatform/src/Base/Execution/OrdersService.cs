@@ -1,11 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DynamicData;
+using DradaLix.Platform.Models.ExecutionData;
+
 namespace DradaLix.Platform.Base.Execution
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using DynamicData;
-    using DradaLix.Platform.Models.ExecutionData;
-
     /// <summary>
     /// The order blotter of one market: one record per order, built from live messages and from
     /// the execution history. Every message about an order merges into the record that already

@@ -1,10 +1,10 @@
+using System.Collections.Generic;
+using System.Linq;
+using DynamicData;
+using DradaLix.Platform.Models.ExecutionData;
+
 namespace DradaLix.Platform.Base.Execution
 {
-    using System.Collections.Generic;
-    using System.Linq;
-    using DynamicData;
-    using DradaLix.Platform.Models.ExecutionData;
-
     /// <summary>
     /// The resting orders of one market, one record per ticket.
     /// </summary>

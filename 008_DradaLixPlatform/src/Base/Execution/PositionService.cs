@@ -1,11 +1,11 @@
+using System.Collections.Generic;
+using System.Linq;
+using DynamicData;
+using DynamicData.Kernel;
+using DradaLix.Platform.Models.ExecutionData;
+
 namespace DradaLix.Platform.Base.Execution
 {
-    using System.Collections.Generic;
-    using System.Linq;
-    using DynamicData;
-    using DynamicData.Kernel;
-    using DradaLix.Platform.Models.ExecutionData;
-
     /// <summary>
     /// The live positions of one market: one record per account and symbol.
     /// </summary>

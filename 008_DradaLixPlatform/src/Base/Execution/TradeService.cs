@@ -1,10 +1,10 @@
+using System.Collections.Generic;
+using System.Linq;
+using DynamicData;
+using DradaLix.Platform.Models.ExecutionData;
+
 namespace DradaLix.Platform.Base.Execution
 {
-    using System.Collections.Generic;
-    using System.Linq;
-    using DynamicData;
-    using DradaLix.Platform.Models.ExecutionData;
-
     /// <summary>
     /// The trades of one market, in the order they arrived.
     /// </summary>

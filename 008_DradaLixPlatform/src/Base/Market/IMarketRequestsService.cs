@@ -1,8 +1,8 @@
+using DradaLix.Platform.Models;
+using DradaLix.Shared;
+
 namespace DradaLix.Platform.Base.Market
 {
-    using DradaLix.Platform.Models;
-    using DradaLix.Shared;
-
     /// <summary>
     /// Subscribes and unsubscribes symbols on one market's data server while it is available.
     /// </summary>

@@ -1,8 +1,8 @@
+using System;
+using DradaLix.Platform.Models;
+
 namespace DradaLix.Platform.Base.Market
 {
-    using System;
-    using DradaLix.Platform.Models;
-
     /// <summary>
     /// What a stock manager needs of its stock processors, whatever their caches: the stock, its
     /// subscribers, and the requests their subscriptions call for.

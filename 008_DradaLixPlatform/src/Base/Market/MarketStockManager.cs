@@ -1,10 +1,10 @@
+using System.Collections.Concurrent;
+using System.Threading;
+using DradaLix.Platform.Models;
+using DradaLix.Platform.Shared.Interfaces;
+
 namespace DradaLix.Platform.Base.Market
 {
-    using System.Collections.Concurrent;
-    using System.Threading;
-    using DradaLix.Platform.Models;
-    using DradaLix.Platform.Shared.Interfaces;
-
     /// <summary>
     /// The stocks of one market that someone watches. The first subscriber of a stock makes its
     /// processor; whatever the subscribers want is asked of the server through the requests

@@ -1,8 +1,8 @@
+using System;
+using DradaLix.Platform.Models;
+
 namespace DradaLix.Platform.Base.Market
 {
-    using System;
-    using DradaLix.Platform.Models;
-
     /// <summary>
     /// The market data of one stock: its subscribers and its order book and time-and-sales caches.
     /// </summary>

@@ -1,7 +1,7 @@
+using DradaLix.Shared;
+
 namespace DradaLix.Platform.Common.Historical
 {
-    using DradaLix.Shared;
-
     /// <summary>
     /// Sends historical data requests of one market while its historical server is available.
     /// </summary>

@@ -1,9 +1,9 @@
+using DradaLix.Shared;
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace DradaLix.Platform.Models.AccountInformation
 {
-    using DradaLix.Shared;
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// General settings of a trading account, the same in every market.
     /// </summary>

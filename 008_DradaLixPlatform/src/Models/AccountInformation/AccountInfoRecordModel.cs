@@ -1,8 +1,8 @@
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace DradaLix.Platform.Models.AccountInformation
 {
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// One trading account as the account views show it: its general settings, risk limits and
     /// trading statistic, plus the totals each market works out from them. A new record holds empty

@@ -1,8 +1,8 @@
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace DradaLix.Platform.Models.AccountInformation
 {
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// Risk limits of a trading account that every market has, in the market's price type.
     /// </summary>

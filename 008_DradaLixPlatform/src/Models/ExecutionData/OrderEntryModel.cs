@@ -1,8 +1,8 @@
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace DradaLix.Platform.Models.ExecutionData
 {
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// What an order entry form holds before the order is sent, with the price, size and order
     /// vocabulary of one market.

@@ -1,10 +1,10 @@
+using System;
+using DradaLix.Platform.Enums;
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace DradaLix.Platform.Models.ExecutionData
 {
-    using System;
-    using DradaLix.Platform.Enums;
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// Order blotter row of any market: the fields whose type is the same in every market, so a
     /// grid of several markets can hold the rows side by side.

@@ -1,9 +1,9 @@
+using System;
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace DradaLix.Platform.Models.ExecutionData
 {
-    using System;
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// Resting order row of any market: the fields whose type is the same in every market.
     /// </summary>

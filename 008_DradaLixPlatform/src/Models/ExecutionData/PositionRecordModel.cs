@@ -1,8 +1,8 @@
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace DradaLix.Platform.Models.ExecutionData
 {
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// Position row of any market: the account and symbol that identify it.
     /// </summary>

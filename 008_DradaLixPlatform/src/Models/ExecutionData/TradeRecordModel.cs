@@ -1,7 +1,7 @@
+using System;
+
 namespace DradaLix.Platform.Models.ExecutionData
 {
-    using System;
-
     /// <summary>
     /// Trade row of any market: the fields whose type is the same in every market. A trade does not
     /// change once made, so its rows raise no change notification.

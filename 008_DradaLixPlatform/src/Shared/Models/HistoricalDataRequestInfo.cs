@@ -1,7 +1,7 @@
+using DradaLix.Platform.Common.Interfaces;
+
 namespace DradaLix.Platform.Shared.Models
 {
-    using DradaLix.Platform.Common.Interfaces;
-
     /// <summary>
     /// A historical data subscriber with its last request, kept so the request can be sent again
     /// after a reconnect.

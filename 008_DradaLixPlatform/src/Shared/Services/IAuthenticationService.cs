@@ -1,10 +1,10 @@
+using System;
+using System.Threading.Tasks;
+using DradaLix.Framework.Messages;
+using DradaLix.Platform.Models;
+
 namespace DradaLix.Platform.Shared.Services
 {
-    using System;
-    using System.Threading.Tasks;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Platform.Models;
-
     /// <summary>
     /// Signs the user in to the trading server and out again; the management engines learn of each
     /// successful sign-in through AuthenticationSuccessResponse.

@@ -1,8 +1,8 @@
+using System.Windows.Controls;
+using System.Windows.Input;
+
 namespace Platform.Wpf.Shared.Controls.Utility
 {
-    using System.Windows.Controls;
-    using System.Windows.Input;
-
     /// <summary>
     /// A button that the Space key does not click: the key goes on to the view, which may use it
     /// (the fast order entry closes on Space while its OK button has the focus).

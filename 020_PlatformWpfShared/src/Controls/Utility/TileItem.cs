@@ -1,9 +1,9 @@
+using System.Windows.Media;
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.Wpf.Shared.Controls.Utility
 {
-    using System.Windows.Media;
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// One dashboard tile: the value it shows, the text made from it and the brushes a tile
     /// stylist picks for it.

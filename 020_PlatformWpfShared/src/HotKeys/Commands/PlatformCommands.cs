@@ -1,10 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Windows.Input;
+
 namespace Platform.Wpf.Shared.HotKeys.Commands
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Globalization;
-    using System.Windows.Input;
-
     /// <summary>
     /// One routed command per platform command id. Views bind them with CommandBindings; the
     /// gesture of each comes from HotKeyManager through <see cref="UpdateCommandGesture"/>, so a

@@ -1,15 +1,15 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Input;
+using DradaLix.Platform.Extensions;
+using Platform.Shared.Models;
+using Platform.Wpf.Shared.HotKeys.Commands;
+using Platform.Wpf.Shared.HotKeys.Models;
+using ReactiveUI;
+
 namespace Platform.Wpf.Shared.HotKeys.Extensions
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Windows;
-    using System.Windows.Input;
-    using DradaLix.Platform.Extensions;
-    using Platform.Shared.Models;
-    using Platform.Wpf.Shared.HotKeys.Commands;
-    using Platform.Wpf.Shared.HotKeys.Models;
-    using ReactiveUI;
-
     /// <summary>
     /// Puts the custom hotkeys on a view that supports them (ICustomHotKeySupportable).
     /// </summary>

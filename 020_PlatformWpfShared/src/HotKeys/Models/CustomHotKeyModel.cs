@@ -1,11 +1,11 @@
+using System;
+using System.Runtime.Serialization;
+using Platform.Shared.Models;
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.Wpf.Shared.HotKeys.Models
 {
-    using System;
-    using System.Runtime.Serialization;
-    using Platform.Shared.Models;
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// A user-defined trading hotkey: its name, description, gesture and the order it sends.
     /// </summary>

@@ -1,12 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using Platform.Wpf.Shared.HotKeys.Commands;
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.Wpf.Shared.HotKeys.Models
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Runtime.Serialization;
-    using Platform.Wpf.Shared.HotKeys.Commands;
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The gesture of one built-in platform command. A new model carries the command's default
     /// gesture, so the list HotKeyManager.GetDefaultHotKeys makes is the default set. Gestures are

@@ -1,7 +1,7 @@
+using System.Collections.Generic;
+
 namespace Platform.Wpf.Shared.HotKeys.Models
 {
-    using System.Collections.Generic;
-
     /// <summary>
     /// The content of the hotkeys file: the gestures of the built-in commands and the custom
     /// hotkeys.

@@ -1,17 +1,17 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Linq;
+using DradaLix.Platform.Equity.Models.ExecutionData;
+using DradaLix.Platform.Extensions;
+using DradaLix.Platform.Models.ExecutionData;
+using Platform.Shared.Enums;
+using Platform.Shared.Models;
+using Platform.Shared.Services;
+using Platform.Wpf.Shared.HotKeys.Commands;
+using Platform.Wpf.Shared.HotKeys.Extensions;
+
 namespace Platform.Wpf.Shared.HotKeys.Service
 {
-    using System;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-    using DradaLix.Platform.Extensions;
-    using DradaLix.Platform.Models.ExecutionData;
-    using Platform.Shared.Enums;
-    using Platform.Shared.Models;
-    using Platform.Shared.Services;
-    using Platform.Wpf.Shared.HotKeys.Commands;
-    using Platform.Wpf.Shared.HotKeys.Extensions;
-
     /// <summary>
     /// Runs the trading hotkeys the views bind: orders for a symbol, closing positions and
     /// cancelling pending orders, on the market the trading type names, and the custom hotkeys

@@ -1,18 +1,18 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Reactive;
+using System.Reactive.Linq;
+using System.Threading.Tasks;
+
+using Platform.ViewModels.ViewModels.Utility.Chat;
+using Platform.Wpf.Chat.APIMessages.Requests;
+using Platform.Wpf.Chat.Models;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.Wpf.Views.Utility.Chat
 {
-    using System;
-    using System.ComponentModel.Composition;
-    using System.Reactive;
-    using System.Reactive.Linq;
-    using System.Threading.Tasks;
-
-    using Platform.ViewModels.ViewModels.Utility.Chat;
-    using Platform.Wpf.Chat.APIMessages.Requests;
-    using Platform.Wpf.Chat.Models;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The chat view's view model over the chat's model (ChatManagementModel and its ChatService).
     /// It stands in this WPF assembly because the chat's model is WPF (it updates the rooms through

@@ -1,9 +1,9 @@
+using System;
+using DradaLix.Interfaces;
+using DradaLix.NetworkCommunication.Messages;
+
 namespace DradaLix.NetworkCommunication.Interfaces
 {
-    using System;
-    using DradaLix.Interfaces;
-    using DradaLix.NetworkCommunication.Messages;
-
     /// <summary>
     /// One connection to the server that carries the packets of every channel.
     /// </summary>

@@ -1,7 +1,7 @@
+using DradaLix.Interfaces;
+
 namespace DradaLix.NetworkCommunication.Messages
 {
-    using DradaLix.Interfaces;
-
     /// <summary>
     /// One message on the wire together with the channel it travels on.
     /// </summary>

@@ -1,13 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.Composition;
+using System.Linq;
+using System.Reflection;
+using DradaLix.Interfaces;
+using DradaLix.Shared.Attributes;
+
 namespace DradaLix.Utilities.PackageRegistration
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Composition;
-    using System.Linq;
-    using System.Reflection;
-    using DradaLix.Interfaces;
-    using DradaLix.Shared.Attributes;
-
     /// <summary>
     /// The packet classes known to a codec, by the type name written on the wire. A packet class
     /// is a BaseMessage marked [DradaLixPacket] and exported with [Export].

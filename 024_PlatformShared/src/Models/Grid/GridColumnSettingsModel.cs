@@ -1,8 +1,8 @@
+using System.Runtime.Serialization;
+using Platform.Shared.Enums;
+
 namespace Platform.Shared.Models.Grid
 {
-    using System.Runtime.Serialization;
-    using Platform.Shared.Enums;
-
     /// <summary>
     /// The saved state of one grid column, by position in the grid.
     /// </summary>

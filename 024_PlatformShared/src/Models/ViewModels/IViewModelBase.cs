@@ -1,7 +1,7 @@
+using System;
+
 namespace Platform.Shared.Models.ViewModels
 {
-    using System;
-
     /// <summary>
     /// A widget's view model as the shell keeps it: its instance id (the "_&lt;id&gt;" of the
     /// panel name) and its disposal when the panel closes.

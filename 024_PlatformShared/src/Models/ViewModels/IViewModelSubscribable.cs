@@ -1,9 +1,9 @@
+using DradaLix.Platform.Models;
+
+using Platform.Shared.Enums;
+
 namespace Platform.Shared.Models.ViewModels
 {
-    using DradaLix.Platform.Models;
-
-    using Platform.Shared.Enums;
-
     /// <summary>
     /// A widget that follows one symbol: the shell shows its symbol, gives it a symbol typed over
     /// it and cancels its pending orders by the market it trades in.

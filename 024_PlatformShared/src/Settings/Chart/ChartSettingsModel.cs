@@ -1,10 +1,10 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+using DradaLix.Chart.Models.Serializations.Indicators;
+
 namespace Platform.Shared.Settings.Chart
 {
-    using System.Collections.Generic;
-    using System.Runtime.Serialization;
-
-    using DradaLix.Chart.Models.Serializations.Indicators;
-
     /// <summary>
     /// The settings of a chart widget (equity or crypto): the symbol it shows, which also
     /// captions its panel, and the indicators added to it.

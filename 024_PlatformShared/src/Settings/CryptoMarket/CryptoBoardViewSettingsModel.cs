@@ -1,8 +1,8 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
 namespace Platform.Shared.Settings.CryptoMarket
 {
-    using System.Collections.Generic;
-    using System.Runtime.Serialization;
-
     /// <summary>
     /// The settings of a crypto board: its grid, the symbols on it and the last symbol added
     /// (shown in the caption).

@@ -1,8 +1,8 @@
+using System.Runtime.Serialization;
+using Platform.Shared.Models.Grid;
+
 namespace Platform.Shared.Settings.CryptoMarket
 {
-    using System.Runtime.Serialization;
-    using Platform.Shared.Models.Grid;
-
     /// <summary>
     /// The settings of a crypto order book widget: the columns of both sides and the order-entry
     /// strip.

@@ -1,9 +1,9 @@
+using System.Runtime.Serialization;
+
+using DradaLix.Platform.Crypto.Enums;
+
 namespace Platform.Shared.Settings.CryptoMarket
 {
-    using System.Runtime.Serialization;
-
-    using DradaLix.Platform.Crypto.Enums;
-
     /// <summary>
     /// The settings of a crypto time and sales widget: its grid and the rows it shows (trades,
     /// quotes or both; None shows both).

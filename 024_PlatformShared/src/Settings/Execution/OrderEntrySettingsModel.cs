@@ -1,7 +1,7 @@
+using System.Runtime.Serialization;
+
 namespace Platform.Shared.Settings.Execution
 {
-    using System.Runtime.Serialization;
-
     /// <summary>
     /// The panel state of an order-entry widget (Level1, crypto order entry and order entry
     /// plus).

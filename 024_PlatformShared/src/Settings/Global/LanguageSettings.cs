@@ -1,8 +1,8 @@
+using System.Runtime.Serialization;
+using Platform.Localization;
+
 namespace Platform.Shared.Settings.Global
 {
-    using System.Runtime.Serialization;
-    using Platform.Localization;
-
     /// <summary>
     /// The UI language setting.
     /// </summary>

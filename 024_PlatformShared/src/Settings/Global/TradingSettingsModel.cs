@@ -1,8 +1,8 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
 namespace Platform.Shared.Settings.Global
 {
-    using System.Collections.Generic;
-    using System.Runtime.Serialization;
-
     /// <summary>
     /// The trading preferences the order-entry widgets and hotkeys read.
     /// </summary>

@@ -1,10 +1,10 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using DradaLix.Chart.Models.Serializations.Indicators;
+using Platform.Shared.Colors;
+
 namespace Platform.Shared.Settings.Global
 {
-    using System.Collections.Generic;
-    using System.Runtime.Serialization;
-    using DradaLix.Chart.Models.Serializations.Indicators;
-    using Platform.Shared.Colors;
-
     /// <summary>
     /// The view preferences: the active widget's border, how the symbol pop-up reads keys and the
     /// indicators a new chart starts with.

@@ -1,7 +1,7 @@
+using System.Runtime.Serialization;
+
 namespace Platform.Shared.Settings.Market
 {
-    using System.Runtime.Serialization;
-
     /// <summary>
     /// The settings of a fundamental data widget: the symbol it shows.
     /// </summary>

@@ -1,10 +1,10 @@
+using System.Collections.ObjectModel;
+using System.Runtime.Serialization;
+using Platform.Shared.Models;
+using Platform.Shared.Models.Grid;
+
 namespace Platform.Shared.Settings.Market
 {
-    using System.Collections.ObjectModel;
-    using System.Runtime.Serialization;
-    using Platform.Shared.Models;
-    using Platform.Shared.Models.Grid;
-
     /// <summary>
     /// The settings of a Level2 widget: the columns of both sides of the book, the order-entry
     /// strip and the routes its hotkey cycles through.

@@ -1,7 +1,7 @@
+using System.Runtime.Serialization;
+
 namespace Platform.Shared.Settings.Market
 {
-    using System.Runtime.Serialization;
-
     /// <summary>
     /// The settings a Level2 widget keeps: those of Level2SettingsModel and the symbol it shows
     /// (its caption; a saved layout reopens the widget on it).

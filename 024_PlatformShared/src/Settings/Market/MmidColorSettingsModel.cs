@@ -1,9 +1,9 @@
+using System.Runtime.Serialization;
+
+using Platform.Shared.Models;
+
 namespace Platform.Shared.Settings.Market
 {
-    using System.Runtime.Serialization;
-
-    using Platform.Shared.Models;
-
     /// <summary>
     /// One entry of the Level2 MMID colour list: the market maker and the background and
     /// foreground colours (colour names) of its rows.

@@ -1,8 +1,8 @@
+using System.Collections.ObjectModel;
+using System.Runtime.Serialization;
+
 namespace Platform.Shared.Settings.Market
 {
-    using System.Collections.ObjectModel;
-    using System.Runtime.Serialization;
-
     /// <summary>
     /// The Level2 colours per market maker.
     /// </summary>

@@ -1,9 +1,9 @@
+using System.Runtime.Serialization;
+
+using DradaLix.Platform.Equity.Enums;
+
 namespace Platform.Shared.Settings.Market
 {
-    using System.Runtime.Serialization;
-
-    using DradaLix.Platform.Equity.Enums;
-
     /// <summary>
     /// The settings a time and sales widget keeps: those of TimeAndSaleSettingsModel, the symbol
     /// it shows (its caption; a saved layout reopens the widget on it) and the rows it shows

@@ -1,7 +1,7 @@
+using Platform.Shared.Enums;
+
 namespace Platform.ViewModels.Chart.Messages
 {
-    using Platform.Shared.Enums;
-
     /// <summary>
     /// Sent when a chart closes: the add-alert windows of its market close too.
     /// </summary>

@@ -1,12 +1,12 @@
+using System;
+
+using DradaLix.Chart.Common.Alerts;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.Chart.Models
 {
-    using System;
-
-    using DradaLix.Chart.Common.Alerts;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// A price alert on a symbol. When a print reaches Price the alert closes and tells the user;
     /// a Buy or Sell alert also sends a limit order of Shares to Destination at Price plus

@@ -1,11 +1,11 @@
+using DradaLix.Chart.Models;
+
+using Platform.ViewModels.Chart.Enums;
+
+using ReactiveUI;
+
 namespace Platform.ViewModels.Chart.Models
 {
-    using DradaLix.Chart.Models;
-
-    using Platform.ViewModels.Chart.Enums;
-
-    using ReactiveUI;
-
     /// <summary>
     /// A drawing placed on a chart, and the chart component's drawing it stands for.
     /// </summary>

@@ -1,19 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Numerics;
+
+using DradaLix.Chart.Common.Alerts;
+using DradaLix.Platform;
+using DradaLix.Platform.Models;
+
+using DynamicData;
+
+using Platform.Shared.Services;
+using Platform.ViewModels.Chart.Models;
+
 namespace Platform.ViewModels.Chart.Services
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Numerics;
-
-    using DradaLix.Chart.Common.Alerts;
-    using DradaLix.Platform;
-    using DradaLix.Platform.Models;
-
-    using DynamicData;
-
-    using Platform.Shared.Services;
-    using Platform.ViewModels.Chart.Models;
-
     /// <summary>
     /// The price alerts of one market, shared by its charts and alert managers. The service
     /// follows the prints of every symbol with an open alert; a print that reaches an alert's

@@ -1,22 +1,22 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+
+using DradaLix.Chart.Models;
+using DradaLix.Platform;
+using DradaLix.Platform.Common.Interfaces;
+using DradaLix.Platform.Models;
+using DradaLix.Platform.Models.ExecutionData;
+using DradaLix.Platform.Shared;
+
+using DynamicData;
+
+using Platform.ViewModels.Chart.Enums;
+
 namespace Platform.ViewModels.Chart.Services
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
-    using System.Reactive.Linq;
-    using System.Reactive.Subjects;
-
-    using DradaLix.Chart.Models;
-    using DradaLix.Platform;
-    using DradaLix.Platform.Common.Interfaces;
-    using DradaLix.Platform.Models;
-    using DradaLix.Platform.Models.ExecutionData;
-    using DradaLix.Platform.Shared;
-
-    using DynamicData;
-
-    using Platform.ViewModels.Chart.Enums;
-
     /// <summary>
     /// What the equity and crypto chart data services share: a request for the bars of the last
     /// <see cref="HistoryBarsCount"/> periods up to now, then the live bar built from the prints

@@ -1,20 +1,20 @@
+using System.ComponentModel.Composition;
+using System.Reactive.Linq;
+
+using DradaLix.Chart.Common.Alerts;
+using DradaLix.Platform.Crypto.Execution;
+using DradaLix.Platform.Crypto.Management;
+using DradaLix.Platform.Crypto.Market;
+using DradaLix.Platform.Crypto.Models.ExecutionData;
+using DradaLix.Platform.Crypto.Utility;
+using DradaLix.Shared;
+
+using Platform.Shared.Services;
+using Platform.ViewModels.Chart.Models;
+using Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
+
 namespace Platform.ViewModels.Chart.Services
 {
-    using System.ComponentModel.Composition;
-    using System.Reactive.Linq;
-
-    using DradaLix.Chart.Common.Alerts;
-    using DradaLix.Platform.Crypto.Execution;
-    using DradaLix.Platform.Crypto.Management;
-    using DradaLix.Platform.Crypto.Market;
-    using DradaLix.Platform.Crypto.Models.ExecutionData;
-    using DradaLix.Platform.Crypto.Utility;
-    using DradaLix.Shared;
-
-    using Platform.Shared.Services;
-    using Platform.ViewModels.Chart.Models;
-    using Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
-
     /// <summary>
     /// The crypto price alerts: prints from CryptoMarketStockManager, orders through
     /// CryptoOrderExecutionService on the current account, the destination being the exchange.

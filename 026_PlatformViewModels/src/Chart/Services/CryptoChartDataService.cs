@@ -1,23 +1,23 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Reactive.Linq;
+
+using DradaLix.Chart.Models;
+using DradaLix.Framework.Messages;
+using DradaLix.Platform.Crypto.Execution;
+using DradaLix.Platform.Crypto.Historical;
+using DradaLix.Platform.Crypto.Market;
+using DradaLix.Platform.Crypto.Models.ExecutionData;
+using DradaLix.Platform.Models;
+using DradaLix.Shared;
+
+using Platform.Shared.Enums;
+using Platform.ViewModels.Chart.Enums;
+using Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
+
 namespace Platform.ViewModels.Chart.Services
 {
-    using System;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using System.Reactive.Linq;
-
-    using DradaLix.Chart.Models;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Platform.Crypto.Execution;
-    using DradaLix.Platform.Crypto.Historical;
-    using DradaLix.Platform.Crypto.Market;
-    using DradaLix.Platform.Crypto.Models.ExecutionData;
-    using DradaLix.Platform.Models;
-    using DradaLix.Shared;
-
-    using Platform.Shared.Enums;
-    using Platform.ViewModels.Chart.Enums;
-    using Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
-
     /// <summary>
     /// The data of a crypto chart: bars from CryptoHistoricalStockManager, prints from
     /// CryptoMarketStockManager, working orders and positions from the crypto execution services.

@@ -1,19 +1,19 @@
+using System.ComponentModel.Composition;
+using System.Reactive.Linq;
+
+using DradaLix.Chart.Common.Alerts;
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Management;
+using DradaLix.Platform.Equity.Market;
+using DradaLix.Platform.Equity.Models.ExecutionData;
+using DradaLix.Platform.Equity.Utility;
+using DradaLix.Shared;
+
+using Platform.Shared.Services;
+using Platform.ViewModels.Chart.Models;
+
 namespace Platform.ViewModels.Chart.Services
 {
-    using System.ComponentModel.Composition;
-    using System.Reactive.Linq;
-
-    using DradaLix.Chart.Common.Alerts;
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Management;
-    using DradaLix.Platform.Equity.Market;
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-    using DradaLix.Platform.Equity.Utility;
-    using DradaLix.Shared;
-
-    using Platform.Shared.Services;
-    using Platform.ViewModels.Chart.Models;
-
     /// <summary>
     /// The equity price alerts: prints from EquityMarketStockManager, orders through
     /// EquityOrderExecutionService on the current account.

@@ -1,22 +1,22 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Reactive.Linq;
+
+using DradaLix.Chart.Models;
+using DradaLix.Framework.Messages;
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Historical;
+using DradaLix.Platform.Equity.Market;
+using DradaLix.Platform.Equity.Models.ExecutionData;
+using DradaLix.Platform.Models;
+using DradaLix.Shared;
+
+using Platform.Shared.Enums;
+using Platform.ViewModels.Chart.Enums;
+
 namespace Platform.ViewModels.Chart.Services
 {
-    using System;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using System.Reactive.Linq;
-
-    using DradaLix.Chart.Models;
-    using DradaLix.Framework.Messages;
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Historical;
-    using DradaLix.Platform.Equity.Market;
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-    using DradaLix.Platform.Models;
-    using DradaLix.Shared;
-
-    using Platform.Shared.Enums;
-    using Platform.ViewModels.Chart.Enums;
-
     /// <summary>
     /// The data of an equity chart: bars from EquityHistoricalStockManager, prints from
     /// EquityMarketStockManager, working orders and positions from the execution services.

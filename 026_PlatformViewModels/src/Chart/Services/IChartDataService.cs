@@ -1,17 +1,17 @@
+using System;
+using System.Collections.Generic;
+
+using DradaLix.Chart.Models;
+using DradaLix.Platform.Models;
+using DradaLix.Platform.Models.ExecutionData;
+
+using DynamicData;
+
+using Platform.Shared.Enums;
+using Platform.ViewModels.Chart.Enums;
+
 namespace Platform.ViewModels.Chart.Services
 {
-    using System;
-    using System.Collections.Generic;
-
-    using DradaLix.Chart.Models;
-    using DradaLix.Platform.Models;
-    using DradaLix.Platform.Models.ExecutionData;
-
-    using DynamicData;
-
-    using Platform.Shared.Enums;
-    using Platform.ViewModels.Chart.Enums;
-
     /// <summary>
     /// The data of one chart in one market: the bars of its symbol and time frame from the
     /// historical data, the live bar from the symbol's prints, and the account's working orders

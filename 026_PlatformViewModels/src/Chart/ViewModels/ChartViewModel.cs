@@ -1,41 +1,41 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Numerics;
+using System.Reactive;
+using System.Reactive.Linq;
+using System.Reactive.Subjects;
+
+using DradaLix.Chart;
+using DradaLix.Chart.Enums;
+using DradaLix.Chart.Models;
+using DradaLix.Chart.Models.Serializations.Indicators;
+using DradaLix.Platform.Models;
+using DradaLix.Platform.Models.ExecutionData;
+
+using DynamicData;
+
+using Platform.Shared.Enums;
+using Platform.Shared.Interfaces;
+using Platform.Shared.Services;
+using Platform.Shared.Settings.Chart;
+using Platform.ViewModels.Chart.Enums;
+using Platform.ViewModels.Chart.Models;
+using Platform.ViewModels.Chart.Services;
+using Platform.ViewModels.Chart.ViewModels.Alerts;
+using Platform.ViewModels.Chart.ViewModels.Indicators;
+using Platform.ViewModels.ViewModels.Base;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
+using ChartStock = DradaLix.Chart.Common.Models.Instruments.Stock;
+using LocalizationResources = Platform.Localization.Properties.Resources;
+
 namespace Platform.ViewModels.Chart.ViewModels
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using System.Numerics;
-    using System.Reactive;
-    using System.Reactive.Linq;
-    using System.Reactive.Subjects;
-
-    using DradaLix.Chart;
-    using DradaLix.Chart.Enums;
-    using DradaLix.Chart.Models;
-    using DradaLix.Chart.Models.Serializations.Indicators;
-    using DradaLix.Platform.Models;
-    using DradaLix.Platform.Models.ExecutionData;
-
-    using DynamicData;
-
-    using Platform.Shared.Enums;
-    using Platform.Shared.Interfaces;
-    using Platform.Shared.Services;
-    using Platform.Shared.Settings.Chart;
-    using Platform.ViewModels.Chart.Enums;
-    using Platform.ViewModels.Chart.Models;
-    using Platform.ViewModels.Chart.Services;
-    using Platform.ViewModels.Chart.ViewModels.Alerts;
-    using Platform.ViewModels.Chart.ViewModels.Indicators;
-    using Platform.ViewModels.ViewModels.Base;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
-    using ChartStock = DradaLix.Chart.Common.Models.Instruments.Stock;
-    using LocalizationResources = Platform.Localization.Properties.Resources;
-
     /// <summary>
     /// A chart of one symbol in one time frame (equity or crypto, after its data service): the
     /// bars the historical data returns, the last bar kept up to date by the prints, and the

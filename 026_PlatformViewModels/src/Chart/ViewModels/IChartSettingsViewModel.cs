@@ -1,9 +1,9 @@
+using System;
+
+using Platform.Shared.Interfaces;
+
 namespace Platform.ViewModels.Chart.ViewModels
 {
-    using System;
-
-    using Platform.Shared.Interfaces;
-
     /// <summary>
     /// The chart settings dialog.
     /// </summary>

@@ -1,17 +1,17 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+
+using DradaLix.Chart.Models;
+using DradaLix.Chart.Models.Serializations.Indicators;
+using DradaLix.Platform.Models;
+
+using Platform.Shared.Settings.Chart;
+using Platform.ViewModels.Chart.Models;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.Chart.ViewModels
 {
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.ComponentModel;
-
-    using DradaLix.Chart.Models;
-    using DradaLix.Chart.Models.Serializations.Indicators;
-    using DradaLix.Platform.Models;
-
-    using Platform.Shared.Settings.Chart;
-    using Platform.ViewModels.Chart.Models;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// A chart (equity or crypto) as the shell and the chart's dialogs see it.
     /// </summary>

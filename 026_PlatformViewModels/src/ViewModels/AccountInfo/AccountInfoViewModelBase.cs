@@ -1,16 +1,16 @@
+using System;
+using System.Reactive;
+using System.Reactive.Linq;
+
+using DradaLix.Platform.Management;
+
+using Platform.Shared.Models.ViewModels;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.AccountInfo
 {
-    using System;
-    using System.Reactive;
-    using System.Reactive.Linq;
-
-    using DradaLix.Platform.Management;
-
-    using Platform.Shared.Models.ViewModels;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The base of the account widgets (summaries, risk info): the current account of a market's
     /// account service, followed when it changes or the linked accounts arrive. The account record

@@ -1,16 +1,16 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Reactive.Linq;
+
+using DynamicData;
+
+using Platform.Shared.Settings;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Base
 {
-    using System;
-    using System.Collections.ObjectModel;
-    using System.Reactive.Linq;
-
-    using DynamicData;
-
-    using Platform.Shared.Settings;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The base of a grid widget (orders, pendings, positions, trades, activity ...): its settings
     /// hold the columns, totals and filter of its grid, its rows are a service's records bound to

@@ -1,7 +1,7 @@
+using Platform.Shared.Models.ViewModels;
+
 namespace Platform.ViewModels.ViewModels.Base
 {
-    using Platform.Shared.Models.ViewModels;
-
     /// <summary>
     /// A widget's view model as the shell keeps it in a layout: the shell gives it the id of its
     /// panel ("&lt;ViewsNames&gt;_&lt;id&gt;"), takes its settings when a layout is saved and hands

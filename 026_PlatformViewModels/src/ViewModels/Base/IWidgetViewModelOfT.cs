@@ -1,9 +1,9 @@
+using System;
+
+using Platform.Shared.Interfaces;
+
 namespace Platform.ViewModels.ViewModels.Base
 {
-    using System;
-
-    using Platform.Shared.Interfaces;
-
     /// <summary>
     /// What a widget's view uses of its view model: the settings it reads and writes, the parts it
     /// attaches and the events it answers.

@@ -1,12 +1,12 @@
+using System;
+using System.Reactive;
+
+using Platform.Shared.Interfaces;
+
+using ReactiveUI;
+
 namespace Platform.ViewModels.ViewModels.Base
 {
-    using System;
-    using System.Reactive;
-
-    using Platform.Shared.Interfaces;
-
-    using ReactiveUI;
-
     /// <summary>
     /// The base of a settings dialog's view model. The widget view model it belongs to becomes its
     /// owner when the widget's view attaches it (AddComponent); Ok and Cancel close the dialog.

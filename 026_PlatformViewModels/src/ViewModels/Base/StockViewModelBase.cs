@@ -1,17 +1,17 @@
+using System;
+using System.Reactive.Linq;
+
+using DradaLix.Platform.Models;
+
+using Platform.Shared.Enums;
+using Platform.Shared.Messages;
+using Platform.Shared.Models.ViewModels;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Base
 {
-    using System;
-    using System.Reactive.Linq;
-
-    using DradaLix.Platform.Models;
-
-    using Platform.Shared.Enums;
-    using Platform.Shared.Messages;
-    using Platform.Shared.Models.ViewModels;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The base of a widget that follows one symbol (Level1, Level2, board, time and sales,
     /// fundamental data, order tickets). It changes its symbol when the user types one

@@ -1,14 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Reactive.Disposables;
+
+using Platform.Shared.Interfaces;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Base
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Reactive.Disposables;
-
-    using Platform.Shared.Interfaces;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The base of every widget view model: its id, its settings model, the parts attached to it
     /// (its settings dialog) and the events its view answers (settings dialog, settings import and

@@ -1,11 +1,11 @@
+using System;
+using System.Threading.Tasks;
+
+using DradaLix.Platform.Models;
+using DradaLix.Platform.Shared;
+
 namespace Platform.ViewModels.ViewModels.Login
 {
-    using System;
-    using System.Threading.Tasks;
-
-    using DradaLix.Platform.Models;
-    using DradaLix.Platform.Shared;
-
     /// <summary>
     /// The sign-in to the trading server: the user name and the server (domain) the login view
     /// shows, the password it hands over, and the outcome the view shows or remembers.

@@ -1,16 +1,16 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Threading.Tasks;
+
+using DradaLix.Platform.Models;
+using DradaLix.Platform.Shared;
+using DradaLix.Platform.Shared.Services;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Login
 {
-    using System;
-    using System.ComponentModel.Composition;
-    using System.Threading.Tasks;
-
-    using DradaLix.Platform.Models;
-    using DradaLix.Platform.Shared;
-    using DradaLix.Platform.Shared.Services;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     [Export(typeof(ILoginViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class LoginViewModel : ReactiveObject, ILoginViewModel

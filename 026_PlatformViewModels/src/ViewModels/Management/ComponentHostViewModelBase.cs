@@ -1,14 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Reactive.Disposables;
+
+using Platform.Shared.Interfaces;
+using Platform.Shared.Models.ViewModels;
+
+using ReactiveUI;
+
 namespace Platform.ViewModels.ViewModels.Management
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Reactive.Disposables;
-
-    using Platform.Shared.Interfaces;
-    using Platform.Shared.Models.ViewModels;
-
-    using ReactiveUI;
-
     /// <summary>
     /// The base of a management view model whose view attaches the view models of its parts (the
     /// user and admin controls of a panel, a dialog): the parts live as long as it does.

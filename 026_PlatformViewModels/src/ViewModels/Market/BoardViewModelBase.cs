@@ -1,20 +1,20 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Reactive.Linq;
+
+using DynamicData;
+
+using DradaLix.Platform.Models;
+
+using Platform.ViewModels.ViewModels.Base;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Market
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.Linq;
-    using System.Reactive.Linq;
-
-    using DynamicData;
-
-    using DradaLix.Platform.Models;
-
-    using Platform.ViewModels.ViewModels.Base;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The board of a market. Each stock on it is subscribed (subscribe gives its level 1 data)
     /// until removed; a row's Symbol is the stock's text, which is also what the settings keep

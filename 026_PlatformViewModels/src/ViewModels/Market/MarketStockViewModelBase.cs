@@ -1,21 +1,21 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Reactive.Linq;
+
+using DynamicData;
+using DynamicData.Binding;
+
+using DradaLix.Platform.Base.Market;
+using DradaLix.Platform.Models;
+using DradaLix.Platform.Shared.Interfaces;
+
+using Platform.ViewModels.ViewModels.Base;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Market
 {
-    using System;
-    using System.Collections.ObjectModel;
-    using System.Reactive.Linq;
-
-    using DynamicData;
-    using DynamicData.Binding;
-
-    using DradaLix.Platform.Base.Market;
-    using DradaLix.Platform.Models;
-    using DradaLix.Platform.Shared.Interfaces;
-
-    using Platform.ViewModels.ViewModels.Base;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The base of a market widget that watches its symbol's stock processor (subscribed through
     /// the market's stock manager for the widget's data types) until the symbol changes or the

@@ -1,12 +1,13 @@
 // Stands in for the chart engine (DradaLix.Chart): the mapping of bars and prices to pixels.
+
+#region using directives
+using System;
+using System.Collections.Generic;
+using DradaLix.Chart.Models;
+#endregion
+
 namespace DradaLix.Chart.Graphics.Interfaces
 {
-    #region using directives
-    using System;
-    using System.Collections.Generic;
-    using DradaLix.Chart.Models;
-    #endregion
-
     /// <summary>
     /// The visible part of the bars. Bars stand at equal steps from left to right, so a bar's time
     /// maps to x through its index; prices map to y between the lowest and highest visible price.

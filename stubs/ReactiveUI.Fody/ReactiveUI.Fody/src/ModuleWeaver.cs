@@ -1,15 +1,15 @@
 // Stands in for ReactiveUI.Fody (its Fody weaver, named "ReactiveUI" in the Fody configuration).
 
+using System.Collections.Generic;
+using System.Linq;
+
+using global::Fody;
+
+using Mono.Cecil;
+using Mono.Cecil.Cil;
+
 namespace ReactiveUI.Fody
 {
-    using System.Collections.Generic;
-    using System.Linq;
-
-    using global::Fody;
-
-    using Mono.Cecil;
-    using Mono.Cecil.Cil;
-
     /// <summary>
     /// Rewrites the setter of each [Reactive] auto-property of a ReactiveObject so that it calls
     /// IReactiveObjectExtensions.RaiseAndSetIfChanged on the backing field, raising

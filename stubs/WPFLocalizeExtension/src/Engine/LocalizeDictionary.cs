@@ -1,11 +1,12 @@
 // Stands in for WPFLocalizeExtension.Engine.LocalizeDictionary of the WPFLocalizeExtension
 // package, with the members the platform calls: Instance, Culture and SetCurrentThreadCulture.
+
+using System.ComponentModel;
+using System.Globalization;
+using System.Threading;
+
 namespace WPFLocalizeExtension.Engine
 {
-    using System.ComponentModel;
-    using System.Globalization;
-    using System.Threading;
-
     /// <summary>
     /// Holds the culture the UI is localized in. When <see cref="SetCurrentThreadCulture"/> is
     /// set, a new culture also becomes the culture and UI culture of the thread that sets it, and

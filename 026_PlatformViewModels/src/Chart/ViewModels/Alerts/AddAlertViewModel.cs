@@ -1,26 +1,26 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+using System.Numerics;
+using System.Reactive;
+using System.Reactive.Linq;
+
+using DradaLix.Chart.Common.Alerts;
+
+using DynamicData;
+
+using Platform.Shared.Services;
+using Platform.ViewModels.Chart.Models;
+using Platform.ViewModels.Chart.Services;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
+using Notification = DradaLix.Platform.Models.Notification;
+
 namespace Platform.ViewModels.Chart.ViewModels.Alerts
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-    using System.Numerics;
-    using System.Reactive;
-    using System.Reactive.Linq;
-
-    using DradaLix.Chart.Common.Alerts;
-
-    using DynamicData;
-
-    using Platform.Shared.Services;
-    using Platform.ViewModels.Chart.Models;
-    using Platform.ViewModels.Chart.Services;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
-    using Notification = DradaLix.Platform.Models.Notification;
-
     /// <summary>
     /// The form of a new alert. An alert needs a symbol and a price above zero, and one that sends
     /// an order also needs shares and a destination; a refused alert is told to the user.

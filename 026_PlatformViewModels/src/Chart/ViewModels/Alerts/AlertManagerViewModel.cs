@@ -1,25 +1,25 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+using System.Numerics;
+using System.Reactive.Disposables;
+using System.Reactive.Linq;
+
+using DradaLix.Chart.Common.Alerts;
+
+using DynamicData;
+using DynamicData.Binding;
+
+using Platform.Shared.Interfaces;
+using Platform.ViewModels.Chart.Models;
+using Platform.ViewModels.Chart.Services;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.Chart.ViewModels.Alerts
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-    using System.Numerics;
-    using System.Reactive.Disposables;
-    using System.Reactive.Linq;
-
-    using DradaLix.Chart.Common.Alerts;
-
-    using DynamicData;
-    using DynamicData.Binding;
-
-    using Platform.Shared.Interfaces;
-    using Platform.ViewModels.Chart.Models;
-    using Platform.ViewModels.Chart.Services;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The alert manager: every alert of the market, newest first, to edit or remove. Attached to
     /// a chart, it takes the chart's symbol as the one a new alert starts with.

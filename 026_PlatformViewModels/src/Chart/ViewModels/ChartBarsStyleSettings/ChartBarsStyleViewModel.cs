@@ -1,9 +1,9 @@
+using System.ComponentModel.Composition;
+
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.Chart.ViewModels.ChartBarsStyleSettings
 {
-    using System.ComponentModel.Composition;
-
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The bar style dialog of a chart (its owner): Ok and Cancel close it.
     /// </summary>

@@ -1,9 +1,9 @@
+using System;
+
+using Platform.Shared.Interfaces;
+
 namespace Platform.ViewModels.Chart.ViewModels.ChartBarsStyleSettings
 {
-    using System;
-
-    using Platform.Shared.Interfaces;
-
     /// <summary>
     /// The bar style dialog of a chart.
     /// </summary>

@@ -1,19 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Reactive.Disposables;
+using System.Reactive.Linq;
+
+using DradaLix.Chart.Models;
+
+using Platform.Shared.Interfaces;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.Chart.ViewModels.ChartData
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using System.Reactive.Disposables;
-    using System.Reactive.Linq;
-
-    using DradaLix.Chart.Models;
-
-    using Platform.Shared.Interfaces;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The data window of a chart: the open, high, low, close and volume of its bars, newest
     /// first.

@@ -1,14 +1,14 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Reactive.Disposables;
+
+using Platform.Shared.Interfaces;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.Chart.ViewModels.DrawingTools
 {
-    using System;
-    using System.ComponentModel.Composition;
-    using System.Reactive.Disposables;
-
-    using Platform.Shared.Interfaces;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The editor of the drawing selected on a chart (its owner).
     /// </summary>

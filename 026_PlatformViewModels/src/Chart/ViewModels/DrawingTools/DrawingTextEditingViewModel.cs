@@ -1,11 +1,11 @@
+using System.ComponentModel.Composition;
+
+using Platform.Shared.Interfaces;
+
+using ReactiveUI;
+
 namespace Platform.ViewModels.Chart.ViewModels.DrawingTools
 {
-    using System.ComponentModel.Composition;
-
-    using Platform.Shared.Interfaces;
-
-    using ReactiveUI;
-
     /// <summary>
     /// The editor of the text drawing selected on a chart (its owner).
     /// </summary>

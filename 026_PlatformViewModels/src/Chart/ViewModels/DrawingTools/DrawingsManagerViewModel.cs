@@ -1,14 +1,14 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+
+using Platform.Shared.Interfaces;
+using Platform.ViewModels.Chart.Models;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.Chart.ViewModels.DrawingTools
 {
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-
-    using Platform.Shared.Interfaces;
-    using Platform.ViewModels.Chart.Models;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The list of the drawings on a chart (its owner).
     /// </summary>

@@ -1,21 +1,21 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Reactive;
+using System.Reactive.Linq;
+
+using DradaLix.Chart.Models.Serializations.Indicators;
+
+using Platform.Shared.Interfaces;
+using Platform.Shared.Managers;
+using Platform.ViewModels.ViewModels.Utility.Preferences;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.Chart.ViewModels.Indicators
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using System.Reactive;
-    using System.Reactive.Linq;
-
-    using DradaLix.Chart.Models.Serializations.Indicators;
-
-    using Platform.Shared.Interfaces;
-    using Platform.Shared.Managers;
-    using Platform.ViewModels.ViewModels.Utility.Preferences;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The editor of the default indicators: it lists the indicators the program knows with their
     /// texts and the default ones of the preferences attached to it, adds and removes default

@@ -1,9 +1,9 @@
+using System;
+
+using Platform.Shared.Interfaces;
+
 namespace Platform.ViewModels.Chart.ViewModels.Indicators
 {
-    using System;
-
-    using Platform.Shared.Interfaces;
-
     /// <summary>
     /// The editor of the indicators a new chart starts with (in the preferences).
     /// </summary>

@@ -1,11 +1,11 @@
+using System;
+
+using DradaLix.Chart.Models.Serializations.Indicators;
+
+using Platform.Shared.Interfaces;
+
 namespace Platform.ViewModels.Chart.ViewModels.Indicators
 {
-    using System;
-
-    using DradaLix.Chart.Models.Serializations.Indicators;
-
-    using Platform.Shared.Interfaces;
-
     /// <summary>
     /// The settings dialog of one indicator, of a chart or of the default indicators.
     /// </summary>

@@ -1,14 +1,14 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Chart.Models.Serializations.Indicators;
+
+using Platform.Shared.Managers;
+using Platform.ViewModels.ViewModels.Base;
+
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.Chart.ViewModels.Indicators
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Chart.Models.Serializations.Indicators;
-
-    using Platform.Shared.Managers;
-    using Platform.ViewModels.ViewModels.Base;
-
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The settings dialog of one indicator: its name and text (the stand-in engine gives an
     /// indicator no parameters); Ok and Cancel close it.

@@ -1,19 +1,19 @@
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Reactive;
+using System.Reactive.Linq;
+
+using DradaLix.Chart.Models.Serializations.Indicators;
+
+using Platform.Shared.Managers;
+using Platform.ViewModels.ViewModels.Base;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.Chart.ViewModels.Indicators
 {
-    using System.Collections.Generic;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using System.Reactive;
-    using System.Reactive.Linq;
-
-    using DradaLix.Chart.Models.Serializations.Indicators;
-
-    using Platform.Shared.Managers;
-    using Platform.ViewModels.ViewModels.Base;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The indicators dialog of a chart (its owner): it lists the indicators the program knows
     /// with their texts and the chart's indicators, adds the selected known one to the chart,

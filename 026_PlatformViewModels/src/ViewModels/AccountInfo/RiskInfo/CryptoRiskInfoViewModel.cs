@@ -1,10 +1,10 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Crypto.Management;
+using DradaLix.Platform.Crypto.Models.AccountInformation;
+
 namespace Platform.ViewModels.ViewModels.AccountInfo.RiskInfo
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Crypto.Management;
-    using DradaLix.Platform.Crypto.Models.AccountInformation;
-
     /// <summary>
     /// The risk limits (auto-close, maximum values) of the current crypto account.
     /// </summary>

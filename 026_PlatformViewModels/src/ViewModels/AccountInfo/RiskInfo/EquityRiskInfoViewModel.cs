@@ -1,10 +1,10 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Equity.Management;
+using DradaLix.Platform.Equity.Models.AccountInformation;
+
 namespace Platform.ViewModels.ViewModels.AccountInfo.RiskInfo
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Equity.Management;
-    using DradaLix.Platform.Equity.Models.AccountInformation;
-
     /// <summary>
     /// The risk limits (auto-close, maximum values) of the current equity account.
     /// </summary>

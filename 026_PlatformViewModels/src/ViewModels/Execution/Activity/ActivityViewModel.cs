@@ -1,21 +1,21 @@
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+
+using DynamicData;
+
+using DradaLix.Platform.Crypto.Execution;
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Models.ExecutionData;
+using DradaLix.Platform.Unified.Enums;
+
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
+using ReactiveUI;
+
 namespace Platform.ViewModels.ViewModels.Execution.Activity
 {
-    using System;
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-
-    using DynamicData;
-
-    using DradaLix.Platform.Crypto.Execution;
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Models.ExecutionData;
-    using DradaLix.Platform.Unified.Enums;
-
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
-    using ReactiveUI;
-
     /// <summary>
     /// The activity log of a market (TService: EquityActivityService, CryptoActivityService or
     /// UnifiedActivityService for both), newest first.

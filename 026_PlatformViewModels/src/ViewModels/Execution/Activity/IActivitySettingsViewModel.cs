@@ -1,7 +1,7 @@
+using System;
+
 namespace Platform.ViewModels.ViewModels.Execution.Activity
 {
-    using System;
-
     /// <summary>
     /// The settings dialog of the activity widget.
     /// </summary>

@@ -1,7 +1,7 @@
+using System;
+
 namespace Platform.ViewModels.ViewModels.Execution.Locate
 {
-    using System;
-
     /// <summary>
     /// The settings dialog of the locate orders widget.
     /// </summary>

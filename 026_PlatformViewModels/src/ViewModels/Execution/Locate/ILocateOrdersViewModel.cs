@@ -1,10 +1,10 @@
+using System.Collections.ObjectModel;
+
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Execution.Locate
 {
-    using System.Collections.ObjectModel;
-
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The short-locate orders: quotes asked for, offers accepted and their fills.
     /// </summary>

@@ -1,12 +1,12 @@
+using System;
+
+using DradaLix.Platform.Equity.Models.ExecutionData;
+using DradaLix.Shared;
+
+using ReactiveUI;
+
 namespace Platform.ViewModels.ViewModels.Execution.Locate
 {
-    using System;
-
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-    using DradaLix.Shared;
-
-    using ReactiveUI;
-
     /// <summary>
     /// A locate order as its grid row: the order's values, raising the order's changes as its
     /// own.

@@ -1,19 +1,19 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+
+using DynamicData;
+
+using DradaLix.Framework.Messages;
+using DradaLix.Platform;
+using DradaLix.Platform.Equity.Execution;
+
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Execution.Locate
 {
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-
-    using DynamicData;
-
-    using DradaLix.Framework.Messages;
-    using DradaLix.Platform;
-    using DradaLix.Platform.Equity.Execution;
-
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
-    using ReactiveUI.Fody.Helpers;
-
     [Export(typeof(ILocateOrdersViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class LocateOrdersViewModel : GridViewModelBase<GridViewSettingsModel>, ILocateOrdersViewModel

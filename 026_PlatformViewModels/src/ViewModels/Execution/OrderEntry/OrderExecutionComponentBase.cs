@@ -1,22 +1,22 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Reactive.Disposables;
+using System.Reactive.Linq;
+using System.Windows.Input;
+
+using DynamicData;
+
+using DradaLix.Platform.Models;
+
+using Platform.Shared.Services;
+
+using ReactiveUI;
+
+using LocalizationResources = Platform.Localization.Properties.Resources;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.Reactive.Disposables;
-    using System.Reactive.Linq;
-    using System.Windows.Input;
-
-    using DynamicData;
-
-    using DradaLix.Platform.Models;
-
-    using Platform.Shared.Services;
-
-    using ReactiveUI;
-
-    using LocalizationResources = Platform.Localization.Properties.Resources;
-
     /// <summary>
     /// The order entry of a widget in one market: its Buy and Sell send the entry's order through
     /// the market's order execution service (sendOrder; its new orders' ids come on newOrderIds).

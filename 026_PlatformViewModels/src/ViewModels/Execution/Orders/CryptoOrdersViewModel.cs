@@ -1,14 +1,14 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Crypto.Execution;
+using DradaLix.Platform.Crypto.Models.ExecutionData;
+
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Execution.Orders
 {
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Crypto.Execution;
-    using DradaLix.Platform.Crypto.Models.ExecutionData;
-
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The crypto orders blotter: every order of the linked accounts, as the orders service keeps
     /// it.

@@ -1,7 +1,7 @@
+using System;
+
 namespace Platform.ViewModels.ViewModels.Execution.Orders
 {
-    using System;
-
     /// <summary>
     /// The settings dialog of the orders widget.
     /// </summary>

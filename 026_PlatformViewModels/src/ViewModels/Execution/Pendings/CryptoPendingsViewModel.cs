@@ -1,22 +1,22 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+
+using DynamicData;
+
+using DradaLix.Platform.Crypto.Execution;
+using DradaLix.Platform.Crypto.Extensions;
+using DradaLix.Platform.Crypto.Models.Proxy;
+
+using Platform.Shared.Managers;
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastReplaceView;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Execution.Pendings
 {
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-
-    using DynamicData;
-
-    using DradaLix.Platform.Crypto.Execution;
-    using DradaLix.Platform.Crypto.Extensions;
-    using DradaLix.Platform.Crypto.Models.Proxy;
-
-    using Platform.Shared.Managers;
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastReplaceView;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     [Export(typeof(ICryptoPendingsViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class CryptoPendingsViewModel : GridViewModelBase<GridViewSettingsModel>, ICryptoPendingsViewModel

@@ -1,12 +1,12 @@
+using System.Collections.ObjectModel;
+
+using DradaLix.Platform.Crypto.Models.Proxy;
+
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Execution.Pendings
 {
-    using System.Collections.ObjectModel;
-
-    using DradaLix.Platform.Crypto.Models.Proxy;
-
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The crypto pendings blotter: the working orders, one of which can be cancelled.
     /// </summary>

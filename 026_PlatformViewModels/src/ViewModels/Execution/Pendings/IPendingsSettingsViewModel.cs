@@ -1,7 +1,7 @@
+using System;
+
 namespace Platform.ViewModels.ViewModels.Execution.Pendings
 {
-    using System;
-
     /// <summary>
     /// The settings dialog of the pendings widget.
     /// </summary>

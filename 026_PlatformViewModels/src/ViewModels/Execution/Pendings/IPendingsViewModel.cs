@@ -1,12 +1,12 @@
+using System.Collections.ObjectModel;
+
+using DradaLix.Platform.Equity.Models.Proxy;
+
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Execution.Pendings
 {
-    using System.Collections.ObjectModel;
-
-    using DradaLix.Platform.Equity.Models.Proxy;
-
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The equity pendings blotter: the working orders, one of which can be cancelled.
     /// </summary>

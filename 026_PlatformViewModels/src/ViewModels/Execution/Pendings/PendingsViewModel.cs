@@ -1,22 +1,22 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+
+using DynamicData;
+
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Extensions;
+using DradaLix.Platform.Equity.Models.Proxy;
+
+using Platform.Shared.Managers;
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastReplaceView;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Execution.Pendings
 {
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-
-    using DynamicData;
-
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Extensions;
-    using DradaLix.Platform.Equity.Models.Proxy;
-
-    using Platform.Shared.Managers;
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastReplaceView;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     [Export(typeof(IPendingsViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class PendingsViewModel : GridViewModelBase<GridViewSettingsModel>, IPendingsViewModel

@@ -1,22 +1,22 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+
+using DynamicData;
+
+using DradaLix.Platform.Crypto.Execution;
+using DradaLix.Platform.Crypto.Extensions;
+using DradaLix.Platform.Crypto.Models.ExecutionData;
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Extensions;
+using DradaLix.Platform.Equity.Models.ExecutionData;
+using DradaLix.Platform.Unified.Models.Proxy;
+
+using Platform.ViewModels.ViewModels.Execution.Unified;
+
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Execution.Pendings
 {
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-
-    using DynamicData;
-
-    using DradaLix.Platform.Crypto.Execution;
-    using DradaLix.Platform.Crypto.Extensions;
-    using DradaLix.Platform.Crypto.Models.ExecutionData;
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Extensions;
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-    using DradaLix.Platform.Unified.Models.Proxy;
-
-    using Platform.ViewModels.ViewModels.Execution.Unified;
-
-    using ReactiveUI.Fody.Helpers;
-
     [Export(typeof(IUnifiedPendingsViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class UnifiedPendingsViewModel : UnifiedGridViewModelBase, IUnifiedPendingsViewModel

@@ -1,21 +1,21 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+using System.Windows.Input;
+
+using DynamicData;
+
+using DradaLix.Platform.Crypto.Execution;
+using DradaLix.Platform.Crypto.Extensions;
+using DradaLix.Platform.Crypto.Models.Proxy;
+
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Execution.Positions
 {
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-    using System.Windows.Input;
-
-    using DynamicData;
-
-    using DradaLix.Platform.Crypto.Execution;
-    using DradaLix.Platform.Crypto.Extensions;
-    using DradaLix.Platform.Crypto.Models.Proxy;
-
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The crypto positions blotter. Closing a position sends an order of its amount on the
     /// opposite side.

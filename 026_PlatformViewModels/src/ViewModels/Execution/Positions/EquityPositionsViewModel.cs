@@ -1,19 +1,19 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+
+using DynamicData;
+
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Extensions;
+using DradaLix.Platform.Equity.Models.Proxy;
+
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Execution.Positions
 {
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-
-    using DynamicData;
-
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Extensions;
-    using DradaLix.Platform.Equity.Models.Proxy;
-
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The equity positions blotter. Closing a position sends a market order of its shares on the
     /// opposite side.

@@ -1,7 +1,7 @@
+using System;
+
 namespace Platform.ViewModels.ViewModels.Execution.Positions
 {
-    using System;
-
     /// <summary>
     /// The settings dialog of the positions widget.
     /// </summary>

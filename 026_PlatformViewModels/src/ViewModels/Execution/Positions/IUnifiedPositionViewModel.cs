@@ -1,12 +1,12 @@
+using System.Collections.ObjectModel;
+
+using DradaLix.Platform.Unified.Models.Proxy;
+
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Execution.Positions
 {
-    using System.Collections.ObjectModel;
-
-    using DradaLix.Platform.Unified.Models.Proxy;
-
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The positions of both markets.
     /// </summary>

@@ -1,16 +1,16 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+
+using DynamicData;
+
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Models.Proxy;
+
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Execution.RiskPerSymbol
 {
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-
-    using DynamicData;
-
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Models.Proxy;
-
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The risk of each symbol over all linked accounts: one row per symbol summing the accounts'
     /// records.

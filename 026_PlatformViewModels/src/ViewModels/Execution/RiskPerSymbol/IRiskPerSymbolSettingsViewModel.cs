@@ -1,7 +1,7 @@
+using System;
+
 namespace Platform.ViewModels.ViewModels.Execution.RiskPerSymbol
 {
-    using System;
-
     /// <summary>
     /// The settings dialog of the risk per symbol widget.
     /// </summary>

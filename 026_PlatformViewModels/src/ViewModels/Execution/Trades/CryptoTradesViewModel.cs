@@ -1,14 +1,14 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Crypto.Execution;
+using DradaLix.Platform.Crypto.Models.ExecutionData;
+
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Execution.Trades
 {
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Crypto.Execution;
-    using DradaLix.Platform.Crypto.Models.ExecutionData;
-
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The crypto executions (trades) of the linked accounts.
     /// </summary>

@@ -1,14 +1,14 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Models.ExecutionData;
+
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Execution.Trades
 {
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The equity executions (trades) of the linked accounts.
     /// </summary>

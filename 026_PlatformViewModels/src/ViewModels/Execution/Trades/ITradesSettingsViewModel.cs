@@ -1,7 +1,7 @@
+using System;
+
 namespace Platform.ViewModels.ViewModels.Execution.Trades
 {
-    using System;
-
     /// <summary>
     /// The settings dialog of the trades widget.
     /// </summary>

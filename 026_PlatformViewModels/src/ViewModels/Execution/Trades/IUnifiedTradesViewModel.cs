@@ -1,12 +1,12 @@
+using System.Collections.ObjectModel;
+
+using DradaLix.Platform.Unified.Models.Proxy;
+
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Execution.Trades
 {
-    using System.Collections.ObjectModel;
-
-    using DradaLix.Platform.Unified.Models.Proxy;
-
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The executions of both markets.
     /// </summary>

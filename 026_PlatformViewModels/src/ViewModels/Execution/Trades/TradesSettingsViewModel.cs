@@ -1,9 +1,9 @@
+using System.ComponentModel.Composition;
+
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Execution.Trades
 {
-    using System.ComponentModel.Composition;
-
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The settings dialog of the trades widget; one per widget (NonShared).
     /// </summary>

@@ -1,16 +1,16 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+
+using DynamicData;
+
+using DradaLix.Platform.Crypto.Execution;
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Unified.Models.Proxy;
+
+using Platform.ViewModels.ViewModels.Execution.Unified;
+
 namespace Platform.ViewModels.ViewModels.Execution.Trades
 {
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-
-    using DynamicData;
-
-    using DradaLix.Platform.Crypto.Execution;
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Unified.Models.Proxy;
-
-    using Platform.ViewModels.ViewModels.Execution.Unified;
-
     [Export(typeof(IUnifiedTradesViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class UnifiedTradesViewModel : UnifiedGridViewModelBase, IUnifiedTradesViewModel

@@ -1,17 +1,17 @@
+using System;
+using System.Reactive.Linq;
+
+using DynamicData;
+
+using Platform.Shared.Messages;
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Execution.Unified
 {
-    using System;
-    using System.Reactive.Linq;
-
-    using DynamicData;
-
-    using Platform.Shared.Messages;
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The base of the unified (equity and crypto) blotters: their rows can be narrowed to the
     /// symbol in focus, the last symbol a widget of either market sent.

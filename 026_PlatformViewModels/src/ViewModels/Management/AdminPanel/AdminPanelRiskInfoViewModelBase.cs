@@ -1,11 +1,11 @@
+using System;
+using System.Reactive;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel
 {
-    using System;
-    using System.Reactive;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The account info and risk limits of the account selected in an admin panel. The limits are
     /// edited on a copy of the account (AccountInfo); Apply sends the copy in an account info

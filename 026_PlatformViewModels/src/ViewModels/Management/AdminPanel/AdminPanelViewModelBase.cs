@@ -1,19 +1,19 @@
+using System;
+using System.Collections.ObjectModel;
+
+using DynamicData;
+
+using DradaLix.Platform.Management;
+
+using Platform.Shared.Interfaces;
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel
 {
-    using System;
-    using System.Collections.ObjectModel;
-
-    using DynamicData;
-
-    using DradaLix.Platform.Management;
-
-    using Platform.Shared.Interfaces;
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The admin panel of one market: a row per account of the account service (figures and
     /// buying power through the market's admin panel record proxy). The risk info part its view

@@ -1,18 +1,18 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Reactive;
+
+using DradaLix.Framework.Messages;
+
+using Platform.Shared.Models;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.Linq;
-    using System.Reactive;
-
-    using DradaLix.Framework.Messages;
-
-    using Platform.Shared.Models;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The routes editor of an admin panel: the market's routes, ticked where the account may send
     /// to them. Apply hands the ticked routes to the risk info control, which puts them in the

@@ -1,9 +1,9 @@
+using System;
+
+using Platform.Shared.Interfaces;
+
 namespace Platform.ViewModels.ViewModels.Management.UserManagement
 {
-    using System;
-
-    using Platform.Shared.Interfaces;
-
     /// <summary>
     /// The regular users: the view opens the change password dialog (attached through AddComponent) for
     /// the selected user on OpenChangePasswordView.

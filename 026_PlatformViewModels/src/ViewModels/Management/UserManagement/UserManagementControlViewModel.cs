@@ -1,9 +1,9 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Management;
+
 namespace Platform.ViewModels.ViewModels.Management.UserManagement
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Management;
-
     /// <summary>
     /// The regular users.
     /// </summary>

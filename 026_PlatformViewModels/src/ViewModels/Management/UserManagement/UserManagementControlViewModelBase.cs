@@ -1,21 +1,21 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Reactive;
+using System.Reactive.Linq;
+
+using DynamicData;
+
+using DradaLix.Platform.Models.UserInformation;
+
+using Platform.Shared.Interfaces;
+using Platform.ViewModels.ViewModels.Management.UserManagement.PasswordChange;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Management.UserManagement
 {
-    using System;
-    using System.Collections.ObjectModel;
-    using System.Linq;
-    using System.Reactive;
-    using System.Reactive.Linq;
-
-    using DynamicData;
-
-    using DradaLix.Platform.Models.UserInformation;
-
-    using Platform.Shared.Interfaces;
-    using Platform.ViewModels.ViewModels.Management.UserManagement.PasswordChange;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// A user management control: its users as the manager requests and user updates give them,
     /// and the change of the selected user's password.

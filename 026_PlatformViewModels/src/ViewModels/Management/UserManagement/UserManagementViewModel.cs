@@ -1,7 +1,7 @@
+using System.ComponentModel.Composition;
+
 namespace Platform.ViewModels.ViewModels.Management.UserManagement
 {
-    using System.ComponentModel.Composition;
-
     /// <summary>
     /// The user management panel; its view attaches the user and admin management controls.
     /// </summary>

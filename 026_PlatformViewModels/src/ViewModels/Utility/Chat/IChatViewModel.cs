@@ -1,10 +1,10 @@
+using System;
+using System.Threading.Tasks;
+
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Utility.Chat
 {
-    using System;
-    using System.Threading.Tasks;
-
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The chat widget: sign-in to the chat server, the rooms, their messages and users, sending,
     /// kicking and file upload. Its implementation stands beside the chat view (Platform.Wpf.Views),

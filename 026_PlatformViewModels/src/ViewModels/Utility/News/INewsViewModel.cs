@@ -1,9 +1,9 @@
+using System.Collections.Generic;
+
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Utility.News
 {
-    using System.Collections.Generic;
-
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The news widget: the items of the news feed and of the events feed.
     /// </summary>

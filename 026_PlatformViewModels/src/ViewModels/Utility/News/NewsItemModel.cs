@@ -1,7 +1,7 @@
+using System;
+
 namespace Platform.ViewModels.ViewModels.Utility.News
 {
-    using System;
-
     /// <summary>
     /// One item of a news or events feed: its title and the page it links to (null when the feed
     /// gives no absolute address).

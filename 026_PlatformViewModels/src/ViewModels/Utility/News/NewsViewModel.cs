@@ -1,19 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Net.Http;
+using System.Reactive.Linq;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+
+using DradaLix.Platform.Shared;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Utility.News
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using System.Net.Http;
-    using System.Reactive.Linq;
-    using System.Threading.Tasks;
-    using System.Xml.Linq;
-
-    using DradaLix.Platform.Shared;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// Reads the news feed (ServersConfig.NewsFeedUrl) and the events feed (EventsFeedUrl) when
     /// made and then every FeedRefreshIntervalMinutes. A feed is RSS (its items) or Atom (its

@@ -1,16 +1,16 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Reactive.Disposables;
+
+using DradaLix.Platform.Enums;
+using DradaLix.Platform.Equity.Services;
+using DradaLix.Platform.Models;
+
+using Platform.Localization.Properties;
+using Platform.Shared.Services;
+
 namespace Platform.ViewModels.ViewModels.Utility.Notifications
 {
-    using System;
-    using System.ComponentModel.Composition;
-    using System.Reactive.Disposables;
-
-    using DradaLix.Platform.Enums;
-    using DradaLix.Platform.Equity.Services;
-    using DradaLix.Platform.Models;
-
-    using Platform.Localization.Properties;
-    using Platform.Shared.Services;
-
     /// <summary>
     /// Shows the trading events of TradingNotificationManager to the user, from when it is made
     /// until it is disposed: order and market data rejects (with the error sound), position

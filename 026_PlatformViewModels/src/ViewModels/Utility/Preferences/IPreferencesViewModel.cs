@@ -1,10 +1,10 @@
+using System;
+
+using Platform.Shared.Interfaces;
+using Platform.Shared.Settings.Global;
+
 namespace Platform.ViewModels.ViewModels.Utility.Preferences
 {
-    using System;
-
-    using Platform.Shared.Interfaces;
-    using Platform.Shared.Settings.Global;
-
     /// <summary>
     /// The preferences window: the view, trading and language settings of the whole program.
     /// </summary>

@@ -1,21 +1,21 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Reactive;
+
+using DradaLix.Framework.Extensions;
+
+using Platform.Localization;
+using Platform.Shared.Interfaces;
+using Platform.Shared.Services;
+using Platform.Shared.Settings.Global;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Utility.Preferences
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using System.Reactive;
-
-    using DradaLix.Framework.Extensions;
-
-    using Platform.Localization;
-    using Platform.Shared.Interfaces;
-    using Platform.Shared.Services;
-    using Platform.Shared.Settings.Global;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// Edits copies of the settings in force; Apply (and OK) hands them to GlobalSettingsManager,
     /// which keeps them and passes them to every open widget. Cancel drops the edits.

@@ -1,10 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+using Platform.Shared.Models;
+
 namespace Platform.ViewModels.ViewModels.Utility.Slots
 {
-    using System;
-    using System.Collections.Generic;
-
-    using Platform.Shared.Models;
-
     /// <summary>
     /// The link slots: the empty slot and one slot per colour the user picked.
     /// </summary>

@@ -1,16 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Reactive;
+
+using Platform.Shared.Managers;
+using Platform.Shared.Models;
+
+using ReactiveUI;
+
 namespace Platform.ViewModels.ViewModels.Utility.Slots
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.Linq;
-    using System.Reactive;
-
-    using Platform.Shared.Managers;
-    using Platform.Shared.Models;
-
-    using ReactiveUI;
-
     /// <summary>
     /// Made by the slots manager view itself; starts with the empty slot.
     /// </summary>

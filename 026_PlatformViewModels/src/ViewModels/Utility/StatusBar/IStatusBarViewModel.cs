@@ -1,7 +1,7 @@
+using DradaLix.Shared;
+
 namespace Platform.ViewModels.ViewModels.Utility.StatusBar
 {
-    using DradaLix.Shared;
-
     /// <summary>
     /// The shell's status bar: the state of the connection to the trading server. The clock beside
     /// it is the view's own (TimeManager.ServerTime).

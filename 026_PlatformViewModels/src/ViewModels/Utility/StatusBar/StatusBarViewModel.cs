@@ -1,17 +1,17 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Reactive.Linq;
+
+using DradaLix.Platform;
+using DradaLix.Shared;
+
+using Platform.ViewModels.ViewModels.Utility.Notifications;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Utility.StatusBar
 {
-    using System;
-    using System.ComponentModel.Composition;
-    using System.Reactive.Linq;
-
-    using DradaLix.Platform;
-    using DradaLix.Shared;
-
-    using Platform.ViewModels.ViewModels.Utility.Notifications;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// Made with the shell, which imports it, and kept while the shell is open; so it also holds
     /// the trading notifications, which show from then on.

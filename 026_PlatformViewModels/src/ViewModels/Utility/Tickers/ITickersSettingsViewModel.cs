@@ -1,7 +1,7 @@
+using System;
+
 namespace Platform.ViewModels.ViewModels.Utility.Tickers
 {
-    using System;
-
     /// <summary>
     /// The settings dialog of the tickers widget.
     /// </summary>

@@ -1,12 +1,12 @@
+using System.Collections.ObjectModel;
+
+using DradaLix.Platform.Crypto.Models;
+
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Utility.Tickers
 {
-    using System.Collections.ObjectModel;
-
-    using DradaLix.Platform.Crypto.Models;
-
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The tickers widget: the available crypto currencies with their market figures, favorites
     /// marked by the user.

@@ -1,27 +1,27 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Net.Http;
+using System.Reactive.Linq;
+using System.Threading.Tasks;
+
+using DynamicData;
+using DynamicData.Binding;
+
+using DradaLix.Platform.Crypto.Models;
+using DradaLix.Platform.Shared;
+
+using Newtonsoft.Json;
+
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
+using ReactiveUI;
+
 namespace Platform.ViewModels.ViewModels.Utility.Tickers
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using System.Net.Http;
-    using System.Reactive.Linq;
-    using System.Threading.Tasks;
-
-    using DynamicData;
-    using DynamicData.Binding;
-
-    using DradaLix.Platform.Crypto.Models;
-    using DradaLix.Platform.Shared;
-
-    using Newtonsoft.Json;
-
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
-    using ReactiveUI;
-
     /// <summary>
     /// The tickers widget. The coin list is read from the tickers feed (ServersConfig.TickersFeedUrl,
     /// a JSON array of coins) at start and every FeedRefreshIntervalMinutes; a refresh updates the

@@ -1,9 +1,9 @@
+using DradaLix.Platform.Models;
+
+using Platform.Shared.Models.ViewModels;
+
 namespace Platform.ViewModels.ViewModels.Utility.Time
 {
-    using DradaLix.Platform.Models;
-
-    using Platform.Shared.Models.ViewModels;
-
     /// <summary>
     /// The market time widget: a clock of the market's time.
     /// </summary>

@@ -1,12 +1,12 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Equity.Market;
+using DradaLix.Platform.Models;
+
+using ReactiveUI;
+
 namespace Platform.ViewModels.ViewModels.Utility.Time
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Equity.Market;
-    using DradaLix.Platform.Models;
-
-    using ReactiveUI;
-
     /// <summary>
     /// The market time widget: the market clock of MarketTimeService, which follows the trading
     /// server's market time.

@@ -1,7 +1,7 @@
+using System;
+
 namespace Platform.ViewModels.ViewModels.Utility.WatchList
 {
-    using System;
-
     /// <summary>
     /// The settings dialog of the watch list.
     /// </summary>

@@ -1,12 +1,12 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+using Platform.Shared.Models;
+using Platform.Shared.Settings.Utility;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Utility.WatchList
 {
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-
-    using Platform.Shared.Models;
-    using Platform.Shared.Settings.Utility;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The watch list: a list of symbols the user keeps, imported from and exported to .txt.
     /// </summary>

@@ -1,16 +1,16 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+using System.Linq;
+
+using DynamicData;
+
+using Platform.Shared.Models;
+using Platform.Shared.Settings.Utility;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Utility.WatchList
 {
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-
-    using DynamicData;
-
-    using Platform.Shared.Models;
-    using Platform.Shared.Settings.Utility;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The watch list. Its symbols are kept in the settings, so a saved layout brings them back;
     /// a symbol is listed once.

@@ -1,13 +1,14 @@
 // Stands in for the chart engine (DradaLix.Chart): the ellipse painter.
+
+#region using directives
+using DradaLix.Chart.Common.Interfaces;
+using DradaLix.Chart.Enums;
+using Color = DradaLix.Chart.Common.Color;
+using ImageRectangle = DradaLix.Chart.Models.Rectangle;
+#endregion
+
 namespace DradaLix.Chart.Graphics.DrawingTools.Interfaces
 {
-    #region using directives
-    using DradaLix.Chart.Common.Interfaces;
-    using DradaLix.Chart.Enums;
-    using Color = DradaLix.Chart.Common.Color;
-    using ImageRectangle = DradaLix.Chart.Models.Rectangle;
-    #endregion
-
     public interface IEllipseDrawingTool
     {
         void Draw(IPen pen, Point point, Size size);

@@ -1,10 +1,11 @@
 // Stands in for the chart engine (DradaLix.Chart): the line painter.
+
+#region using directives
+using DradaLix.Chart.Common.Interfaces;
+#endregion
+
 namespace DradaLix.Chart.Graphics.DrawingTools.Interfaces
 {
-    #region using directives
-    using DradaLix.Chart.Common.Interfaces;
-    #endregion
-
     public interface ILineDrawingTool
     {
         void Draw(IPen pen, Point startPostion, Point endPosition);

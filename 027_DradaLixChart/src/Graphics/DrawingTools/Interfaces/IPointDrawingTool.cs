@@ -1,11 +1,12 @@
 // Stands in for the chart engine (DradaLix.Chart): the marker-dot painter.
+
+#region using directives
+using Color = DradaLix.Chart.Common.Color;
+using ImageRectangle = DradaLix.Chart.Models.Rectangle;
+#endregion
+
 namespace DradaLix.Chart.Graphics.DrawingTools.Interfaces
 {
-    #region using directives
-    using Color = DradaLix.Chart.Common.Color;
-    using ImageRectangle = DradaLix.Chart.Models.Rectangle;
-    #endregion
-
     public interface IPointDrawingTool
     {
         void Draw(Point point, int diameter, Color color);

@@ -1,12 +1,13 @@
 // Stands in for the chart engine (DradaLix.Chart): the polygon painter.
+
+#region using directives
+using System.Collections.Generic;
+using DradaLix.Chart.Common;
+using DradaLix.Chart.Enums;
+#endregion
+
 namespace DradaLix.Chart.Graphics.DrawingTools.Interfaces
 {
-    #region using directives
-    using System.Collections.Generic;
-    using DradaLix.Chart.Common;
-    using DradaLix.Chart.Enums;
-    #endregion
-
     public interface IPolygonDrawingTool
     {
         void Fill(IEnumerable<Point> positions, Color color, TriangleType triangleType, PolygonCreationType creationType = PolygonCreationType.Winding);

@@ -1,12 +1,13 @@
 // Stands in for the chart engine (DradaLix.Chart): the rectangle painter.
+
+#region using directives
+using DradaLix.Chart.Common.Interfaces;
+using Color = DradaLix.Chart.Common.Color;
+using ImageRectangle = DradaLix.Chart.Models.Rectangle;
+#endregion
+
 namespace DradaLix.Chart.Graphics.DrawingTools.Interfaces
 {
-    #region using directives
-    using DradaLix.Chart.Common.Interfaces;
-    using Color = DradaLix.Chart.Common.Color;
-    using ImageRectangle = DradaLix.Chart.Models.Rectangle;
-    #endregion
-
     public interface IRectangleDrawingTool
     {
         void Draw(IPen pen, Point point, Size size);

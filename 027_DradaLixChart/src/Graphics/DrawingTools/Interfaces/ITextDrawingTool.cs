@@ -1,12 +1,13 @@
 // Stands in for the chart engine (DradaLix.Chart): the text painter.
+
+#region using directives
+using DradaLix.Chart.Common.Fonts;
+using DradaLix.Chart.TextAligns;
+using Color = DradaLix.Chart.Common.Color;
+#endregion
+
 namespace DradaLix.Chart.Graphics.DrawingTools.Interfaces
 {
-    #region using directives
-    using DradaLix.Chart.Common.Fonts;
-    using DradaLix.Chart.TextAligns;
-    using Color = DradaLix.Chart.Common.Color;
-    #endregion
-
     public interface ITextDrawingTool
     {
         void Draw(IFont font, float point, string text, Point position, Color color);

@@ -1,13 +1,14 @@
 // Stands in for the chart engine (DradaLix.Chart): the texture painter.
+
+#region using directives
+using DradaLix.Chart.Enums;
+using DradaLix.Chart.Graphics.Interfaces;
+using Color = DradaLix.Chart.Common.Color;
+using ImageRectangle = DradaLix.Chart.Models.Rectangle;
+#endregion
+
 namespace DradaLix.Chart.Graphics.DrawingTools.Interfaces
 {
-    #region using directives
-    using DradaLix.Chart.Enums;
-    using DradaLix.Chart.Graphics.Interfaces;
-    using Color = DradaLix.Chart.Common.Color;
-    using ImageRectangle = DradaLix.Chart.Models.Rectangle;
-    #endregion
-
     public interface ITextureDrawingTool
     {
         void Draw(ITexture texture, Point position, TextureFlip mirroringType = TextureFlip.None);

@@ -1,11 +1,12 @@
 // Stands in for the chart engine (DradaLix.Chart): the dark blue chart theme.
+
+#region using directives
+using System.Linq;
+using DradaLix.Chart.Common;
+#endregion
+
 namespace DradaLix.Chart.Themes.Oles.DarkBlue
 {
-    #region using directives
-    using System.Linq;
-    using DradaLix.Chart.Common;
-    #endregion
-
     /// <summary>
     /// The colours the chart is drawn in.
     /// </summary>

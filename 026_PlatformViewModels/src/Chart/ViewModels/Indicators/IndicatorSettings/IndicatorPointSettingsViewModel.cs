@@ -1,10 +1,10 @@
+using System;
+using System.ComponentModel.Composition;
+
+using ReactiveUI;
+
 namespace Platform.ViewModels.Chart.ViewModels.Indicators.IndicatorSettings
 {
-    using System;
-    using System.ComponentModel.Composition;
-
-    using ReactiveUI;
-
     /// <summary>
     /// One row of an indicator's settings dialog: a point series. It holds no resources of its own.
     /// </summary>

@@ -1,9 +1,9 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Management;
+
 namespace Platform.ViewModels.ViewModels.AccountInfo.AccountSummary.Extended
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Management;
-
     /// <summary>
     /// The account summary of a market (TRecord: EquityAccountInfoRecordModel or
     /// CryptoAccountInfoRecordModel): account info, buying power, P&amp;L and balance of the

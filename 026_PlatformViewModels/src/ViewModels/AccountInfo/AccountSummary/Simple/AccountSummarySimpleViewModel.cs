@@ -1,10 +1,10 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Equity.Management;
+using DradaLix.Platform.Equity.Models.AccountInformation;
+
 namespace Platform.ViewModels.ViewModels.AccountInfo.AccountSummary.Simple
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Equity.Management;
-    using DradaLix.Platform.Equity.Models.AccountInformation;
-
     /// <summary>
     /// The simple account summary over the equity account service.
     /// </summary>

@@ -1,9 +1,9 @@
+using DradaLix.Platform.Equity.Models.AccountInformation;
+
+using Platform.Shared.Models.ViewModels;
+
 namespace Platform.ViewModels.ViewModels.AccountInfo.AccountSummary.Simple
 {
-    using DradaLix.Platform.Equity.Models.AccountInformation;
-
-    using Platform.Shared.Models.ViewModels;
-
     /// <summary>
     /// The simple account summary: the figures of the current equity account.
     /// </summary>

@@ -1,23 +1,23 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Reactive.Linq;
+
+using DynamicData;
+
+using DradaLix.Platform.Crypto.Execution;
+using DradaLix.Platform.Crypto.Management;
+using DradaLix.Platform.Crypto.Models.ExecutionData;
+using DradaLix.Platform.Crypto.Utility;
+using DradaLix.Platform.Models;
+using DradaLix.Shared;
+
+using Platform.Shared.Services;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderBookOrderEntry;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using System.Reactive.Linq;
-
-    using DynamicData;
-
-    using DradaLix.Platform.Crypto.Execution;
-    using DradaLix.Platform.Crypto.Management;
-    using DradaLix.Platform.Crypto.Models.ExecutionData;
-    using DradaLix.Platform.Crypto.Utility;
-    using DradaLix.Platform.Models;
-    using DradaLix.Shared;
-
-    using Platform.Shared.Services;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderBookOrderEntry;
-
     /// <summary>
     /// The crypto order entry of a widget: the entry the user fills in (account, symbol, exchange,
     /// TIF, type, amount, prices) and its Buy and Sell, which send it through

@@ -1,16 +1,16 @@
+using DradaLix.Platform.Crypto.Market;
+using DradaLix.Platform.Crypto.Models.MarketData.Level1;
+using DradaLix.Platform.Models;
+using DradaLix.Shared;
+
+using Platform.Shared.Enums;
+using Platform.Shared.Settings.Execution;
+using Platform.ViewModels.ViewModels.Base;
+
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto
 {
-    using DradaLix.Platform.Crypto.Market;
-    using DradaLix.Platform.Crypto.Models.MarketData.Level1;
-    using DradaLix.Platform.Models;
-    using DradaLix.Shared;
-
-    using Platform.Shared.Enums;
-    using Platform.Shared.Settings.Execution;
-    using Platform.ViewModels.ViewModels.Base;
-
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The base of the crypto order tickets: the level 1 data of the ticket's symbol and its
     /// order entry.

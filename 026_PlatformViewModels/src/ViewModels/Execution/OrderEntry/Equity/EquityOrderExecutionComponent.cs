@@ -1,22 +1,22 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Reactive.Linq;
+
+using DynamicData;
+
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Management;
+using DradaLix.Platform.Equity.Models.ExecutionData;
+using DradaLix.Platform.Equity.Utility;
+using DradaLix.Shared;
+
+using Platform.Shared.Services;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.Level2OrderEntryView;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using System.Reactive.Linq;
-
-    using DynamicData;
-
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Management;
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-    using DradaLix.Platform.Equity.Utility;
-    using DradaLix.Shared;
-
-    using Platform.Shared.Services;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.Level2OrderEntryView;
-
     /// <summary>
     /// The equity order entry of a widget: the entry the user fills in (account, symbol, route,
     /// TIF, type, shares, prices) and its Buy and Sell, which send it through

@@ -1,7 +1,7 @@
+using System.Windows.Input;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity
 {
-    using System.Windows.Input;
-
     /// <summary>
     /// The order-entry part of a widget (Level1 ticket, Level2 strip, crypto order book strip):
     /// its Buy and Sell send the entry's order.

@@ -1,7 +1,7 @@
+using System.ComponentModel.Composition;
+
 namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Crypto
 {
-    using System.ComponentModel.Composition;
-
     /// <summary>
     /// The crypto account linking panel; its view attaches the user and admin linking controls.
     /// </summary>

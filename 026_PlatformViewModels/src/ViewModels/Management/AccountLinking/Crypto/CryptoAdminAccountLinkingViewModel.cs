@@ -1,10 +1,10 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Management;
+using DradaLix.Platform.Crypto.Management;
+
 namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Crypto
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Management;
-    using DradaLix.Platform.Crypto.Management;
-
     /// <summary>
     /// The crypto accounts linked to the privileged users (administrators and managers).
     /// </summary>

@@ -1,10 +1,10 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Management;
+using DradaLix.Platform.Equity.Management;
+
 namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Equity
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Management;
-    using DradaLix.Platform.Equity.Management;
-
     /// <summary>
     /// The equity accounts linked to the privileged users (administrators and managers).
     /// </summary>

@@ -1,7 +1,7 @@
+using Platform.Shared.Interfaces;
+
 namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Equity
 {
-    using Platform.Shared.Interfaces;
-
     /// <summary>
     /// The equity accounts linked to the regular users.
     /// </summary>

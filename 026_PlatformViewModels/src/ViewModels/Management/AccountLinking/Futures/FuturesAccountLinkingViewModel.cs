@@ -1,7 +1,7 @@
+using System.ComponentModel.Composition;
+
 namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Futures
 {
-    using System.ComponentModel.Composition;
-
     /// <summary>
     /// The futures account linking panel; its view attaches the user and admin linking controls.
     /// </summary>

@@ -1,10 +1,10 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Management;
+using DradaLix.Platform.Futures.Management;
+
 namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Futures
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Management;
-    using DradaLix.Platform.Futures.Management;
-
     /// <summary>
     /// The futures accounts linked to the regular users.
     /// </summary>

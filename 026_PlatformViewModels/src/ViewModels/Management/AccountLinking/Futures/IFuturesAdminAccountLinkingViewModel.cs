@@ -1,7 +1,7 @@
+using Platform.Shared.Interfaces;
+
 namespace Platform.ViewModels.ViewModels.Management.AccountLinking.Futures
 {
-    using Platform.Shared.Interfaces;
-
     /// <summary>
     /// The futures accounts linked to the privileged users (administrators and managers).
     /// </summary>

@@ -1,11 +1,11 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Crypto.Extensions;
+using DradaLix.Platform.Crypto.Management;
+using DradaLix.Platform.Crypto.Models.AccountInformation;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Crypto
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Crypto.Extensions;
-    using DradaLix.Platform.Crypto.Management;
-    using DradaLix.Platform.Crypto.Models.AccountInformation;
-
     /// <summary>
     /// Edits the crypto account selected in the admin panel; Apply sends an account info update
     /// request.

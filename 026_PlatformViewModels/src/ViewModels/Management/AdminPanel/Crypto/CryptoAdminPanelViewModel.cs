@@ -1,11 +1,11 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Crypto.Models.AccountInformation;
+using DradaLix.Platform.Crypto.Management;
+using DradaLix.Platform.Crypto.Models.Proxy;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Crypto
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Crypto.Models.AccountInformation;
-    using DradaLix.Platform.Crypto.Management;
-    using DradaLix.Platform.Crypto.Models.Proxy;
-
     /// <summary>
     /// The crypto admin panel over the accounts of the crypto account service.
     /// </summary>

@@ -1,9 +1,9 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Crypto.Utility;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Crypto
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Crypto.Utility;
-
     /// <summary>
     /// The routes editor of the crypto admin panel, over the routes configuration of the
     /// crypto routes manager.

@@ -1,7 +1,7 @@
+using DradaLix.Platform.Crypto.Models.AccountInformation;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Crypto
 {
-    using DradaLix.Platform.Crypto.Models.AccountInformation;
-
     /// <summary>
     /// The account info and risk limits of the account selected in the crypto admin panel.
     /// </summary>

@@ -1,11 +1,11 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Equity.Extensions;
+using DradaLix.Platform.Equity.Management;
+using DradaLix.Platform.Equity.Models.AccountInformation;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Equity
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Equity.Extensions;
-    using DradaLix.Platform.Equity.Management;
-    using DradaLix.Platform.Equity.Models.AccountInformation;
-
     /// <summary>
     /// Edits the equity account selected in the admin panel; Apply sends an account info update
     /// request.

@@ -1,11 +1,11 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Equity.Models.AccountInformation;
+using DradaLix.Platform.Equity.Management;
+using DradaLix.Platform.Equity.Models.Proxy;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Equity
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Equity.Models.AccountInformation;
-    using DradaLix.Platform.Equity.Management;
-    using DradaLix.Platform.Equity.Models.Proxy;
-
     /// <summary>
     /// The equity admin panel over the accounts of the equity account service.
     /// </summary>

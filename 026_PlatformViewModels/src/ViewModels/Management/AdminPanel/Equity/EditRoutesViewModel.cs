@@ -1,9 +1,9 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Equity.Utility;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Equity
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Equity.Utility;
-
     /// <summary>
     /// The routes editor of the equity admin panel, over the routes configuration of the
     /// equity routes manager.

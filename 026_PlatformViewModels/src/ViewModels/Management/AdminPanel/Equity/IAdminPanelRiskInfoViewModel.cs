@@ -1,7 +1,7 @@
+using DradaLix.Platform.Equity.Models.AccountInformation;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Equity
 {
-    using DradaLix.Platform.Equity.Models.AccountInformation;
-
     /// <summary>
     /// The account info and risk limits of the account selected in the equity admin panel.
     /// </summary>

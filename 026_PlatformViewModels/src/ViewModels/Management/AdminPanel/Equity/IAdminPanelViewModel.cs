@@ -1,8 +1,8 @@
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Equity
 {
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The equity admin panel: the accounts with their figures and buying power.
     /// </summary>

@@ -1,12 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Reactive;
+
+using ReactiveUI;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Equity
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.Reactive;
-
-    using ReactiveUI;
-
     /// <summary>
     /// The editor of one of an equity account's symbol lists (allowed, restricted, short allowed,
     /// short restricted stocks).

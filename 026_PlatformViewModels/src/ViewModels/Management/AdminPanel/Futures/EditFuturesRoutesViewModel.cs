@@ -1,9 +1,9 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Futures.Utility;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Futures
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Futures.Utility;
-
     /// <summary>
     /// The routes editor of the futures admin panel, over the routes configuration of the
     /// futures routes manager.

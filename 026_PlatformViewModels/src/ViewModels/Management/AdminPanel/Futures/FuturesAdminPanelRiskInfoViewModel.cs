@@ -1,11 +1,11 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Futures.Extensions;
+using DradaLix.Platform.Futures.Management;
+using DradaLix.Platform.Futures.Models.AccountInformation;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Futures
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Futures.Extensions;
-    using DradaLix.Platform.Futures.Management;
-    using DradaLix.Platform.Futures.Models.AccountInformation;
-
     /// <summary>
     /// Edits the futures account selected in the admin panel; Apply sends an account info update
     /// request.

@@ -1,11 +1,11 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Futures.Models.AccountInformation;
+using DradaLix.Platform.Futures.Management;
+using DradaLix.Platform.Futures.Models.Proxy;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Futures
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Futures.Models.AccountInformation;
-    using DradaLix.Platform.Futures.Management;
-    using DradaLix.Platform.Futures.Models.Proxy;
-
     /// <summary>
     /// The futures admin panel over the accounts of the futures account service.
     /// </summary>

@@ -1,9 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Futures
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-
     /// <summary>
     /// The routes editor of the futures admin panel.
     /// </summary>

@@ -1,7 +1,7 @@
+using DradaLix.Platform.Futures.Models.AccountInformation;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Futures
 {
-    using DradaLix.Platform.Futures.Models.AccountInformation;
-
     /// <summary>
     /// The account info and risk limits of the account selected in the futures admin panel.
     /// </summary>

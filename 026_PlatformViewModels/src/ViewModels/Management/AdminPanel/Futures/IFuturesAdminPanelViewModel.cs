@@ -1,8 +1,8 @@
+using Platform.Shared.Settings;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Management.AdminPanel.Futures
 {
-    using Platform.Shared.Settings;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The futures admin panel: the accounts with their figures and buying power.
     /// </summary>

@@ -1,17 +1,17 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Reactive;
+
+using DradaLix.Platform.Equity.Management;
+using DradaLix.Platform.Models.UserInformation;
+
+using Platform.Shared.Interfaces;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Management.UserManagement.PasswordChange
 {
-    using System;
-    using System.ComponentModel.Composition;
-    using System.Reactive;
-
-    using DradaLix.Platform.Equity.Management;
-    using DradaLix.Platform.Models.UserInformation;
-
-    using Platform.Shared.Interfaces;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// Changes a user's password through a password change request; the server's result of the
     /// request is shown to the user as a management request notification. The user is the one

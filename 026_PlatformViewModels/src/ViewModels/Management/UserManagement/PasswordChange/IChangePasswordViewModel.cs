@@ -1,11 +1,11 @@
+using System;
+
+using DradaLix.Platform.Models.UserInformation;
+
+using Platform.Shared.Interfaces;
+
 namespace Platform.ViewModels.ViewModels.Management.UserManagement.PasswordChange
 {
-    using System;
-
-    using DradaLix.Platform.Models.UserInformation;
-
-    using Platform.Shared.Interfaces;
-
     /// <summary>
     /// The change password dialog, opened from the user management controls and from the shell
     /// (for the signed-in user).

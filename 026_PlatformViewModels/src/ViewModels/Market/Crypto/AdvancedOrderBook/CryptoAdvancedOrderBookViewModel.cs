@@ -1,12 +1,12 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Crypto.Market;
+
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto;
+using Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
+
 namespace Platform.ViewModels.ViewModels.Market.Crypto.AdvancedOrderBook
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Crypto.Market;
-
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto;
-    using Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
-
     /// <summary>
     /// The advanced crypto order book widget: the crypto order book of its symbol.
     /// </summary>

@@ -1,15 +1,15 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Crypto.Market;
+using DradaLix.Platform.Crypto.Models.MarketData.Level1;
+using DradaLix.Platform.Models;
+
+using Platform.Shared.Enums;
+using Platform.Shared.Settings.CryptoMarket;
+using Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
+
 namespace Platform.ViewModels.ViewModels.Market.Crypto.CryptoBoardView
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Crypto.Market;
-    using DradaLix.Platform.Crypto.Models.MarketData.Level1;
-    using DradaLix.Platform.Models;
-
-    using Platform.Shared.Enums;
-    using Platform.Shared.Settings.CryptoMarket;
-    using Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
-
     /// <summary>
     /// The crypto board, its symbols subscribed through CryptoMarketStockManager; a row's Symbol is
     /// the stock's text ("SYMBOL:EXCHANGE").

@@ -1,15 +1,15 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+using DradaLix.Platform.Crypto.Models.MarketData.Level1;
+using DradaLix.Platform.Models;
+
+using Platform.Shared.Settings.CryptoMarket;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Market.Crypto.CryptoBoardView
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-
-    using DradaLix.Platform.Crypto.Models.MarketData.Level1;
-    using DradaLix.Platform.Models;
-
-    using Platform.Shared.Settings.CryptoMarket;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The crypto board: the level 1 data of every symbol (on its exchange) put on it, until the
     /// user removes it.

@@ -1,7 +1,7 @@
+using System;
+
 namespace Platform.ViewModels.ViewModels.Market.Crypto.CryptoBoardView
 {
-    using System;
-
     /// <summary>
     /// The settings dialog of the crypto board.
     /// </summary>

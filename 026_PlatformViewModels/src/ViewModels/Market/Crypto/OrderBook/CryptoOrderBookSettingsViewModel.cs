@@ -1,9 +1,9 @@
+using System.ComponentModel.Composition;
+
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Market.Crypto.OrderBook
 {
-    using System.ComponentModel.Composition;
-
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The settings dialog of a crypto order book; one per widget (NonShared).
     /// </summary>

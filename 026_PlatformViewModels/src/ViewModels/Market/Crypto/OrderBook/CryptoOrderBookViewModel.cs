@@ -1,25 +1,25 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+
+using DynamicData.Binding;
+
+using DradaLix.Platform.Crypto.Market;
+using DradaLix.Platform.Crypto.Models.MarketData.OrderBook;
+using DradaLix.Platform.Models;
+using DradaLix.Shared;
+
+using Platform.Shared.Enums;
+using Platform.Shared.Managers;
+using Platform.Shared.Messages;
+using Platform.Shared.Settings.CryptoMarket;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastOrderView;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderBookOrderEntry;
+
+using ReactiveUI;
+
 namespace Platform.ViewModels.ViewModels.Market.Crypto.OrderBook
 {
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-
-    using DynamicData.Binding;
-
-    using DradaLix.Platform.Crypto.Market;
-    using DradaLix.Platform.Crypto.Models.MarketData.OrderBook;
-    using DradaLix.Platform.Models;
-    using DradaLix.Shared;
-
-    using Platform.Shared.Enums;
-    using Platform.Shared.Managers;
-    using Platform.Shared.Messages;
-    using Platform.Shared.Settings.CryptoMarket;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastOrderView;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderBookOrderEntry;
-
-    using ReactiveUI;
-
     /// <summary>
     /// The crypto order book widget. Its symbol's book comes from the order book cache of the
     /// symbol's CryptoStockProcessor (subscribed through CryptoMarketStockManager, which asks the

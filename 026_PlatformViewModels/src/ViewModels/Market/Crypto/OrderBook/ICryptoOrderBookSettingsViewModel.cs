@@ -1,10 +1,10 @@
+using System;
+using System.Reactive;
+
+using ReactiveUI;
+
 namespace Platform.ViewModels.ViewModels.Market.Crypto.OrderBook
 {
-    using System;
-    using System.Reactive;
-
-    using ReactiveUI;
-
     /// <summary>
     /// The settings dialog of the crypto order books (regular and advanced).
     /// </summary>

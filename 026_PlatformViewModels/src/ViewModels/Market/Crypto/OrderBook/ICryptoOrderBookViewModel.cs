@@ -1,16 +1,16 @@
+using System;
+using System.Collections.ObjectModel;
+
+using DradaLix.Platform.Crypto.Models.MarketData.OrderBook;
+using DradaLix.Platform.Models;
+
+using Platform.Shared.Messages;
+using Platform.Shared.Settings.CryptoMarket;
+using Platform.ViewModels.ViewModels.Base;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderBookOrderEntry;
+
 namespace Platform.ViewModels.ViewModels.Market.Crypto.OrderBook
 {
-    using System;
-    using System.Collections.ObjectModel;
-
-    using DradaLix.Platform.Crypto.Models.MarketData.OrderBook;
-    using DradaLix.Platform.Models;
-
-    using Platform.Shared.Messages;
-    using Platform.Shared.Settings.CryptoMarket;
-    using Platform.ViewModels.ViewModels.Base;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderBookOrderEntry;
-
     /// <summary>
     /// The crypto order book widget: both sides of its symbol's book and the order-entry strip
     /// its rows fill in.

@@ -1,9 +1,9 @@
+using System.ComponentModel.Composition;
+
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Market.Crypto.TimeAndSale
 {
-    using System.ComponentModel.Composition;
-
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The settings dialog of a crypto time and sales widget; one per widget (NonShared).
     /// </summary>

@@ -1,24 +1,24 @@
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+using System.Reactive.Linq;
+
+using DynamicData;
+
+using DradaLix.Platform.Crypto.Enums;
+using DradaLix.Platform.Crypto.Market;
+using DradaLix.Platform.Crypto.Models.MarketData.TimeAndSale;
+using DradaLix.Shared;
+
+using Platform.Shared.Enums;
+using Platform.Shared.Settings.CryptoMarket;
+using Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Market.Crypto.TimeAndSale
 {
-    using System;
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-    using System.Reactive.Linq;
-
-    using DynamicData;
-
-    using DradaLix.Platform.Crypto.Enums;
-    using DradaLix.Platform.Crypto.Market;
-    using DradaLix.Platform.Crypto.Models.MarketData.TimeAndSale;
-    using DradaLix.Shared;
-
-    using Platform.Shared.Enums;
-    using Platform.Shared.Settings.CryptoMarket;
-    using Platform.ViewModels.ViewModels.Market.Crypto.OrderBook;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The crypto time and sales widget: the time and sale records of its symbol's
     /// CryptoStockProcessor (subscribed through CryptoMarketStockManager), newest first, filtered

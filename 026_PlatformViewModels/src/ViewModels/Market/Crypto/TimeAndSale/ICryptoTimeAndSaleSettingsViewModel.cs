@@ -1,7 +1,7 @@
+using System;
+
 namespace Platform.ViewModels.ViewModels.Market.Crypto.TimeAndSale
 {
-    using System;
-
     /// <summary>
     /// The settings dialog of the crypto time and sales widget.
     /// </summary>

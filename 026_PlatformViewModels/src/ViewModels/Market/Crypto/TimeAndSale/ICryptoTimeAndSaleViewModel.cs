@@ -1,15 +1,15 @@
+using System;
+using System.Collections.ObjectModel;
+
+using DradaLix.Platform.Crypto.Enums;
+using DradaLix.Platform.Crypto.Models.MarketData.TimeAndSale;
+using DradaLix.Platform.Models;
+
+using Platform.Shared.Settings.CryptoMarket;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Market.Crypto.TimeAndSale
 {
-    using System;
-    using System.Collections.ObjectModel;
-
-    using DradaLix.Platform.Crypto.Enums;
-    using DradaLix.Platform.Crypto.Models.MarketData.TimeAndSale;
-    using DradaLix.Platform.Models;
-
-    using Platform.Shared.Settings.CryptoMarket;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The crypto time and sales widget: the tape of its symbol, newest first, showing trades,
     /// quotes or both.

@@ -1,15 +1,15 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Equity.Market;
+using DradaLix.Platform.Equity.Models.MarketData.Level1;
+using DradaLix.Platform.Models;
+using DradaLix.Shared;
+
+using Platform.Shared.Enums;
+using Platform.Shared.Settings.Market;
+
 namespace Platform.ViewModels.ViewModels.Market.Equity.BoardView
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Equity.Market;
-    using DradaLix.Platform.Equity.Models.MarketData.Level1;
-    using DradaLix.Platform.Models;
-    using DradaLix.Shared;
-
-    using Platform.Shared.Enums;
-    using Platform.Shared.Settings.Market;
-
     /// <summary>
     /// The equity board, its symbols subscribed through EquityMarketStockManager; a row's Symbol is
     /// the bare symbol.

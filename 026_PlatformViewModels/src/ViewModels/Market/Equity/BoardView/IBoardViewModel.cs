@@ -1,15 +1,15 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+using DradaLix.Platform.Equity.Models.MarketData.Level1;
+using DradaLix.Platform.Models;
+
+using Platform.Shared.Settings.Market;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Market.Equity.BoardView
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-
-    using DradaLix.Platform.Equity.Models.MarketData.Level1;
-    using DradaLix.Platform.Models;
-
-    using Platform.Shared.Settings.Market;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The equity board: the level 1 data of every symbol put on it (typed, linked or imported),
     /// until the user removes it.

@@ -1,7 +1,7 @@
+using System;
+
 namespace Platform.ViewModels.ViewModels.Market.Equity.BoardView
 {
-    using System;
-
     /// <summary>
     /// The settings dialog of the equity board.
     /// </summary>

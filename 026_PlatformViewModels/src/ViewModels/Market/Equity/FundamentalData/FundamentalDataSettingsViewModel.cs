@@ -1,9 +1,9 @@
+using System.ComponentModel.Composition;
+
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Market.Equity.FundamentalData
 {
-    using System.ComponentModel.Composition;
-
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The settings dialog of a fundamental data widget; one per widget (NonShared).
     /// </summary>

@@ -1,18 +1,18 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Equity.Market;
+using DradaLix.Platform.Equity.Models.MarketData.Level1;
+using DradaLix.Platform.Models;
+using DradaLix.Shared;
+
+using Platform.Shared.Enums;
+using Platform.Shared.Settings.Market;
+using Platform.ViewModels.ViewModels.Base;
+
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Market.Equity.FundamentalData
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Equity.Market;
-    using DradaLix.Platform.Equity.Models.MarketData.Level1;
-    using DradaLix.Platform.Models;
-    using DradaLix.Shared;
-
-    using Platform.Shared.Enums;
-    using Platform.Shared.Settings.Market;
-    using Platform.ViewModels.ViewModels.Base;
-
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The fundamental data widget: the level 1 data (open, high, low, close, change, volume) of
     /// its symbol's stock processor, subscribed through EquityMarketStockManager.

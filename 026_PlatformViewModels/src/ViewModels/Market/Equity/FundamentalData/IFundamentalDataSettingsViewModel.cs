@@ -1,7 +1,7 @@
+using System;
+
 namespace Platform.ViewModels.ViewModels.Market.Equity.FundamentalData
 {
-    using System;
-
     /// <summary>
     /// The settings dialog of the fundamental data widget.
     /// </summary>

@@ -1,13 +1,13 @@
+using System;
+
+using DradaLix.Platform.Equity.Models.MarketData.Level1;
+using DradaLix.Platform.Models;
+
+using Platform.Shared.Settings.Market;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Market.Equity.FundamentalData
 {
-    using System;
-
-    using DradaLix.Platform.Equity.Models.MarketData.Level1;
-    using DradaLix.Platform.Models;
-
-    using Platform.Shared.Settings.Market;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// The fundamental data widget: the day's figures of its symbol.
     /// </summary>

@@ -1,9 +1,9 @@
+using System;
+
+using Platform.Shared.Settings.Market;
+
 namespace Platform.ViewModels.ViewModels.Market.Equity.Level2
 {
-    using System;
-
-    using Platform.Shared.Settings.Market;
-
     /// <summary>
     /// The settings dialog of the Level2 widget, with its list of market-maker (MMID) colours.
     /// </summary>

@@ -1,16 +1,16 @@
+using System;
+using System.Collections.ObjectModel;
+
+using DradaLix.Platform.Equity.Models.MarketData.Level2;
+using DradaLix.Platform.Models;
+
+using Platform.Shared.Messages;
+using Platform.Shared.Settings.Market;
+using Platform.ViewModels.ViewModels.Base;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.Level2OrderEntryView;
+
 namespace Platform.ViewModels.ViewModels.Market.Equity.Level2
 {
-    using System;
-    using System.Collections.ObjectModel;
-
-    using DradaLix.Platform.Equity.Models.MarketData.Level2;
-    using DradaLix.Platform.Models;
-
-    using Platform.Shared.Messages;
-    using Platform.Shared.Settings.Market;
-    using Platform.ViewModels.ViewModels.Base;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.Level2OrderEntryView;
-
     /// <summary>
     /// The equity Level2 widget: both sides of its symbol's book, the order-entry strip its rows
     /// fill in, and the short-sale state of a hard-to-borrow symbol.

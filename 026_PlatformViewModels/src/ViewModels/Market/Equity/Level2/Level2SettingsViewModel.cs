@@ -1,17 +1,17 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Reactive;
+
+using Platform.Shared.Models;
+using Platform.Shared.Settings.Market;
+using Platform.ViewModels.ViewModels.Base;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Market.Equity.Level2
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel.Composition;
-    using System.Reactive;
-
-    using Platform.Shared.Models;
-    using Platform.Shared.Settings.Market;
-    using Platform.ViewModels.ViewModels.Base;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The settings dialog of a Level2 widget: the widget's market-maker (MMID) colours, added
     /// from the MMID and colours the user enters, removed one at a time or all at once.

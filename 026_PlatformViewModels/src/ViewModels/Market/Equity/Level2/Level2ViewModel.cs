@@ -1,37 +1,37 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Reactive;
+using System.Reactive.Linq;
+
+using DynamicData;
+using DynamicData.Binding;
+
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Management;
+using DradaLix.Platform.Equity.Market;
+using DradaLix.Platform.Equity.Models.MarketData.Level2;
+using DradaLix.Platform.Equity.Utility;
+using DradaLix.Platform.Models;
+using DradaLix.Shared;
+
+using Platform.Shared.Enums;
+using Platform.Shared.Interfaces;
+using Platform.Shared.Managers;
+using Platform.Shared.Messages;
+using Platform.Shared.Models;
+using Platform.Shared.Settings.Market;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastOrderView;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.Level2OrderEntryView;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Market.Equity.Level2
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-    using System.Reactive;
-    using System.Reactive.Linq;
-
-    using DynamicData;
-    using DynamicData.Binding;
-
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Management;
-    using DradaLix.Platform.Equity.Market;
-    using DradaLix.Platform.Equity.Models.MarketData.Level2;
-    using DradaLix.Platform.Equity.Utility;
-    using DradaLix.Platform.Models;
-    using DradaLix.Shared;
-
-    using Platform.Shared.Enums;
-    using Platform.Shared.Interfaces;
-    using Platform.Shared.Managers;
-    using Platform.Shared.Messages;
-    using Platform.Shared.Models;
-    using Platform.Shared.Settings.Market;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastOrderView;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.Level2OrderEntryView;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The equity Level2 widget. Its symbol's book comes from the order book cache of the
     /// symbol's EquityStockProcessor (subscribed through EquityMarketStockManager, which asks the

@@ -1,7 +1,7 @@
+using System;
+
 namespace Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale
 {
-    using System;
-
     /// <summary>
     /// The settings dialog of the time and sales widgets (regular and Plus).
     /// </summary>

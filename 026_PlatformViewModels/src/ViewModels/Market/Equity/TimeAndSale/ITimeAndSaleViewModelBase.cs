@@ -1,15 +1,15 @@
+using System;
+using System.Collections.ObjectModel;
+
+using DradaLix.Platform.Equity.Enums;
+using DradaLix.Platform.Equity.Models.MarketData.TimeAndSale;
+using DradaLix.Platform.Models;
+
+using Platform.Shared.Settings.Market;
+using Platform.ViewModels.ViewModels.Base;
+
 namespace Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale
 {
-    using System;
-    using System.Collections.ObjectModel;
-
-    using DradaLix.Platform.Equity.Enums;
-    using DradaLix.Platform.Equity.Models.MarketData.TimeAndSale;
-    using DradaLix.Platform.Models;
-
-    using Platform.Shared.Settings.Market;
-    using Platform.ViewModels.ViewModels.Base;
-
     /// <summary>
     /// A time and sales widget: the tape of its symbol, newest first, showing trades, quotes or
     /// both.

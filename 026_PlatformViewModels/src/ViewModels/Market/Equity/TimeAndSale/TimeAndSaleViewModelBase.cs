@@ -1,23 +1,23 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Reactive.Linq;
+
+using DynamicData;
+
+using DradaLix.Platform.Equity.Enums;
+using DradaLix.Platform.Equity.Market;
+using DradaLix.Platform.Equity.Models.MarketData.TimeAndSale;
+using DradaLix.Platform.Models;
+using DradaLix.Shared;
+
+using Platform.Shared.Enums;
+using Platform.Shared.Settings.Market;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale
 {
-    using System;
-    using System.Collections.ObjectModel;
-    using System.Reactive.Linq;
-
-    using DynamicData;
-
-    using DradaLix.Platform.Equity.Enums;
-    using DradaLix.Platform.Equity.Market;
-    using DradaLix.Platform.Equity.Models.MarketData.TimeAndSale;
-    using DradaLix.Platform.Models;
-    using DradaLix.Shared;
-
-    using Platform.Shared.Enums;
-    using Platform.Shared.Settings.Market;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The tape of a time and sales widget: the time and sale records of its symbol's
     /// EquityStockProcessor (subscribed through EquityMarketStockManager), newest first, filtered

@@ -1,10 +1,11 @@
 // Stands in for the chart engine (DradaLix.Chart): the images of one kind of alert mark.
+
+#region using directives
+using DradaLix.Chart.Graphics.Interfaces;
+#endregion
+
 namespace DradaLix.Chart.Contents.Textures.Alerts.Interfaces
 {
-    #region using directives
-    using DradaLix.Chart.Graphics.Interfaces;
-    #endregion
-
     public interface IAlertTexture
     {
         ITexture Background { get; }

@@ -1,16 +1,16 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Windows.Input;
+
+using DradaLix.Platform.Crypto.Models.ExecutionData;
+
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastOrderView
 {
-    using System;
-    using System.ComponentModel.Composition;
-    using System.Windows.Input;
-
-    using DradaLix.Platform.Crypto.Models.ExecutionData;
-
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// One pop-up per view (NonShared). Whoever opens a fast order takes the pop-up's view from the
     /// container and calls Show on its view model.

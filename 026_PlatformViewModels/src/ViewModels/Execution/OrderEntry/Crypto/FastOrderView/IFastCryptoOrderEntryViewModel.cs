@@ -1,10 +1,10 @@
+using System;
+using System.Windows.Input;
+
+using DradaLix.Platform.Crypto.Models.ExecutionData;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastOrderView
 {
-    using System;
-    using System.Windows.Input;
-
-    using DradaLix.Platform.Crypto.Models.ExecutionData;
-
     /// <summary>
     /// The crypto fast order pop-up: an order made elsewhere (an order book row) that the user
     /// adjusts and sends.

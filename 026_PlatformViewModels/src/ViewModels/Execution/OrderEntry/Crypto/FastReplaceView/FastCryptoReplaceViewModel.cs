@@ -1,14 +1,14 @@
+using System.ComponentModel.Composition;
+using System.Reactive.Linq;
+
+using DradaLix.Platform.Crypto.Execution;
+using DradaLix.Platform.Crypto.Models.ExecutionData;
+using DradaLix.Shared;
+
+using Platform.Shared.Services;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastReplaceView
 {
-    using System.ComponentModel.Composition;
-    using System.Reactive.Linq;
-
-    using DradaLix.Platform.Crypto.Execution;
-    using DradaLix.Platform.Crypto.Models.ExecutionData;
-    using DradaLix.Shared;
-
-    using Platform.Shared.Services;
-
     [Export(typeof(IFastCryptoReplaceViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class FastCryptoReplaceViewModel

@@ -1,10 +1,10 @@
+using System;
+using System.Windows.Input;
+
+using DradaLix.Platform.Crypto.Models.ExecutionData;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastReplaceView
 {
-    using System;
-    using System.Windows.Input;
-
-    using DradaLix.Platform.Crypto.Models.ExecutionData;
-
     /// <summary>
     /// The crypto fast replace pop-up: a working order's price and amount changed, as a cancel
     /// followed by the new order.

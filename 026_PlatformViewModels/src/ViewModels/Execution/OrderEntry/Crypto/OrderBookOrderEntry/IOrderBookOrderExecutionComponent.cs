@@ -1,9 +1,9 @@
+using DradaLix.Platform.Crypto.Models.ExecutionData;
+
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderBookOrderEntry
 {
-    using DradaLix.Platform.Crypto.Models.ExecutionData;
-
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity;
-
     /// <summary>
     /// The order-entry strip of the crypto order book: the entry its book clicks fill in.
     /// </summary>

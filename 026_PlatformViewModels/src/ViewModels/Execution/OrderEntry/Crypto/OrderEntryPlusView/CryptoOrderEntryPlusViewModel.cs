@@ -1,20 +1,20 @@
+using System;
+using System.ComponentModel.Composition;
+using System.Reactive.Linq;
+using System.Windows.Input;
+
+using DradaLix.Platform.Crypto.Management;
+using DradaLix.Platform.Crypto.Market;
+using DradaLix.Platform.Crypto.Models.ExecutionData;
+using DradaLix.Shared;
+
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryPlusView
 {
-    using System;
-    using System.ComponentModel.Composition;
-    using System.Reactive.Linq;
-    using System.Windows.Input;
-
-    using DradaLix.Platform.Crypto.Management;
-    using DradaLix.Platform.Crypto.Market;
-    using DradaLix.Platform.Crypto.Models.ExecutionData;
-    using DradaLix.Shared;
-
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// The exchange, TIF and type are the ticket entry's; the price and amount of each side are
     /// its own entry's.

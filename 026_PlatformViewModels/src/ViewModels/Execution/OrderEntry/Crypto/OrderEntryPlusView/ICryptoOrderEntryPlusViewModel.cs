@@ -1,16 +1,16 @@
+using System;
+using System.Windows.Input;
+
+using DradaLix.Platform.Crypto.Models.ExecutionData;
+using DradaLix.Platform.Crypto.Models.MarketData.Level1;
+using DradaLix.Platform.Models;
+
+using Platform.Shared.Settings.Execution;
+using Platform.ViewModels.ViewModels.Base;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryPlusView
 {
-    using System;
-    using System.Windows.Input;
-
-    using DradaLix.Platform.Crypto.Models.ExecutionData;
-    using DradaLix.Platform.Crypto.Models.MarketData.Level1;
-    using DradaLix.Platform.Models;
-
-    using Platform.Shared.Settings.Execution;
-    using Platform.ViewModels.ViewModels.Base;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto;
-
     /// <summary>
     /// The crypto order entry plus: a buy and a sell entry side by side, each with its own price
     /// and amount.

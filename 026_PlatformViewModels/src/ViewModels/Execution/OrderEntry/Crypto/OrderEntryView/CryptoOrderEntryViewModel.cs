@@ -1,11 +1,11 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Crypto.Market;
+
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.OrderEntryView
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Crypto.Market;
-
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto;
-
     [Export(typeof(ICryptoOrderEntryViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class CryptoOrderEntryViewModel : CryptoTicketViewModelBase, ICryptoOrderEntryViewModel

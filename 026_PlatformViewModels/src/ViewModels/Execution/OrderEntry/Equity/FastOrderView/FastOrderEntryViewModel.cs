@@ -1,19 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
+
+using DradaLix.Platform.Equity.Models.ExecutionData;
+using DradaLix.Platform.Equity.Utility;
+
+using Platform.Shared.Models;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity;
+
+using ReactiveUI;
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastOrderView
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel.Composition;
-    using System.Linq;
-
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-    using DradaLix.Platform.Equity.Utility;
-
-    using Platform.Shared.Models;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity;
-
-    using ReactiveUI;
-    using ReactiveUI.Fody.Helpers;
-
     /// <summary>
     /// One pop-up per view (NonShared). Whoever opens a fast order takes the pop-up's view from the
     /// container and calls Show on its view model.

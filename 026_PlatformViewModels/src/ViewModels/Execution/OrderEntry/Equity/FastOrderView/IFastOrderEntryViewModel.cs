@@ -1,12 +1,12 @@
+using System;
+using System.Collections.Generic;
+
+using DradaLix.Platform.Equity.Models.ExecutionData;
+
+using Platform.Shared.Models;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastOrderView
 {
-    using System;
-    using System.Collections.Generic;
-
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-
-    using Platform.Shared.Models;
-
     /// <summary>
     /// The fast order pop-up: an order made elsewhere (a Level2 row, a hotkey) that the user
     /// adjusts and sends with Enter.

@@ -1,14 +1,14 @@
+using System.ComponentModel.Composition;
+using System.Reactive.Linq;
+
+using DradaLix.Platform.Equity.Execution;
+using DradaLix.Platform.Equity.Models.ExecutionData;
+using DradaLix.Shared;
+
+using Platform.Shared.Services;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastReplaceView
 {
-    using System.ComponentModel.Composition;
-    using System.Reactive.Linq;
-
-    using DradaLix.Platform.Equity.Execution;
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-    using DradaLix.Shared;
-
-    using Platform.Shared.Services;
-
     [Export(typeof(IFastReplaceViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class FastReplaceViewModel

@@ -1,10 +1,10 @@
+using System;
+using System.Windows.Input;
+
+using DradaLix.Platform.Equity.Models.ExecutionData;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.FastReplaceView
 {
-    using System;
-    using System.Windows.Input;
-
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-
     /// <summary>
     /// The fast replace pop-up: a working order's price, stop and shares changed in place.
     /// </summary>

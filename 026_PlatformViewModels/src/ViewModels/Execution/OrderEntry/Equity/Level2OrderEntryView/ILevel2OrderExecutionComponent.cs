@@ -1,9 +1,9 @@
+using DradaLix.Platform.Equity.Models.ExecutionData;
+
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.Level2OrderEntryView
 {
-    using DradaLix.Platform.Equity.Models.ExecutionData;
-
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity;
-
     /// <summary>
     /// The order-entry strip of the Level2 widget: the entry its book clicks and hotkeys fill in.
     /// </summary>

@@ -1,19 +1,19 @@
+using System.ComponentModel.Composition;
+
+using DradaLix.Platform.Equity.Market;
+using DradaLix.Platform.Equity.Models.MarketData.Level1;
+using DradaLix.Platform.Models;
+using DradaLix.Shared;
+
+using Platform.Shared.Enums;
+using Platform.Shared.Settings.Execution;
+using Platform.ViewModels.ViewModels.Base;
+using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity;
+
+using ReactiveUI.Fody.Helpers;
+
 namespace Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity.OrderEntryView
 {
-    using System.ComponentModel.Composition;
-
-    using DradaLix.Platform.Equity.Market;
-    using DradaLix.Platform.Equity.Models.MarketData.Level1;
-    using DradaLix.Platform.Models;
-    using DradaLix.Shared;
-
-    using Platform.Shared.Enums;
-    using Platform.Shared.Settings.Execution;
-    using Platform.ViewModels.ViewModels.Base;
-    using Platform.ViewModels.ViewModels.Execution.OrderEntry.Equity;
-
-    using ReactiveUI.Fody.Helpers;
-
     [Export(typeof(ILevel1ViewModel))]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public class Level1ViewModel : StockViewModelBase<OrderEntrySettingsModel>, ILevel1ViewModel

@@ -1,7 +1,7 @@
+using Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale;
+
 namespace Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale.Default
 {
-    using Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale;
-
     /// <summary>
     /// The time and sales widget.
     /// </summary>

@@ -1,14 +1,14 @@
+using System.ComponentModel.Composition;
+
+using DynamicData;
+
+using DradaLix.Platform.Equity.Market;
+using DradaLix.Platform.Equity.Models.MarketData.TimeAndSale;
+
+using Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale;
+
 namespace Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale.Plus
 {
-    using System.ComponentModel.Composition;
-
-    using DynamicData;
-
-    using DradaLix.Platform.Equity.Market;
-    using DradaLix.Platform.Equity.Models.MarketData.TimeAndSale;
-
-    using Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale;
-
     /// <summary>
     /// The time and sales Plus widget: the symbol's Plus tape (quotes with both sides' sizes).
     /// </summary>
