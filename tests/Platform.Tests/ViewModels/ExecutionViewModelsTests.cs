@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 
 using DradaLix.Platform.Crypto.Execution;
 using DradaLix.Platform.Crypto.Management;
+using DradaLix.Platform.Crypto.Utility;
 using DradaLix.Platform.Enums;
 using DradaLix.Platform.Equity.Execution;
 using DradaLix.Platform.Equity.Models.ExecutionData;
@@ -81,7 +82,7 @@ namespace Platform.Tests.ViewModels
             var ticket = Get<ICryptoOrderEntryViewModel>();
             ticket.ChangeSymbol("BTCUSD");
             var entry = ticket.OrderExecutionComponent.Entry;
-            await WaitUntil(() => !string.IsNullOrEmpty(entry.AccountName));
+            await WaitUntil(() => !string.IsNullOrEmpty(entry.AccountName) && Get<CryptoRoutesManager>().CurrentRoutesConfiguration.DefaultRoutes.Count > 0);
 
             entry.Price = 70000;
             entry.Shares = 0.5m;
@@ -179,7 +180,7 @@ namespace Platform.Tests.ViewModels
             var ticket = Get<ICryptoOrderEntryViewModel>();
             ticket.ChangeSymbol("BTCUSD");
             var entry = ticket.OrderExecutionComponent.Entry;
-            await WaitUntil(() => !string.IsNullOrEmpty(entry.AccountName));
+            await WaitUntil(() => !string.IsNullOrEmpty(entry.AccountName) && Get<CryptoRoutesManager>().CurrentRoutesConfiguration.DefaultRoutes.Count > 0);
             entry.Price = 1;
             entry.Shares = 0.5m;
             ticket.OrderExecutionComponent.BuyCommand.Execute(null);
