@@ -207,8 +207,8 @@ namespace DradaLix.NetworkCommunication
         }
 
         /// <summary>
-        /// A message that does not decode, or whose handler fails, is reported; the connection stays
-        /// open.
+        /// A message that does not decode is dropped and reported; the connection stays open. A
+        /// handler's failure is caught where the session routes the packet.
         /// </summary>
         private void ProcessText(string text)
         {
@@ -224,15 +224,7 @@ namespace DradaLix.NetworkCommunication
                 return;
             }
 
-            try
-            {
-                OnPacketReceivedSubject.OnNext(packet);
-            }
-            catch (Exception exception)
-            {
-                Log.Error("A packet's handler failed", exception);
-                OnErrorSubject.OnNext(exception);
-            }
+            OnPacketReceivedSubject.OnNext(packet);
         }
 
         /// <summary>

@@ -29,9 +29,10 @@ namespace Platform.Shared.Managers
         public static IndicatorsInfoManager Current { get; } = new IndicatorsInfoManager();
 
         /// <summary>
-        /// The indicators the texts describe: the ones the program knows.
+        /// The indicators the texts describe, the ones the program knows (Key), with their texts
+        /// (Value).
         /// </summary>
-        public IReadOnlyList<string> IndicatorNames => _indicatorsInfo.Keys.ToList();
+        public IReadOnlyList<KeyValuePair<string, string>> KnownIndicators => _indicatorsInfo.ToList();
 
         #endregion
 

@@ -222,7 +222,7 @@ namespace Platform.Tests.Chart
             await WaitUntil(() => component.HistoricalBars.Bars.Count > 1);
             component.Draw(null);
 
-            chart.PlaceDrawingCommand.Execute(DrawingToolType.Ellipse).Subscribe();
+            chart.PlaceDrawingCommand.Execute(DrawingType.Ellipse).Subscribe();
             foreach (var x in new[] { 100f, 200f })
             {
                 component.Control.CursorPosition = new Point(x, 150);
@@ -232,7 +232,7 @@ namespace Platform.Tests.Chart
                 component.Update(null);
             }
 
-            Assert.Equal(DrawingToolType.Ellipse, Assert.Single(manager.DrawingTools).Type);
+            Assert.Equal(DrawingType.Ellipse, Assert.Single(manager.DrawingTools).Type);
             component.Painted.Clear();
             component.Draw(null);
             Assert.Contains("IEllipseDrawingTool.Draw", component.Painted);

@@ -1,6 +1,5 @@
+using DradaLix.Chart.Enums;
 using DradaLix.Chart.Models;
-
-using Platform.ViewModels.Chart.Enums;
 
 using ReactiveUI;
 
@@ -13,7 +12,7 @@ namespace Platform.ViewModels.Chart.Models
     {
         #region Constructors
 
-        public DrawingToolModel(DrawingToolType type, DrawingObject drawingObject)
+        public DrawingToolModel(DrawingType type, DrawingObject drawingObject)
         {
             Type = type;
             DrawingObject = drawingObject;
@@ -23,14 +22,14 @@ namespace Platform.ViewModels.Chart.Models
 
         #region Properties
 
-        public DrawingToolType Type { get; }
+        public DrawingType Type { get; }
 
         public DrawingObject DrawingObject { get; }
 
         /// <summary>
         /// A closed shape, edited with a fill as well as a line.
         /// </summary>
-        public bool IsFill => Type == DrawingToolType.Rectangle || Type == DrawingToolType.Ellipse || Type == DrawingToolType.Polygon;
+        public bool IsFill => Type == DrawingType.Rectangle || Type == DrawingType.Ellipse || Type == DrawingType.Polygon;
 
         #endregion
     }

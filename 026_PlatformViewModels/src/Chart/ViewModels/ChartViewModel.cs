@@ -89,7 +89,7 @@ namespace Platform.ViewModels.Chart.ViewModels
             OpenDrawingsManagerCommand = ReactiveCommand.Create(OpenDrawingsManager);
             OpenChartDataCommand = ReactiveCommand.Create(OpenChartData);
             TakeScreenshotCommand = ReactiveCommand.Create(TakeScreenshot);
-            PlaceDrawingCommand = ReactiveCommand.Create<DrawingToolType>(PlaceDrawing);
+            PlaceDrawingCommand = ReactiveCommand.Create<DrawingType>(PlaceDrawing);
 
             Subscriptions.Add(DataService.BarsLoaded.Subscribe(OnBarsLoaded));
             Subscriptions.Add(DataService.BarUpdated.Subscribe(OnBarUpdated));
@@ -206,7 +206,7 @@ namespace Platform.ViewModels.Chart.ViewModels
         /// <summary>
         /// The next clicks on the chart place a drawing of the given type.
         /// </summary>
-        public ReactiveCommand<DrawingToolType, Unit> PlaceDrawingCommand { get; }
+        public ReactiveCommand<DrawingType, Unit> PlaceDrawingCommand { get; }
 
         public ReadOnlyObservableCollection<AlertModel<TPrice>> Alerts => _alerts;
 
@@ -311,7 +311,7 @@ namespace Platform.ViewModels.Chart.ViewModels
             {
                 HideDrawingSettings?.Invoke();
             }
-            else if (drawingTool.Type == DrawingToolType.Text)
+            else if (drawingTool.Type == DrawingType.Text)
             {
                 ShowTextDrawingSettings?.Invoke();
             }
@@ -374,9 +374,9 @@ namespace Platform.ViewModels.Chart.ViewModels
             LoadIndicators();
         }
 
-        private void PlaceDrawing(DrawingToolType type)
+        private void PlaceDrawing(DrawingType type)
         {
-            _component?.PlaceDrawing(Enum.Parse<DrawingType>(type.ToString()));
+            _component?.PlaceDrawing(type);
         }
 
         /// <summary>
@@ -384,7 +384,7 @@ namespace Platform.ViewModels.Chart.ViewModels
         /// </summary>
         private void OnDrawingPlaced(DrawingObject drawing)
         {
-            DrawingTools.Add(new DrawingToolModel(Enum.Parse<DrawingToolType>(drawing.Type.ToString()), drawing));
+            DrawingTools.Add(new DrawingToolModel(drawing.Type, drawing));
         }
 
         /// <summary>

@@ -52,8 +52,7 @@ namespace Platform.ViewModels.Chart.ViewModels.Indicators
         /// <summary>
         /// Each indicator the program knows (Key) with its text (Value).
         /// </summary>
-        public IReadOnlyList<KeyValuePair<string, string>> KnownIndicators { get; } =
-            IndicatorsInfoManager.Current.IndicatorNames.Select(name => KeyValuePair.Create(name, IndicatorsInfoManager.Current.GetIndicatorInfo(name))).ToList();
+        public IReadOnlyList<KeyValuePair<string, string>> KnownIndicators { get; } = IndicatorsInfoManager.Current.KnownIndicators;
 
         [Reactive]
         public string SelectedKnownIndicator { get; set; }
