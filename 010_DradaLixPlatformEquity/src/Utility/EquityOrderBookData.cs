@@ -53,13 +53,13 @@ namespace DradaLix.Platform.Equity.Utility
         }
 
         /// <summary>
-        /// Ranks are rebuilt from every record in the cache, not only the passed list, so all
+        /// Ranks are rebuilt from every record in the cache (the one snapshot passed in), so all
         /// levels stay consistent after each change.
         /// </summary>
         protected override void SetLevelIndexes(IList<Level2RecordModel> records)
         {
-            var indexes = GetIndexes(_isDescending);
-            foreach (var level2RecordModel in Records.Items.ToList())
+            var indexes = GetIndexes(records, _isDescending);
+            foreach (var level2RecordModel in records)
             {
                 var levelIndex = indexes[level2RecordModel.Price];
                 level2RecordModel.LevelIndex = levelIndex;
@@ -70,13 +70,13 @@ namespace DradaLix.Platform.Equity.Utility
         /// Maps each distinct price to its rank, best price first: for bids 10.2, 10.1, 10.0 give
         /// 0, 1, 2; for asks the order is ascending.
         /// </summary>
-        private Dictionary<double, int> GetIndexes(bool isDescending)
+        private Dictionary<double, int> GetIndexes(IList<Level2RecordModel> items, bool isDescending)
         {
             return isDescending
-                ? Records.Items.Select(recordModel => recordModel.Price).Distinct().OrderByDescending(price => price)
+                ? items.Select(recordModel => recordModel.Price).Distinct().OrderByDescending(price => price)
                     .Select((price, i) => new { price, i })
                     .ToDictionary(arg1 => arg1.price, arg2 => arg2.i)
-                : Records.Items.Select(recordModel => recordModel.Price).Distinct().OrderBy(price => price)
+                : items.Select(recordModel => recordModel.Price).Distinct().OrderBy(price => price)
                     .Select((price, i) => new { price, i })
                     .ToDictionary(arg1 => arg1.price, arg2 => arg2.i);
         }

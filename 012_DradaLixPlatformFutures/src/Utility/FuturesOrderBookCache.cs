@@ -126,14 +126,15 @@ namespace DradaLix.Platform.Futures.Utility
         /// </summary>
         protected override void SetLevelIndexes(IList<FuturesOrderBookRecordModel> records)
         {
-            var levelIndexDict = GetIndexes(_isDescending);
+            var items = Records.Items.ToList();
+            var levelIndexDict = GetIndexes(items, _isDescending);
             
             //don't use {records}.
             //set the level index to all
-            foreach (var recordModel in Records.Items.ToList())
+            foreach (var recordModel in items)
             {
-                // The dictionary was built from these same items, so every cached price has an
-                // entry.
+                // The dictionary was built from this same copy of the items, so every price has an
+                // entry even when the cache changes meanwhile.
                 var levelIndex = levelIndexDict[recordModel.Price];
                 recordModel.LevelIndex = levelIndex;
             }
@@ -143,13 +144,13 @@ namespace DradaLix.Platform.Futures.Utility
         /// Prices are made distinct first, so records at one price on different exchanges share a
         /// level. For example, bids at 100 on two exchanges and one at 99 give 100 → 0 and 99 → 1.
         /// </summary>
-        private Dictionary<decimal, int> GetIndexes(bool isDescending)
+        private Dictionary<decimal, int> GetIndexes(IList<FuturesOrderBookRecordModel> items, bool isDescending)
         {
             return isDescending
-                ? Records.Items.Select(recordModel => recordModel.Price).Distinct()
+                ? items.Select(recordModel => recordModel.Price).Distinct()
                     .OrderByDescending(price => price).Select((price, i) => new {x = price, i})
                     .ToDictionary(arg1 => arg1.x, arg2 => arg2.i)
-                : Records.Items.Select(recordModel => recordModel.Price).Distinct()
+                : items.Select(recordModel => recordModel.Price).Distinct()
                     .OrderBy(price => price).Select((price, i) => new {x = price, i})
                     .ToDictionary(arg1 => arg1.x, arg2 => arg2.i);
         }
