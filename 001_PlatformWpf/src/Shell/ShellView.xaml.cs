@@ -14,6 +14,7 @@ using Platform.Shared.Models.ViewModels;
 using Platform.Shared.Services;
 using Platform.Shared.Settings.Global;
 using Platform.ViewModels.Shell;
+using Platform.ViewModels.ViewModels.Base;
 using Platform.ViewModels.ViewModels.Management.UserManagement.PasswordChange;
 using Platform.ViewModels.ViewModels.Utility.StatusBar;
 using Platform.Wpf.Chart.Views.Alerts;
@@ -707,8 +708,29 @@ namespace Platform.Wpf.Shell
 
             panel.CloseCommand = closeCommand;
             panel.IsActive     = true;
+            AddLinkedSlotMenu(control);
             // Other components are told about the new active panel through the message bus.
             MessageBus.Current.SendMessage(panel);
+        }
+
+        /// <summary>
+        /// A widget with a link slot offers the session's slots (Empty first) in its context menu;
+        /// the slot picked becomes the view model's LinkedSlotId, which its SlotIndicator shows.
+        /// </summary>
+        private static void AddLinkedSlotMenu(UserControl control)
+        {
+            if (control.DataContext is not ILinkedSlotViewModel linkedSlotViewModel) return;
+
+            var linkedSlotItem = new MenuItem { Header = "Linked slot", ItemsSource = SlotsManager.Slots, DisplayMemberPath = nameof(SlotModel.Text) };
+            linkedSlotItem.AddHandler(MenuItem.ClickEvent, new RoutedEventHandler((_, e) =>
+            {
+                if (((FrameworkElement)e.OriginalSource).DataContext is SlotModel slot)
+                    linkedSlotViewModel.LinkedSlotId = slot.Id;
+            }));
+            control.ContextMenu ??= new ContextMenu();
+            control.ContextMenu.Items.Add(linkedSlotItem);
+
+            (control.FindName("SlotIndicator") as TextBlock)?.SetBinding(TextBlock.TextProperty, nameof(ILinkedSlotViewModel.LinkedSlotId));
         }
 
         void ShowSymbolInput()

@@ -1,3 +1,5 @@
+using System.Collections.ObjectModel;
+
 using Platform.Shared.Models;
 
 namespace Platform.Shared.Managers
@@ -19,5 +21,11 @@ namespace Platform.Shared.Managers
             RgbColor = new RgbColor(),
             IsDefault = true
         };
+
+        /// <summary>
+        /// The session's slots, EmptySlot first: the Slots Manager adds to them and each widget's
+        /// context menu offers them.
+        /// </summary>
+        public static ObservableCollection<SlotModel> Slots { get; } = new ObservableCollection<SlotModel> { EmptySlot };
     }
 }

@@ -13,9 +13,12 @@ using DradaLix.Platform.Equity.Models.ExecutionData;
 using DradaLix.Shared;
 
 using global::Platform.Shared.Managers;
+using global::Platform.Shared.Messages;
+using global::Platform.Shared.Models;
 using global::Platform.Shared.Services;
 using global::Platform.Tests.PlatformCore;
 using global::Platform.Tests.Shell;
+using global::Platform.ViewModels.ViewModels.Base;
 using global::Platform.ViewModels.ViewModels.Execution.Activity;
 using global::Platform.ViewModels.ViewModels.Execution.Locate;
 using global::Platform.ViewModels.ViewModels.Execution.OrderEntry.Crypto.FastReplaceView;
@@ -28,6 +31,10 @@ using global::Platform.ViewModels.ViewModels.Execution.Orders;
 using global::Platform.ViewModels.ViewModels.Execution.Pendings;
 using global::Platform.ViewModels.ViewModels.Execution.Positions;
 using global::Platform.ViewModels.ViewModels.Market.Equity.Level2;
+using global::Platform.ViewModels.ViewModels.Market.Equity.TimeAndSale.Default;
+using global::Platform.ViewModels.ViewModels.Utility.Slots;
+
+using ReactiveUI;
 
 using Xunit;
 
@@ -198,6 +205,42 @@ namespace Platform.Tests.ViewModels
 
             Assert.Equal(0, cancels);
             Assert.Equal("Invalid Shares Count.", Assert.Single(this.notifications.Shown).Text);
+        }
+
+        /// <summary>
+        /// Slots made in the Slots Manager are listed at its next opening; a row clicked in the
+        /// orders (the message OrdersView sends) moves the widgets of the orders' slot only.
+        /// </summary>
+        [Fact]
+        public async Task AnOrdersRowMovesTheWidgetsOfItsLinkedSlotOnly()
+        {
+            await this.LoginAsync();
+            var slotsManager = new SlotsManagerViewModel();
+            slotsManager.AddSlot(new SlotModel { Id = new RgbColor(255, 0, 0).GetRgbId(), Text = "LinkedSlot 0" });
+            slotsManager.AddSlot(new SlotModel { Id = new RgbColor(0, 0, 255).GetRgbId(), Text = "LinkedSlot 1" });
+            var slots = new SlotsManagerViewModel().Slots;
+            Assert.Equal(new[] { "Empty", "LinkedSlot 0", "LinkedSlot 1" }, slots.Select(slot => slot.Text));
+            var orders = Get<EquityOrdersViewModel>();
+            var level2 = Get<ILevel2ViewModel>();
+            var timeAndSales = Get<ITimeAndSaleViewModel>();
+            orders.LinkedSlotId = slots[1].Id;
+            ((ILinkedSlotViewModel)level2).LinkedSlotId = slots[1].Id;
+            ((ILinkedSlotViewModel)timeAndSales).LinkedSlotId = slots[2].Id;
+            var ticket = await this.OpenLevel1TicketAsync("IBM");
+            ticket.OrderEntryOrderExecutionComponent.Entry.Price = 1000;
+            ticket.OrderEntryOrderExecutionComponent.Entry.Shares = 1;
+            ticket.OrderEntryOrderExecutionComponent.BuyCommand.Execute(null);
+            await WaitUntil(() => orders.Records.ToArray().Any(order => order.Symbol == "IBM"));
+
+            MessageBus.Current.SendMessage(new EquityViewSymbolUpdateMessage(orders.Records.ToArray().First(order => order.Symbol == "IBM").Symbol, orders.LinkedSlotId, orders));
+            await WaitUntil(() => level2.Stock.Symbol == "IBM");
+            Assert.Equal(string.Empty, timeAndSales.Stock.Symbol);
+
+            ((ILinkedSlotViewModel)level2).LinkedSlotId = SlotsManager.EmptySlot.Id;
+            MessageBus.Current.SendMessage(new EquityViewSymbolUpdateMessage("MSFT", slots[1].Id, orders));
+            MessageBus.Current.SendMessage(new EquityViewSymbolUpdateMessage("AMD", slots[2].Id, orders));
+            await WaitUntil(() => timeAndSales.Stock.Symbol == "AMD");
+            Assert.Equal("IBM", level2.Stock.Symbol);
         }
 
         [Fact]

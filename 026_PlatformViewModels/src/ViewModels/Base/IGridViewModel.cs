@@ -3,8 +3,7 @@ namespace Platform.ViewModels.ViewModels.Base
     /// <summary>
     /// The grid-panel contract: a widget whose grid settings the view keeps, with its link slot.
     /// </summary>
-    public interface IGridViewModel<TSettings> : IWidgetViewModel<TSettings>
+    public interface IGridViewModel<TSettings> : IWidgetViewModel<TSettings>, ILinkedSlotViewModel
     {
-        int LinkedSlotId { get; set; }
     }
 }

@@ -18,7 +18,7 @@ namespace Platform.ViewModels.ViewModels.Base
     /// (ChangeSymbol), when a widget of its link slot sends one, and, while linked to focus, when
     /// any widget of its market sends one. The view re-captions itself on UpdateTitle.
     /// </summary>
-    public abstract class StockViewModelBase<TSettings> : ViewModelBase<TSettings>, IViewModelSubscribable
+    public abstract class StockViewModelBase<TSettings> : ViewModelBase<TSettings>, IViewModelSubscribable, ILinkedSlotViewModel
         where TSettings : class, new()
     {
         #region Constructors

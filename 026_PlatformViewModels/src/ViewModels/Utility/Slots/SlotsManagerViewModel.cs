@@ -12,7 +12,8 @@ using ReactiveUI;
 namespace Platform.ViewModels.ViewModels.Utility.Slots
 {
     /// <summary>
-    /// Made by the slots manager view itself; starts with the empty slot.
+    /// Made by the slots manager view itself; lists the session's slots (SlotsManager), the empty
+    /// slot first.
     /// </summary>
     public class SlotsManagerViewModel : ReactiveObject, ISlotsManagerViewModel
     {
@@ -20,7 +21,7 @@ namespace Platform.ViewModels.ViewModels.Utility.Slots
 
         public SlotsManagerViewModel()
         {
-            Slots = new ObservableCollection<SlotModel> { SlotsManager.EmptySlot };
+            Slots = SlotsManager.Slots;
             CloseCommand = ReactiveCommand.Create(() => OnClosing?.Invoke());
         }
 
