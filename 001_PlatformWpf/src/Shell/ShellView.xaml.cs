@@ -333,9 +333,9 @@ namespace Platform.Wpf.Shell
             ViewModel.SymbolValue = symbolValue;
             ViewModel.SubscribeOnSymbol(tradingType);
 
-            // The active dock item is assumed to be a LayoutPanel here. Only Level2 widgets also
-            // have their symbol changed, in addition to the subscription.
-            if ((PlatformDockManager.ActiveDockItem as LayoutPanel).Control.GetType() == typeof(Level2View))
+            // Only a LayoutPanel holding a Level2 widget also has its symbol changed, in addition
+            // to the subscription.
+            if ((PlatformDockManager.ActiveDockItem as LayoutPanel)?.Control?.GetType() == typeof(Level2View))
                 ProcessSymbolChanged(symbolValue, tradingType);
         }
 
@@ -1339,14 +1339,14 @@ namespace Platform.Wpf.Shell
         }
 
         /// <summary>
-        /// Tab moves to the next Level2 widget and wraps from the last to the first. The active
-        /// item is assumed to be a LayoutPanel.
+        /// Tab moves to the next Level2 widget and wraps from the last to the first. Any other
+        /// active item, or none, is left as it is.
         /// </summary>
         private void NextLayoutElement()
         {
             var layoutPanel = PlatformDockManager.ActiveDockItem as LayoutPanel;
 
-            if (layoutPanel.Control.GetType() != typeof(Level2View)) return;
+            if (layoutPanel?.Control?.GetType() != typeof(Level2View)) return;
 
             var level2ViewPanels = PlatformDockManager.GetItems().OfType<LayoutPanel>().ToList().Where(
                                                            x => x.Control.GetType() == typeof(Level2View)
@@ -1534,7 +1534,7 @@ namespace Platform.Wpf.Shell
 
             // Board widgets are skipped even when they expose a symbol.
             if (view.ViewModel is Platform.ViewModels.ViewModels.Market.Equity.BoardView.BoardViewModel ||
-                view.ViewModel is CryptoBoardView) return;
+                view is CryptoBoardView) return;
 
             IViewModelSubscribable viewModelSubscribable = view.ViewModel as IViewModelSubscribable;
             if (viewModelSubscribable is null) return;
