@@ -78,9 +78,7 @@ namespace DradaLix.Chart.SystemDrawing.Contents
 
         public Bitmap GetBitmap(TextureFlip textureFlip)
         {
-            const TextureFlip defaultTexture = DefaultTextureFlip;
-
-            return GetBitmap(defaultTexture,DefaultColor);
+            return GetBitmap(textureFlip,DefaultColor);
         }
 
         /// <summary>
