@@ -24,6 +24,10 @@ namespace DradaLix.Chart.SystemDrawing
             var positions = points
                 .Where(IsPositionNumber)
                 .ToList();
+            if (positions.Count < 2)
+            {
+                return;
+            }
             
             var pointContainer = new System.Drawing.Point[positions.Count];
             for (var i = 0; i < pointContainer.Length; i++)
