@@ -71,7 +71,9 @@ namespace DradaLix.Chart.SystemDrawing
 
             var systemTexture = texture as SystemTexture;
             var drawingBitmap = systemTexture.GetBitmap(mirroringType, color);
-            Graphics.DrawImage(drawingBitmap, position.ToPoint());
+            var destRect = new Rectangle((int)position.X, (int)position.Y, cropRectangle.Width, cropRectangle.Height);
+            var srcRect = new Rectangle(cropRectangle.X, cropRectangle.Y, cropRectangle.Width, cropRectangle.Height);
+            Graphics.DrawImage(drawingBitmap, destRect, srcRect, GraphicsUnit.Pixel);
         }
 
         public void Draw(ITexture texture, Point position, ImageRectangle? cropRectangle, DradaLix.Chart.Graphics.Point scale,
@@ -82,11 +84,14 @@ namespace DradaLix.Chart.SystemDrawing
 
             var systemDrawingTexture = texture as SystemTexture;
             var drawingBitmap = systemDrawingTexture.GetBitmap(mirroringType);
-            // The target size is the bitmap size times scale, truncated. Example: 40 × 20 with
-            // scale (1.5, 0.5) gives 60 × 10.
-            var rect = new Rectangle((int)position.X, (int)position.Y, (int)(drawingBitmap.Width * scale.X),
-                (int)(drawingBitmap.Height * scale.Y));
-            Graphics.DrawImage(drawingBitmap, rect);
+            var srcRect = cropRectangle is ImageRectangle crop
+                ? new Rectangle(crop.X, crop.Y, crop.Width, crop.Height)
+                : new Rectangle(0, 0, drawingBitmap.Width, drawingBitmap.Height);
+            // The target size is the crop size (or the bitmap size without a crop) times scale,
+            // truncated. Example: 40 × 20 with scale (1.5, 0.5) gives 60 × 10.
+            var rect = new Rectangle((int)position.X, (int)position.Y, (int)(srcRect.Width * scale.X),
+                (int)(srcRect.Height * scale.Y));
+            Graphics.DrawImage(drawingBitmap, rect, srcRect, GraphicsUnit.Pixel);
         }
 
         public void Draw(ITexture texture, Point position, ImageRectangle? cropRectangle, DradaLix.Chart.Graphics.Point scale, Color color,
@@ -97,9 +102,12 @@ namespace DradaLix.Chart.SystemDrawing
 
             var systemTexture = texture as SystemTexture;
             var drawingBitmap = systemTexture.GetBitmap(mirroringType, color);
+            var srcRect = cropRectangle is ImageRectangle crop
+                ? new Rectangle(crop.X, crop.Y, crop.Width, crop.Height)
+                : new Rectangle(0, 0, drawingBitmap.Width, drawingBitmap.Height);
             // Uses the same sizing as the untinted scaled overload, applied to the tinted bitmap.
-            var rect = new Rectangle((int)position.X, (int)position.Y, (int)(drawingBitmap.Width * scale.X), (int)(drawingBitmap.Height * scale.Y));
-            Graphics.DrawImage(drawingBitmap, rect);
+            var rect = new Rectangle((int)position.X, (int)position.Y, (int)(srcRect.Width * scale.X), (int)(srcRect.Height * scale.Y));
+            Graphics.DrawImage(drawingBitmap, rect, srcRect, GraphicsUnit.Pixel);
         }
     }
 }
