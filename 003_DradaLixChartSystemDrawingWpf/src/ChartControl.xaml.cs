@@ -203,7 +203,14 @@ namespace DradaLix.Chart.SystemDrawing.Wpf
             }
             // This runs after Unlock, so the PNG is encoded from a completed frame rather than a
             // half-drawn buffer.
-            _screenshot.TryCreateScreenshotPng(_writeableBitmap);
+            try
+            {
+                _screenshot.TryCreateScreenshotPng(_writeableBitmap);
+            }
+            catch (Exception)
+            {
+                // A screenshot that cannot be written is dropped so the render loop keeps running.
+            }
         }
 
         protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo)
@@ -314,6 +321,7 @@ namespace DradaLix.Chart.SystemDrawing.Wpf
             {
                 return;
             }
+            _createScreenshotAllowed = false;
             using (var stream = new System.IO.FileStream(_name, System.IO.FileMode.Create))
             {
                 var encoder = new PngBitmapEncoder();
@@ -322,7 +330,6 @@ namespace DradaLix.Chart.SystemDrawing.Wpf
                 // Subscribers get the stream while it is still open. It is disposed as soon as
                 // OnNext returns.
                 _created.OnNext(stream);
-                _createScreenshotAllowed = false;
             }
         }
     }
