@@ -208,11 +208,11 @@ namespace DradaLix.Framework.Messages {
     }
 
     /// <summary>
-    /// Time, user and account fields are not copied, so they keep their defaults in an executed
-    /// status.
+    /// Time, user and account fields are copied from the trade message.
     /// </summary>
     public CryptoOrderStatusInfo(CryptoTrade trade) {
       OrderStatus = CryptoOrderStatus.EXECUTED;
+      SetUserExecutionFields(trade);
       SetBaseTradeFields(trade);
       ClientOrderId = trade.ClientOrderId;
       MatchNo = trade.MatchNo;
