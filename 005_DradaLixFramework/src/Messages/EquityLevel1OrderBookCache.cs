@@ -88,8 +88,11 @@ namespace DradaLix.Framework.Messages
             var askDefaultExg = equityFullOrderBookCache.AskBox.GroupBy(level2 => level2.Mmid)
                 .Select(group => group.OrderBy(level2 => level2.Price));
 
-            ResetCollection(BidOrders, bidDefaultExg.Select(bid => bid.FirstOrDefault()));
-            ResetCollection(AskOrders, askDefaultExg.Select(ask => ask.FirstOrDefault()));
+            lock (SyncRoot)
+            {
+                ResetCollection(BidOrders, bidDefaultExg.Select(bid => bid.FirstOrDefault()));
+                ResetCollection(AskOrders, askDefaultExg.Select(ask => ask.FirstOrDefault()));
+            }
         }
 
         /// <summary>
@@ -120,9 +123,13 @@ namespace DradaLix.Framework.Messages
 
         public void OnLevelDataUpdate(EquityLevelData equityLevelData)
         {
-            bool isRenew = equityLevelData.LevelDataSide == EquityLevelDataSide.Bid ?
-                OnLevelDataUpdate(BidOrders, equityLevelData, BidRecordUpdateCheck) :
-                OnLevelDataUpdate(AskOrders, equityLevelData, AskRecordUpdateCheck);
+            bool isRenew;
+            lock (SyncRoot)
+            {
+                isRenew = equityLevelData.LevelDataSide == EquityLevelDataSide.Bid ?
+                    OnLevelDataUpdate(BidOrders, equityLevelData, BidRecordUpdateCheck) :
+                    OnLevelDataUpdate(AskOrders, equityLevelData, AskRecordUpdateCheck);
+            }
 
             if (isRenew)
             {
