@@ -310,7 +310,7 @@ namespace DradaLix.Framework.Messages.ExecutionData
 		public EquityOrderStatusInfo(EquityDeliveryConfirmation equityDeliveryConfirmation, EquitySending equitySending)
 		{
 			this.SetSendingFields(equitySending);
-			this.OrderStatus = EquityOrderStatus.DeliverySent;
+			this.OrderStatus = EquityOrderStatus.DeliveryAccepted;
 
 			//ExecutionDeliveryMessage
 			this.SetExecutionDeliveryMessageFields(equityDeliveryConfirmation);
@@ -345,7 +345,7 @@ namespace DradaLix.Framework.Messages.ExecutionData
 		public EquityOrderStatusInfo(EquityDeliverySending equityDeliverySending, EquitySending equitySending)
 		{
 			this.SetSendingFields(equitySending);
-			this.OrderStatus = EquityOrderStatus.DeliveryAccepted;
+			this.OrderStatus = EquityOrderStatus.DeliverySent;
 
 			//ExecutionDeliveryMessage
 			this.SetExecutionDeliveryMessageFields(equityDeliverySending);
