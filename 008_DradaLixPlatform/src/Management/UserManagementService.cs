@@ -51,6 +51,9 @@ namespace DradaLix.Platform.Management
             if (user != null)
             {
                 user.Update(userInfo);
+                _allNonPrivilegedUsers.Remove(user);
+                _allPrivilegedUsers.Remove(user);
+                AddUser(user);
             }
             else
             {
@@ -58,8 +61,8 @@ namespace DradaLix.Platform.Management
                 AddUser(user);
             }
 
-            // Fires for both new and existing users; an existing user is changed in place without
-            // a cache edit, so this stream is its only change signal.
+            // Fires for both new and existing users; an existing user is changed in place and
+            // refiled in the cache that matches its current type.
             _userInfoUpdatedSubject.OnNext(user);
         }
 
