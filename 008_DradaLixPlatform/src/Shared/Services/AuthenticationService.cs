@@ -221,7 +221,7 @@ namespace DradaLix.Platform.Shared.Services
 
         private void ProcessException(Exception exception)
         {
-            _loginTaskCompletionSource.TrySetException(exception);
+            _loginTaskCompletionSource?.TrySetException(exception);
         }
 
         /// <summary>
