@@ -54,12 +54,12 @@ namespace DradaLix.Platform.Utility
             {
                 inner.AddRange(timeAndSaleRecords);
 
-                // Trimming happens only once the list reaches 1000 and removes one fewer item than
-                // the batch added, e.g. 1000 items after adding 5 drops 4, leaving 996 older plus
-                // 5 new at 1001.
+                // Trimming happens only once the list reaches 1000 and removes the oldest items
+                // beyond 1000, e.g. 1000 items after adding 5 drops 5, leaving 995 older plus
+                // 5 new at 1000.
                 if (inner.Count >= 1000)
                 {
-                    inner.RemoveRange(0, timeAndSaleRecords.Count - 1);
+                    inner.RemoveRange(0, inner.Count - 1000);
                 }
             });
         }

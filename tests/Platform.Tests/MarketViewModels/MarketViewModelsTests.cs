@@ -7,6 +7,8 @@ using System.Runtime.Serialization;
 using System.Threading.Tasks;
 
 using DradaLix.Platform.Crypto.Market;
+using DradaLix.Platform.Crypto.Models.MarketData.TimeAndSale;
+using DradaLix.Platform.Crypto.Utility;
 using DradaLix.Platform.Equity.Enums;
 using DradaLix.Platform.Equity.Market;
 using DradaLix.Platform.Models;
@@ -81,6 +83,23 @@ namespace Platform.Tests.MarketViewModels
             var quotes = timeAndSales.Records.ToArray();
             Assert.NotEmpty(quotes);
             Assert.DoesNotContain(quotes, record => record.RecordType == TimeAndSaleRecordType.Trade);
+        }
+
+        /// <summary>
+        /// The tape of a crypto symbol keeps its newest thousand prints.
+        /// </summary>
+        [Fact]
+        public async Task TheCryptoTapeKeepsItsNewestThousandPrints()
+        {
+            using var tape = new CryptoTimeAndSaleCache();
+
+            foreach (var price in Enumerable.Range(1, 1005))
+            {
+                tape.AddTnsRecord(new CryptoTimeAndSaleRecordModel { Price = price });
+            }
+
+            await WaitUntil(() => tape.TnSRecords.Items.LastOrDefault()?.Price == 1005);
+            Assert.Equal(Enumerable.Range(6, 1000).Select(price => (decimal)price), tape.TnSRecords.Items.Select(print => print.Price));
         }
 
         /// <summary>
