@@ -268,14 +268,14 @@ namespace DradaLix.Platform.Crypto.Execution
 		}
 
 		/// <summary>
-		/// The exposure service is not called here, so exposure records of removed accounts stay in
-		/// its list.
+		/// Every service, the exposure service included, drops the records of the removed accounts.
 		/// </summary>
 		private void ProcessRemovedLinkedAccounts(List<string> oldAccounts)
 		{
 			_cryptoPendingService.ProcessRemovedLinkedAccountsRecords(oldAccounts);
 			_cryptoTradeService.ProcessRemovedLinkedAccountsRecords(oldAccounts);
 			_cryptoPositionService.ProcessRemovedLinkedAccountsRecords(oldAccounts);
+			_cryptoExposureService.ProcessRemovedLinkedAccountsRecords(oldAccounts);
 			_cryptoOrdersService.ProcessRemovedLinkedAccountsRecords(oldAccounts);
 			_cryptoActivityService.ProcessRemovedLinkedAccounts(oldAccounts);
 		}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using DynamicData;
 using DynamicData.Kernel;
 using DradaLix.Platform.Models.ExecutionData;
@@ -32,6 +33,11 @@ namespace DradaLix.Platform.Base.Execution
         public abstract void ProcessNewLinkedAccountsHistory(List<TPosition> positionHistory);
 
         public abstract void ProcessExposure(TPosition position);
+
+        public void ProcessRemovedLinkedAccountsRecords(List<string> accountNames)
+        {
+            records.Remove(records.Items.Where(exposure => accountNames.Contains(exposure.AccountName)).ToList());
+        }
 
         /// <summary>
         /// The row of this account and symbol, or null.
