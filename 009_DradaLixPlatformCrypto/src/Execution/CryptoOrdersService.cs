@@ -26,11 +26,7 @@ namespace DradaLix.Platform.Crypto.Execution
                 return;
             }
 
-            // The exchange is set only on a new record and only when present, so a null never
-            // overwrites a known value.
-            if (newOrder.Exchange != null)
-                orderRecord.Exchange = newOrder.Exchange;
-
+            orderRecord.Update(newOrder);
             records.AddOrUpdate(orderRecord);
         }
 
@@ -156,7 +152,10 @@ namespace DradaLix.Platform.Crypto.Execution
                 if (GetOrCreateOrder(newOrder.ClientOrderId, newOrder.Time, out var orderRecord))
                     orderRecord.Update(newOrder);
                 else
+                {
+                    orderRecord.Update(newOrder);
                     orderRecordsUpdate.AddOrUpdate(orderRecord);
+                }
             }
             foreach (var orderError in executionHistory.OrderErrors)
             {
