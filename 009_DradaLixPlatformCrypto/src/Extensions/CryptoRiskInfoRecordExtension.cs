@@ -40,8 +40,8 @@ namespace DradaLix.Platform.Crypto.Extensions
         /// <returns>The converted object.</returns>
         public static CryptoRiskInfoModel ToRiskInfoModel(this CryptoRiskInfo riskInfo)
         {
-            // This direction does not set BpMultiplier or UseBpMultiplier, so a round trip through
-            // both converters leaves them at the model's defaults. Routes are copied into a new
+            // This direction sets BpMultiplier and UseBpMultiplier, so a round trip through
+            // both converters keeps them. Routes are copied into a new
             // observable collection; a null route list throws.
             return new CryptoRiskInfoModel
             {
@@ -50,7 +50,9 @@ namespace DradaLix.Platform.Crypto.Extensions
                 AvailableRoutes = new ObservableCollection<string>(riskInfo.AvailableRoutes),
                 MaxBp = riskInfo.CryptoMaxBp,
                 MaxLossPerDay = riskInfo.CryptoMaxLossPerDay,
-                RiskInfoName = riskInfo.RiskInfoName
+                RiskInfoName = riskInfo.RiskInfoName,
+                BpMultiplier = riskInfo.CryptoBpMultiplier,
+                UseBpMultiplier = riskInfo.UseCryptoBpMultiplier
             };
         }
 
