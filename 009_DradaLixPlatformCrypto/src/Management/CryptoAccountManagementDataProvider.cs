@@ -27,6 +27,11 @@ namespace DradaLix.Platform.Crypto.Management
         /// </summary>
         private ServerState CryptoExecutionServerStatus { get; set; }
 
+        /// <summary>
+        /// Set only from management server state changes.
+        /// </summary>
+        private ServerState ManagementServerStatus { get; set; }
+
         [ImportingConstructor]
         public CryptoAccountManagementDataProvider(SessionManager sessionManager)
         {
@@ -65,7 +70,8 @@ namespace DradaLix.Platform.Crypto.Management
         /// </summary>
         public void SendLinkedAccountsRequest()
         {
-            if (!IsConnected) return;
+            if (ManagementServerStatus != ServerState.Running &&
+                ManagementServerStatus != ServerState.Reconnecting) return;
 
             _sessionManager.Session
                 .GetManagementDataClient()
@@ -135,7 +141,9 @@ namespace DradaLix.Platform.Crypto.Management
         {
             _subscriptions = new CompositeDisposable(
                 _sessionManager.Session.GetCryptoExecutionDataClient().OnServerStateChanged
-                    .Subscribe(OnCryptoExecutionConnectionChanged));
+                    .Subscribe(OnCryptoExecutionConnectionChanged),
+                _sessionManager.Session.GetManagementDataClient().OnServerStateChanged
+                    .Subscribe(state => ManagementServerStatus = state));
         }
 
         private void UnsubscribeForServerEvents()
