@@ -96,11 +96,14 @@ namespace DradaLix.Platform.Crypto.Models.AccountInformation
             UsedBP = TradingStatistic.UsedBp - TradingStatistic.PendBp;
             AvailableBp = RiskInfo.MaxBp - TradingStatistic.UsedBp;
             // Dividing by BpMultiplier turns buying power into balance, e.g. MaxBp 1000, UsedBp
-            // 400, multiplier 2 gives 300; a zero multiplier throws.
-            AvblBalance = (RiskInfo.MaxBp - TradingStatistic.UsedBp) / RiskInfo.BpMultiplier;
-            // Equity uses the bid/ask open P&L scaled the same way: 300 plus OpenPnl 50 over 2
-            // gives 325.
-            CurrentEquity = AvblBalance + TradingStatistic.OpenPnl / RiskInfo.BpMultiplier;
+            // 400, multiplier 2 gives 300; with a zero multiplier both values keep their previous state.
+            if (RiskInfo.BpMultiplier != 0)
+            {
+                AvblBalance = (RiskInfo.MaxBp - TradingStatistic.UsedBp) / RiskInfo.BpMultiplier;
+                // Equity uses the bid/ask open P&L scaled the same way: 300 plus OpenPnl 50 over 2
+                // gives 325.
+                CurrentEquity = AvblBalance + TradingStatistic.OpenPnl / RiskInfo.BpMultiplier;
+            }
         }
         #endregion
     }
