@@ -64,16 +64,16 @@ namespace DradaLix.Platform.Crypto.Models.ExecutionData
             if (newPosition.OpenUpdateReason == CryptoOpenUpdateReason.BidAsk)
             {
                 Open = newPosition.Open;
-                // Unlike Create, no guard here: Shares of zero makes this decimal division throw
-                // DivideByZeroException.
-                Pls = Open / Shares;
+                // As in Create, the per-share figure falls back to 0 when Shares is zero or
+                // negative.
+                Pls = Shares > 0 ? Open / Shares : 0;
                 TotalPl = Open + Close - Commission;
                 TopOfBook = newPosition.LastPrice;
             }
             else
             {
                 OpenPrint = newPosition.Open;
-                PlsPrint = OpenPrint / Shares;
+                PlsPrint = Shares > 0 ? OpenPrint / Shares : 0;
                 TotalPlPrint = OpenPrint + Close - Commission;
                 Last = newPosition.LastPrice;
             }
