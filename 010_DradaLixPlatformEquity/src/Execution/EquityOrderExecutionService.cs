@@ -94,17 +94,21 @@ namespace DradaLix.Platform.Equity.Execution
         {
             // The entry is queued before the cancel is sent, so that ProcessCanceled can find it
             // when the cancel confirmation arrives; if the cancel is dropped because the server is
-            // unavailable, the entry stays queued.
-            WaitingReplaceOrders.Add(new ReplaceOrderInfo()
+            // unavailable, the entry is removed again.
+            var replaceOrderInfo = new ReplaceOrderInfo()
             {
                 ClientOrderId = clientOrderId,
                 TicketNo = ticketNo,
                 OrderEntry = orderEntry
-            });
+            };
+            WaitingReplaceOrders.Add(replaceOrderInfo);
 
             // Internal replace is done as cancel then new order; the new order is sent from
             // ProcessCanceled once the cancel is confirmed.
             SendCancelOrder(ticketNo, clientOrderId, orderEntry.AccountName, orderEntry.Symbol);
+
+            if (!IsAvailable)
+                WaitingReplaceOrders.Remove(replaceOrderInfo);
         }
 
         public void SendReplaceOrder(long ticketNo, string clientOrderId, string accountName, string stockName, double price, int size,
