@@ -34,7 +34,7 @@ public sealed class EquityPendingService : PendingService<EquityPendingOrderReco
             var toRemove = records.Items.FirstOrDefault(pendingModel => pendingModel.TicketNo.ToString() == pending.OrigClientOrderId);
             Console.WriteLine(toRemove);
             Console.WriteLine(records.Items);
-            records.Remove(toRemove);
+            if (toRemove != null) records.Remove(toRemove);
             Console.WriteLine(records.Items);
         }
         var pendingOrder = records.Items.FirstOrDefault(pendingModel => pendingModel.TicketNo == pending.TicketNo);
