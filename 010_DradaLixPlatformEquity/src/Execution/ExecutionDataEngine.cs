@@ -34,11 +34,15 @@ namespace DradaLix.Platform.Equity.Execution
         private readonly EquityOrderExecutionService _orderExecutionService;
         private readonly RoutesManager _routesManager;
         /// <summary>
-        /// Holds the id of the latest new-accounts history request, so ProcessExecutionHistory can
-        /// tell a partial response from a full one. The starting value only stands for "no such
-        /// request yet".
+        /// Holds the id of the latest new-accounts history request. The starting value only
+        /// stands for "no such request yet".
         /// </summary>
         private int NewAccountsExecutionHistoryRequestId { get; set; } = -123456;
+        /// <summary>
+        /// Ids of new-accounts history requests still awaiting a reply, so ProcessExecutionHistory
+        /// can tell a partial response from a full one.
+        /// </summary>
+        private readonly System.Collections.Generic.HashSet<int> _newAccountsRequestIds = new System.Collections.Generic.HashSet<int>();
 
         [ImportingConstructor]
         public ExecutionDataEngine(SessionManager sessionManager, EquityOrderExecutionService orderExecutionService, RoutesManager routesManager, IEquityActivityService activityService, EquityPositionService positionService, EquityExposureService exposureService, EquityRiskPerSymbolService riskPerSymbolService, EquityPendingService pendingService, EquityTradeService tradeService, EquityOrdersService ordersService, LocateOrdersService locateOrdersService, AccountsManagementService accountsManagementService)
@@ -248,11 +252,9 @@ namespace DradaLix.Platform.Equity.Execution
         private void ProcessExecutionHistory(EquityExecutionHistoryResponse executionHistoryResponse)
         {
             EquityExecutionHistory executionHistory = executionHistoryResponse.ExecutionHistory;
-            // Only a response matching the latest new-accounts request id is merged. Any other id
-            // is treated as a full history that replaces the services' lists. If a second batch of
-            // new accounts is requested before the first reply, the first reply no longer matches
-            // and becomes a full replace.
-            if (executionHistoryResponse.RequestId == NewAccountsExecutionHistoryRequestId)
+            // Only a response matching an outstanding new-accounts request id is merged. Any other
+            // id is treated as a full history that replaces the services' lists.
+            if (_newAccountsRequestIds.Remove(executionHistoryResponse.RequestId))
             {
                 // The same CurrentPositionStates list goes to the position, risk and exposure
                 // services.
@@ -283,6 +285,7 @@ namespace DradaLix.Platform.Equity.Execution
             // The generated id is stored before sending, so the response can be matched however
             // quickly it arrives.
             var request = new EquityExecutionHistoryRequest { RequestId = NewAccountsExecutionHistoryRequestId = IdGenerator.GenerateInt(), AccountNames = newAccounts, ExecutionHistoryRequestType = EquityExecutionHistoryRequestType.ManuallyOrders };
+            _newAccountsRequestIds.Add(request.RequestId);
             SendExecutionHistoryRequest(request);
         }
         /// <summary>
