@@ -105,6 +105,7 @@ public class AccountManagementDataEngine : BaseTradingDataEngine<ManagementDataC
 
     private void ProcessAuthenticationSuccessResponse(AuthenticationSuccessResponse response) {
         _accountService.UpdateCurrentUser(response.UserInfo);
+        SendManagerRequests();
     }
 
     private void ProcessAccountInfoResponse(EquityAccountInfoResponse accountInfoResponse) {
