@@ -5,12 +5,12 @@ using DradaLix.Shared;
 namespace DradaLix.Platform.Equity.Models.ExecutionData
 {
     /// <summary>
-    /// Per-symbol risk row that keeps only open P&amp;L, size, side and total P&amp;L.
+    /// Per-symbol risk row that keeps open and closed P&amp;L, commission, size, side and total P&amp;L.
     /// </summary>
     public class EquityRiskPerSymbolRecordModel : RiskPerSymbolRecordModel<double, int, EquityOrderSide>
     {
         /// <summary>
-        /// Close and Commission are read from the position here but not stored in the row.
+        /// Close and Commission are read from the position here and stored in the row.
         /// </summary>
         public static EquityRiskPerSymbolRecordModel Create(EquityPosition position)
         {
@@ -21,6 +21,8 @@ namespace DradaLix.Platform.Equity.Models.ExecutionData
                 Open = position.Open,
                 Shares = position.Shares,
                 Side = position.Side,
+                Close = position.Close,
+                Commission = position.Commission,
                 TotalPl = position.Open + position.Close - position.Commission,
             };
 
@@ -32,11 +34,13 @@ namespace DradaLix.Platform.Equity.Models.ExecutionData
             Open = position.Open;
             Shares = position.Shares;
             Side = position.Side;
+            Close = position.Close;
+            Commission = position.Commission;
             TotalPl = position.Open + position.Close - position.Commission;
         }
         /// <summary>
-        /// This reads the stored Close and Commission, which Create and UpdateRiskPerSymbol never
-        /// set, so here TotalPl reflects only the values already on the record.
+        /// This reads the stored Close and Commission, which Create and UpdateRiskPerSymbol
+        /// set from the position, so here TotalPl reflects the values already on the record.
         /// </summary>
         public void UpdateRiskPerSymbol(EquityPositionOpenUpdate positionOpenUpdate)
         {
