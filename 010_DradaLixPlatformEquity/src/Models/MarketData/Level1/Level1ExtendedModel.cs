@@ -165,7 +165,7 @@ namespace DradaLix.Platform.Equity.Models.MarketData.Level1
         {
             base.RaisePropertiesChanged();
 
-            // LastExchange is never raised here, so the UI is not notified when it changes.
+            // Each property is raised only when its value has changed since the last call.
             this.CheckValuesAndRisePropertyChanged(ref _symbol, Symbol, nameof(Symbol));
             this.CheckValuesAndRisePropertyChanged(ref _companyName, CompanyName, nameof(CompanyName));
             this.CheckValuesAndRisePropertyChanged(ref _time, Time, nameof(Time));
@@ -179,6 +179,7 @@ namespace DradaLix.Platform.Equity.Models.MarketData.Level1
             this.CheckValuesAndRisePropertyChanged(ref _hlPriceRange, HLPriceRange, nameof(HLPriceRange));
             this.CheckValuesAndRisePropertyChanged(ref _bboBaSpread, BboBaSpread, nameof(BboBaSpread));
             this.CheckValuesAndRisePropertyChanged(ref _bboBidAskRatio, BboBidAskRatio, nameof(BboBidAskRatio));
+            this.CheckValuesAndRisePropertyChanged(ref _lastExchange, LastExchange, nameof(LastExchange));
             this.CheckValuesAndRisePropertyChanged(ref _previousLastPrice, PreviousLastPrice, nameof(PreviousLastPrice));
         }
 
