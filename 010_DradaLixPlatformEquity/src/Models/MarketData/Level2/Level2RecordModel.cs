@@ -50,9 +50,6 @@ namespace DradaLix.Platform.Equity.Models.MarketData.Level2
             {
                 var hashCode = Price.GetHashCode();
                 hashCode = (hashCode * 397) ^ (Mmid != null ? Mmid.GetHashCode() : 0);
-                // TicketNo feeds the hash but not Equals, so equal rows with different tickets
-                // hash differently, and hash-based lookups can treat them as distinct.
-                hashCode = hashCode ^ (TicketNo != 0 ? TicketNo.GetHashCode() : 0);
 
                 return hashCode;
             }
