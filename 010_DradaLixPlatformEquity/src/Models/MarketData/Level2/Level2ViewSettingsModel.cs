@@ -35,8 +35,15 @@ namespace DradaLix.Platform.Equity.Models.MarketData.Level2
 
         public object Clone()
         {
-            // A shallow copy carries the property values but not any subscribers.
-            return (Level2ViewSettingsModel) MemberwiseClone();
+            // A new instance carries the property values but not any subscribers.
+            return new Level2ViewSettingsModel
+            {
+                ShowDividedby100 = ShowDividedby100,
+                ShowMoreDecimals = ShowMoreDecimals,
+                ShowPendings = ShowPendings,
+                SelectSharesOnClick = SelectSharesOnClick,
+                SelectDestinationOnClick = SelectDestinationOnClick
+            };
         }
     }
 }
