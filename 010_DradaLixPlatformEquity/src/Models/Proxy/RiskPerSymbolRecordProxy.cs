@@ -30,7 +30,14 @@ namespace DradaLix.Platform.Equity.Models.Proxy
             SubscribeRecords();
             // Whenever the item count changes, all per-item subscriptions are rebuilt so added or
             // removed records are tracked.
-            _countSubscription = Records.CountChanged.Subscribe(_ => SubscribeRecords());
+            _countSubscription = Records.CountChanged.Subscribe(_ =>
+            {
+                SubscribeRecords();
+                this.RaisePropertyChanged(nameof(Shares));
+                this.RaisePropertyChanged(nameof(Side));
+                this.RaisePropertyChanged(nameof(Open));
+                this.RaisePropertyChanged(nameof(TotalPl));
+            });
         }
 
         private void SubscribeRecords()
@@ -52,6 +59,7 @@ namespace DradaLix.Platform.Equity.Models.Proxy
                         {
                             this.RaisePropertyChanged(changeName);
                         }
+                        this.RaisePropertyChanged(nameof(Side));
                     }));
             }
 
