@@ -136,9 +136,10 @@ namespace DradaLix.Platform.Equity.QuoteMedia
             }
             catch (Exception e)
             {
-                // On failure _isConnecting stays true, which blocks the automatic reconnect in
-                // Provider_ConnectionStateChanged.
+                // On failure _isConnecting is cleared so the automatic reconnect in
+                // Provider_ConnectionStateChanged can run again.
                 Console.WriteLine(e);
+                _isConnecting = false;
                 throw;
             }
 
@@ -165,7 +166,14 @@ namespace DradaLix.Platform.Equity.QuoteMedia
                 OnLevel2Cache?.Invoke(this, new EquityFullOrderBookCache(symbol));
             }
 
-            await _dataProvider.SubscribeStock(symbol, !dataType.HasFlag(EquitySubscriptionDataType.Level2));
+            try
+            {
+                await _dataProvider.SubscribeStock(symbol, !dataType.HasFlag(EquitySubscriptionDataType.Level2));
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e);
+            }
         }
 
         public async void UnsubscribeStock(string symbol, EquitySubscriptionDataType dataType)
@@ -194,11 +202,13 @@ namespace DradaLix.Platform.Equity.QuoteMedia
             _isStopping = true;
             Console.WriteLine("Stopping QuoteMedia Provider");
 
+            var provider = _dataProvider;
+
             try
             {
-                if (_dataProvider != null)
+                if (provider != null)
                 {
-                    await _dataProvider.Stop();
+                    await provider.Stop();
                 }
             }
             catch (Exception e)
@@ -206,8 +216,11 @@ namespace DradaLix.Platform.Equity.QuoteMedia
                 Console.WriteLine($"B2CQuoteMediaDataProvider.Stop() caused exception {e.Message}\r\n{e.StackTrace}");
             }
 
-            UnSignFromQuoteMediaEvents();
-            _dataProvider = null;
+            if (_dataProvider == provider)
+            {
+                UnSignFromQuoteMediaEvents();
+                _dataProvider = null;
+            }
 
             _isStopping = false;
         }
