@@ -190,7 +190,7 @@ namespace DradaLix.Platform.Equity.QuoteMedia
                 Shares = data.RemainShares,
                 TicketNo = data.TicketNo,
                 IsCreatedByUser = true
-            });
+            }).ToList().ForEach(x => _marketStockManager.ProcessPendingLevelDataUpdate(x));
 
         }
 

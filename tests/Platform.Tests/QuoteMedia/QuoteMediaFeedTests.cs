@@ -6,8 +6,11 @@ using System.Threading.Tasks;
 
 using DradaLix.Framework.Messages;
 using DradaLix.Platform;
+using DradaLix.Platform.Equity.Execution;
 using DradaLix.Platform.Equity.Historical;
 using DradaLix.Platform.Equity.Market;
+using DradaLix.Platform.Equity.Models.ExecutionData;
+using DradaLix.Platform.Equity.Utility;
 using DradaLix.Platform.Equity.QuoteMedia;
 using DradaLix.Platform.Models;
 using DradaLix.Platform.Shared.Services;
@@ -87,6 +90,35 @@ namespace Platform.Tests.QuoteMedia
                 await WaitUntil(() => stock.OrderBookCache.BidRecords.Count > 0 && stock.OrderBookCache.AskRecords.Count > 0);
                 Assert.All(stock.OrderBookCache.BidRecords.Items.Concat(stock.OrderBookCache.AskRecords.Items),
                            level => Assert.Contains(level.Mmid, new[] { "Q", "P", "Z", "K" }));
+            }
+            finally
+            {
+                stockManager.Unsubscribe(this, stockInfo, EquitySubscriptionDataType.All);
+            }
+        }
+
+        [Fact]
+        public async Task TheUsersWorkingLimitOrderIsInTheBookOfItsSymbol()
+        {
+            var stockManager = await this.LoginAndGetStockManager();
+            var routesManager = Get<RoutesManager>();
+            await WaitUntil(() => routesManager.CurrentAccountAvailableRoutes.Count > 0);
+            var order = EquityOrderEntryModel.Default;
+            order.AccountName = "EQ-TRADER";
+            order.Symbol = "NVDA";
+            order.Destination = routesManager.CurrentAccountAvailableRoutes.Items.First();
+            order.OrderType = EquityOrderType.Limit;
+            order.Price = 1;
+            order.Shares = 10;
+            Get<EquityOrderExecutionService>().SendOrder(order);
+            await WaitUntil(() => Get<EquityPendingService>().Records.Items.Any(pending => pending.Symbol == "NVDA"));
+            var stockInfo = new StockInfo("NVDA", string.Empty);
+
+            // The book a subscription starts with holds the user's pending limit orders of the symbol.
+            var stock = stockManager.Subscribe(this, stockInfo, EquitySubscriptionDataType.All);
+            try
+            {
+                await WaitUntil(() => stock.OrderBookCache.BidRecords.Items.Any(level => level.IsCreatedByUser && level.Price == 1));
             }
             finally
             {
