@@ -263,8 +263,8 @@ namespace DradaLix.Platform.Futures.Execution
             _futuresTradeService.ProcessRemovedLinkedAccountsRecords(oldAccounts);
             _futuresPositionService.ProcessRemovedLinkedAccountsRecords(oldAccounts);
             _futuresOrdersService.ProcessRemovedLinkedAccountsRecords(oldAccounts);
-            // The exposure service is not called here, so its records for removed accounts stay in
-            // place.
+            // The exposure service also drops its records for removed accounts.
+            _futuresExposureService.ProcessRemovedLinkedAccountsRecords(oldAccounts);
             _futuresActivityService.ProcessRemovedLinkedAccounts(oldAccounts);
         }
 
