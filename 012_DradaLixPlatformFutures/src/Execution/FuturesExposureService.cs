@@ -37,7 +37,11 @@ namespace DradaLix.Platform.Futures.Execution
         {
             var record = (FuturesExposureRecordModel)GetExposureRecordModel(positionOpen.AccountName,
                 positionOpen.Symbol);
-            record?.UpdateExposure(positionOpen);
+            if (record != null)
+            {
+                record.UpdateExposure(positionOpen);
+                records.Refresh(record);
+            }
         }
 
         /// <summary>
