@@ -19,8 +19,10 @@ namespace DradaLix.Platform.Futures.Execution {
             // first.
             FuturesPendingOrderRecord pendingModel = records.Items.FirstOrDefault(pendingModel => pendingModel.TicketNo == pending.TicketNo);
             if (pendingModel == null) {
-                FuturesPendingOrderRecord record = FuturesPendingOrderRecord.Create(pending);
-                records.AddOrUpdate(record);
+                if (Math.Abs(pending.PendShares) >= Tolerance) {
+                    FuturesPendingOrderRecord record = FuturesPendingOrderRecord.Create(pending);
+                    records.AddOrUpdate(record);
+                }
             }
             else if (Math.Abs(pending.PendShares) < Tolerance) {
                 records.Remove(pendingModel);
