@@ -27,8 +27,7 @@ namespace DradaLix.Platform.Futures.Extensions
         }
 
         /// <summary>
-        /// The reverse mapping does not carry BpMultiplier or UseBpMultiplier, so both keep their
-        /// model defaults. A round trip loses them.
+        /// The reverse mapping carries BpMultiplier and UseBpMultiplier, so a round trip keeps them.
         /// </summary>
         public static FuturesRiskInfoModel ToRiskInfoModel(this FuturesRiskInfo riskInfo)
         {
@@ -39,7 +38,9 @@ namespace DradaLix.Platform.Futures.Extensions
                 AvailableRoutes = new ObservableCollection<string>(riskInfo.AvailableRoutes),
                 MaxBp = riskInfo.FuturesMaxBp,
                 MaxLossPerDay = riskInfo.FuturesMaxLossPerDay,
-                RiskInfoName = riskInfo.RiskInfoName
+                RiskInfoName = riskInfo.RiskInfoName,
+                BpMultiplier = riskInfo.FuturesBpMultiplier,
+                UseBpMultiplier = riskInfo.UseFuturesBpMultiplier
             };
         }
     }
