@@ -202,6 +202,7 @@ namespace DradaLix.Platform.Futures.Management
             if (LinkedAccounts.Count == 1)
             {
                 CurrentAccount = _linkedAccounts.Items.First();
+                _routesManager.UpdateCurrentAccountAvailableRoutes(CurrentAccount.RiskInfo.AvailableRoutes, CurrentAccount.UseSmartRoute);
             }
 
             LinkedAccountsChangedSubject.OnNext(EventArgs.Empty);
@@ -222,10 +223,12 @@ namespace DradaLix.Platform.Futures.Management
             if (LinkedAccounts.Count == 0)
             {
                 CurrentAccount = new FuturesAccountInfoRecordModel();
+                _routesManager.UpdateCurrentAccountAvailableRoutes(CurrentAccount.RiskInfo.AvailableRoutes, CurrentAccount.UseSmartRoute);
             }
             else if (!_linkedAccounts.Items.Contains(CurrentAccount))
             {
                 CurrentAccount = _linkedAccounts.Items.First();
+                _routesManager.UpdateCurrentAccountAvailableRoutes(CurrentAccount.RiskInfo.AvailableRoutes, CurrentAccount.UseSmartRoute);
             }
 
             LinkedAccountsChangedSubject.OnNext(EventArgs.Empty);
