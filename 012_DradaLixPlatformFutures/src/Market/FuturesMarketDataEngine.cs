@@ -5,6 +5,7 @@ using DradaLix.Platform.Services;
 using DradaLix.Shared;
 using System;
 using System.ComponentModel.Composition;
+using System.Linq;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 
@@ -81,9 +82,10 @@ namespace DradaLix.Platform.Futures.Market
 
         private void ProcessCryptoOrderBook(CryptoOrderBook cryptoOrderBook)
         {
-            // Reads the first ask entry, so an order book with no asks throws here before it
+            // Reads the first ask entry, when the order book has any asks, before it
             // reaches the stock manager.
-            Console.WriteLine(cryptoOrderBook.AskBox[0].ToString());
+            if (cryptoOrderBook.AskBox.Any())
+                Console.WriteLine(cryptoOrderBook.AskBox[0].ToString());
             _futuresMarketStockManager.ProcessCryptoOrderBook(cryptoOrderBook);
         }
 
