@@ -67,16 +67,15 @@ namespace DradaLix.Platform.Futures.Models.ExecutionData
 			if (newPosition.OpenUpdateReason == CryptoOpenUpdateReason.Quote)
 			{
 				Open = newPosition.Open;
-				// Unlike UpdatePosition(FuturesPosition), there is no zero guard here; with Shares
-				// at 0 the decimal division throws.
-				Pls = Open / Shares;
+				// As in UpdatePosition(FuturesPosition), Pls is zero when Shares is 0 or less.
+				Pls = Shares > 0 ? Open / Shares : 0;
 				TotalPl = Open + Close - Commission;
 				TopOfBook = newPosition.LastPrice;
 			}
 			else
 			{
 				OpenPrint = newPosition.Open;
-				PlsPrint = OpenPrint / Shares;
+				PlsPrint = Shares > 0 ? OpenPrint / Shares : 0;
 				TotalPlPrint = OpenPrint + Close - Commission;
 				Last = newPosition.LastPrice;
 			}
