@@ -72,9 +72,8 @@ public class UnifiedExposureRecordProxy : ReactiveObject, IDisposable
                 .ObserveOn(RxApp.MainThreadScheduler)
                 .Subscribe(changes =>
                 {
-                    // Distinct names mean two changes to the same property in one batch raise one
-                    // notification.
-                    foreach (var propertyName in changes.Select(change => change.PropertyName).Distinct())
+                    // Any record change in a batch raises each aggregate property of the proxy once.
+                    foreach (var propertyName in new[] { nameof(Size), nameof(LongExposure), nameof(ShortExposure), nameof(NetExposure), nameof(AbsExposure), nameof(AverageOpenPrice), nameof(LongOpenPrice), nameof(ShortOpenPrice), nameof(OpenPnL), nameof(NetTotalValue) })
                     {
                         this.RaisePropertyChanged(propertyName);
                     }
