@@ -97,8 +97,8 @@ namespace DradaLix.QuoteMedia.UniversalDataProvider.Level2
 
         public void StoreMaker(MarketMaker message)
         {
-            // Makers are only ever added, never removed or replaced, so the list grows over the
-            // life of the cache.
+            // A maker's earlier quote on the same side is replaced by the new one.
+            _makerStore.RemoveAll(m => m.MMID == message.MMID && m.BidInd == message.BidInd);
             _makerStore.Add(message);
         }
 
