@@ -19,6 +19,7 @@ internal class QmLevel2Subscription: IDisposable
     private QmLevel2Cache Cache { get; } = new();
     private ActionBlock<MarketdataMessage> OrdersQueue { get; }
     private MarketdataStream stream;
+    private readonly object cacheLock = new();
 
     public event EventHandler<EquityLevelData> OnLevelDataUpdate
     {
@@ -40,7 +41,7 @@ internal class QmLevel2Subscription: IDisposable
     {
         OrdersQueue = new ActionBlock<MarketdataMessage>(orderQueueItem =>
         {
-            Cache.ProcessMessage(orderQueueItem);
+            lock (cacheLock) Cache.ProcessMessage(orderQueueItem);
         });
 
     }
@@ -59,7 +60,7 @@ internal class QmLevel2Subscription: IDisposable
     {
         // The cache is created before the stream subscription, so messages that arrive right after
         // subscribing are not dropped as unknown-symbol messages.
-        Cache.SubscribeStock(symbol);
+        lock (cacheLock) Cache.SubscribeStock(symbol);
         await stream.SubscribeAsync(
             new[] { symbol },
             new[] { MarketdataType.OrderBook },
@@ -83,7 +84,7 @@ internal class QmLevel2Subscription: IDisposable
 
         // The cache is removed only after the stream unsubscribe completes. Messages still queued
         // after that are ignored by symbol.
-        Cache.UnsubscribeStock(symbol);
+        lock (cacheLock) Cache.UnsubscribeStock(symbol);
     }
 
     /// <summary>
