@@ -204,7 +204,7 @@ internal class QmLevel2SymbolCache
         }
 
         GroupQuote? groupquoteAsk;
-        if (!AskQuoteCache.ContainsKey(groupKeyBid))
+        if (!AskQuoteCache.ContainsKey(groupKeyAsk))
         {
             if (quote.AskSize == 0.0)
                 return;
