@@ -24,7 +24,7 @@ namespace DradaLix.QuoteMedia.UniversalDataProvider
 {
     public class UniversalMarketDataProvider : IDisposable
     {
-        private static readonly List <string> _timeZoneNames = new List<string> { "America/New_York", "Atlantic Standard Time", "US Eastern Time" };
+        private static readonly List <string> _timeZoneNames = new List<string> { "America/New_York", "Eastern Standard Time", "US Eastern Time" };
         public static readonly TimeZoneInfo TimeZoneInfo;
         private const string RestApiAuthPath = "/auth/p/authenticate/v0";
         private const string RestApiChartPath = "/data/getEnhancedChartData.json";
@@ -279,9 +279,9 @@ namespace DradaLix.QuoteMedia.UniversalDataProvider
                 case EquityRequestTypeParam.OneMin: return 1;
                 case EquityRequestTypeParam.TwoMin: return 2;
                 case EquityRequestTypeParam.FiveMin: return 5;
-                // This sends 16 as the interval although the shift for the same setting is 15
-                // minutes, so the request interval and the shift are not the same here.
-                case EquityRequestTypeParam.FifteenMin: return 16;
+                // This sends 15 as the interval, matching the 15-minute shift for the same
+                // setting.
+                case EquityRequestTypeParam.FifteenMin: return 15;
                 case EquityRequestTypeParam.ThirtyMin: return 30;
                 case EquityRequestTypeParam.SixtyMin: return 60;
                 default:
