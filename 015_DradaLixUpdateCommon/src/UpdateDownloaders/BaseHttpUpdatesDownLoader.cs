@@ -55,7 +55,7 @@ namespace DradaLix.Update.Common.UpdateDownloaders
                 using (var responseStream = GetResponseStream(uri))
                 {
                     if (responseStream == null)
-                        return;
+                        throw new InvalidOperationException($"No content was received for '{uri}'.");
 
                     var path = GetPathInsideFolder(destinationFolder, itemInfo.RelativePath);
                     responseStream.WriteToFile(path);
