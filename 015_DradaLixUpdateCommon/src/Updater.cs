@@ -98,10 +98,17 @@ namespace DradaLix.Update.Common
 
         public void CheckForUpdates()
         {
-            var currentVersionManifest = LoadingCurrentVersionInfoStep(UpdaterSettings.CurrentManifestLocationPath, UpdaterSettings.AppDirectoryPath);
-            var latestVersionManifest = DownloadLatestVersionInfoStep(UpdaterSettings.NewManifestLocationPath);
+            try
+            {
+                var currentVersionManifest = LoadingCurrentVersionInfoStep(UpdaterSettings.CurrentManifestLocationPath, UpdaterSettings.AppDirectoryPath);
+                var latestVersionManifest = DownloadLatestVersionInfoStep(UpdaterSettings.NewManifestLocationPath);
 
-            CheckForUpdatesStep(currentVersionManifest, latestVersionManifest);
+                CheckForUpdatesStep(currentVersionManifest, latestVersionManifest);
+            }
+            catch (StopUpdateExecutionException)
+            {
+                
+            }
         }
 
         private ManifestInfo LoadingCurrentVersionInfoStep(string currentManifestFilePath, string appRootDir)
@@ -372,6 +379,8 @@ namespace DradaLix.Update.Common
 
                     progressWindow.OnException += (sender, exception) =>
                     {
+                        downloadingException = exception;
+
                         if (AppType == AppType.Wpf)
                         {
                             progressWindow.Dispatcher.Invoke(progressWindow.Close);
@@ -380,8 +389,6 @@ namespace DradaLix.Update.Common
                         {
                             Application.Current.Dispatcher.Invoke(application.Shutdown);
                         }
-
-                        downloadingException = exception;
                     };
 
                     if (AppType == AppType.Wpf)
