@@ -235,6 +235,10 @@ namespace Platform.Wpf.Chart.CryptoView
         {
             LocalizationManager.Instance.Remove(this);
             IsEnabledChanged -= OnIsEnabledChanged;
+            if (Application.Current.MainWindow != null)
+            {
+                Application.Current.MainWindow.StateChanged -= MainWindowOnStateChanged;
+            }
 
             // View model events are unsubscribed after Dispose, so ViewModel must still accept -=
             // after it is disposed.
