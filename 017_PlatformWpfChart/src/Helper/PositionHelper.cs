@@ -22,7 +22,8 @@ public static class PositionHelper
         double widthExpandedView = Math.Abs(childView.ActualWidth) < FloatComparisonPrecision
             ? childView.Width
             : childView.ActualWidth;
-        Point parentViewScreenPoint = parentView.PointToScreen(new Point(0, 0));
+        Point parentViewScreenPoint = PresentationSource.FromVisual(parentView).CompositionTarget
+            .TransformFromDevice.Transform(parentView.PointToScreen(new Point(0, 0)));
         // Example: parent 800 wide, child 300 gives an offset of 250, so x = parent left + 255.
         double boardsDifference = (parentView.ActualWidth / 2) - (widthExpandedView / 2);
         double xPosition = parentViewScreenPoint.X + boardsDifference + MarginLeftWindow;
