@@ -337,6 +337,10 @@ namespace Platform.Wpf.Chart.Views
 
             RemoveViewModelEvents();
             _subscriptions.Dispose();
+            if (Application.Current.MainWindow != null)
+            {
+                Application.Current.MainWindow.StateChanged -= MainWindowOnStateChanged;
+            }
             DisposeViews();
             MessageBus.Current.SendMessage(new AddAlertViewCloseMessage {Type = TradingType.Equity});
         }
