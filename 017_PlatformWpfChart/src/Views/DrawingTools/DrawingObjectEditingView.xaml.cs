@@ -136,7 +136,8 @@ namespace Platform.Wpf.Chart.Views.DrawingTools
         /// </summary>
         private void UserControl_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            Window.DragMove();
+            if (e.ChangedButton == MouseButton.Left && e.LeftButton == MouseButtonState.Pressed)
+                Window.DragMove();
         }
     }
 }
