@@ -114,15 +114,15 @@ namespace Platform.Wpf.Chart.Views.DrawingTools
         }
 
         /// <summary>
-        /// Delete closes the window here instead of hiding it, so a later Show on this instance
-        /// would act on a closed window.
+        /// Delete hides the window here instead of closing it, so a later Show on this instance
+        /// can reuse the window.
         /// </summary>
         private void WindowOnKeyDown(object sender, KeyEventArgs keyEventArgs)
         {
             if (keyEventArgs.Key == Key.Delete)
             {
                 ViewModel.RemoveActiveDrawingTool();
-                Window.Close();
+                Hide();
             }
         }
 
@@ -131,7 +131,8 @@ namespace Platform.Wpf.Chart.Views.DrawingTools
         /// </summary>
         private void UserControl_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            Window.DragMove();
+            if (e.ChangedButton == MouseButton.Left && e.LeftButton == MouseButtonState.Pressed)
+                Window.DragMove();
         }
     }
 }
