@@ -18,7 +18,7 @@ namespace Platform.Wpf.Chat.APIMessages
                 // Sets the protocols process-wide, not just for this request.
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
-                using (var fileStream = new FileStream(fileUrl, FileMode.Open))
+                using (var fileStream = new FileStream(fileUrl, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     HttpContent content = new StreamContent(fileStream);
 
