@@ -119,11 +119,14 @@ namespace Platform.Wpf.Chat.Models
         /// </summary>
         public void InitializeRoom(LoginResponse response)
         {
-            Rooms.Clear();
-            foreach (var room in response.Rooms)
+            Application.Current.Dispatcher.Invoke(() =>
             {
-                Rooms.Add(new RoomModel() {Name = room.Name, Id = room.Id});
-            }
+                Rooms.Clear();
+                foreach (var room in response.Rooms)
+                {
+                    Rooms.Add(new RoomModel() {Name = room.Name, Id = room.Id});
+                }
+            });
         }
 
         public async Task Login(string nickName, string password)

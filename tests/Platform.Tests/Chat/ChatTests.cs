@@ -54,16 +54,16 @@ namespace Platform.Tests.Chat
         [Fact]
         public async Task LoginThroughTheModelListsTheServersRooms()
         {
-            var model = new ChatManagementModel(new ChatService(_notifications));
-            var loggedIn = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
-            model.ChatLoginSuccessful += () => loggedIn.TrySetResult(true);
+            var chat = new ChatService(_notifications);
+            var rooms = Next<LoginResponse>(h => chat.OnRoomsGotedEventHandler += (s, r) => h(r));
+            var model = new ChatManagementModel(chat);
 
             Assert.True(model.InitializeChat());
             await model.Login("trader", "secret");
-            await loggedIn.Task.WaitAsync(Timeout);
+            var response = await rooms.WaitAsync(Timeout);
 
-            Assert.Equal(new[] { "General", "Crypto" }, model.Rooms.Select(r => r.Name));
-            Assert.Equal(new[] { 7, 9 }, model.Rooms.Select(r => r.Id));
+            Assert.Equal(new[] { "General", "Crypto" }, response.Rooms.Select(r => r.Name));
+            Assert.Equal(new[] { 7, 9 }, response.Rooms.Select(r => r.Id));
         }
 
         [Fact]
