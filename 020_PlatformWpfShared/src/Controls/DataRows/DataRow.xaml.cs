@@ -37,7 +37,7 @@ namespace Platform.Wpf.Shared.Controls.DataRows
 						return;
 					
 					if (doubleValue.Equal(-1))
-						Value = "Unlimited";
+						SetCurrentValue(ValueProperty, "Unlimited");
 				});
 		}
 		#region Dependency properties
