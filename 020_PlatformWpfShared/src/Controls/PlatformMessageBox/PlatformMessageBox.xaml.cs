@@ -74,6 +74,7 @@ namespace Platform.Wpf.Shared.Controls.PlatformMessageBox
 				// These helpers act on the static _messageBox, so it must be assigned first.
 				SetVisibilityOfButtons(button);
 				SetImageOfMessageBox(image);
+				_result = MessageBoxResult.No;
 				_messageBox.ShowDialog();
 				return _result;
 			}
