@@ -260,10 +260,11 @@ namespace Platform.Wpf.Shared.Controls.Utility
             }
             else
             {
-                // Assumes ActiveDockItem is set; ShouldSymbolBeRead can pass on ActiveLayoutItem
+                // Falls back to ActiveLayoutItem, since ShouldSymbolBeRead can pass on it
                 // alone.
-                point = ((Visual)DockManager.ActiveDockItem).PointFromScreen(new Point());
-                size = DockManager.ActiveDockItem.LayoutSize;
+                var item = DockManager.ActiveDockItem ?? DockManager.ActiveLayoutItem;
+                point = ((Visual)item).PointFromScreen(new Point());
+                size = item.LayoutSize;
             }
 
             // Centres the pop-up on the target; e.g. target at screen (100,50) sized 800x600 and
