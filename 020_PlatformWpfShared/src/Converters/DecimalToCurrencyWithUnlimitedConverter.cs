@@ -27,9 +27,9 @@ namespace Platform.Wpf.Shared.Converters
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             var str = (string)value;
-            // Turns "Unlimited" back into a boxed int -1, not a decimal. Any other text is parsed
+            // Turns "Unlimited" back into a boxed decimal -1. Any other text is parsed
             // as en-US currency, for example "$1,234.50".
-            return string.Equals("Unlimited", str) ? (object)-1 : decimal.Parse(str, NumberStyles.Currency, CultureInfo);
+            return string.Equals("Unlimited", str) ? (object)-1m : decimal.Parse(str, NumberStyles.Currency, CultureInfo);
         }
     }
 }
