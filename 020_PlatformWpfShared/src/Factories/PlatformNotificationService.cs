@@ -96,6 +96,23 @@ namespace Platform.Wpf.Shared.Factories
 
         INotification GetDevExpressNotification(Notification notification)
         {
+            var dispatcher = System.Windows.Application.Current?.Dispatcher;
+            if (dispatcher != null && dispatcher.CheckAccess())
+            {
+                try
+                {
+                    return _osVersion > 7
+                        ? _notificationService.CreatePredefinedNotification(notification.Caption,
+                            notification.Text, string.Empty, null)
+                        : _notificationService.CreateCustomNotification(notification);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine(e);
+                    return null;
+                }
+            }
+
             return CreateNotification(notification).Result;
         }
 
