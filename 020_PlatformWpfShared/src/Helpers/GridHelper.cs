@@ -19,7 +19,7 @@ namespace Platform.Wpf.Shared.Helpers
                 return;
             }
 
-            for (var iColumn = 0; iColumn < columns.Count; iColumn++)
+            for (var iColumn = 0; iColumn < columns.Count && iColumn < grid.Columns.Count; iColumn++)
             {
                 grid.Columns[iColumn].Visible = columns[iColumn].Visibility;
                 grid.Columns[iColumn].Width = columns[iColumn].Width;
