@@ -208,6 +208,10 @@ namespace Platform.Wpf.Shared.HotKeys
                         try
                         {
                             settings = _jsonSerializer.Deserialize<HotKeysSettings>(reader);
+                            if (settings == null)
+                            {
+                                return;
+                            }
                         }
                         catch (Exception)
                         {
