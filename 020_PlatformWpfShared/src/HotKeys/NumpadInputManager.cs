@@ -73,8 +73,8 @@ namespace Platform.Wpf.Shared.HotKeys
             {
                 AutoReset = false
             };
-            // Without auto reset the timer fires once, closing it and ending entry.
-            _timer.Elapsed += (sender, args) => { _timer.Close(); };
+            // Without auto reset the timer fires once, stopping it and ending entry.
+            _timer.Elapsed += (sender, args) => { _timer.Stop(); };
         }
 
         private void ValidateAccumulatedNumberLength()
@@ -82,7 +82,7 @@ namespace Platform.Wpf.Shared.HotKeys
             // A fourth digit ends entry at once: 1,2,3,4 gives 1234, or 123400 shares.
             if (_accumulatedInputValue.ToString().Length >= MaxNumberLength)
             {
-                _timer.Close();
+                _timer.Stop();
             }
         }
     }
