@@ -72,6 +72,7 @@ namespace Platform.Wpf.Views.Account.AccountSummary
         private void OnIsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             LocalizationManager.Instance.Remove(this);
+            LayoutPanelSubscription?.Dispose();
             IsEnabledChanged -= OnIsEnabledChanged;
         }
 
