@@ -232,7 +232,7 @@ namespace Platform.Wpf.Views.Crypto.CryptoExecution.Activity
             var saveFileDialog = new SaveFileDialog
             {
                 FileName = string.Format("Activity_{0:dd_MM_yy}", DateTime.Now),
-                DefaultExt = ".text",
+                DefaultExt = ".xls",
                 Filter = "ActivityFile file (.xls)|*.xls",
             };
 
@@ -245,8 +245,9 @@ namespace Platform.Wpf.Views.Crypto.CryptoExecution.Activity
                 {
                     Table.ExportToXls(saveFileDialog.FileName);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, string.Empty, MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
         }
