@@ -115,7 +115,7 @@ namespace Platform.Wpf.Views.Crypto.CryptoExecution.OrderEntry
         {
             if (orderType == CryptoOrderType.StopLimit)
             {
-                PriceCntrl.IsEnabled = false;
+                PriceCntrl.IsEnabled = true;
                 StpPriceCntrl.IsEnabled = true;
             }
             if (orderType == CryptoOrderType.Limit)
