@@ -253,8 +253,9 @@ namespace Platform.Wpf.Views.Crypto.CryptoExecution.Orders
             {
                 Table.ExportToXls(dialog.FileName);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                PlatformMessageBox.Show("Error", ex.Message, MessageBoxButton.OK);
             }
         }
 
