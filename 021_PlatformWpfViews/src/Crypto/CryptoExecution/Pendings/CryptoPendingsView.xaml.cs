@@ -241,8 +241,9 @@ public partial class CryptoPendingsView : IViewFor<ICryptoPendingsViewModel>, IL
         {
             Table.ExportToXls(dialog.FileName);
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            PlatformMessageBox.Show(Platform.Localization.Properties.Resources.CryptoPendings, ex.Message, MessageBoxButton.OK);
         }
     }
 }
