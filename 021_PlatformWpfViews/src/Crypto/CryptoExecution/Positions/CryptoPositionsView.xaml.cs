@@ -206,8 +206,9 @@ public partial class CryptoPositionsView : IViewFor<CryptoPositionsViewModel>, I
         {
             Table.ExportToXls(dialog.FileName);
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            MessageBox.Show(ex.Message);
         }
     }
 }
