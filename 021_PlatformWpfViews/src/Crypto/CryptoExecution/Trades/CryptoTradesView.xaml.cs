@@ -247,7 +247,7 @@ namespace Platform.Wpf.Views.Crypto.CryptoExecution.Trades
             var dialog = new Microsoft.Win32.SaveFileDialog
             {
                 FileName = $"Trades_{DateTime.Now:dd_MM_yy}",
-                DefaultExt = ".text",
+                DefaultExt = ".xls",
                 Filter = "TradesFile file (.xls)|*.xls",
             };
             // The folder is created first so the dialog can open in it even on first use.
@@ -257,13 +257,14 @@ namespace Platform.Wpf.Views.Crypto.CryptoExecution.Trades
             // ShowDialog returns a nullable bool, so both cancel (false) and null stop here.
             if (result != true)
                 return;
-            // Any export exception is swallowed, so a failed write gives the user no message.
+            // An export exception is reported to the user in a message box.
             try
             {
                 Table.ExportToXls(dialog.FileName);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 
