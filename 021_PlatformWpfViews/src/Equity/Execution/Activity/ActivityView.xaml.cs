@@ -258,12 +258,13 @@ namespace Platform.Wpf.Views.Equity.Execution.Activity
 
             try
             {
-                // Export failures are written to debug output only; the user sees no message.
+                // Export failures are written to debug output and shown to the user.
                 Table.ExportToXls(fileDialog.FileName);
             }
             catch (Exception ex)
             {
                 Debug.WriteLine(ex.Message);
+                MessageBox.Show(ex.Message, fileDialog.FileName, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
     }
