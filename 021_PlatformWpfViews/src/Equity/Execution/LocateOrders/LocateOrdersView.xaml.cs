@@ -148,6 +148,11 @@ namespace Platform.Wpf.Views.Equity.Execution.LocateOrders
         {
             // Saving may find no column list yet, for example on dispose before any import; an
             // empty list is created for the helper to fill.
+            if (ViewModel.Settings.GridSettings == null)
+            {
+                ViewModel.Settings.GridSettings = new GridSettingsModel();
+            }
+
             if (ViewModel.Settings.GridSettings.Columns == null)
             {
                 ViewModel.Settings.GridSettings.Columns = new List<GridColumnSettingsModel>();
