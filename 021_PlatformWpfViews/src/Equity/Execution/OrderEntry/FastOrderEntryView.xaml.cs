@@ -303,7 +303,7 @@ namespace Platform.Wpf.Views.Equity.Execution.OrderEntry
 
             // Records the floating pane's top edge so FastOrderEntry_Loaded can position the new
             // window relative to it.
-            if (activeWindow.GetType() == typeof(DevExpress.Xpf.Docking.Platform.FloatingPaneWindow))
+            if (activeWindow?.GetType() == typeof(DevExpress.Xpf.Docking.Platform.FloatingPaneWindow))
                 baseWindowHight = activeWindow.Top;
 
             // The window is owned by the window that was active when Show ran and is centred on
@@ -532,7 +532,7 @@ namespace Platform.Wpf.Views.Equity.Execution.OrderEntry
         {
             var thisWindow = Window.GetWindow(this);
 
-            if (thisWindow is not null && _activeWindow.GetType() == typeof(DevExpress.Xpf.Docking.Platform.FloatingPaneWindow))
+            if (thisWindow is not null && _activeWindow?.GetType() == typeof(DevExpress.Xpf.Docking.Platform.FloatingPaneWindow))
             {
                 if (baseWindowHight < thisWindow.Height)
                 {
