@@ -245,7 +245,7 @@ namespace Platform.Wpf.Views.Equity.Execution.Trades
             var saveFileDialog = new SaveFileDialog
             {
                 FileName = $"Trades_{DateTime.Now:dd_MM_yy}",
-                DefaultExt = ".text",
+                DefaultExt = ".xls",
                 Filter = "TradesFile file (.xls)|*.xls"
             };
             // Ensures the folder exists before it is used as the dialog's start directory.
@@ -260,8 +260,9 @@ namespace Platform.Wpf.Views.Equity.Execution.Trades
             {
                 Table.ExportToXls(saveFileDialog.FileName);
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                System.Windows.MessageBox.Show(exception.Message);
             }
         }
         
