@@ -167,11 +167,16 @@ namespace Platform.Wpf.Views.Equity.Management.AdminPanel
 		}
 
 		/// <summary>
-		/// Assumes GridSettings already exists, for example from an earlier import; only the
-		/// Columns list is created here.
+		/// GridSettings and its Columns list are created here when absent, so an export before any
+		/// import still has an object to write columns into.
 		/// </summary>
 		private void SaveGridColumnsToSettings()
 		{
+			if (ViewModel.Settings.GridSettings == null)
+			{
+				ViewModel.Settings.GridSettings = new Platform.Shared.Models.Grid.GridSettingsModel();
+			}
+
 			if (ViewModel.Settings.GridSettings.Columns == null)
 			{
 				ViewModel.Settings.GridSettings.Columns = new List<Platform.Shared.Models.Grid.GridColumnSettingsModel>();
