@@ -37,6 +37,7 @@ namespace Platform.Wpf.Views.Equity.Market.FundamentalData
         private IViewFor<IFundamentalDataSettingsViewModel> SettingsView { get; }
         public HotKeyExecutionService HotKeyExecutionService { get; }
         private LayoutPanel LayoutPanel { get; set; }
+        private Window HostWindow { get; set; }
 
         public IFundamentalDataViewModel ViewModel { get; set; }
         object IViewFor.ViewModel { get => ViewModel; set => ViewModel = (IFundamentalDataViewModel)value; }
@@ -266,6 +267,8 @@ namespace Platform.Wpf.Views.Equity.Market.FundamentalData
 
             Loaded -= FundamentalDataView_Loaded;
             IsEnabledChanged -= OnIsEnabledChanged;
+            if (HostWindow != null)
+                HostWindow.KeyUp -= UserControl_KeyUp;
             
             UnsubscribeViewModelEvents();
 
@@ -277,8 +280,11 @@ namespace Platform.Wpf.Views.Equity.Market.FundamentalData
         private void FundamentalDataView_Loaded(object sender, RoutedEventArgs e)
         {
             // Hooks the whole window so symbol typing is caught even when focus is outside this
-            // control; the handler is attached again on every Loaded.
-            Window.GetWindow(this).KeyUp += UserControl_KeyUp;
+            // control; on every Loaded the handler moves to the current window.
+            if (HostWindow != null)
+                HostWindow.KeyUp -= UserControl_KeyUp;
+            HostWindow = Window.GetWindow(this);
+            HostWindow.KeyUp += UserControl_KeyUp;
         }
         
         /// <summary>
