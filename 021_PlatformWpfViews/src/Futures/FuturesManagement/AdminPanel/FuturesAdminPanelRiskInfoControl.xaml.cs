@@ -51,6 +51,11 @@ namespace Platform.Wpf.Views.Futures.FuturesManagement.AdminPanel
 
 		private void ShowEditRoutesView()
 		{
+			if (ViewModel.AccountInfo == null)
+			{
+				return;
+			}
+
 			((EditFuturesRoutesListView)EditRoutesView).Show(ViewModel.AccountInfo.RiskInfo.AvailableRoutes);
 		}
 
