@@ -224,8 +224,10 @@ namespace Platform.Wpf.Views.Futures.FuturesManagement.AdminPanel
 
     private void SaveGridColumnsToSettings()
     {
-      // This assumes GridSettings itself is already set, for example by an earlier import; only a
-      // null Columns list is replaced here.
+      // Missing grid settings and a null Columns list are both replaced here.
+      if (ViewModel.Settings.GridSettings == null)
+        ViewModel.Settings.GridSettings =
+          new Platform.Shared.Models.Grid.GridSettingsModel();
       if (ViewModel.Settings.GridSettings.Columns == null)
         ViewModel.Settings.GridSettings.Columns =
           new System.Collections.Generic.List<Platform.Shared.Models.Grid.GridColumnSettingsModel>();
