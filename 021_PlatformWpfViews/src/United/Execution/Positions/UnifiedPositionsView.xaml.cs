@@ -179,10 +179,13 @@ namespace Platform.Wpf.Views.United.Execution.Positions
                 ViewModel.Settings.GridSettings = new GridSettingsModel();
 
             // The first saved column is always forced to descending sort and group index 0,
-            // whatever the imported settings hold. This throws if Columns is empty, including
-            // after a fresh GridSettingsModel is created above.
-            ViewModel.Settings.GridSettings.Columns[0].SortOrder = SortOrder.Descending;
-            ViewModel.Settings.GridSettings.Columns[0].GroupIndex = 0;
+            // whatever the imported settings hold. Nothing is forced when Columns is empty or
+            // missing, including after a fresh GridSettingsModel is created above.
+            if (ViewModel.Settings.GridSettings.Columns?.Count > 0)
+            {
+                ViewModel.Settings.GridSettings.Columns[0].SortOrder = SortOrder.Descending;
+                ViewModel.Settings.GridSettings.Columns[0].GroupIndex = 0;
+            }
             Grid.ExpandAllGroups();
             GridHelper.GetGridColumns(ViewModel.Settings.GridSettings.Columns, Grid);
         }
@@ -292,7 +295,7 @@ namespace Platform.Wpf.Views.United.Execution.Positions
             var dialog = new SaveFileDialog
             {
                 FileName = $"Positions_{DateTime.Now:dd_MM_yy}",
-                DefaultExt = ".text",
+                DefaultExt = ".xls",
                 Filter = "PositionsFile file (.xls)|*.xls",
             };
 
