@@ -37,11 +37,14 @@ namespace Platform.Wpf.Views.Utility.Chat.Controls
         private void AddFileButtonClick(object sender, RoutedEventArgs e)
         {
             OpenFileDialog fd= new OpenFileDialog();
-            // ShowDialog returns null or false when cancelled; FileUrl then keeps its previous
-            // value.
+            // ShowDialog returns null or false when cancelled; nothing is uploaded then.
             if (fd.ShowDialog() == true)
             {
                 _chatViewModel.FileUrl = fd.FileName;
+            }
+            else
+            {
+                return;
             }
 
             // The returned task is not awaited, so exceptions from the upload are not observed
