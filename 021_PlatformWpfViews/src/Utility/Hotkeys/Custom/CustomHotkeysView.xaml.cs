@@ -183,9 +183,10 @@ public partial class CustomHotkeysView : UserControl, IViewFor<CustomHotKeysView
         {
             ViewModel.SaveToFile(saveFileDialog.FileName);
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            // ignored
+            _notificationService.ShowNotificationAsync(
+                new Notification("Export failed", ex.Message));
         }
     }
 
