@@ -289,14 +289,16 @@ namespace DradaLix.Platform.Equity.Execution
             SendExecutionHistoryRequest(request);
         }
         /// <summary>
-        /// The risk per symbol and exposure services are not told about removed accounts, so their
-        /// records for those accounts stay.
+        /// Every service, the risk per symbol and exposure services included, drops the records of
+        /// the removed accounts.
         /// </summary>
         private void ProcessRemovedLinkedAccounts(System.Collections.Generic.List<string> oldAccounts)
         {
             _pendingService.ProcessRemovedLinkedAccountsRecords(oldAccounts);
             _tradeService.ProcessRemovedLinkedAccountsRecords(oldAccounts);
             _positionService.ProcessRemovedLinkedAccountsRecords(oldAccounts);
+            _riskPerSymbolService.ProcessRemovedLinkedAccountsRecords(oldAccounts);
+            _exposureService.ProcessRemovedLinkedAccountsRecords(oldAccounts);
             _ordersService.ProcessRemovedLinkedAccountsRecords(oldAccounts);
             _activityService.ProcessRemovedLinkedAccounts(oldAccounts);
         }

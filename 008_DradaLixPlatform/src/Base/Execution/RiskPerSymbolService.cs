@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using DynamicData;
 using DynamicData.Kernel;
 using DradaLix.Platform.Models.ExecutionData;
@@ -31,6 +32,11 @@ namespace DradaLix.Platform.Base.Execution
         public abstract void ProcessNewLinkedAccountsHistory(List<TPosition> positionHistory);
 
         public abstract void ProcessRiskPerSymbol(TPosition position);
+
+        public void ProcessRemovedLinkedAccountsRecords(List<string> accountNames)
+        {
+            records.Remove(records.Items.Where(risk => accountNames.Contains(risk.AccountName)).ToList());
+        }
 
         /// <summary>
         /// The row of this account and symbol, or null.
