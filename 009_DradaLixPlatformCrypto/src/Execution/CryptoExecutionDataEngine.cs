@@ -38,12 +38,15 @@ namespace DradaLix.Platform.Crypto.Execution
 		private readonly CryptoOrderExecutionService _cryptoOrderExecutionService;
 
 		/// <summary>
-		/// Holds the request id of the latest new-linked-accounts history request. Only that id is
-		/// routed to the additive history path; every other response replaces the services' state.
-		/// A later link request overwrites the id, so a response to an earlier one would then take
-		/// the replacing path.
+		/// Holds the request id of the latest new-linked-accounts history request.
 		/// </summary>
 		private int NewAccountsExecutionHistoryRequestId { get; set; } = -123456;
+
+		/// <summary>
+		/// Ids of new-linked-accounts history requests still awaiting a reply. Only those ids are
+		/// routed to the additive history path; every other response replaces the services' state.
+		/// </summary>
+		private readonly HashSet<int> _newAccountsRequestIds = new HashSet<int>();
 
 		private readonly CryptoRoutesManager _routesManager;
 
@@ -226,7 +229,7 @@ namespace DradaLix.Platform.Crypto.Execution
 		private void ProcessExecutionHistory(CryptoExecutionHistoryResponse executionHistoryResponse)
 		{
 			CryptoExecutionHistory executionHistory = executionHistoryResponse.ExecutionHistory;
-			if (executionHistoryResponse.RequestId != this.NewAccountsExecutionHistoryRequestId)
+			if (!_newAccountsRequestIds.Remove(executionHistoryResponse.RequestId))
 			{
 				this._cryptoPendingService.ProcessHistory(executionHistory.Pendings);
 				this._cryptoTradeService.ProcessHistory(executionHistory.Trades);
@@ -263,6 +266,7 @@ namespace DradaLix.Platform.Crypto.Execution
 				AccountNames = newAccounts,
 				CryptoExecutionHistoryRequestType = CryptoExecutionHistoryRequestType.OpenTradesAndPending
 			};
+			_newAccountsRequestIds.Add(executionHistoryRequest.RequestId);
 
 			SendExecutionHistoryRequest(executionHistoryRequest);
 		}

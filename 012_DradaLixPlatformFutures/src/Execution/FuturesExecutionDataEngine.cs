@@ -29,11 +29,14 @@ namespace DradaLix.Platform.Futures.Execution
         private readonly FuturesRoutesManager _routesManager;
 
         /// <summary>
-        /// Holds the request id of the latest history request made for newly linked accounts. The
-        /// negative start value keeps early responses away from that branch until
-        /// ProcessNewLinkedAccounts assigns a generated id.
+        /// Holds the request id of the latest history request made for newly linked accounts.
         /// </summary>
         private int NewAccountsExecutionHistoryRequestId { get; set; } = -123456;
+
+        /// <summary>
+        /// Ids of history requests for newly linked accounts still awaiting a reply.
+        /// </summary>
+        private readonly System.Collections.Generic.HashSet<int> _newAccountsRequestIds = new System.Collections.Generic.HashSet<int>();
 
         [ImportingConstructor]
         public FuturesExecutionDataEngine(SessionManager sessionManager,
@@ -209,10 +212,9 @@ namespace DradaLix.Platform.Futures.Execution
         {
             var executionHistory = executionHistoryResponse.ExecutionHistory;
 
-            // Responses are routed by request id alone. Only the most recent new-accounts request
-            // id is remembered, so a response to an older one, sent before a newer link event
-            // replaced the id, takes the full-snapshot branch.
-            if (executionHistoryResponse.RequestId != NewAccountsExecutionHistoryRequestId)
+            // Responses are routed by request id alone. Every new-accounts request id awaiting its
+            // reply is remembered, so a response to an older one takes the new-accounts branch too.
+            if (!_newAccountsRequestIds.Remove(executionHistoryResponse.RequestId))
             {
                 // A snapshot response replaces what the services already hold, while the
                 // new-accounts branch below is handled by each service's
@@ -253,6 +255,7 @@ namespace DradaLix.Platform.Futures.Execution
                 FuturesExecutionHistoryRequestType =
                     FuturesExecutionHistoryRequestType.FuturesExecutionHistoryRequestTypeSnapshot
             };
+            _newAccountsRequestIds.Add(request.RequestId);
 
             SendExecutionHistoryRequest(request);
         }
