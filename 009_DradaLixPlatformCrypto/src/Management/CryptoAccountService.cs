@@ -155,7 +155,10 @@ namespace DradaLix.Platform.Crypto.Management
             // Only the first account added becomes current automatically; later ones leave the
             // current account as it is.
             if (LinkedAccounts.Count == 1)
+            {
                 CurrentAccount = _linkedAccounts.Items.First();
+                _routesManager.UpdateCurrentAccountAvailableRoutes(CurrentAccount.RiskInfo.AvailableRoutes, CurrentAccount.UseSmartRoute);
+            }
 
             LinkedAccountsChangedSubject.OnNext(EventArgs.Empty);
         }
@@ -169,9 +172,15 @@ namespace DradaLix.Platform.Crypto.Management
             // The current account falls back to an empty record when none remain, or to the first
             // remaining one when it was removed.
             if (LinkedAccounts.Count == 0)
+            {
                 CurrentAccount = new CryptoAccountInfoRecordModel();
+                _routesManager.UpdateCurrentAccountAvailableRoutes(CurrentAccount.RiskInfo.AvailableRoutes, CurrentAccount.UseSmartRoute);
+            }
             else if (!_linkedAccounts.Items.Contains(CurrentAccount))
+            {
                 CurrentAccount = _linkedAccounts.Items.First();
+                _routesManager.UpdateCurrentAccountAvailableRoutes(CurrentAccount.RiskInfo.AvailableRoutes, CurrentAccount.UseSmartRoute);
+            }
 
             LinkedAccountsChangedSubject.OnNext(EventArgs.Empty);
         }

@@ -116,8 +116,7 @@ namespace DradaLix.Platform.Equity.Management
             // the alphabetically first account. With no accounts an empty record is used so
             // CurrentAccount is never null here.
             CurrentAccount = _linkedAccounts.Count > 0 ? _linkedAccounts.Items.FirstOrDefault() : new EquityAccountInfoRecordModel();
-            // Raises CurrentAccountChanged and refreshes routes, unlike the other places that set
-            // CurrentAccount.
+            // Raises CurrentAccountChanged, unlike the other places that set CurrentAccount.
             UpdateCurrentAccount(CurrentAccount);
 
             _linkedAccountsChangedSubject.OnNext(EventArgs.Empty);
@@ -132,7 +131,10 @@ namespace DradaLix.Platform.Equity.Management
             // Only the first linked account becomes current automatically; later additions leave
             // the selection alone and raise no CurrentAccountChanged.
             if (_linkedAccounts.Count == 1) 
+            {
                 CurrentAccount = _linkedAccounts.Items.First();
+                _routesManager.UpdateCurrentAccountAvailableRoutes(CurrentAccount.RiskInfo.AvailableRoutes, CurrentAccount.UseSmartRoute);
+            }
             _linkedAccountsChangedSubject.OnNext(EventArgs.Empty);
         }
 
@@ -147,10 +149,12 @@ namespace DradaLix.Platform.Equity.Management
             if (LinkedAccounts.Count == 0)
             {
                 CurrentAccount = new EquityAccountInfoRecordModel();
+                _routesManager.UpdateCurrentAccountAvailableRoutes(CurrentAccount.RiskInfo.AvailableRoutes, CurrentAccount.UseSmartRoute);
             }
             else if (!_linkedAccounts.Items.Contains(CurrentAccount))
             {
                 CurrentAccount = _linkedAccounts.Items.First();
+                _routesManager.UpdateCurrentAccountAvailableRoutes(CurrentAccount.RiskInfo.AvailableRoutes, CurrentAccount.UseSmartRoute);
             }
 
             _linkedAccountsChangedSubject.OnNext(EventArgs.Empty);
