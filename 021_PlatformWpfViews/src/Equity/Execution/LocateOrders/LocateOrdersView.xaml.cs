@@ -229,7 +229,7 @@ namespace Platform.Wpf.Views.Equity.Execution.LocateOrders
             var dialog = new SaveFileDialog
             {
                 FileName = $"LocateOrders_{DateTime.Now:dd_MM_yy}",
-                DefaultExt = ".text",
+                DefaultExt = ".xls",
                 Filter = "LocateOrdersFile file (.xls)|*.xls"
             };
 
@@ -246,13 +246,11 @@ namespace Platform.Wpf.Views.Equity.Execution.LocateOrders
 
             try
             {
-                // Any export failure, such as the file being open in another program, is swallowed
-                // and the user is not told.
                 Table.ExportToXls(dialog.FileName);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // ignored
+                MessageBox.Show(ex.Message);
             }
         }
 

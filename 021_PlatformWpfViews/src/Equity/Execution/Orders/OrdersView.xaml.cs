@@ -227,7 +227,7 @@ namespace Platform.Wpf.Views.Equity.Execution.Orders
             var fileDialog = new SaveFileDialog()
             {
                 FileName = $"Orders_{DateTime.Now:dd_MM_yy}",
-                DefaultExt = ".text",
+                DefaultExt = ".xls",
                 Filter = "OrdersFile file (.xls)|*.xls"
             };
 
@@ -239,14 +239,13 @@ namespace Platform.Wpf.Views.Equity.Execution.Orders
             if (res != true)
                 return;
 
-            // Export failures are swallowed; the user gets no message and the grid is left as it
-            // was.
             try
             {
                 Table.ExportToXls(fileDialog.FileName);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 

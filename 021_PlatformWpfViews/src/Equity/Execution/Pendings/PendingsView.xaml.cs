@@ -291,7 +291,7 @@ namespace Platform.Wpf.Views.Equity.Execution.Pendings
             var saveFileDialog = new SaveFileDialog
             {
                 FileName = $@"Pendings_{DateTime.Now:dd_MM_yy}",
-                DefaultExt = ".text",
+                DefaultExt = ".xls",
                 Filter = @"PendingsFile file (.xls)|*.xls"
             };
 
@@ -310,8 +310,9 @@ namespace Platform.Wpf.Views.Equity.Execution.Pendings
             {
                 Table.ExportToXls(saveFileDialog.FileName);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Windows.MessageBox.Show(ex.Message);
             }
         }
 

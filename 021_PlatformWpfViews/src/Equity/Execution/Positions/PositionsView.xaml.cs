@@ -375,7 +375,7 @@ namespace Platform.Wpf.Views.Equity.Execution.Positions
             var saveFileDialog = new SaveFileDialog
             {
                 FileName = $"Positions_{DateTime.Now:dd_MM_yy}",
-                DefaultExt = ".text",
+                DefaultExt = ".xls",
                 Filter = "PositionsFile file (.xls)|*.xls"
             };
 
@@ -394,13 +394,11 @@ namespace Platform.Wpf.Views.Equity.Execution.Positions
 
             try
             {
-                // Any export failure is swallowed, so the user gets no message when the file
-                // cannot be written.
                 this.Table.ExportToXls(saveFileDialog.FileName);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // ignored
+                System.Windows.MessageBox.Show(ex.Message);
             }
         }
 

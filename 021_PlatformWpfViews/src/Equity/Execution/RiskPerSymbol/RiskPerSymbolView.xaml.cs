@@ -386,7 +386,7 @@ namespace Platform.Wpf.Views.Equity.Execution.RiskPerSymbol
             var dialog = new SaveFileDialog
             {
                 FileName = $"Positions_{DateTime.Now:dd_MM_yy}",
-                DefaultExt = ".text",
+                DefaultExt = ".xls",
                 Filter = "PositionsFile file (.xls)|*.xls",
             };
 
@@ -408,13 +408,11 @@ namespace Platform.Wpf.Views.Equity.Execution.RiskPerSymbol
 
             try
             {
-                // Export failures, such as a locked file or no write access, are swallowed, so the
-                // user gets no message.
                 Table.ExportToXls(dialog.FileName);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // ignore
+                System.Windows.MessageBox.Show(ex.Message);
             }
         }
         /// <summary>

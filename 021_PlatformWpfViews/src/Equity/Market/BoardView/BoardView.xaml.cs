@@ -325,11 +325,11 @@ namespace Platform.Wpf.Views.Equity.Market.BoardView
             try
             {
                 var symbols = ViewModel.BoardViewRecords.Select(record => record.Symbol).ToList();
-                // Any I/O failure is swallowed, and the user gets no message.
                 File.WriteAllLines(dialog.FileName, symbols);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 

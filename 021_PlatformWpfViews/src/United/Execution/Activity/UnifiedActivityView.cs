@@ -255,7 +255,7 @@ namespace Platform.Wpf.Views.United.Execution.Activity
 			SaveFileDialog dialog = new SaveFileDialog
 			{
 				FileName = string.Format("Activity_{0:dd_MM_yy}", DateTime.Now),
-				DefaultExt = ".text",
+				DefaultExt = ".xls",
 				Filter = "ActivityFile file (.xls)|*.xls"
 			};
 
@@ -272,12 +272,11 @@ namespace Platform.Wpf.Views.United.Execution.Activity
 			}
 			try
 			{
-				// Export errors such as a file locked by another program are swallowed, so the
-				// user gets no message.
 				Table.ExportToXls(dialog.FileName);
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				MessageBox.Show(ex.Message);
 			}
 		}
 

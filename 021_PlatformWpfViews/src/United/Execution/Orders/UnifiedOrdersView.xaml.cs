@@ -248,7 +248,7 @@ namespace Platform.Wpf.Views.United.Execution.Orders
             SaveFileDialog saveFileDialog = new()
             {
                 FileName = $"Orders_{DateTime.Now:dd_MM_yy}",
-                DefaultExt = ".text",
+                DefaultExt = ".xls",
                 Filter = "OrdersFile file (.xls)|*.xls"
             };
 
@@ -266,8 +266,9 @@ namespace Platform.Wpf.Views.United.Execution.Orders
             {
                 Table.ExportToXls(saveFileDialog.FileName);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message);
             }
         }
 

@@ -254,7 +254,7 @@ namespace Platform.Wpf.Views.United.Execution.Pendings
             var exportSaveFileDialog = new SaveFileDialog
             {
                 FileName = $"Pendings_{DateTime.Now:dd_MM_yy}",
-                DefaultExt = ".text",
+                DefaultExt = ".xls",
                 Filter = "PendingsFile file (.xls)|*.xls"
             };
 
@@ -274,14 +274,13 @@ namespace Platform.Wpf.Views.United.Execution.Pendings
                 return;
             }
 
-            // If the export fails, the user gets no message and no file.
             try
             {
                 Table.ExportToXls(exportSaveFileDialog.FileName);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // ignored
+                System.Windows.MessageBox.Show(ex.Message);
             }
         }
 

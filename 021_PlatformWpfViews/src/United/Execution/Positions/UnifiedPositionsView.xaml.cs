@@ -307,15 +307,13 @@ namespace Platform.Wpf.Views.United.Execution.Positions
             var result = dialog.ShowDialog();
             if (result != true) return;
 
-            // Export failures, such as the file being open in another program, are swallowed so
-            // the grid stays usable; the user sees no message.
             try
             {
                 Table.ExportToXls(dialog.FileName);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                //ignored
+                MessageBox.Show(ex.Message);
             }
         }
 

@@ -256,7 +256,7 @@ namespace Platform.Wpf.Views.United.Execution.Trades
 			SaveFileDialog saveFileDialog = new()
 			{
 				FileName = $"Trades_{DateTime.Now:dd_MM_yy}",
-				DefaultExt = ".text",
+				DefaultExt = ".xls",
 				Filter = "TradesFile file (.xls)|*.xls",
 			};
 
@@ -275,8 +275,9 @@ namespace Platform.Wpf.Views.United.Execution.Trades
 			{
 				this.Table.ExportToXls(saveFileDialog.FileName);
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				MessageBox.Show(ex.Message);
 			}
 		}
 

@@ -284,7 +284,7 @@ namespace Platform.Wpf.Views.United.Management.Exposure
             var dialog = new SaveFileDialog
             {
                 FileName = string.Format("Positions_{0:dd_mm_yy}", DateTime.Now),
-                DefaultExt = ".text",
+                DefaultExt = ".xls",
                 Filter = "PositionsFile file (.xls)|*.xls"
             };
 
@@ -298,14 +298,14 @@ namespace Platform.Wpf.Views.United.Management.Exposure
                 return;
             }
 
-            // Export failures are swallowed, so the user gets no message when the file cannot be
-            // written.
             try
             {
                 Table.ExportToXls(dialog.FileName);
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
     }
 }
