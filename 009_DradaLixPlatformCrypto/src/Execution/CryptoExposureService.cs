@@ -40,7 +40,11 @@ namespace DradaLix.Platform.Crypto.Execution
 		internal void ProcessRiskPerSymbolOpen(CryptoPositionOpenUpdate positionOpen)
 		{
 			CryptoExposureRecordModel mainRecord = (CryptoExposureRecordModel)GetExposureRecordModel(positionOpen.AccountName, positionOpen.Symbol);
-			mainRecord?.UpdateExposure(positionOpen);
+			if (mainRecord != null)
+			{
+				mainRecord.UpdateExposure(positionOpen);
+				records.Refresh(mainRecord);
+			}
 		}
 
 		/// <summary>

@@ -39,7 +39,11 @@ namespace DradaLix.Platform.Equity.Execution
             // If no record exists yet for this account and symbol, the open update is dropped.
             // Unlike ProcessExposure, this path never creates an entry.
             var position = (EquityExposureRecordModel)GetExposureRecordModel(positionOpen.AccountName, positionOpen.Symbol);
-            position?.UpdateExposure(positionOpen);
+            if (position != null)
+            {
+                position.UpdateExposure(positionOpen);
+                records.Refresh(position);
+            }
         }
 
         /// <inheritdoc/>
