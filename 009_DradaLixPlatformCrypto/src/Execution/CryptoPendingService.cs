@@ -30,12 +30,12 @@ namespace DradaLix.Platform.Crypto.Execution
         {
             CryptoPendingOrderRecord pendingRecord = records.Items.FirstOrDefault(pendingModel => pendingModel.TicketNo == pending.TicketNo);
 
-            // An update for an unknown ticket adds it as a new order, even if it already reports
+            // An update for an unknown ticket adds it as a new order, unless it already reports
             // no shares left.
             if (pendingRecord == null)
             {
-                var newPendingOrder = CryptoPendingOrderRecord.Create(pending);
-                records.AddOrUpdate(newPendingOrder);
+                if (Math.Abs(pending.PendShares) >= Tolerance)
+                    records.AddOrUpdate(CryptoPendingOrderRecord.Create(pending));
             }
             else
             {

@@ -41,8 +41,7 @@ public sealed class EquityPendingService : PendingService<EquityPendingOrderReco
 
         if (pendingOrder == null)
         {
-            var newPendingOrder = EquityPendingOrderRecord.Create(pending);
-            records.AddOrUpdate(newPendingOrder);
+            if (pending.PendShares != 0) records.AddOrUpdate(EquityPendingOrderRecord.Create(pending));
         }
         else
         {
