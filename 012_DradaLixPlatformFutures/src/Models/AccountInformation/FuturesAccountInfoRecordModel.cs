@@ -82,8 +82,8 @@ namespace DradaLix.Platform.Futures.Models.AccountInformation
 
         /// <summary>
         /// Example: MaxBp 1000, UsedBp 400 and multiplier 4 give AvailableBp 600 and AvblBalance
-        /// 150. OpenPnl 40 then gives CurrentEquity 160. A zero multiplier throws on the decimal
-        /// division.
+        /// 150. OpenPnl 40 then gives CurrentEquity 160. With a zero multiplier both values keep
+        /// their previous state.
         /// </summary>
         private void RecalculateTradingStatistic()
         {
@@ -92,8 +92,11 @@ namespace DradaLix.Platform.Futures.Models.AccountInformation
             MaxBP = RiskInfo.MaxBp;
             UsedBP = TradingStatistic.UsedBp - TradingStatistic.PendBp;
             AvailableBp = RiskInfo.MaxBp - TradingStatistic.UsedBp;
-            AvblBalance = (RiskInfo.MaxBp - TradingStatistic.UsedBp) / RiskInfo.BpMultiplier;
-            CurrentEquity = AvblBalance + TradingStatistic.OpenPnl / RiskInfo.BpMultiplier;
+            if (RiskInfo.BpMultiplier != 0)
+            {
+                AvblBalance = (RiskInfo.MaxBp - TradingStatistic.UsedBp) / RiskInfo.BpMultiplier;
+                CurrentEquity = AvblBalance + TradingStatistic.OpenPnl / RiskInfo.BpMultiplier;
+            }
 
         }
 
