@@ -116,7 +116,7 @@ namespace DradaLix.Framework.Messages
                 foreach (var each in source)
                 {
                     // If Mmid repeats in source, the last level wins.
-                    target[each.Mmid] = (object)each;
+                    target[each.Mmid] = each;
                 }
             }
         }

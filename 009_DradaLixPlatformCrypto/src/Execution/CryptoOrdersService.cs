@@ -229,7 +229,7 @@ namespace DradaLix.Platform.Crypto.Execution
         /// </summary>
         private void RefreshRecord(CryptoOrderRecordModel orderRecord)
         {
-            records.Edit(innerList => innerList.Refresh((long)(orderRecord.ClientOrderId + orderRecord.TicketNo).GetHashCode()));
+            records.Edit(innerList => innerList.Refresh((orderRecord.ClientOrderId + orderRecord.TicketNo).GetHashCode()));
         }
     }
 }

@@ -58,7 +58,7 @@ namespace DradaLix.Platform.Equity.Market
             // Everything in All that no one wants any more; unsubscribe is sent for these even if
             // they were never subscribed.
             var subscriptionTypeToDelete = ~subscriptionTypeToUnsubscribe & EquitySubscriptionDataType.All;
-            if ((byte)subscriptionTypeToDelete != 0)
+            if (subscriptionTypeToDelete != 0)
                 DoOnMustUnsubscribe(subscriptionTypeToDelete);
         }
 

@@ -41,7 +41,7 @@ internal class GroupQuote
             Mmid = groupKey.Mmid,
             Price = groupKey.Price,
             LevelDataSide = ToDradaLixSide(side),
-            Shares = (int)0
+            Shares = 0
         };
         foreach (var itm in Items.Values)
         {
@@ -58,7 +58,7 @@ internal class GroupQuote
             Mmid = groupKey.Mmid,
             Price = groupKey.Price,
             LevelDataSide = ToDradaLixSide(side),
-            Shares = (int)0
+            Shares = 0
         };
         foreach (var itm in Items.Values)
         {

@@ -44,7 +44,7 @@ internal class GroupValue
             Mmid = groupKey.Mmid,
             Price = groupKey.Price,
             LevelDataSide = ToDradaLixSide(side),
-            Shares = (int)0
+            Shares = 0
         };
         foreach (var itm in Items.Values)
         {

@@ -29,7 +29,7 @@ namespace Platform.Wpf.Shared.Converters
             var str = (string)value;
             // Turns "Unlimited" back into a boxed decimal -1. Any other text is parsed
             // as en-US currency, for example "$1,234.50".
-            return string.Equals("Unlimited", str) ? (object)-1m : decimal.Parse(str, NumberStyles.Currency, CultureInfo);
+            return string.Equals("Unlimited", str) ? -1m : decimal.Parse(str, NumberStyles.Currency, CultureInfo);
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Platform.Wpf.Shared.Converters
 
                 // Zero comes back as the integer 0 instead of "0.00". Other values get three
                 // decimals when the flag is true, otherwise two, using the current thread culture.
-                return result != 0.0 ? isThree ? result.ToString("0.000") : result.ToString("0.00") : (object)0;
+                return result != 0.0 ? isThree ? result.ToString("0.000") : result.ToString("0.00") : 0;
             }
             catch (Exception)
             {

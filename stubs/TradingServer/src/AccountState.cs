@@ -270,7 +270,7 @@ namespace TradingServer
                 return prices.Last;
             }
 
-            return (IsBuy ? prices.Last <= Price : prices.Last >= Price) ? Price : (decimal?)null;
+            return (IsBuy ? prices.Last <= Price : prices.Last >= Price) ? Price : null;
         }
 
         /// <summary>

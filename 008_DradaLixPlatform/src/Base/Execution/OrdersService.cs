@@ -20,7 +20,7 @@ namespace DradaLix.Platform.Base.Execution
         /// Keyed by the client order id and ticket the record had when it was added.
         /// </summary>
         protected readonly SourceCache<TOrderRecord, long> records =
-            new SourceCache<TOrderRecord, long>(order => (long)(order.ClientOrderId + order.TicketNo).GetHashCode());
+            new SourceCache<TOrderRecord, long>(order => (order.ClientOrderId + order.TicketNo).GetHashCode());
 
         /// <summary>
         /// The updater of the history load in progress, so lookups also find the records the load

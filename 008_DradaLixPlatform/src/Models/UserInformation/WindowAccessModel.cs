@@ -203,32 +203,32 @@ namespace DradaLix.Platform.Models.UserInformation
       // so a limit can only hold values from 0 to 255. Every property is [Reactive], so each
       // assignment here can raise its own PropertyChanged to bound views, one at a time, while the
       // remaining limits still hold their old values.
-      this.BoardViewWindowLimit = (byte)wacc.GetValue("BoardViewWindow");
-      this.FundamentalDataWindowLimit = (byte)wacc.GetValue("Level1Window");
-      this.TnsSimpleWindowLimit = (byte)wacc.GetValue("TnsSimpleWindow");
-      this.Level2NybWindowLimit = (byte)wacc.GetValue("Level2NyWindow");
-      this.TnsPlusWindowLimit = (byte)wacc.GetValue("TnsPlusWindow");
-      this.Level1WindowLimit = (byte)wacc.GetValue("OrderEntryWindow");
-      this.ChartWindowLimit = (byte)wacc.GetValue("ChartWindow");
-      this.TnsTraditionalWindowLimit = (byte)wacc.GetValue("TnsTraditionalWindow");
-      this.Level2WindowLimit = (byte)wacc.GetValue("Level2Window");
-      this.NyseImbalanceWindowLimit = (byte)wacc.GetValue("NyseImbalanceWindow");
+      this.BoardViewWindowLimit = wacc.GetValue("BoardViewWindow");
+      this.FundamentalDataWindowLimit = wacc.GetValue("Level1Window");
+      this.TnsSimpleWindowLimit = wacc.GetValue("TnsSimpleWindow");
+      this.Level2NybWindowLimit = wacc.GetValue("Level2NyWindow");
+      this.TnsPlusWindowLimit = wacc.GetValue("TnsPlusWindow");
+      this.Level1WindowLimit = wacc.GetValue("OrderEntryWindow");
+      this.ChartWindowLimit = wacc.GetValue("ChartWindow");
+      this.TnsTraditionalWindowLimit = wacc.GetValue("TnsTraditionalWindow");
+      this.Level2WindowLimit = wacc.GetValue("Level2Window");
+      this.NyseImbalanceWindowLimit = wacc.GetValue("NyseImbalanceWindow");
 
       // Crypto limits are filled from entries whose names start with "Crypto". Equities, crypto
       // and futures are set from separate keys, so changing one group's keys leaves the other
       // groups untouched.
-      this.CryptoOrderBookWindowLimit = (byte)wacc.GetValue("CryptoOrderBookWindow");
-      this.CryptoTnsWindowLimit = (byte)wacc.GetValue("CryptoTnsWindow");
-      this.CryptoChartWindowLimit = (byte)wacc.GetValue("CryptoChartWindow");
-      this.CryptoOrderEntryWindowLimit = (byte)wacc.GetValue("CryptoOrderEntryWindow");
-      this.CryptoOrderEntryPlusWindowLimit = (byte)wacc.GetValue("CryptoOrderEntryWindow");
+      this.CryptoOrderBookWindowLimit = wacc.GetValue("CryptoOrderBookWindow");
+      this.CryptoTnsWindowLimit = wacc.GetValue("CryptoTnsWindow");
+      this.CryptoChartWindowLimit = wacc.GetValue("CryptoChartWindow");
+      this.CryptoOrderEntryWindowLimit = wacc.GetValue("CryptoOrderEntryWindow");
+      this.CryptoOrderEntryPlusWindowLimit = wacc.GetValue("CryptoOrderEntryWindow");
 
       // Futures limits are filled the same way, from entries whose names start with "Futures".
-      this.FuturesOrderBookWindowLimit = (byte)wacc.GetValue("FuturesOrderBookWindow");
-      this.FuturesTnsWindowLimit = (byte)wacc.GetValue("FuturesTnsWindow");
-      this.FuturesChartWindowLimit = (byte)wacc.GetValue("FuturesChartWindow");
-      this.FuturesOrderEntryWindowLimit = (byte)wacc.GetValue("FuturesOrderEntryWindow");
-      this.FuturesOrderEntryPlusWindowLimit = (byte)wacc.GetValue("FuturesOrderEntryWindow");
+      this.FuturesOrderBookWindowLimit = wacc.GetValue("FuturesOrderBookWindow");
+      this.FuturesTnsWindowLimit = wacc.GetValue("FuturesTnsWindow");
+      this.FuturesChartWindowLimit = wacc.GetValue("FuturesChartWindow");
+      this.FuturesOrderEntryWindowLimit = wacc.GetValue("FuturesOrderEntryWindow");
+      this.FuturesOrderEntryPlusWindowLimit = wacc.GetValue("FuturesOrderEntryWindow");
 
       // The access flags come from IsAccessEnabled rather than GetValue, so they stay separate
       // from the numeric limits. Each flag is set on its own, so one can be true while another is

@@ -23,20 +23,20 @@ namespace DradaLix.Platform.Equity.Models.ExecutionData
             {
                 AccountName = position.AccountName,
                 Symbol = position.Symbol,
-                Price = (decimal)position.Price.SafeCastToDecimal(),
+                Price = position.Price.SafeCastToDecimal(),
                 Side = position.Side,
-                Open = (decimal)position.Open.SafeCastToDecimal(),
+                Open = position.Open.SafeCastToDecimal(),
                 Shares = position.Shares,
-                Close = (decimal)position.Close.SafeCastToDecimal(),
-                Bp = ((decimal)position.Price.SafeCastToDecimal()) * ((decimal)position.Shares),
-                Commission = (decimal)position.Commission.SafeCastToDecimal(),
-                Last = (decimal)position.LastPrintPrice.SafeCastToDecimal(),
-                OpenPrint = (decimal)position.OpenPrint.SafeCastToDecimal(),
-                Pls = ((decimal)position.Open.SafeCastToDecimal()) / ((decimal)(position.Shares == 0 ? 1 : position.Shares)),
-                PlsPrint = ((decimal)position.OpenPrint.SafeCastToDecimal()) / ((decimal)(position.Shares == 0 ? 1 : position.Shares)),
-                TopOfBook = (decimal)position.LastQuotePrice.SafeCastToDecimal(),
-                TotalPlPrint = ((decimal)position.OpenPrint.SafeCastToDecimal()) + ((decimal)position.Close.SafeCastToDecimal()) - ((decimal)position.Commission.SafeCastToDecimal()),
-                TotalPl = ((decimal)position.Open.SafeCastToDecimal()) + ((decimal)position.Close.SafeCastToDecimal()) - ((decimal)position.Commission.SafeCastToDecimal()),
+                Close = position.Close.SafeCastToDecimal(),
+                Bp = position.Price.SafeCastToDecimal() * position.Shares,
+                Commission = position.Commission.SafeCastToDecimal(),
+                Last = position.LastPrintPrice.SafeCastToDecimal(),
+                OpenPrint = position.OpenPrint.SafeCastToDecimal(),
+                Pls = position.Open.SafeCastToDecimal() / (position.Shares == 0 ? 1 : position.Shares),
+                PlsPrint = position.OpenPrint.SafeCastToDecimal() / (position.Shares == 0 ? 1 : position.Shares),
+                TopOfBook = position.LastQuotePrice.SafeCastToDecimal(),
+                TotalPlPrint = position.OpenPrint.SafeCastToDecimal() + position.Close.SafeCastToDecimal() - position.Commission.SafeCastToDecimal(),
+                TotalPl = position.Open.SafeCastToDecimal() + position.Close.SafeCastToDecimal() - position.Commission.SafeCastToDecimal(),
             };
 
             return equityExposureRecordModel;
@@ -48,21 +48,21 @@ namespace DradaLix.Platform.Equity.Models.ExecutionData
         /// </summary>
         public void UpdateExposure(EquityPosition position)
         {
-            Price = (decimal)position.Price.SafeCastToDecimal();
+            Price = position.Price.SafeCastToDecimal();
             Side = position.Side;
-            Open = (decimal)position.Open.SafeCastToDecimal();
+            Open = position.Open.SafeCastToDecimal();
             Shares = position.Shares;
-            Close = (decimal)position.Close.SafeCastToDecimal();
+            Close = position.Close.SafeCastToDecimal();
             // Buying power is price times shares, for example 12.5 times 200 gives 2500.
-            Bp = ((decimal)position.Price.SafeCastToDecimal()) * ((decimal)position.Shares);
-            Commission = (decimal)position.Commission.SafeCastToDecimal();
-            Last = (decimal)position.LastPrintPrice.SafeCastToDecimal();
-            OpenPrint = (decimal)position.OpenPrint.SafeCastToDecimal();
-            Pls = ((decimal)position.Open.SafeCastToDecimal()) / ((decimal)(position.Shares == 0 ? 1 : position.Shares));
-            PlsPrint = ((decimal)position.OpenPrint.SafeCastToDecimal()) / ((decimal)(position.Shares == 0 ? 1 : position.Shares));
-            TopOfBook = (decimal)position.LastQuotePrice.SafeCastToDecimal();
-            TotalPlPrint = ((decimal)position.OpenPrint.SafeCastToDecimal()) + ((decimal)position.Close.SafeCastToDecimal()) - ((decimal)position.Commission.SafeCastToDecimal());
-            TotalPl = ((decimal)position.Open.SafeCastToDecimal()) + ((decimal)position.Close.SafeCastToDecimal()) - ((decimal)position.Commission.SafeCastToDecimal());
+            Bp = position.Price.SafeCastToDecimal() * position.Shares;
+            Commission = position.Commission.SafeCastToDecimal();
+            Last = position.LastPrintPrice.SafeCastToDecimal();
+            OpenPrint = position.OpenPrint.SafeCastToDecimal();
+            Pls = position.Open.SafeCastToDecimal() / (position.Shares == 0 ? 1 : position.Shares);
+            PlsPrint = position.OpenPrint.SafeCastToDecimal() / (position.Shares == 0 ? 1 : position.Shares);
+            TopOfBook = position.LastQuotePrice.SafeCastToDecimal();
+            TotalPlPrint = position.OpenPrint.SafeCastToDecimal() + position.Close.SafeCastToDecimal() - position.Commission.SafeCastToDecimal();
+            TotalPl = position.Open.SafeCastToDecimal() + position.Close.SafeCastToDecimal() - position.Commission.SafeCastToDecimal();
         }
 
         /// <summary>
@@ -74,19 +74,19 @@ namespace DradaLix.Platform.Equity.Models.ExecutionData
         {
             if (positionOpenUpdate.OpenUpdateReason == EquityOpenUpdateReason.TradeUpdate)
             {
-                Open = (decimal)positionOpenUpdate.Open.SafeCastToDecimal();
+                Open = positionOpenUpdate.Open.SafeCastToDecimal();
                 // Uses the Shares, Close and Commission already stored, so a full position update
                 // must come first or these totals use stale or zero values.
                 Pls = Open / (Shares == 0 ? 1 : Shares);
                 TotalPl = Open + Close - Commission;
-                TopOfBook = (decimal)positionOpenUpdate.LastPrice.SafeCastToDecimal();
+                TopOfBook = positionOpenUpdate.LastPrice.SafeCastToDecimal();
             }
             else
             {
-                OpenPrint = (decimal)positionOpenUpdate.Open.SafeCastToDecimal();
-                PlsPrint = (decimal)OpenPrint / (Shares == 0 ? 1 : Shares);
+                OpenPrint = positionOpenUpdate.Open.SafeCastToDecimal();
+                PlsPrint = OpenPrint / (Shares == 0 ? 1 : Shares);
                 TotalPlPrint = OpenPrint + Close - Commission;
-                Last = (decimal)positionOpenUpdate.LastPrice.SafeCastToDecimal();
+                Last = positionOpenUpdate.LastPrice.SafeCastToDecimal();
             }
         }
     }

@@ -29,7 +29,7 @@ namespace DradaLix.Platform.Equity.Models.Proxy
             OriginalPendingOrder = pendingOrder;
             // The cast exposes ReactiveObject.Changed. Buffer emits every window even with no
             // changes, so empty batches are filtered out before switching to the main thread.
-            _subscription = ((ReactiveObject) pendingOrder).Changed
+            _subscription = pendingOrder.Changed
                 .Buffer(TimeSpan.FromMilliseconds(PendingUpdateTick))
                 .Where(changes => changes.Count != 0)
                 .ObserveOn(RxApp.MainThreadScheduler)

@@ -28,7 +28,7 @@ namespace DradaLix.Platform.Equity.Models.Proxy
             Symbol = positionRecord.Symbol;
             // Same pipeline as the other wrappers: empty buffers are dropped, and raising happens
             // on RxApp.MainThreadScheduler.
-            _subscription = ((ReactiveObject) positionRecord).Changed
+            _subscription = positionRecord.Changed
                 .Buffer(TimeSpan.FromMilliseconds(PositionUpdateTick))
                 .Where(changes => changes.Count != 0)
                 .ObserveOn(RxApp.MainThreadScheduler)

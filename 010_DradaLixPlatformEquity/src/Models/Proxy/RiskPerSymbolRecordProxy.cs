@@ -48,7 +48,7 @@ namespace DradaLix.Platform.Equity.Models.Proxy
             var composite = new CompositeDisposable();
             foreach (var item in Records.Items)
             {
-                composite.Add(((ReactiveObject) item)
+                composite.Add(item
                     .Changed
                     .Buffer(TimeSpan.FromMilliseconds(RiskPerSymbolUpdateTick))
                     .Where(changes => changes.Count != 0)

@@ -53,7 +53,7 @@ public class UnifiedExposureRecordProxy : ReactiveObject, IDisposable
 
         // Any add or remove in the cache changes the count and rebuilds every per-record
         // subscription, so records added later also forward their changes.
-        _countSubscription = ((IConnectableCache<ExposureRecordModel, string>)Records).CountChanged.Subscribe(_ => SubscribeRecords());
+        _countSubscription = Records.CountChanged.Subscribe(_ => SubscribeRecords());
     }
 
     private void SubscribeRecords()

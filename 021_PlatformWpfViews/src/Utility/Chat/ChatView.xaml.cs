@@ -42,11 +42,11 @@ namespace Platform.Wpf.Views.Utility.Chat
             InitializeComponent();
 
             ViewModel = viewModel;
-            this.DataContext = (object)ViewModel;
+            this.DataContext = ViewModel;
             // The login screen is shown first; the grid's children are replaced once login
             // succeeds.
             var c = new LoginChatControl(viewModel);
-             Content.Children.Add((UIElement)c);
+             Content.Children.Add(c);
              viewModel.LoginSuccessfulEventHandler += async () =>
                 {
                     // The login event may be raised off the UI thread, so the visual tree is
@@ -59,11 +59,11 @@ namespace Platform.Wpf.Views.Utility.Chat
                         Content.Children.Clear();
                         var contentControl = new ContentControl(viewModel)
                         {
-                            DataContext = (object) viewModel,
+                            DataContext = viewModel,
                             Margin = new Thickness(5)
                         };
                     
-                        Content.Children.Add((UIElement) contentControl);
+                        Content.Children.Add(contentControl);
                     });
 
                 };

@@ -35,7 +35,7 @@ namespace Platform.Wpf.Views.Futures.FuturesManagement.AccountLinking
       ViewModel = viewModel;
       DataContext = ViewModel;
 
-      ((IAccountLinkingViewModelWindowsBase)ViewModel).SetupSelectedUser();
+      ViewModel.SetupSelectedUser();
     }
 
     #endregion

@@ -60,7 +60,7 @@ namespace Platform.Wpf.Views.United.Execution.Orders
 
             InitializeSorting();
 
-            ((IComponent) ViewModel).AddComponent(settingsView.ViewModel as IComponent);
+            ViewModel.AddComponent(settingsView.ViewModel as IComponent);
 
             Loaded += OnLoaded;
             IsEnabledChanged += OnIsEnabledChanged;

@@ -16,7 +16,7 @@ namespace Platform.Wpf.Views.Utility.Chat.Controls
         {
             InitializeComponent();
             _chatViewModel = vm;
-            this.DataContext = (object)vm;
+            this.DataContext = vm;
         
   
             // Initialized fires once, so only the items present at creation are scrolled to; with

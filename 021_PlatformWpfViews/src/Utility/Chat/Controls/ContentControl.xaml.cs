@@ -12,7 +12,7 @@ namespace Platform.Wpf.Views.Utility.Chat.Controls
         {
             InitializeComponent();
 
-            this.DataContext = (object)viewModel;
+            this.DataContext = viewModel;
             // The chat room receives the same view model that serves as this control's
             // DataContext.
             SelectedRoom.Children.Add(new ChatRoom(viewModel));

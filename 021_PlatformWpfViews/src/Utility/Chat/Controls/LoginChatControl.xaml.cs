@@ -33,7 +33,7 @@ namespace Platform.Wpf.Views.Utility.Chat.Controls
         {
             InitializeComponent();
             ViewModel = viewModel;
-            this.DataContext = (object)ViewModel;
+            this.DataContext = ViewModel;
 
 
         }

@@ -56,7 +56,7 @@ namespace Platform.ViewModels.ViewModels.Execution.Pendings
             }
 
             var view = CompositionContainerManager.Instance.GetExportedValue<IViewFor<IFastCryptoReplaceViewModel>>();
-            ((IFastCryptoReplaceViewModel)view.ViewModel).Show(SelectedPending.OriginalPendingOrder);
+            view.ViewModel.Show(SelectedPending.OriginalPendingOrder);
         }
     }
 }

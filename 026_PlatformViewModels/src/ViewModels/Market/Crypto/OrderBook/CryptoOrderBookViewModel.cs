@@ -92,7 +92,7 @@ namespace Platform.ViewModels.ViewModels.Market.Crypto.OrderBook
             entry.Price = records[args.Index].Price;
 
             var view = CompositionContainerManager.Instance.GetExportedValue<IViewFor<IFastCryptoOrderEntryViewModel>>();
-            ((IFastCryptoOrderEntryViewModel)view.ViewModel).Show(entry);
+            view.ViewModel.Show(entry);
         }
 
         public override void Dispose()

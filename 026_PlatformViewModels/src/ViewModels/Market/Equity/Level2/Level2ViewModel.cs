@@ -150,7 +150,7 @@ namespace Platform.ViewModels.ViewModels.Market.Equity.Level2
             entry.Price = records[args.Index].Price;
 
             var view = CompositionContainerManager.Instance.GetExportedValue<IViewFor<IFastOrderEntryViewModel>>();
-            ((IFastOrderEntryViewModel)view.ViewModel).Show(entry);
+            view.ViewModel.Show(entry);
         }
 
         public override void Dispose()
