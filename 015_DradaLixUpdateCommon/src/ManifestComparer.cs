@@ -9,14 +9,14 @@ namespace DradaLix.Update.Common
     {
         public static UpdateInfo CheckForUpdates(ManifestInfo currentManifest, ManifestInfo newManifest)
         {
-            var newItems = currentManifest.UpdateItems.Except(newManifest.UpdateItems, RelativePathComparer).ToList();
-            var deletedItems = newManifest.UpdateItems.Except(currentManifest.UpdateItems, RelativePathComparer).ToList();
+            var deletedItems = currentManifest.UpdateItems.Except(newManifest.UpdateItems, RelativePathComparer).ToList();
+            var newItems = newManifest.UpdateItems.Except(currentManifest.UpdateItems, RelativePathComparer).ToList();
             var update = newManifest.UpdateItems
-                .Except(deletedItems, RelativePathComparer)
+                .Except(newItems, RelativePathComparer)
                 .ToList()
                 .Except(currentManifest.UpdateItems, ChecksumSizeComparer)
                 .ToList();
-            return new UpdateInfo(newItems, deletedItems, update);
+            return new UpdateInfo(deletedItems, newItems, update);
         }
 
         private static IEqualityComparer<ManifestItemInfo> RelativePathComparer { get; } = new ManifestItemsRelativePathComparer();
