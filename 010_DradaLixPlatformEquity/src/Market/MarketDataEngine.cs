@@ -111,9 +111,9 @@ namespace DradaLix.Platform.Equity.Market
                 IsCreatedByUser = true,
             });
            
-            foreach (var by in convertedData)
+            foreach (var pendingLevel in convertedData)
             {
-                ProcessPendingLevelDataUpdate(this, by);
+                ProcessPendingLevelDataUpdate(this, pendingLevel);
             }
         }
 

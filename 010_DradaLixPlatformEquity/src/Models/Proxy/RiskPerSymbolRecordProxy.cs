@@ -71,14 +71,14 @@ namespace DradaLix.Platform.Equity.Models.Proxy
         /// Net signed shares: buys count as positive and sells as negative. For example, buy 300
         /// and sell 100 gives 200.
         /// </summary>
-        public int _shares => Records.Items.Sum(x => x.Side == EquityOrderSide.Buy ? x.Shares : -x.Shares);
-        public int Shares => Math.Abs(_shares);
+        public int NetShares => Records.Items.Sum(x => x.Side == EquityOrderSide.Buy ? x.Shares : -x.Shares);
+        public int Shares => Math.Abs(NetShares);
 
         /// <summary>
         /// A net of zero is reported as Buy.
         /// </summary>
         public EquityOrderSide Side =>
-            _shares >= 0 ? EquityOrderSide.Buy : EquityOrderSide.Sell;
+            NetShares >= 0 ? EquityOrderSide.Buy : EquityOrderSide.Sell;
 
         public double Open => Records.Items.Sum(x => x.Open);
         public double TotalPl => Records.Items.Sum(x => x.TotalPl);

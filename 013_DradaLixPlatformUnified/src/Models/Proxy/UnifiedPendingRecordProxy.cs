@@ -50,8 +50,8 @@ namespace DradaLix.Platform.Unified.Models.Proxy
                 {
                     // Distinct collapses repeats, so five EntryPrice changes within one window
                     // raise EntryPrice once.
-                    foreach (var by in changes.Select(change => change.PropertyName).Distinct())
-                        this.RaisePropertyChanged(by);
+                    foreach (var propertyName in changes.Select(change => change.PropertyName).Distinct())
+                        this.RaisePropertyChanged(propertyName);
                 });
         }
 
@@ -68,8 +68,8 @@ namespace DradaLix.Platform.Unified.Models.Proxy
                 {
                     // Distinct collapses repeats, so five EntryPrice changes within one window
                     // raise EntryPrice once.
-                    foreach (var by in changes.Select(change => change.PropertyName).Distinct())
-                        this.RaisePropertyChanged(by);
+                    foreach (var propertyName in changes.Select(change => change.PropertyName).Distinct())
+                        this.RaisePropertyChanged(propertyName);
                 });
         }
 

@@ -45,9 +45,9 @@ namespace DradaLix.Platform.Unified.Models.Proxy
                 // raise PropertyChanged for Price once; the raised name is the record's own
                 // property name, so a record property and the proxy property that shows it must
                 // share a name for the view to refresh.
-                foreach (var by in changes.Select(change => change.PropertyName).Distinct().ToList())
+                foreach (var propertyName in changes.Select(change => change.PropertyName).Distinct().ToList())
                 {
-                    this.RaisePropertyChanged(by);
+                    this.RaisePropertyChanged(propertyName);
                 }
             });
         }
@@ -66,9 +66,9 @@ namespace DradaLix.Platform.Unified.Models.Proxy
             .ObserveOn(RxApp.MainThreadScheduler)
             .Subscribe(changes =>
             {
-                foreach (var by in changes.Select(change => change.PropertyName).Distinct().ToList())
+                foreach (var propertyName in changes.Select(change => change.PropertyName).Distinct().ToList())
                 {
-                    this.RaisePropertyChanged(by);
+                    this.RaisePropertyChanged(propertyName);
                 }
             });
         }
