@@ -322,6 +322,7 @@ namespace DradaLix.Framework.Messages
         public FuturesOrderStatusInfo(FuturesTrade trade)
         {
             this.OrderStatus = CryptoOrderStatus.EXECUTED;
+            SetUserExecutionFields(trade);
             SetBaseTradeFields(trade);
             this.ClientOrderId = trade.ClientOrderId;
             this.MatchNo = trade.MatchNo;

@@ -169,11 +169,14 @@ namespace Platform.Wpf.Chat.Services
         }
 
         /// <summary>
-        /// Waits for the connection, which may have failed; the login is sent either way.
+        /// Waits for the connection; a socket that is not open (a failed connection or reconnect)
+        /// sends nothing.
         /// </summary>
         public async Task LoginAsync(LoginRequest request)
         {
             await ConnectionCompletionSource.Task;
+            if (_webSocket.ReadyState != WebSocketState.Open)
+                return;
 
             _webSocket.Send(JsonConvert.SerializeObject(new LoginRequest()
             {
@@ -187,6 +190,8 @@ namespace Platform.Wpf.Chat.Services
         public async Task SendMessage(SendMessageRequest request)
         {
             await ConnectionCompletionSource.Task;
+            if (_webSocket.ReadyState != WebSocketState.Open)
+                return;
 
             _webSocket.Send(JsonConvert.SerializeObject(new SendMessageRequest()
             {
@@ -200,6 +205,8 @@ namespace Platform.Wpf.Chat.Services
         public async Task KickUser(string request)
         {
             await ConnectionCompletionSource.Task;
+            if (_webSocket.ReadyState != WebSocketState.Open)
+                return;
 
             _webSocket.Send(JsonConvert.SerializeObject(new KickAUserRequest()
             {
@@ -212,6 +219,8 @@ namespace Platform.Wpf.Chat.Services
         public async Task JoinRoom(int request)
         {
             await ConnectionCompletionSource.Task;
+            if (_webSocket.ReadyState != WebSocketState.Open)
+                return;
 
             _webSocket.Send(JsonConvert.SerializeObject(new JoinRequest()
             {

@@ -110,6 +110,20 @@ namespace Platform.Tests.Chat
         }
 
         [Fact]
+        public async Task AMessageAfterTheServerWentAndTheReconnectFailedSendsNothing()
+        {
+            var chat = await LoggedIn("trader", "secret");
+            var model = new ChatManagementModel(chat);
+            var closed = Next<bool>(h => chat.SocketClosedEventHandler += () => h(true));
+
+            _server.Dispose();
+            await closed.WaitAsync(Timeout);
+
+            Assert.Equal(Resources.ChatNotAvailable, Assert.Single(_notifications.Shown).Text);
+            await chat.SendMessage(new SendMessageRequest { NickName = "trader", Instance = "hello", RoomId = 7 });
+        }
+
+        [Fact]
         public async Task UploadedFileIsAnnouncedInTheRoom()
         {
             var chat = await LoggedIn("trader", "secret");

@@ -6,6 +6,7 @@ using System.Reactive.Threading.Tasks;
 using System.Threading.Tasks;
 using DradaLix.Framework;
 using DradaLix.Framework.DataClients;
+using DradaLix.Framework.Extensions;
 using DradaLix.Framework.Messages;
 using DradaLix.Interfaces;
 using DradaLix.NetworkCommunication;
@@ -31,6 +32,16 @@ namespace Platform.Tests.Framework
             Assert.False(listener.ProcessMessage(new DerivedPending { ClientOrderId = "c2" }));
 
             Assert.Same(pending, Assert.Single(pendings));
+        }
+
+        [Fact]
+        public void AFuturesFillsStatusKeepsItsUserAccountAndTicket()
+        {
+            var trade = new FuturesTrade { UserName = "trader", AccountName = "FU-TRADER", TicketNo = 7, ClientOrderId = "c1", ExecShares = 2 };
+
+            var status = trade.CreateOrderStatusInfo(null);
+
+            Assert.Equal((trade.UserName, trade.AccountName, trade.TicketNo), (status.UserName, status.AccountName, status.TicketNo));
         }
 
         [Fact]

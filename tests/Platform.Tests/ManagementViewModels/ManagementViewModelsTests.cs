@@ -4,10 +4,16 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 
+using DradaLix.Framework.Messages;
+using DradaLix.Platform.Crypto.Models.ExecutionData;
 using DradaLix.Platform.Equity.Execution;
 using DradaLix.Platform.Equity.Models.AccountInformation;
 using DradaLix.Platform.Equity.Models.ExecutionData;
+using DradaLix.Platform.Models.ExecutionData;
+using DradaLix.Platform.Unified.Models.Proxy;
 using DradaLix.Shared;
+
+using DynamicData;
 
 using global::Platform.Shared.Interfaces;
 using global::Platform.Shared.Managers;
@@ -92,6 +98,19 @@ namespace Platform.Tests.ManagementViewModels
             });
 
             await WaitUntil(() => exposure.Records.ToArray().Any(record => record.Symbol == "AAPL" && record.Size == 10));
+        }
+
+        [Fact]
+        public void AShortCountsItsSharesTimesPriceInTheExposureOfItsSymbol()
+        {
+            using var records = new SourceCache<ExposureRecordModel, string>(record => record.AccountName);
+            records.AddOrUpdate(CryptoExposureRecordModel.Create(new CryptoPosition { AccountName = "CR-1", Symbol = "BTCUSD", Side = CryptoOrderSide.Buy, Shares = 2, Price = 100, Open = 30 }));
+            records.AddOrUpdate(CryptoExposureRecordModel.Create(new CryptoPosition { AccountName = "CR-2", Symbol = "BTCUSD", Side = CryptoOrderSide.Short, Shares = 3, Price = 50, Open = 40 }));
+
+            using var exposure = new UnifiedExposureRecordProxy(records.AsObservableCache());
+
+            Assert.Equal(150m, exposure.ShortExposure);
+            Assert.Equal(50m, exposure.NetExposure);
         }
 
         [Fact]

@@ -123,10 +123,8 @@ public class UnifiedExposureRecordProxy : ReactiveObject, IDisposable
     {
         get
         {
-            // This sums Open over short records and divides by the count of all records, not only
-            // the shorts; the cache must not be empty or the decimal division throws.
             return Records.Items.Where(side => side.Side is global::DradaLix.Shared.EquityOrderSide.SellShort || side.Side is global::DradaLix.Shared.CryptoOrderSide.Short)
-                .Sum(exposure => exposure.Open) / (Records.Items.Count());
+                .Sum(exposure => exposure.Shares * exposure.Price);
         }
     }
 
