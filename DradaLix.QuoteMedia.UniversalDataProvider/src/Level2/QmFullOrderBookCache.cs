@@ -37,10 +37,11 @@ namespace DradaLix.QuoteMedia.UniversalDataProvider.Level2
 
         public void ApplyBookOrder(BookOrder order)
         {
-            // Throws KeyNotFoundException if no entitlement has been stored for the market. A
-            // blank stored subscription accepts orders from any subscription.
-            if (!order.Subscription.Equals(_myStreamerEntitlementsStore[order.Market], StringComparison.InvariantCultureIgnoreCase) &&
-                !string.IsNullOrWhiteSpace(_myStreamerEntitlementsStore[order.Market]))
+            // A market with no stored entitlement yet, like a blank stored subscription, accepts
+            // orders from any subscription.
+            if (_myStreamerEntitlementsStore.TryGetValue(order.Market, out var subscription) &&
+                !order.Subscription.Equals(subscription, StringComparison.InvariantCultureIgnoreCase) &&
+                !string.IsNullOrWhiteSpace(subscription))
                 return;
 
             if (!_ordersStore.ContainsKey(order.OrderId))

@@ -180,8 +180,9 @@ internal class QmLevel2SymbolCache
 
     /// <summary>
     /// Size in shares is the quoted size times SharesPerSizeUnit. For example, size 5 with 100 per
-    /// unit gives 500 shares, truncated to int. A zero size on either side returns early, so
-    /// neither level is published.
+    /// unit gives 500 shares, truncated to int. A zero size for a new quote on either side returns
+    /// early, so neither level is published; a zero size for a cached quote withdraws it, and the
+    /// level is published with its new size.
     /// </summary>
     public void ProcessMMQuote(MMQuote quote)
     {
@@ -197,8 +198,6 @@ internal class QmLevel2SymbolCache
         }
         else
         {
-            if ((double)quote.BidSize! == 0.0)
-                return;
             groupquoteBid = BidQuoteCache[groupKeyBid];
             groupquoteBid.AddOrUpdate(quote.MarketMakerId!, (int)((double)quote.BidSize! * (double)quote.SharesPerSizeUnit)!);
         }
@@ -213,8 +212,6 @@ internal class QmLevel2SymbolCache
         }
         else
         {
-            if ((double)quote.AskSize! == 0)
-                return;
             groupquoteAsk = AskQuoteCache[groupKeyAsk];
             groupquoteAsk.AddOrUpdate(quote.MarketMakerId!, (int)((double)quote.AskSize! * (double)quote.SharesPerSizeUnit));
         }

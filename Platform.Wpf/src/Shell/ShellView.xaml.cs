@@ -1025,12 +1025,14 @@ namespace Platform.Wpf.Shell
             try
             {
                 // This is the JSON form of a layout. Type names are read from the file for
-                // polymorphic settings. Replace rebuilds collections instead of adding to their
-                // defaults.
+                // polymorphic settings, and the binder takes only the program's own types and the
+                // runtime's values and collections of them. Replace rebuilds collections instead of
+                // adding to their defaults.
                 var storedLayout = Newtonsoft.Json.JsonConvert.DeserializeObject<PlatformLayout>(System.IO.File.ReadAllText(loadingPath),
                                                                                                  new Newtonsoft.Json.JsonSerializerSettings() {
                                                                                                      ObjectCreationHandling = Newtonsoft.Json.ObjectCreationHandling.Replace,
-                                                                                                     TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Objects
+                                                                                                     TypeNameHandling = Newtonsoft.Json.TypeNameHandling.Objects,
+                                                                                                     SerializationBinder = new LayoutSerializationBinder()
                                                                                                  });
                 ViewModel.Settings = storedLayout.Settings;
             
@@ -1551,6 +1553,34 @@ namespace Platform.Wpf.Shell
                 case TradingType.Crypto:
                     _cryptoOrdersExecutor.CancelAllSymbolPendingOrders(viewModelSubscribable.Stock.Symbol);
                     break;
+            }
+        }
+
+        /// <summary>
+        /// Binds a type named in a layout file only when it is the program's own (Platform.*,
+        /// DradaLix.*) or a runtime value or collection of such types; any other type is refused.
+        /// </summary>
+        private sealed class LayoutSerializationBinder : Newtonsoft.Json.Serialization.DefaultSerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = base.BindToType(assemblyName, typeName);
+                if (!IsLayoutType(type))
+                    throw new Newtonsoft.Json.JsonSerializationException($"A layout may not hold the type {typeName}.");
+
+                return type;
+            }
+
+            private static bool IsLayoutType(Type type)
+            {
+                if (type.IsArray)
+                    return IsLayoutType(type.GetElementType());
+
+                var assemblyName = type.Assembly.GetName().Name;
+                var isOwnType = assemblyName.StartsWith("Platform.") || assemblyName.StartsWith("DradaLix.");
+                var isRuntimeType = type == typeof(string) || type == typeof(object) || type.IsValueType && (type.Namespace == "System" || type.Namespace == "System.Drawing")
+                                    || type.Namespace == "System.Collections.Generic" || type.Namespace == "System.Collections.ObjectModel";
+                return (isOwnType || isRuntimeType) && type.GetGenericArguments().All(IsLayoutType);
             }
         }
 

@@ -93,12 +93,12 @@ namespace Platform.Wpf.Views.Crypto.CryptoExecution.OrderEntry
         }
 
         /// <summary>
-        /// The swap is applied only when the flag is set; calling it again on an already swapped
-        /// layout would swap back, so imports assume the default layout.
+        /// The swap is applied only when the flag differs from what is shown (Buy right of Sell is
+        /// swapped), so a second import keeps the layout the flag says.
         /// </summary>
         private void LoadPanelsStateFromSetings()
         {
-            if (ViewModel.Settings.IsBuySellSwapped)
+            if (ViewModel.Settings.IsBuySellSwapped != Grid.GetColumn(BuyButton) > Grid.GetColumn(SellButton))
                 SwapBuyAndSell();
         }
 

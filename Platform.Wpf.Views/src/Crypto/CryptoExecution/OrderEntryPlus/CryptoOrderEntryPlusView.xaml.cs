@@ -92,9 +92,9 @@ namespace Platform.Wpf.Views.Crypto.CryptoExecution.OrderEntryPlus
 
         private void LoadPanelsStateFromSetings()
         {
-            // Import applies a swap only when the flag is set, so it assumes the buttons are in
-            // their default columns.
-            if (ViewModel.Settings.IsBuySellSwapped)
+            // Import swaps only when the flag differs from what is shown (Buy right of Sell is
+            // swapped).
+            if (ViewModel.Settings.IsBuySellSwapped != Grid.GetColumn(BuyButton) > Grid.GetColumn(SellButton))
                 SwapBuyAndSell();
         }
 

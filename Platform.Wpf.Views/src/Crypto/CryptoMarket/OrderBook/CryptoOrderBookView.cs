@@ -165,9 +165,9 @@ namespace Platform.Wpf.Views.Crypto.CryptoMarket.OrderBook
 
         private void LoadPanelsStateFromSettings()
         {
-            // The swap is only applied when the flag is set, so importing settings with the flag
-            // cleared does not swap back an entry strip that is already swapped.
-            if (ViewModel.Settings.IsBuySellSwapped)
+            // The strip is swapped only when the flag differs from what is shown (Buy right of Sell
+            // is swapped), so a second import or an unswapped one leaves it as the flag says.
+            if (ViewModel.Settings.IsBuySellSwapped != System.Windows.Controls.Grid.GetColumn(OrderBookOrderEntry.BuyButton) > System.Windows.Controls.Grid.GetColumn(OrderBookOrderEntry.SellButton))
             {
                 OrderBookOrderEntry.SwapBuyAndSell();
             }

@@ -368,23 +368,23 @@ namespace Platform.Wpf.Views.Equity.Execution.OrderEntry
         }
 
         /// <summary>
-        /// Each step below toggles the current state instead of setting it. It relies on the XAML
-        /// start state, where both panels are Collapsed and Buy is in column 0. Running it a second
-        /// time on an already-loaded view would undo the layout.
+        /// Each step below toggles only when its flag differs from what is shown, so a second
+        /// import into an already-loaded view keeps the layout the flags say.
         /// </summary>
         private void LoadPanelsStateFromSetings()
         {
-            if (ViewModel.Settings.ShowLevel1Data)
+            if (ViewModel.Settings.ShowLevel1Data != (Level1DataPanel.Visibility == Visibility.Visible))
             {
                 ShowHideLevel1DataPanel();
             }
 
-            if (ViewModel.Settings.IsBuySellSwapped)
+            // Buy right of Sell is swapped.
+            if (ViewModel.Settings.IsBuySellSwapped != System.Windows.Controls.Grid.GetColumn(BuyButton) > System.Windows.Controls.Grid.GetColumn(SellButton))
             {
                 SwapBuyAndSell();
             }
 
-            if (ViewModel.Settings.ShowAdvancedOrderEntry)
+            if (ViewModel.Settings.ShowAdvancedOrderEntry != (AdvancedOrderEntryView.Visibility == Visibility.Visible))
             {
                 ShowHideAdvancedOrderEntry();
             }

@@ -534,14 +534,14 @@ namespace Platform.Wpf.Views.Equity.Market.Level2
 
         private void LoadPanelsStateFromSettings()
         {
-            // SwapBuyAndSell and ShowHideAdvancedOrderEntry toggle, so they are called only when
-            // the stored flag is true, starting from the default layout.
-            if (ViewModel.Settings.IsBuySellSwapped)
+            // SwapBuyAndSell and ShowHideAdvancedOrderEntry toggle, so each is called only when its
+            // flag differs from what is shown (Buy right of Sell is swapped).
+            if (ViewModel.Settings.IsBuySellSwapped != Grid.GetColumn(Level2OrderEntry.BuyButton) > Grid.GetColumn(Level2OrderEntry.SellButton))
             {
                 Level2OrderEntry.SwapBuyAndSell();
             }
 
-            if (ViewModel.Settings.ShowAdvancedOrderEntry)
+            if (ViewModel.Settings.ShowAdvancedOrderEntry != (Level2OrderEntry.AdvancedOrderEntryView.Visibility == Visibility.Visible))
             {
                 ShowAdvancedOrderEntry();
             }
